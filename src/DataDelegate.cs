@@ -1,0 +1,4 @@
+/// <summary>
+/// Handler that receives a Data value.
+/// </summary>
+public delegate void DataDelegate(Data data);

@@ -1,0 +1,11 @@
+namespace DigitalOpus.MB.Core
+{
+    public enum MB2_PackingAlgorithmEnum
+    {
+        /// <summary>
+        /// UnitysPackTextures is 0, the default.
+        /// </summary>
+        UnitysPackTextures,
+        MeshBakerTexturePacker
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class MoreGamesButton : MonoBehaviour {
+
+    public void OnShowMoreGames()
+    {        
+        PluginController.Instance.ShowMoreGames();
+    }
+}

@@ -1,0 +1,14 @@
+public enum bl_Guidance
+{
+    /// <summary>
+    /// Up is 0. Eight directions, with the diagonal ones last.
+    /// </summary>
+    Up,
+    Down,
+    Left,
+    Right,
+    LeftUp,
+    RightUp,
+    LeftDown,
+    RightDown,
+}

@@ -68,7 +68,7 @@ public abstract class BaseItemModel
 	public int MaxUpgradeLevel
 	{
 		// Upgrades are capped by player level as well as item max level.
-		get { return Math.Min(MaxLevel, GameManager.PlayerLevel); }
+		get { return Math.Min(MaxLevel, (int)GameManager.PlayerLevel); }
 	}
 	
 	public float Scale

@@ -10,4 +10,6 @@ public enum E_DamageType {
     Explosion,
     Scatter,
     Melee,
+    None,
+    Fire,
 }

@@ -189,7 +189,7 @@ public class PersistentCoroutine : MonoBehaviour
 	{
 		if (Timers.Count > 0)
 		{
-			Timers.ForEach(delegate(PCT timer)
+			new List<PCT>(Timers).ForEach(delegate(PCT timer)
 			{
 				if (timer.IsClosed)
 				{

@@ -3,14 +3,6 @@ using System;
 using com.lanbenex;
 
 [Serializable]
-public enum E_DamageType
-{
-    Regular,
-    BigDemage,
-    Critical,
-    Cantilevered,
-}
-[Serializable]
 public class ProjectileInitSettings
 {
     public E_DamageType DamageType;

@@ -1,0 +1,125 @@
+// The scene table: what each scene of the game holds, as Unity's scene files would. Only the
+// objects and the wiring the scripts need; art is left to the blank placeholders the stand-in
+// engine gives serialized references. Scripts are named by class, so a scene keeps building while
+// a class is still out of the build (it is then left out of the scene).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+
+namespace Host
+{
+    public static class SceneTable
+    {
+        /// <summary>Classes named by the table that are not in the build.</summary>
+        public static readonly SortedSet<string> Missing = new SortedSet<string>();
+
+        public static void Register()
+        {
+            Engine.Scenes.Clear();
+            Engine.BuildScenes.Clear();
+            Add("Launch", Launch);
+            Add("Managers", Managers);
+            Add("Loading", Loading);
+            Add("Popup", Popup);
+            Add("UI", UI);
+        }
+
+        static void Add(string name, Action build)
+        {
+            Engine.Scenes[name] = build;
+            Engine.BuildScenes.Add(name);
+        }
+
+        // ------------------------------------------------------------------ building blocks
+
+        public static GameObject Make(string name, Transform parent = null, params string[] scripts)
+        {
+            var go = new GameObject(name);
+            if (parent != null) go.transform.SetParent(parent, false);
+            foreach (var s in scripts) Script(go, s);
+            return go;
+        }
+
+        public static Component Script(GameObject go, string type)
+        {
+            var t = Engine.FindType(type);
+            if (t == null) { Missing.Add(type); return null; }
+            return go.GetComponent(t) ?? go.AddComponent(t);
+        }
+
+        public static void Wire(Component c, string field, object value)
+        {
+            if (c == null) return;
+            var f = c.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            if (f == null) throw new ArgumentException(c.GetType().Name + " has no field " + field);
+            f.SetValue(c, value);
+        }
+
+        static void Disable(Component c)
+        {
+            var b = c as Behaviour;
+            if (b != null) b.enabled = false;
+        }
+
+        // ------------------------------------------------------------------ scenes
+
+        /// <summary>Scene 0: picks the resolution, then enables the splash, which loads scene 1.</summary>
+        static void Launch()
+        {
+            var opt = Make("OptimizeResolution", null, "OptimizeResolution");
+            var splash = Make("SplashScreen", opt.transform);
+            Disable(Script(splash, "SplashScreen"));
+        }
+
+        /// <summary>Scene 1: the persistent managers.</summary>
+        static void Managers()
+        {
+            foreach (var name in new[] { "GlobalSettingManager", "PluginController", "SocialController", "BatchManager",
+                "NetworkTime", "xData", "Audios", "MessengerHelper", "LoadManager" })
+                Make(name, null, name);
+        }
+
+        static void Loading()
+        {
+            var go = Make("LoadingSceneManager", null);
+            var manager = Script(go, "LoadingSceneManager");
+            if (manager == null) return;
+            Wire(manager, "Guns", new List<GameObject> { Make("Gun", go.transform) });
+            Wire(manager, "Pages", new List<GameObject> { Make("Page", go.transform) });
+        }
+
+        static void Popup()
+        {
+            var root = Make("Popup", null);
+            foreach (var name in new[] { "UIPopupManager", "UITipsManager", "CentralTips", "UIMaskCover" })
+                Make(name, root.transform, name);
+        }
+
+        /// <summary>The pages that UIManager names, each on its own object under the manager.</summary>
+        public static readonly string[] Pages =
+        {
+            "MainPage", "MapViewPage", "ChallengeViewPage", "CupViewPage", "MissionViewPage", "WarehouseViewPage",
+            "PrepareViewPage", "LotteryViewPage", "Lottery.LotteryRewardPage", "SweepViewPage", "PVPViewPage",
+            "PVPMatchConfirmViewPage", "PVPRecordsPopPage", "PVPRedeemPopPage", "PVPRulesPopPage", "JidiViewPage",
+            "JidiDefenseViewPage", "JidiUpgradeViewPage", "JidiMatchConfirmViewPage", "LeaderboardPopPage",
+            "LeaderboardDetailInfo", "SettingViewPage", "FirstIAPPopup", "IAPDetailPage", "DailyRewardsViewPage",
+            "SevenDayPopup", "ShopViewPage", "FragmentViewPage",
+        };
+
+        static void UI()
+        {
+            var root = Make("UIManager", null);
+            var manager = Script(root, "UIManager");
+            foreach (var page in Pages) Make(page.Split('.').Last(), root.transform, page);
+            if (manager == null) return;
+            Wire(manager, "WaitingMask", Make("WaitingMask", root.transform));
+            Wire(manager, "PopMask", Make("PopMask", root.transform));
+            var item = Script(Make("ItemView", root.transform), "ItemPopup");
+            if (item != null) Wire(manager, "ItemView", item);
+            var bar = Script(Make("TopBarItem", root.transform), "ShopBarItem");
+            if (bar != null) Wire(manager, "TopBarItem", bar);
+        }
+    }
+}

@@ -1,0 +1,176 @@
+using System;
+using System.Globalization;
+
+/// <summary>
+/// An armor built from its data row (ArmorSetting) with the player's saved state: purchase,
+/// fragments, advance level, and upgrade levels of armor HP, skill and player HP. Skill is
+/// "name,value" (e.g. "Decelerate,3": seconds of slow time).
+/// </summary>
+[Serializable]
+public abstract class AbstractArmorModel : BaseItemModel
+{
+	protected bool isEquiped;
+	int currentArmorHPLevel = 1;
+	int currentSkillLevel = 1;
+	int currentPlayerHPLevel = 1;
+
+	public ArmorSetting Setting { get; set; }
+
+	public override ItemTypes Type
+	{
+		get { return ItemTypes.Armor; }
+	}
+
+	public bool IsEquiped
+	{
+		get { return isEquiped; }
+		set
+		{
+			if (isEquiped != value)
+			{
+				isEquiped = value;
+				SavePropertie("IsEquiped", isEquiped);
+			}
+		}
+	}
+
+	#region Row values
+
+	public override string ID { get { return Setting.Key; } }
+
+	public override bool Showcase { get { return Setting.Showcase; } }
+
+	public override string PName { get { return Setting.PrefabName != null ? Setting.PrefabName.Trim() : string.Empty; } }
+
+	public override string EName { get { return Setting.EName != null ? Setting.EName.Trim() : string.Empty; } }
+
+	public override int CashPrice { get { return Setting.CashPrice; } }
+
+	public override int Fragments { get { return Setting.Fragments; } }
+
+	public override int Quality { get { return Setting.Quality; } }
+
+	public override int UnlockLevel { get { return Setting.UnlockLevel; } }
+
+	public override int MaxLevel { get { return Setting.MaxLevel; } }
+
+	public override int MaxAdvancedLevel { get { return Setting.MaxAdvancedLevel; } }
+
+	public int ArmorHP { get { return Setting.ArmorHP; } }
+
+	public float ArmorHPGrowth { get { return Setting.ArmorHPGrowth; } }
+
+	/// <summary>
+	/// The skill's base value, the number after the comma of Skill (0 if none).
+	/// </summary>
+	public float Skill
+	{
+		get
+		{
+			var parts = (Setting.Skill ?? string.Empty).Split(',');
+			float value;
+			return parts.Length > 1 && float.TryParse(parts[1], NumberStyles.Float, CultureInfo.InvariantCulture, out value) ? value : 0f;
+		}
+	}
+
+	#endregion
+
+	#region Saved upgrade levels
+
+	public int CurrentArmorHPLevel
+	{
+		get { return currentArmorHPLevel; }
+		set { SetLevel(ref currentArmorHPLevel, value, "ArmorHPLevel"); }
+	}
+
+	public int CurrentSkillLevel
+	{
+		get { return currentSkillLevel; }
+		set { SetLevel(ref currentSkillLevel, value, "SkillLevel"); }
+	}
+
+	public int CurrentPlayerHPLevel
+	{
+		get { return currentPlayerHPLevel; }
+		set { SetLevel(ref currentPlayerHPLevel, value, "PlayerHPLevel"); }
+	}
+
+	void SetLevel(ref int field, int value, string key)
+	{
+		if (field != value && value <= MaxLevel)
+		{
+			if (value > field)
+			{
+				Audios.PlayRewardSound();
+			}
+			field = value;
+			SavePropertie(key, field);
+		}
+	}
+
+	#endregion
+
+	#region Stats
+
+	int LevelArmorHP(int level)
+	{
+		return CaculateGunProperties.CaculateArmorHp(level, ArmorHP, ArmorHPGrowth, ItemTypes.Armor, CurrentAdvancedLevel);
+	}
+
+	float LevelSkill(int level)
+	{
+		return CaculateGunProperties.CaculateArmorSkill(level, Skill, Setting.SkillGrowth, ItemTypes.Armor);
+	}
+
+	public int CurrentArmorHP { get { return LevelArmorHP(CurrentArmorHPLevel); } }
+
+	public int NextLevelArmorHP { get { return LevelArmorHP(Math.Min(CurrentArmorHPLevel + 1, MaxLevel)); } }
+
+	/// <summary>
+	/// Seconds of slow time the armor's skill gives.
+	/// </summary>
+	public float CurrentSKill { get { return LevelSkill(CurrentSkillLevel); } }
+
+	public float NextLevelSkill { get { return LevelSkill(Math.Min(CurrentSkillLevel + 1, MaxLevel)); } }
+
+	/// <summary>
+	/// HP the armor adds to the player's own.
+	/// </summary>
+	public int CurrentPlayerHP
+	{
+		get { return CaculateGunProperties.CaculatePlayerHp(CurrentPlayerHPLevel, Setting.PlayerHP, Setting.PlayerHPGrowth, ItemTypes.Armor); }
+	}
+
+	public int CurrentArmorHPUpgradePrice
+	{
+		get { return CaculateGunProperties.CaculateUpgradePrice(CurrentArmorHPLevel, Setting.ArmorHPPriceWeight); }
+	}
+
+	public int CurrentSkillUpgradePrice
+	{
+		get { return CaculateGunProperties.CaculateUpgradePrice(CurrentSkillLevel, Setting.SkillPriceWeight); }
+	}
+
+	public int CurrentPlayerHPUpgradePrice
+	{
+		get { return CaculateGunProperties.CaculateUpgradePrice(CurrentPlayerHPLevel, Setting.PlayerHPPriceWeight); }
+	}
+
+	#endregion
+
+	public override void Init()
+	{
+		if (isInited)
+		{
+			return;
+		}
+		isInited = true;
+		isPurchased = LoadPropertie("IsPurchased", isPurchased);
+		isEquiped = LoadPropertie("IsEquiped", isEquiped);
+		currentFragments = LoadPropertie("CurrentFragments", currentFragments);
+		currentAdvancedLevel = LoadPropertie("AdvancedLevel", currentAdvancedLevel);
+		currentArmorHPLevel = LoadPropertie("ArmorHPLevel", currentArmorHPLevel);
+		currentSkillLevel = LoadPropertie("SkillLevel", currentSkillLevel);
+		currentPlayerHPLevel = LoadPropertie("PlayerHPLevel", currentPlayerHPLevel);
+	}
+}

@@ -12,7 +12,8 @@ namespace Tests
             Engine.LoadNow(Engine.BuildScenes[0], false);
             Assert.NotNull(Object.FindObjectOfType<OptimizeResolution>());
             var splash = Object.FindObjectOfType<SplashScreen>();
-            Assert.True(splash.enabled);
+            Assert.False(splash.enabled);
+            Assert.True(Engine.Until(() => splash.enabled, 100));
             Assert.True(Engine.Until(() => Object.FindObjectOfType<MessengerHelper>() != null, 1000));
             Engine.Frames(2);
             Assert.Null(Object.FindObjectOfType<SplashScreen>());

@@ -48,7 +48,7 @@ namespace UnityEngine
             Coroutines.All.Clear(); Invokes.All.Clear(); Errors.Clear();
             loadedScene = ""; loadedIndex = -1; BuildingScene = null; _deferAwake = 0;
             Time.Reset();
-            Resources.Forget(); PlayerPrefs.Forget();
+            Resources.Forget(); PlayerPrefs.Forget(); Localization.Forget();
             Application.quitRequested = false;
         }
 

@@ -10,13 +10,14 @@ using UnityEngine;
 
 namespace Host
 {
-    public static class SceneTable
+    public static partial class SceneTable
     {
         /// <summary>Classes named by the table that are not in the build.</summary>
         public static readonly SortedSet<string> Missing = new SortedSet<string>();
 
         public static void Register()
         {
+            Assembly.Load("Game");
             Engine.Scenes.Clear();
             Engine.BuildScenes.Clear();
             Add("Launch", Launch);
@@ -24,9 +25,19 @@ namespace Host
             Add("Loading", Loading);
             Add("Popup", Popup);
             Add("UI", UI);
+            AddLevelScenes();
         }
 
-        static void Add(string name, Action build)
+        // Each area's part of the table (SceneTable.<Area>.cs) fills in its screens and scenes.
+        static partial void AddLevelScenes();
+        static partial void PopupContent(GameObject root);
+        static partial void UIContent(GameObject root);
+        static partial void Area2Page(string page, GameObject go);
+        static partial void Area3Page(string page, GameObject go);
+        static partial void Area4Page(string page, GameObject go);
+        static partial void Area5Page(string page, GameObject go);
+
+        public static void Add(string name, Action build)
         {
             Engine.Scenes[name] = build;
             Engine.BuildScenes.Add(name);
@@ -77,8 +88,8 @@ namespace Host
         static void Managers()
         {
             foreach (var name in new[] { "GlobalSettingManager", "PluginController", "SocialController", "BatchManager",
-                "NetworkTime", "xData", "Audios", "MessengerHelper", "LoadManager" })
-                Make(name, null, name);
+                "NetworkTime", "xData", "Audios", "MessengerHelper", "belranex.Actions.LoadManager" })
+                Make(name.Split('.').Last(), null, name);
         }
 
         static void Loading()
@@ -93,15 +104,14 @@ namespace Host
         static void Popup()
         {
             var root = Make("Popup", null);
-            foreach (var name in new[] { "UIPopupManager", "UITipsManager", "CentralTips", "UIMaskCover" })
-                Make(name, root.transform, name);
+            PopupContent(root);
         }
 
         /// <summary>The pages that UIManager names, each on its own object under the manager.</summary>
         public static readonly string[] Pages =
         {
             "MainPage", "MapViewPage", "ChallengeViewPage", "CupViewPage", "MissionViewPage", "WarehouseViewPage",
-            "PrepareViewPage", "LotteryViewPage", "Lottery.LotteryRewardPage", "SweepViewPage", "PVPViewPage",
+            "PrepareViewPage", "Lottery.LotteryViewPage", "Lottery.LotteryRewardPage", "SweepViewPage", "PVPViewPage",
             "PVPMatchConfirmViewPage", "PVPRecordsPopPage", "PVPRedeemPopPage", "PVPRulesPopPage", "JidiViewPage",
             "JidiDefenseViewPage", "JidiUpgradeViewPage", "JidiMatchConfirmViewPage", "LeaderboardPopPage",
             "LeaderboardDetailInfo", "SettingViewPage", "FirstIAPPopup", "IAPDetailPage", "DailyRewardsViewPage",
@@ -112,14 +122,27 @@ namespace Host
         {
             var root = Make("UIManager", null);
             var manager = Script(root, "UIManager");
-            foreach (var page in Pages) Make(page.Split('.').Last(), root.transform, page);
+            foreach (var page in Pages)
+            {
+                var name = page.Split('.').Last();
+                var go = Make(name, root.transform, page);
+                Area2Page(name, go);
+                Area3Page(name, go);
+                Area4Page(name, go);
+                Area5Page(name, go);
+                go.SetActive(false);
+            }
+            UIContent(root);
             if (manager == null) return;
             Wire(manager, "WaitingMask", Make("WaitingMask", root.transform));
             Wire(manager, "PopMask", Make("PopMask", root.transform));
             var item = Script(Make("ItemView", root.transform), "ItemPopup");
             if (item != null) Wire(manager, "ItemView", item);
             var bar = Script(Make("TopBarItem", root.transform), "ShopBarItem");
-            if (bar != null) Wire(manager, "TopBarItem", bar);
+            if (bar == null) return;
+            Wire(manager, "TopBarItem", bar);
+            foreach (var f in new[] { "Cash", "Diamond", "Stamina", "ExpLabel" }) Wire(bar, f, Make(f, bar.transform, "UILabel"));
+            foreach (var f in new[] { "Exp", "ActionProgress" }) Wire(bar, f, Make(f, bar.transform, "UISlider"));
         }
     }
 }

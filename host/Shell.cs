@@ -14,6 +14,7 @@ namespace Host
         public Shell(TextWriter output)
         {
             _out = output;
+            GameServerStub.Start();
             SceneTable.Register();
         }
 
@@ -22,7 +23,7 @@ namespace Host
         {
             Engine.LoadNow(Engine.BuildScenes[0], false);
             bool up = Engine.Until(() => Application.loadedLevelName == "UI", maxFrames);
-            Engine.Frames(2);
+            Engine.Seconds(1f);
             return up;
         }
 

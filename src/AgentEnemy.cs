@@ -126,7 +126,7 @@ public class AgentEnemy : AgentAI
         this.EnemyComponet = GetComponent<EnemyComponet>();
         this.PartsStates = GetComponent<BossPartsStates>();
         TagBarManager = GetComponent<TagBarManager>();
-        TagBarManager.CanvasParent = GamingManager.Instance.UIManager.Gaming.transform;
+        if (TagBarManager) TagBarManager.CanvasParent = GamingManager.Instance.UIManager.Gaming.transform;
         this.ATC = GetComponent<AutoTrackingComponent>();
 
         HasInitializeTag = false;
@@ -410,7 +410,7 @@ public class AgentEnemy : AgentAI
 
             // isMelee is true for every projectile whose bullet name is not "Melee". Only those
             // projectiles get the hit zone's DamageModifier.
-            bool isMelee = !"Melee".Equals(projectile.ProjectileBulletName);
+            bool isMelee = !projectile.ProjectileBulletName.EndsWith("/Melee");
             if (isMelee && hitZone)
             {
                 dmg *= hitZone.DamageModifier;
@@ -658,7 +658,7 @@ public class AgentEnemy : AgentAI
             return;
         }
 
-        ((AgentPlayerAirJetFP)AgentPlayer.Player).OnResult(ressurrect: true);
+        ((AgentPlayerAirJetFP)AgentPlayer.Player).OnResult(isLastAttack: true);
         WaveManager.Instance.IsPlayerLastKill = true;
 
         //开始慢动作效果(小Camera的timeScale，第一视角武器的timescale还是1)

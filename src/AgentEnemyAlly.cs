@@ -6,6 +6,7 @@ public class AgentEnemyAlly : AgentEnemy {
 	protected override void Start()
 	{
 		ExplosionTargets = GetComponentsInChildren<HitZone>();
+		foreach (var zone in ExplosionTargets) zone.Init(this, this);
 	}
 	
 	protected override void DoRemoveEnemy()
@@ -47,6 +48,8 @@ public class AgentEnemyAlly : AgentEnemy {
 	
 	public override void ChangeToAiAttackState()
 	{
+		if(StateMachine == null)
+			return;
 		if(IsPresetEnemy)
 		{
 			StateMachine.changeState<EnemyThinkingState>();

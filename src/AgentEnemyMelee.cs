@@ -61,6 +61,8 @@ public class AgentEnemyMelee :  AgentEnemyAirJet {
 	
 	public override void ChangeToAiAttackState()
 	{
+		if(StateMachine == null)
+			return;
 		StateMachine.changeState<EnemyMeleeAttackState>();
 	}
 	

@@ -11,6 +11,7 @@ public class AgentEnemyPlayer : AgentEnemyAirJet
 	{
 
 		ExplosionTargets = GetComponentsInChildren<HitZone>();
+		foreach (var zone in ExplosionTargets) zone.Init(this, this);
 		MaxArmor = (AiComponet as EnemyPlayerComponet).MaxArmor;
 		CurrentArmor = MaxArmor;
 	}
@@ -121,6 +122,8 @@ public class AgentEnemyPlayer : AgentEnemyAirJet
 	public override void ChangeToAiAttackState()
 	{
 		// Preset enemies think before they attack.
+		if (StateMachine == null)
+			return;
 		if (AgentEnemy.IsPresetEnemy)
 			StateMachine.changeState<EnemyPlayerThinkingState>();
 		else

@@ -111,6 +111,7 @@ public class AgentHostage : AgentAI {
 		// Dictionary.Add throws if this GameObject is already registered, so each spawn needs a
 		// matching despawn first.
 		AgentUnits.Add(GameObject, this);
+		isInjured = false;
 		base.OnSpawned();
 	}
 
@@ -168,7 +169,7 @@ public class AgentHostage : AgentAI {
 			float damage = projectile.Damage;
 
 			// kill by "MELEE"
-			bool isMelee = "Melee".Equals(projectile.ProjectileBulletName);
+			bool isMelee = projectile.ProjectileBulletName.EndsWith("/Melee");
 			if (!isMelee)
 				damage *= hitZone.DamageModifier;
 
@@ -207,7 +208,7 @@ public class AgentHostage : AgentAI {
 		{
 			// The player hit tip shows only while the hostage survives the hit; a killing hit goes
 			// to the death branch instead.
-			if (inAttacker.AgentType == AgentType.Player)
+			if (inAttacker.AgentType == E_AgentType.Player)
 			{
 				UITipsManager.Instance.HitTips.SetTips(CentralTips.Type.HitTip, 0);
 			}
@@ -216,7 +217,7 @@ public class AgentHostage : AgentAI {
 		else
 		{
 			// Hostage被打死會扣錢
-			if(inAttacker.AgentType == AgentType.Player)
+			if(inAttacker.AgentType == E_AgentType.Player)
 			{
 				DEBUG.LogError("Minus 30% Cash From Player");
 				// A player kill takes 30% of the player's cash; a kill by any other agent costs

@@ -157,7 +157,7 @@ public class AgentPlayer : Agent
     {
         base.OnAgentTakeDamage();
         var v = CurrentHP/MaxHP;
-        if (v < 0.3 && PVPManager.Instance != null&&JidiManager.Instance != null)
+        if (v < 0.3 && PVPManager.Instance == null&&JidiManager.Instance == null)
         {
             ItemTipManager.Intance.showItem(2);
         }

@@ -89,8 +89,8 @@ public class AllyModelState : AbstractModelState {
 
 	protected override void OnHide() {
 		base.OnHide();
-		Ui.LblUnlockLevel.parent.TweenAlpha(false);
-		Ui.EqipMark.TweenAlpha(false);
+		Ui.LblUnlockLevel.parent._TweenAlpha(false);
+		Ui.EqipMark._TweenAlpha(false);
 	}
 
 	protected override void Refresh() {
@@ -102,26 +102,26 @@ public class AllyModelState : AbstractModelState {
 
 		Ui.LblUnlockLevel.text = Localization.Format("lb-Lv", Ally.UnlockLevel);
 
-		Ui.LblUnlockLevel.parent.TweenAlpha(_isLocked);
+		Ui.LblUnlockLevel.parent._TweenAlpha(_isLocked);
 
 		if (_isLocked || !Ally.IsPurchased) {
-			Ui.SecondDetail.UpgradeBtn.TweenAlpha(false);
-			Ui.SecondDetail.UpgradeValueLbl.TweenAlpha(false);
+			Ui.SecondDetail.UpgradeBtn._TweenAlpha(false);
+			Ui.SecondDetail.UpgradeValueLbl._TweenAlpha(false);
 		
-			Ui.ThirdDetail.UpgradeBtn.TweenAlpha(false);
-			Ui.ThirdDetail.UpgradeValueLbl.TweenAlpha(false);
+			Ui.ThirdDetail.UpgradeBtn._TweenAlpha(false);
+			Ui.ThirdDetail.UpgradeValueLbl._TweenAlpha(false);
 
-			Ui.FourthDetail.UpgradeBtn.TweenAlpha(false);
-			Ui.FourthDetail.UpgradeValueLbl.TweenAlpha(false);
+			Ui.FourthDetail.UpgradeBtn._TweenAlpha(false);
+			Ui.FourthDetail.UpgradeValueLbl._TweenAlpha(false);
 		} else {
-			Ui.SecondDetail.UpgradeBtn.TweenAlpha(true);
-			Ui.SecondDetail.UpgradeValueLbl.TweenAlpha(true);
+			Ui.SecondDetail.UpgradeBtn._TweenAlpha(true);
+			Ui.SecondDetail.UpgradeValueLbl._TweenAlpha(true);
 
-			Ui.ThirdDetail.UpgradeBtn.TweenAlpha(true);
-			Ui.ThirdDetail.UpgradeValueLbl.TweenAlpha(true);
+			Ui.ThirdDetail.UpgradeBtn._TweenAlpha(true);
+			Ui.ThirdDetail.UpgradeValueLbl._TweenAlpha(true);
 
-			Ui.FourthDetail.UpgradeBtn.TweenAlpha(true);
-			Ui.FourthDetail.UpgradeValueLbl.TweenAlpha(true);
+			Ui.FourthDetail.UpgradeBtn._TweenAlpha(true);
+			Ui.FourthDetail.UpgradeValueLbl._TweenAlpha(true);
 
 			// Red dot only while the stat is still at level 1 and the player level exceeds it,
 			// e.g. level 1 at player level 3 shows the dot, level 2 never does.
@@ -131,7 +131,7 @@ public class AllyModelState : AbstractModelState {
 		}
 
 		Ui.Evaluation.text = Ally.CurrentParam(AllyModel.Attributes.DPS).ToString("N0");
-		Ui.Evaluation.parent.TweenAlpha(true);
+		Ui.Evaluation.parent._TweenAlpha(true);
 
 		var upgradeAdvBtn = Ui.FragmentsProgress.transform.FindChild("Button");
 
@@ -200,7 +200,7 @@ public class AllyModelState : AbstractModelState {
 			new CompoDetailInfo.Format(getAllySkillFormat(), string.Empty),
 			Ally.SkillDescription);
 
-		Ui.EqipMark.TweenAlpha(Ally.IdxEquiped != 0);
+		Ui.EqipMark._TweenAlpha(Ally.IdxEquiped != 0);
 
 		// Broadcast after every widget is set so listeners read the refreshed values.
 		UIRoot.Broadcast("OnManualTrigger");
@@ -332,7 +332,6 @@ public class AllyModelState : AbstractModelState {
 				Refresh();
 				Ui.ModelsSlider.RefreshReddot();
 			} else {
-				NotEnoughFragment();
 				NotEnoughFragment();
 			}
 		}

@@ -239,6 +239,7 @@ public class ArmorModelState : AbstractModelState
         switch (this._currentUpgradeParam)
         {
             case ArmorModelState.ArmorParam.PlayerHp:
+                this.Armor.CurrentPlayerHPLevel++;
                 break;
             case ArmorModelState.ArmorParam.ArmorHp:
                 UIModelState.Instance.ThirdDetail.ShowEffect();

@@ -51,8 +51,8 @@ public class CameraController : UnityStandardAssets.Cameras.PivotBasedCameraRig
     }
     public float TiltMin
     {
-        // Min setters store the negated value, so callers pass a positive limit and the clamp
-        // range becomes -TurnMin..TurnMax.
+        // Min setters store the negated value, so callers pass the signed minimum (e.g. -45 is
+        // stored as 45) and the clamp range becomes -m_TiltMin..m_TiltMax, here -45..max.
         set { m_TiltMin = -value; }
     }
     public float TurnMax

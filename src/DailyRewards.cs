@@ -256,7 +256,7 @@ public class DailyRewards : MonoBehaviour
 		}
 	}
 
-	private void onApplicationPause(bool pause)
+	private void OnApplicationPause(bool pause)
 	{
 		if (!pause)
 		{

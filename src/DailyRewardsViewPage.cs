@@ -294,9 +294,9 @@ public class DailyRewardsViewPage : BaseViewPage
                     if (todayData.ItemKey.Equals("Fragment"))
                     {
 
-                        // Fragment rewards rotate by month: with MonthRecord 13, (13 + 1) % 14 =
-                        // 0. Item types 0 and 1 both credit guns.
-                        int month = (MonthRecord + 1) % 14;
+                        // Fragment rewards rotate by month through the pool the calendar shows
+                        // (1 to 14, as DailyRewardItem). Item types 0 and 1 both credit guns.
+                        int month = MonthRecord % 14 + 1;
                         var monthData = ItemsDataBase.Instance.GetMonthRewardByMonthId(month);
                         if (monthData.ItemType == 0)
                             ItemsDataBase.Instance.GetGunByID(monthData.ItemKey).CurrentFragments += todayData.RewardAmount * multi;

@@ -65,7 +65,7 @@ public class DamageableComponent : MonoBehaviour, IHitZoneOwner
         {
             float num = projectile.Damage;
             // Melee projectiles skip the hit-zone modifier.
-            bool flag = !"Melee".Equals(projectile.ProjectileBulletName);
+            bool flag = !projectile.ProjectileBulletName.EndsWith("/Melee");
             if (flag)
             {
                 num *= hitZone.DamageModifier;

@@ -140,7 +140,7 @@ public partial class ElevatorLevelManager : MonoBehaviour
             Random.seed = System.DateTime.Now.Millisecond;
             for (int k = 0; k < levelLength[chapterNow - 1] && curLength >= 0; curLength--, ++k)
             {
-                int rand = Random.Range(0, curLength);
+                int rand = Random.Range(0, curLength + 1);
                 mapList.Add(maplistrule[rand]);
                 // Removing a pick stops the same map from being chosen twice in one run.
                 maplistrule.RemoveAt(rand);

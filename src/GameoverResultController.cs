@@ -7,14 +7,13 @@ using DG.Tweening;
 /// Shows the stage result once its CanvasGroup has faded in fully, and sends the stage outcome to
 /// the server.
 /// </summary>
-public class GameoverResultController : MonoBehaviour
+public class GameoverResultController : GameResultController
 {
     public Text EnemiesKilled;
     public Text Combo;
     public Text Expr;
     public Text RewardCoin;
     public Text TotalScore;
-    public DropResultController DropResultController;
 
     CanvasGroup canvasgp;
     bool canDoTween = true;
@@ -43,7 +42,7 @@ public class GameoverResultController : MonoBehaviour
 
     void SetResulData()
     {
-        DataCollector score = DataCollector.Query(DataType.Score);
+        Data score = DataCollector.Query(DataType.Score);
         // Shows only the score earned this stage: the running total minus the total saved when the
         // stage began, e.g. 12500 - 9000 = 3500.
         var totalScore = score.Value - GamingManager.Instance.OriginalTotalScore;

@@ -74,6 +74,8 @@ public class ItemModelState : AbstractModelState {
     }
 
     protected override void OnUpgrade() { }
+    public override void Equip(bool isEquiped, AllySlot slot = AllySlot.Null) { }
+    public override void Upgrade(int buttonId) { }
     protected override void OnPurchase() {
         UIModelState.Instance.FourthDetail.ShowEffect();
         // Each purchase adds exactly one to the local stock, then Refresh redraws the counts.

@@ -49,7 +49,7 @@ public class JidiMatchConfirmViewPage : BasePrimaryViewPage
 
     public void OnBtnBackClick()
     {
-        UIManager.Instance.TranslatePage(this, UIManager.Instance.PVPViewPage);
+        UIManager.Instance.TranslatePage(this, UIManager.Instance.JidiViewPage);
     }
     public void OnStartBtnClick()
     {
@@ -62,7 +62,7 @@ public class JidiMatchConfirmViewPage : BasePrimaryViewPage
     public void OnSearchBtnClick()
     {
         UIManager.Instance.WaitingBegin();
-        NetManager.Instance.getPvpAgainstPlayers(currentUserInfo.id, currentUserInfo.score, string.Empty, currentUserInfo.pvpGroup, GetPvpPlayerCallback);
+        NetManager.Instance.getJidiAgainstPlayers(currentUserInfo.id, currentUserInfo.score, string.Empty, currentUserInfo.pvpGroup, GetPvpPlayerCallback);
     }
 
     public void GetPvpPlayerCallback(WWW www)
@@ -75,14 +75,14 @@ public class JidiMatchConfirmViewPage : BasePrimaryViewPage
         else
         {
             ResponseObj responseObj = JsonMapper.ToObject<ResponseObj>(www.text);
-            // Only status 1 replaces the opponent. The first entry returned becomes the global
-            // opponent and is shown.
+            // Only status 1 replaces the opponent. The first base returned becomes the raid target
+            // and its owner is shown.
             if (responseObj.status == 1)
             {
                 string dataHex = responseObj.content;
-                List<PVPPlayer> tmp = JsonMapper.ToObject<List<PVPPlayer>>(dataHex);
-                GlobalSettingManager.Instance.PvpPlayer = tmp[0];
-                ShowPlayerInfo(currentUserInfo, tmp[0]);
+                List<JidiServerData> tmp = JsonMapper.ToObject<List<JidiServerData>>(dataHex);
+                GlobalSettingManager.Instance.JidiAgainst = tmp[0];
+                ShowPlayerInfo(currentUserInfo, tmp[0].playerInfo);
             }
         }
     }

@@ -197,6 +197,7 @@ public class JidiViewPage : BasePrimaryViewPage
             {
                 return JidiManager.Instance != null && JidiManager.Instance.CanBeginJidi;
             };
+            UIManager.Instance.JidiMatchConfirmViewPage.ShowPlayerInfo(CurrentUserInfo, jidiAgainsts[0].playerInfo);
             UIManager.Instance.TranslatePage(this, UIManager.Instance.JidiMatchConfirmViewPage);
         }
     }

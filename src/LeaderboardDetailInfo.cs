@@ -96,7 +96,6 @@ public class LeaderboardDetailInfo : BaseViewPage
                 Model.SetModel(_currentModel);
                 Model.ShowSpecified();
             }
-            go.SetActive(true);
         }
         else
         {

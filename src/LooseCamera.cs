@@ -65,6 +65,8 @@ public class LooseCamera : MonoBehaviour {
     }
     public void OnReviveClick()
     {
+        // A revive withdraws the pending 5 second loss.
+        CancelInvoke("OnCancelClick");
         Target.transform.DOKill();
         Revive.SetActive(false);
         ItemModel[] items = ItemsDataBase.Instance.GetAllItems();

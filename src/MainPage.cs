@@ -90,7 +90,7 @@ public class MainPage : BasePrimaryViewPage
         {
             if (!GameManager.IsGuiding && !GameManager.RemoveAds)
 			{
-				PluginController.Instance.ShowInterstitial();
+				PluginController.Instance.ShowInterstitial(true);
 			}
 
             _hasShowLauchAd = true;

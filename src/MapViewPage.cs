@@ -544,13 +544,13 @@ public class MapViewPage : BasePrimaryViewPage
 		MapLevelList.Reposition();
 		MapLevelScrollView.ResetPosition();
 
-		// The first item links to the second and the last to the one before it. Middle items get
-		// null.
+		// The first item links to the second (null when it is alone) and the last to the one
+		// before it. Middle items get null.
 		for (int i = 0; i < _maps.Count; i++)
 		{
 			if (i == 0)
 			{
-				_maps[i].CenterOn.Init(_maps[i + 1].CenterOn);
+				_maps[i].CenterOn.Init(_maps.Count > 1 ? _maps[i + 1].CenterOn : null);
 			}
 			else if (i == _maps.Count - 1)
 			{

@@ -188,8 +188,10 @@ public class NetworkTime : MonoBehaviour
 				internetTime = val;
 				localTime = DateTime.UtcNow;
 				DEBUG.LogWithTag("NetworkTime", string.Format("Time got from url({0}): {1} -> {2}", url, original, val));
-				// Any later reply that parses overwrites the stored pair.
+				// Any later reply that parses overwrites the stored pair; each runs the callbacks
+				// queued so far.
 				tick ++;
+				OnCallback();
 				yield break;
 			}
 			else

@@ -30,7 +30,7 @@ public class PVPPlayerController : PlayerController
         CachePlayer();
 
         PlayerStateMonitor.OnPlayerStateChanged += OnPlayerStateChanged;
-        _instance = this;
+        Instance = this;
     }
 
     protected override GameObject DrawPlayer()
@@ -58,11 +58,11 @@ public class PVPPlayerController : PlayerController
     /// </summary>
     protected override void ChangeAim(PlayerState previous)
     {
-        if (previous == PlayerState.Running || previous == PlayerState.Undefined)
+        if (previous == PlayerState.Running || previous == PlayerState.Default)
         {
             CachePlayer();
         }
-        if (previous == PlayerState.Undefined)
+        if (previous == PlayerState.Default)
         {
             return;
         }

@@ -155,36 +155,37 @@ public class PlayerPositionController : MonoBehaviour
         // Disabled here so the agent stays still until StartNavMesh sets a new destination.
         this.NavMeshAgent.enabled = false;
         var move = this._moveQ.Dequeue();
+        bool moved = false;
         switch (move.Direction)
         {
             case Direction.Left:
-                // The queue is only drained when the point changes, so a refused move leaves
-                // _isPlayerMoving true.
-                if (LevelManager.Instance.DoPreviousPoint())
+                if (moved = LevelManager.Instance.DoPreviousPoint())
                 {
                     this.SearchPath();
                 }
                 break;
             case Direction.Right:
-                if (LevelManager.Instance.DoNextPoint())
+                if (moved = LevelManager.Instance.DoNextPoint())
                 {
                     this.SearchPath();
                 }
                 break;
             case Direction.Front:
 				
-                if (LevelManager.Instance.DoFrontPoint())
+                if (moved = LevelManager.Instance.DoFrontPoint())
                 {
 					this.MoveForward(move.MoveCallbackMsg);
 				}
                 break;
             case Direction.Back:
-                if (LevelManager.Instance.DoBackPoint())
+                if (moved = LevelManager.Instance.DoBackPoint())
                 {
                     this.MoveForward(move.MoveCallbackMsg);
                 }
                 break;
         }
+        // A refused move (no point that way) frees the queue for the next one.
+        if (!moved) { this._isPlayerMoving = false; this._lastDirection = Direction.Null; }
     }
     void OnMoveForward(string msg, string param)
     {

@@ -37,6 +37,8 @@ public class ServerData
 		set
 		{
 			UserRanking = value;
+			// The player's own ranking, as RankingItem reads it.
+			Ranking.Instance = value;
 		}
 	}
 

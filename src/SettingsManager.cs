@@ -33,7 +33,7 @@ public class SettingsManager<TSettings, TId> where TSettings : SettingsT<TId> wh
 		{
 			if (settings != null)
 			{
-				manager._objects[settings.IDToString()] = settings;
+				manager._objects[settings.IDToString] = settings;
 			}
 		}
 		DEBUG.LogWithTag("Settings", string.Format("{0}: {1} assets from {2}", categoryType, manager._objects.Count, assetPath));
@@ -62,7 +62,7 @@ public class SettingsManager<TSettings, TId> where TSettings : SettingsT<TId> wh
 		var all = _objects.Values.Where(s => filter == null || filter(s));
 		if (sorted)
 		{
-			all = all.OrderBy(s => s.IDToString(), StringComparer.Ordinal);
+			all = all.OrderBy(s => s.IDToString, StringComparer.Ordinal);
 		}
 		return all.ToArray();
 	}

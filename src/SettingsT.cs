@@ -22,8 +22,8 @@ public abstract class SettingsT<TID> : ScriptableObject where TID : BaseSettings
 	/// <summary>
 	/// The ID as text; the asset name while no ID is set.
 	/// </summary>
-	public string IDToString()
+	public string IDToString
 	{
-		return ID != null ? ID.ToString() : Name;
+		get { return ID != null ? ID.ToString() : Name; }
 	}
 }

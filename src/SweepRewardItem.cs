@@ -78,8 +78,8 @@ public class SweepRewardItem : MonoBehaviour {
                             if(ItemsDataBase.Instance.GetItem(RewardItems[i].Icon) != null)
                                 ItemsDataBase.Instance.GetItem(RewardItems[i].Icon).ItemsStock += RewardItems[i].Max;
 						break;
-                    case ItemTypes.Gun:
-                    case ItemTypes.SecondaryGun:
+                    case ItemTypes.PrimaryWeapon:
+                    case ItemTypes.SecondaryWeapon:
 						ItemsDataBase.Instance.GetGunByID(RewardItems[i].ItemKey).CurrentFragments += RewardItems[i].Max;
 						break;
 					case ItemTypes.Ally:

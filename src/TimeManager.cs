@@ -77,7 +77,7 @@ public class TimeManager : MonoBehaviour
 		}
 	}
 
-	public static float DeltaTime(bool affectedBySlomo)
+	public static float DeltaTime(bool affectedBySlomo = false)
 	{
 		if (affectedBySlomo && Instance != null)
 		{

@@ -91,7 +91,7 @@ public class TweenLong : UITweener
 		comp.to = targetNum;
 
 		//根据每秒money回滚的速度和差量，来算实际的动画长度
-		float tempDuration = speedPerSecond == 0 ? 0 : Mathf.Abs((float)((comp.to - comp.from) / speedPerSecond));
+		float tempDuration = speedPerSecond == 0 ? 0 : Mathf.Abs((float)(comp.to - comp.from) / speedPerSecond);
 		tempDuration = Mathf.Min(tempDuration, 2f);
 		comp.duration = tempDuration;
 

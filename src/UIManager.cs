@@ -34,10 +34,6 @@ public partial class UIManager : MonoBehaviour
 
     private void Start()
     {
-        foreach (var page in GetComponentsInChildren<BaseViewPage>(true))
-        {
-            page.gameObject.SetActive(false);
-        }
         if (WaitingMask) WaitingMask.SetActive(false);
         if (PopMask) PopMask.SetActive(false);
         BaseViewPage start = null;

@@ -3,7 +3,7 @@ public enum UIMsg
     /// <summary>
     /// GamingPlayerArmorRestore jumps to 51. The members before it run 1 to 7.
     /// </summary>
-    Default = 0,
+    None = 0,
     GamingCurrentWeaponIndex = 1,
     GamingWeaponAmmo,
     GamingPlayerHP,

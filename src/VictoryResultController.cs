@@ -5,7 +5,7 @@ using Assets._Assets_.Scripts.Server;
 using LitJson;
 using UnityEngine.UI;
 
-public class VictoryResultController : MonoBehaviour
+public class VictoryResultController : GameResultController
 {
     public StarResultController[] stars;
     public MissionResultController[] missions;
@@ -18,7 +18,6 @@ public class VictoryResultController : MonoBehaviour
     public Text Expr;
     public Text Combo;
     public Text TotalScore;
-    public DropResultController DropResultController;
 
     private bool _canDoTween = true;
     private bool _uploadSucceed = false;

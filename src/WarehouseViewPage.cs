@@ -12,8 +12,7 @@ public class WarehouseViewPage : BasePrimaryViewPage
 
     public int FromIndex { get; set; }
     /// <summary>
-    /// Writing this also pushes the value to ModelStateManager, so the two stay in step. Writing
-    /// the _setIndex field directly, as OnBtnBackClick does, skips that.
+    /// Writing this also pushes the value to ModelStateManager, so the two stay in step.
     /// </summary>
     public int SetIndex
     {
@@ -174,7 +173,7 @@ public class WarehouseViewPage : BasePrimaryViewPage
 
     /// <summary>
     /// FromIndex picks the return page: 0 prepare, 1 main, 2 challenge. Any other value leaves the
-    /// page in place. _setIndex is reset without going through the property.
+    /// page in place. The set index is reset, in ModelStateManager too.
     /// </summary>
     public void OnBtnBackClick()
     {
@@ -190,6 +189,6 @@ public class WarehouseViewPage : BasePrimaryViewPage
                 UIManager.Instance.TranslatePage(this, UIManager.Instance.ChallengeViewPage);
                 break;
         }
-        _setIndex = -1;
+        SetIndex = -1;
     }
 }

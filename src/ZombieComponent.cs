@@ -37,20 +37,20 @@ public class ZombieComponent : EnemyComponet
                             // ally.
                             if (component.CurrentFortification != null && !component.CurrentFortification.IsDestroyed)
                             {
-                                component.CurrentFortification.OnHitZoneMeleeDamage(damageData, null);
+                                component.CurrentFortification.OnHitZoneMeleeDamage(null, damageData);
                             }
                             else
                             {
                                 // Player hits go to the static AgentPlayer.Player rather than to
                                 // the target instance.
-                                AgentPlayer.Player.OnMeleeHit(null, damageData, E_BodyPart.Body, isSelf: false);
+                                AgentPlayer.Player.OnMeleeHit(null, damageData, E_BodyPart.Body, bodyPartDestroyed: false);
                             }
                         }
                         else if (component.CurrentAttackTarget is AgentAlly)
                         {
                             if (component.CurrentFortification != null && !component.CurrentFortification.IsDestroyed)
                             {
-                                component.CurrentFortification.OnHitZoneMeleeDamage(damageData, null);
+                                component.CurrentFortification.OnHitZoneMeleeDamage(null, damageData);
                             }
                             else
                             {
@@ -59,8 +59,7 @@ public class ZombieComponent : EnemyComponet
                         }
                         else if (component.CurrentAttackTarget is AgentSurvivor)
                         {
-                            // Survivors are hit directly, ignoring fortifications, with the
-                            // arguments in the other order.
+                            // Survivors are hit directly, ignoring fortifications.
                             component.CurrentAttackTarget.OnHitZoneMeleeDamage(null, damageData);
                         }
                         break;

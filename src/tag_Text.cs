@@ -68,10 +68,9 @@ public class tag_Text : bl_Text
         FillArmor.gameObject.SetActive(false);
         FillHp.gameObject.SetActive(true);
 
-        Slider.fillRect = FillHp;
-
         if (Slider != null)
         {
+            Slider.fillRect = FillHp;
             // Any running tween is killed so an older animation can't overwrite the new value; a
             // Duration of zero or less sets it instantly.
             Slider.DOKill();
@@ -94,10 +93,9 @@ public class tag_Text : bl_Text
         FillHp.gameObject.SetActive(false);
         FillArmor.gameObject.SetActive(true);
 
-        Slider.fillRect = FillArmor;
-        
         if (Slider != null)
         {
+            Slider.fillRect = FillArmor;
             // Same rule as ChangeHp: the old tween is killed, and a Duration of zero or less sets
             // the value instantly.
             Slider.DOKill();

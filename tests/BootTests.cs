@@ -6,17 +6,21 @@ namespace Tests
     public class BootTests
     {
         [Fact]
-        public void LaunchShowsTheSplashThenLoadsTheManagersScene()
+        public void LaunchGoesFromSceneZeroThroughLoadingToTheMainPage()
         {
             TestGame.New();
             Engine.LoadNow(Engine.BuildScenes[0], false);
-            Assert.NotNull(Object.FindObjectOfType<OptimizeResolution>());
             var splash = Object.FindObjectOfType<SplashScreen>();
             Assert.False(splash.enabled);
             Assert.True(Engine.Until(() => splash.enabled, 100));
-            Assert.True(Engine.Until(() => Object.FindObjectOfType<MessengerHelper>() != null, 1000));
-            Engine.Frames(2);
+            Assert.True(Engine.Until(() => Application.loadedLevelName == "Loading", 1000));
             Assert.Null(Object.FindObjectOfType<SplashScreen>());
+            Assert.NotNull(Object.FindObjectOfType<GlobalSettingManager>());
+            Assert.True(Engine.Until(() => Application.loadedLevelName == "UI", 1000));
+            Engine.Seconds(1f);
+            Assert.Null(Object.FindObjectOfType<LoadingSceneManager>());
+            Assert.True(UIManager.Instance.MainPage.gameObject.activeSelf);
+            Assert.Same(UIManager.Instance.MainPage, UIManager.Instance.CurrentViewPage);
             Assert.Empty(Engine.Errors);
         }
     }

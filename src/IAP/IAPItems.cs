@@ -267,7 +267,7 @@ namespace IAP
 		    #endif
         }
 
-        protected virtual void Destroy()
+        protected virtual void OnDestroy()
         {
             IAPInitialize.OnReady -= OnReady;
         }

@@ -87,7 +87,7 @@ namespace Lottery
                     UIManager.Instance.LotteryRewardPage.Open(type, tenfoldValue);
 
                     // Statistics and the daily mission count each draw, so a ten-draw adds 10.
-                    var dataType = type == Type.Gold ? DataType.BuyDiamondGunCount : DataType.BuyNormalGunCount;
+                    var dataType = type == Type.Gold ? DataType.LotteryGold : DataType.LotterySilver;
                     DataCollector.Collect(dataType, count);
                     MissionController.Instance.Collect(MissionController.MissionGroup.Daily, MissionController.MissionName.LuckyDraw, count);
                 };

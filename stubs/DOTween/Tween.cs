@@ -10,6 +10,8 @@ namespace DG.Tweening
     {
         public object id;
         public object target;
+        /// <summary>Speed of this tween on top of the global time.</summary>
+        public float timeScale = 1f;
 
         internal float duration, delay;
         internal Ease ease = Ease.OutQuad;
@@ -40,6 +42,7 @@ namespace DG.Tweening
         internal void Advance(float dt)
         {
             if (!active || !playing || complete) return;
+            dt *= timeScale;
             if (!delayDone)
             {
                 delayElapsed += dt;

@@ -72,7 +72,8 @@ namespace Prime31.StateKit
             _currentState.end();
             _currentState = _states[typeof(R)];
             _currentState.begin();
-            return (R)_currentState;
+            // begin may already have changed to another state; then this gives null.
+            return _currentState as R;
         }
     }
 }

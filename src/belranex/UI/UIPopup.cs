@@ -598,7 +598,7 @@ namespace belranex.UI
             });
         }
 
-        public static void ShowAlert(string msg, Action<UIPopupResult> callback, string title = null)
+        public static void ShowAlert(string msg, Action<UIPopupResult> callback = null, string title = null)
         {
             taskQueue.Enqueue(new Task
             {
@@ -613,7 +613,7 @@ namespace belranex.UI
         /// Alert, Message and ActivityIndicator are logged and not queued. Every other type,
         /// Undefined included, is queued.
         /// </summary>
-        public static void ShowCustomized(Type type, string msg, Action<UIPopupResult> callback, string title = null)
+        public static void ShowCustomized(Type type, string msg, Action<UIPopupResult> callback = null, string title = null)
         {
             switch (type)
             {

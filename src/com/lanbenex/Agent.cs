@@ -245,7 +245,7 @@ namespace com.lanbenex
             var bullet_damage = projectile.Damage;
             // "Melee" projectiles skip the zone modifier. Others scale by it: 50 damage with
             // modifier 2 deals 100.
-            bool isSingleRountHit = !"Melee".Equals(projectile.ProjectileBulletName);
+            bool isSingleRountHit = !projectile.ProjectileBulletName.EndsWith("/Melee");
             if (isSingleRountHit && hitZone != null)
             {
                 bullet_damage *= hitZone.DamageModifier;

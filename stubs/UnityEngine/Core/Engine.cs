@@ -60,6 +60,12 @@ namespace UnityEngine
                 var t = a.GetType(name, false);
                 if (t != null) return t;
             }
+            foreach (var a in AppDomain.CurrentDomain.GetAssemblies())
+            {
+                if (a.IsDynamic || a.GetName().Name.StartsWith("System") || a.GetName().Name.StartsWith("Microsoft")) continue;
+                var t = a.GetTypes().FirstOrDefault(x => x.Name == name && typeof(Object).IsAssignableFrom(x));
+                if (t != null) return t;
+            }
             return null;
         }
 

@@ -1,0 +1,6 @@
+/// <summary>
+/// Weapons of a battle ally, built from its AllySetting like an enemy's.
+/// </summary>
+public class AllyWeaponController : EnemyWeaponController
+{
+}

@@ -1,0 +1,60 @@
+using UnityEngine;
+
+/// <summary>
+/// Attack with the weapon order of the enemy's setting: each weapon fires its AttackCounts shots,
+/// one per attack frequency, then the weapon changes; after the last weapon of the order the state
+/// leaves for thinking.
+/// </summary>
+public class EnemyAttackState : AIAttackState
+{
+    protected EnemyWeaponController _ewc;
+
+    public EnemyAttackState()
+    {
+    }
+
+    public override void onInitialized()
+    {
+        base.onInitialized();
+        _ewc = _context.GetComponent<EnemyWeaponController>();
+    }
+
+    public override void update(float deltaTime)
+    {
+        if (CanExit)
+        {
+            PrepareToExitThisStatus(deltaTime);
+            return;
+        }
+        // Waits for a target to aim at and for the weapons to be loaded.
+        if (!AimAtTarget() || _ewc == null || !_ewc.IsReady)
+        {
+            return;
+        }
+        if (NextAllowedFireTime < TimeManager.GameTime)
+        {
+            if (AttackCount < _ewc.CurrentAttackCount())
+            {
+                _context.AiComponet.StartForceFire(attackPosition);
+                NextAllowedFireTime = TimeManager.GameTime + _context.AiComponet.AISetting.CurrentAttackFrequency;
+                AttackCount++;
+            }
+            else
+            {
+                _context.AiComponet.StopForceFire();
+                if (_ewc.IsLastWeapon())
+                {
+                    _ewc.ChangeWeapon();
+                    CanExit = true;
+                }
+                else
+                {
+                    // The next weapon of the order gets its own preparation time.
+                    _ewc.ChangeWeapon();
+                    AttackCount = 0;
+                    NextAllowedFireTime = TimeManager.GameTime + _context.AiComponet.AISetting.AttackPreparation;
+                }
+            }
+        }
+    }
+}

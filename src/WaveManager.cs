@@ -1,0 +1,201 @@
+using System.Collections;
+using System.Collections.Generic;
+using GameDataEditor;
+using PathologicalGames;
+using UnityEngine;
+
+/// <summary>
+/// Runs the waves of the level's WavesSettings: each wave's spawns are spread over its spawn
+/// duration (AI units from the pool at their first point, events broadcast by name), the next
+/// wave starts WaveEndDuration after the last enemy is gone. The level is won by the kill that
+/// meets its target (all waves cleared, or a kill count set by a wave event): that enemy gets the
+/// last-kill camera, then "GameWin" is broadcast.
+/// </summary>
+public class WaveManager : MonoBehaviour
+{
+	/// <summary>
+	/// Wave events; each name is also the message broadcast with (callback message, parameter).
+	/// </summary>
+	public enum WaveEvent
+	{
+		KillEnemiesCounted,
+		TimeLimited,
+		KillMarkedEnemiesCounted,
+		DropRope,
+		PullRope,
+		Reinforcement,
+		PlayerMoveForward,
+		HelicopterCrashed,
+	}
+
+	public static WaveManager Instance { get; private set; }
+
+	/// <summary>
+	/// True from the kill that completes the level.
+	/// </summary>
+	public bool IsLastEnemy { get; private set; }
+	public bool IsPlayerLastKill { get; set; }
+	public int CurrentWaveIndex { get; set; }
+	public bool IsRopePulled { get; set; }
+	/// <summary>
+	/// While set, AI spawns are skipped (a rope drop with no helicopter, a rope never pulled).
+	/// </summary>
+	public bool IsSkipAi { get; set; }
+
+	private WaveModel[] _waves = new WaveModel[0];
+	private bool _lastWaveSpawned;
+	private int _levelTarget = -1;
+	private WaveEvent _levelTargetType;
+
+	void Awake()
+	{
+		Instance = this;
+		// A negative count marks a new level; the first kill sets it to 1.
+		AgentEnemy.EnemiesKilledCount = -1;
+		AgentEnemy.MarkedEnemiesKilledCount = 0;
+	}
+
+	void Start()
+	{
+		WavesSettings settings = WavesSettingsManager.Construct().Get(LevelManager.Instance.WaveID);
+		if (settings != null && settings.Waves != null)
+		{
+			_waves = settings.Waves;
+		}
+		AgentEnemy.OnEnemyDead += OnEnemyDead;
+		StartCoroutine(RunWaves());
+	}
+
+	void OnDestroy()
+	{
+		AgentEnemy.OnEnemyDead -= OnEnemyDead;
+		if (Instance == this)
+		{
+			Instance = null;
+		}
+	}
+
+	IEnumerator RunWaves()
+	{
+		while (CurrentWaveIndex < _waves.Length)
+		{
+			WaveModel wave = _waves[CurrentWaveIndex];
+			if (UITipsManager.Instance)
+			{
+				UITipsManager.Instance.WaveTips.SetTips(CentralTips.Type.WaveTip, CurrentWaveIndex + 1);
+			}
+			SpawnModel[] spawns = wave.Spawns ?? new SpawnModel[0];
+			float interval = spawns.Length > 0 ? wave.WaveSpawnDuration / spawns.Length : 0f;
+			for (int i = 0; i < spawns.Length; i++)
+			{
+				spawns[i].WaveLevel = wave.WaveLevel;
+				Spawn(spawns[i]);
+				if (interval > 0f)
+				{
+					yield return new WaitForSeconds(interval);
+				}
+			}
+			_lastWaveSpawned = CurrentWaveIndex >= _waves.Length - 1;
+			while (AgentEnemy.AgentEnemies.Count > 0)
+			{
+				yield return null;
+			}
+			yield return new WaitForSeconds(wave.WaveEndDuration);
+			CurrentWaveIndex++;
+		}
+	}
+
+	void Spawn(SpawnModel spawn)
+	{
+		string point = spawn.Points != null && spawn.Points.Length > 0 ? spawn.Points[0] : string.Empty;
+		if (spawn.Type == E_SpawnType.Event)
+		{
+			Messenger.Broadcast<string, string>(spawn.ID, spawn.ID, point);
+			return;
+		}
+		if (IsSkipAi)
+		{
+			return;
+		}
+
+		AISetting setting = SettingOf(spawn);
+		if (!PoolManager.Pools.ContainsKey("POOL_WILL_DESTROY"))
+		{
+			PoolManager.Pools.Create("POOL_WILL_DESTROY");
+		}
+		Transform spawnPoint = LevelManager.Instance.GetEnemyControlPoint(point).transform;
+		Transform unit = PoolManager.Pools["POOL_WILL_DESTROY"].Spawn(ResourceManager.Load<Transform>(setting.PrefabPath), spawnPoint.position, spawnPoint.rotation);
+		AIComponent ai = unit.GetComponent<AIComponent>();
+		ai.AISetting = setting;
+		EnemyComponet enemy = ai as EnemyComponet;
+		if (enemy != null)
+		{
+			enemy.AttackPoints = spawn.Points;
+		}
+	}
+
+	/// <summary>
+	/// The unit's settings at the spawn's level: zombies by their data key, other units from the
+	/// item database.
+	/// </summary>
+	static AISetting SettingOf(SpawnModel spawn)
+	{
+		Dictionary<string, object> row;
+		ZombieSetting zombie;
+		if (GDEDataManager.Get(spawn.ID, out row) && "Zombie".Equals(row["_gdeSchema"])
+			&& GDEDataManager.DataDictionary.TryGetCustom(spawn.ID, out zombie))
+		{
+			zombie.Level = spawn.Level > 0 ? spawn.Level : spawn.WaveLevel;
+			zombie.Marked = spawn.Mark > 0;
+			return zombie;
+		}
+		return ItemsDataBase.Instance.GetAIData(spawn.ID);
+	}
+
+	/// <summary>
+	/// Set by wave events: a kill count, a count of marked kills, or a time limit in seconds after
+	/// which the level is lost.
+	/// </summary>
+	public void SetLevelTarget(int value, WaveEvent type)
+	{
+		_levelTarget = value;
+		_levelTargetType = type;
+		if (type == WaveEvent.TimeLimited)
+		{
+			StartCoroutine(TimeLimit(value));
+		}
+	}
+
+	IEnumerator TimeLimit(int seconds)
+	{
+		yield return new WaitForSeconds(seconds);
+		if (!IsLastEnemy && !GameManager.IsGameOver)
+		{
+			GameManager.IsGameOver = true;
+			Messenger.Broadcast("PlayerDying");
+		}
+	}
+
+	bool IsLevelTargetMet()
+	{
+		if (_levelTarget >= 0 && _levelTargetType == WaveEvent.KillEnemiesCounted)
+		{
+			return AgentEnemy.EnemiesKilledCount >= _levelTarget;
+		}
+		if (_levelTarget >= 0 && _levelTargetType == WaveEvent.KillMarkedEnemiesCounted)
+		{
+			return AgentEnemy.MarkedEnemiesKilledCount >= _levelTarget;
+		}
+		return _lastWaveSpawned && AgentEnemy.AgentEnemies.Count == 0;
+	}
+
+	void OnEnemyDead(AgentEnemy enemy)
+	{
+		if (IsLastEnemy || GameManager.IsGameOver || !IsLevelTargetMet())
+		{
+			return;
+		}
+		IsLastEnemy = true;
+		enemy.FocusOn(() => Messenger.Broadcast("GameWin"));
+	}
+}

@@ -1,0 +1,7 @@
+namespace com.belranex.unity
+{
+    public enum DeviceLevel
+    {
+        Normal,
+    }
+}

@@ -8,6 +8,7 @@ namespace Tests
         [Fact]
         public void LaunchGoesFromSceneZeroThroughLoadingToTheMainPage()
         {
+            if (TestGame.Isolated()) return;
             TestGame.New();
             Engine.LoadNow(Engine.BuildScenes[0], false);
             var splash = Object.FindObjectOfType<SplashScreen>();
@@ -21,6 +22,14 @@ namespace Tests
             Assert.Null(Object.FindObjectOfType<LoadingSceneManager>());
             Assert.True(UIManager.Instance.MainPage.gameObject.activeSelf);
             Assert.Same(UIManager.Instance.MainPage, UIManager.Instance.CurrentViewPage);
+            Assert.Empty(Engine.Errors);
+        }
+
+        [Fact]
+        public void ASecondStartBootsAgain()
+        {
+            if (TestGame.Isolated()) return;
+            TestGame.Booted();
             Assert.Empty(Engine.Errors);
         }
     }

@@ -1,6 +1,14 @@
-// Starts the game as the host does, on a fresh data folder, for each test.
+// Starts the game as the host does, for each test on a fresh data folder and with the game's
+// classes loaded anew, so that no static state of one test reaches the next, as for a new run.
 using System;
+using System.Diagnostics;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using System.Runtime.ExceptionServices;
+using System.Runtime.Loader;
 using Host;
 using UnityEngine;
 
@@ -10,13 +18,67 @@ namespace Tests
 {
     public static class TestGame
     {
+        /// <summary>
+        /// Call first in a test: outside, it runs the calling test again with the game, the
+        /// stand-ins and the host loaded anew, and returns true (the test is done); inside, false.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static bool Isolated()
+        {
+            if (AssemblyLoadContext.GetLoadContext(typeof(TestGame).Assembly) != AssemblyLoadContext.Default) return false;
+            var caller = new StackFrame(1).GetMethod();
+            var context = new FreshContext();
+            try
+            {
+                var type = context.LoadFromAssemblyName(typeof(TestGame).Assembly.GetName()).GetType(caller.DeclaringType.FullName);
+                var test = type.GetMethod(caller.Name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+                Environment.SetEnvironmentVariable("GAME_SERVER_PORT", FreePort().ToString());
+                try
+                {
+                    using (context.EnterContextualReflection()) test.Invoke(Activator.CreateInstance(type), null);
+                }
+                catch (TargetInvocationException e) { ExceptionDispatchInfo.Capture(e.InnerException).Throw(); }
+                finally
+                {
+                    var server = context.LoadFromAssemblyName(typeof(GameServerStub).Assembly.GetName()).GetType("GameServerStub");
+                    server.GetMethod("Stop").Invoke(null, null);
+                }
+            }
+            finally { context.Unload(); }
+            return true;
+        }
+
+        static int FreePort()
+        {
+            var l = new TcpListener(IPAddress.Loopback, 0);
+            l.Start();
+            int port = ((IPEndPoint)l.LocalEndpoint).Port;
+            l.Stop();
+            return port;
+        }
+
+        class FreshContext : AssemblyLoadContext
+        {
+            static readonly string Dir = Path.GetDirectoryName(typeof(TestGame).Assembly.Location);
+
+            public FreshContext() : base(true) { }
+
+            protected override Assembly Load(AssemblyName name)
+            {
+                var path = Path.Combine(Dir, name.Name + ".dll");
+                if (name.Name.StartsWith("System") || name.Name.StartsWith("Microsoft") || name.Name.StartsWith("xunit") || !File.Exists(path))
+                    return null;
+                return LoadFromAssemblyPath(path);
+            }
+        }
+
+        /// <summary>A game not started yet: the scene table registered, the server stand-in up.</summary>
         public static Shell New()
         {
             var dir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
             Environment.SetEnvironmentVariable("GAME_DATA_DIR", dir);
-            Debug.Out = TextWriter.Null;
-            Engine.Reset();
+            UnityEngine.Debug.Out = TextWriter.Null;
             return new Shell(TextWriter.Null);
         }
 

@@ -55,12 +55,13 @@ namespace UnityEngine
         /// <summary>A type by name from the game's or the stand-ins' assemblies.</summary>
         public static Type FindType(string name)
         {
-            foreach (var a in AppDomain.CurrentDomain.GetAssemblies())
+            var assemblies = System.Runtime.Loader.AssemblyLoadContext.GetLoadContext(typeof(Engine).Assembly).Assemblies.ToArray();
+            foreach (var a in assemblies)
             {
                 var t = a.GetType(name, false);
                 if (t != null) return t;
             }
-            foreach (var a in AppDomain.CurrentDomain.GetAssemblies())
+            foreach (var a in assemblies)
             {
                 if (a.IsDynamic || a.GetName().Name.StartsWith("System") || a.GetName().Name.StartsWith("Microsoft")) continue;
                 var t = a.GetTypes().FirstOrDefault(x => x.Name == name && typeof(Object).IsAssignableFrom(x));

@@ -125,7 +125,10 @@ namespace Host
             foreach (var page in Pages)
             {
                 var name = page.Split('.').Last();
-                var go = Make(name, root.transform, page);
+                var go = Make(name, root.transform, "UIPanel", page);
+                var view = go.GetComponents<Component>().LastOrDefault();
+                if (view != null && view.GetType().GetField("tweenType") != null)
+                    Wire(view, "tweenType", Enum.Parse(view.GetType().GetField("tweenType").FieldType, "Alpha"));
                 Area2Page(name, go);
                 Area3Page(name, go);
                 Area4Page(name, go);

@@ -22,6 +22,7 @@ namespace Tests
             Assert.Null(Object.FindObjectOfType<LoadingSceneManager>());
             Assert.True(UIManager.Instance.MainPage.gameObject.activeSelf);
             Assert.Same(UIManager.Instance.MainPage, UIManager.Instance.CurrentViewPage);
+            Assert.True(UIManager.Instance.MainPage.CanTransPage);
             Assert.Empty(Engine.Errors);
         }
 

@@ -90,6 +90,7 @@ public class UIRoot : MonoBehaviour
 }
 
 /// <summary>Scrolls a clipped panel by moving it (and its clip offset) over the child widgets.</summary>
+[RequireComponent(typeof(UIPanel))]
 public class UIScrollView : MonoBehaviour
 {
     public enum Movement { Horizontal, Vertical, Unrestricted, Custom }

@@ -68,6 +68,12 @@ namespace Host
             f.SetValue(c, value);
         }
 
+        /// <summary>A reference the scene leaves empty (no placeholder).</summary>
+        public static void Unset(Component c, string field)
+        {
+            if (c != null) Engine.Serialized.LeaveEmpty(c, field);
+        }
+
         static void Disable(Component c)
         {
             var b = c as Behaviour;
@@ -87,8 +93,10 @@ namespace Host
         /// <summary>Scene 1: the persistent managers.</summary>
         static void Managers()
         {
-            foreach (var name in new[] { "GlobalSettingManager", "PluginController", "SocialController", "BatchManager",
-                "NetworkTime", "xData", "Audios", "MessengerHelper", "belranex.Actions.LoadManager" })
+            // NetworkTime keeps no object of its own: it sits on the persistent settings object.
+            Make("GlobalSettingManager", null, "GlobalSettingManager", "NetworkTime");
+            foreach (var name in new[] { "PluginController", "SocialController", "BatchManager",
+                "xData", "Audios", "MessengerHelper", "belranex.Actions.LoadManager" })
                 Make(name.Split('.').Last(), null, name);
         }
 

@@ -26,8 +26,9 @@ public class Account
 
 	/// <summary>
 	/// This device's account, named after the device; ids and token are empty until registered.
+	/// Internal, so LitJson, which writes public members (static ones too), does not follow it.
 	/// </summary>
-	public static Account Instance
+	internal static Account Instance
 	{
 		get
 		{

@@ -21,9 +21,9 @@ public static class Layer
 		public const int CrosshairBlockers = 1 << Default | 1 << Door | 1 << Fence;
 
 		/// <summary>
-		/// What an ally's shot must not pass through: the crosshair blockers and the player.
+		/// What an ally's shot stops at: the crosshair blockers, the player and the enemies it aims at.
 		/// </summary>
-		public const int FriendlyBulletBlockersForAlly = CrosshairBlockers | 1 << Player;
+		public const int FriendlyBulletBlockersForAlly = CrosshairBlockers | 1 << Player | 1 << Enemy;
 	}
 
 	/// <summary>

@@ -3,7 +3,8 @@ using System.Collections.Generic;
 
 /// <summary>
 /// Named broadcast events with up to two typed arguments. A broadcast that nobody listens to does
-/// nothing; Cleanup, run on every level load, drops every event not marked permanent.
+/// nothing; Cleanup, run on every level load, drops the listeners of destroyed objects from every
+/// event not marked permanent.
 /// </summary>
 internal static class Messenger
 {
@@ -17,12 +18,20 @@ internal static class Messenger
 
     public static void Cleanup()
     {
-        var removed = new List<string>();
-        foreach (var pair in eventTable)
+        // Only listeners of objects the load destroyed are left over; the new scene's objects
+        // have already subscribed in Awake.
+        foreach (var key in new List<string>(eventTable.Keys))
         {
-            if (!permanentMessages.Contains(pair.Key)) removed.Add(pair.Key);
+            if (permanentMessages.Contains(key) || eventTable[key] == null) continue;
+            Delegate kept = null;
+            foreach (var d in eventTable[key].GetInvocationList())
+            {
+                var owner = d.Target as UnityEngine.Object;
+                if (ReferenceEquals(owner, null) || owner != null) kept = Delegate.Combine(kept, d);
+            }
+            if (kept == null) eventTable.Remove(key);
+            else eventTable[key] = kept;
         }
-        foreach (var key in removed) eventTable.Remove(key);
     }
 
     private static void OnListenerAdding(string eventType, Delegate listener)

@@ -135,8 +135,8 @@ public class WaveManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The unit's settings at the spawn's level: zombies by their data key, other units from the
-	/// item database.
+	/// The unit's settings at the spawn's level: zombies and enemy soldiers by their data key, other
+	/// units from the item database.
 	/// </summary>
 	static AISetting SettingOf(SpawnModel spawn)
 	{
@@ -148,6 +148,13 @@ public class WaveManager : MonoBehaviour
 			zombie.Level = spawn.Level > 0 ? spawn.Level : spawn.WaveLevel;
 			zombie.Marked = spawn.Mark > 0;
 			return zombie;
+		}
+		EnemySetting enemy;
+		if (row != null && "Enemy".Equals(row["_gdeSchema"]) && GDEDataManager.DataDictionary.TryGetCustom(spawn.ID, out enemy))
+		{
+			enemy.Level = spawn.Level > 0 ? spawn.Level : spawn.WaveLevel;
+			enemy.Marked = spawn.Mark > 0;
+			return enemy;
 		}
 		return ItemsDataBase.Instance.GetAIData(spawn.ID);
 	}

@@ -18,6 +18,9 @@ namespace Tests
 {
     public static class TestGame
     {
+        /// <summary>Seconds a test may run before it counts as hung.</summary>
+        const int Limit = 180;
+
         /// <summary>
         /// Call first in a test: outside, it runs the calling test again with the game, the
         /// stand-ins and the host loaded anew, and returns true (the test is done); inside, false.
@@ -33,11 +36,19 @@ namespace Tests
                 var type = context.LoadFromAssemblyName(typeof(TestGame).Assembly.GetName()).GetType(caller.DeclaringType.FullName);
                 var test = type.GetMethod(caller.Name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
                 Environment.SetEnvironmentVariable("GAME_SERVER_PORT", FreePort().ToString());
-                try
+                Exception failure = null;
+                var run = new System.Threading.Thread(() =>
                 {
-                    using (context.EnterContextualReflection()) test.Invoke(Activator.CreateInstance(type), null);
-                }
-                catch (TargetInvocationException e) { ExceptionDispatchInfo.Capture(e.InnerException).Throw(); }
+                    try
+                    {
+                        using (context.EnterContextualReflection()) test.Invoke(Activator.CreateInstance(type), null);
+                    }
+                    catch (TargetInvocationException e) { failure = e.InnerException; }
+                    catch (Exception e) { failure = e; }
+                }, 16 << 20) { IsBackground = true };
+                run.Start();
+                if (!run.Join(TimeSpan.FromSeconds(Limit))) throw new TimeoutException(caller.Name + " ran past " + Limit + " s");
+                if (failure != null) ExceptionDispatchInfo.Capture(failure).Throw();
                 finally
                 {
                     var server = context.LoadFromAssemblyName(typeof(GameServerStub).Assembly.GetName()).GetType("GameServerStub");
@@ -78,6 +89,9 @@ namespace Tests
             var dir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
             Environment.SetEnvironmentVariable("GAME_DATA_DIR", dir);
+            foreach (var meta in typeof(TestGame).Assembly.GetCustomAttributes<AssemblyMetadataAttribute>())
+                if (meta.Key == "Resources" && Environment.GetEnvironmentVariable("GAME_RESOURCES") == null)
+                    Environment.SetEnvironmentVariable("GAME_RESOURCES", Path.GetFullPath(meta.Value));
             UnityEngine.Debug.Out = TextWriter.Null;
             return new Shell(TextWriter.Null);
         }

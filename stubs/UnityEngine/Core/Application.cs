@@ -268,7 +268,22 @@ namespace UnityEngine
         {
             ContractResolver = new FieldResolver(),
             ObjectCreationHandling = ObjectCreationHandling.Replace,
+            Converters = { new AssetReference() },
         };
+
+        /// <summary>A reference to an asset (a prefab's script, a clip...) is written as its Resources path.</summary>
+        class AssetReference : JsonConverter
+        {
+            public override bool CanConvert(Type objectType) { return typeof(Object).IsAssignableFrom(objectType); }
+            public override bool CanWrite { get { return false; } }
+            public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer) { throw new NotSupportedException(); }
+
+            public override object ReadJson(JsonReader reader, Type objectType, object existingValue, JsonSerializer serializer)
+            {
+                var token = JToken.Load(reader);
+                return token.Type == JTokenType.String ? Load((string)token, objectType) : null;
+            }
+        }
 
         class FieldResolver : DefaultContractResolver
         {
@@ -293,7 +308,8 @@ namespace UnityEngine
 
     /// <summary>
     /// Prefab descriptions: {"name", "active", "layer", "tag", "components": ["Type", ...] or
-    /// [{"type": "Type", "fields": {...}}], "children": [...]} built as assets outside any scene.
+    /// [{"type": "Type", "fields": {...}}], "children": [...]} built as assets outside any scene;
+    /// a field that references an asset holds its Resources path.
     /// </summary>
     public class ResourceRequest : AsyncOperation
     {
@@ -312,11 +328,38 @@ namespace UnityEngine
         internal static GameObject Build(JObject desc, string name)
         {
             GameObject go = null;
-            Engine.Construct(() => { go = Node(desc, name, null); }, true);
+            var links = new List<KeyValuePair<Component, JProperty>>();
+            Engine.Construct(() =>
+            {
+                go = Node(desc, name, null, links);
+                // A field written "./Child/Path" references that object of the prefab (or its component of the field's type).
+                foreach (var l in links)
+                {
+                    var f = l.Key.GetType().GetField(l.Value.Name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic)
+                        ?? l.Key.GetType().BaseType.GetField(l.Value.Name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+                    if (f != null && f.FieldType.IsArray)
+                    {
+                        // An array of "./Child/Path" entries: each entry linked the same way.
+                        var items = (JArray)l.Value.Value;
+                        var arr = Array.CreateInstance(f.FieldType.GetElementType(), items.Count);
+                        for (int i = 0; i < items.Count; i++)
+                        {
+                            var e = go.transform.Find(((string)items[i]).Substring(2));
+                            if (e == null) throw new ArgumentException("Prefab " + name + ": cannot link " + l.Value.Name);
+                            arr.SetValue(f.FieldType.GetElementType() == typeof(GameObject) ? (object)e.gameObject : e.GetComponent(f.FieldType.GetElementType()), i);
+                        }
+                        f.SetValue(l.Key, arr);
+                        continue;
+                    }
+                    var t = go.transform.Find(((string)l.Value.Value).Substring(2));
+                    if (f == null || t == null) throw new ArgumentException("Prefab " + name + ": cannot link " + l.Value.Name);
+                    f.SetValue(l.Key, f.FieldType == typeof(GameObject) ? (object)t.gameObject : t.GetComponent(f.FieldType));
+                }
+            }, true);
             return go;
         }
 
-        static GameObject Node(JObject d, string name, Transform parent)
+        static GameObject Node(JObject d, string name, Transform parent, List<KeyValuePair<Component, JProperty>> links)
         {
             var go = new GameObject((string)d["name"] ?? name) { asset = true };
             if (parent != null) go.transform.SetParent(parent, false);
@@ -330,9 +373,18 @@ namespace UnityEngine
                 if (type == null) throw new ArgumentException("Prefab " + name + ": no type " + typeName);
                 var comp = go.GetComponent(type) ?? go.AddComponent(type);
                 if (c.Type == JTokenType.Object && c["fields"] != null)
-                    JsonConvert.PopulateObject(c["fields"].ToString(), comp, Resources.Settings);
+                {
+                    var fields = (JObject)c["fields"].DeepClone();
+                    foreach (var p in fields.Properties().Where(p => p.Value.Type == JTokenType.String && ((string)p.Value).StartsWith("./")
+                        || p.Value.Type == JTokenType.Array && p.Value.HasValues && p.Value.All(v => v.Type == JTokenType.String && ((string)v).StartsWith("./"))).ToList())
+                    {
+                        links.Add(new KeyValuePair<Component, JProperty>(comp, p));
+                        p.Remove();
+                    }
+                    JsonConvert.PopulateObject(fields.ToString(), comp, Resources.Settings);
+                }
             }
-            foreach (JObject child in d["children"] ?? new JArray()) Node(child, null, go.transform);
+            foreach (JObject child in d["children"] ?? new JArray()) Node(child, null, go.transform, links);
             return go;
         }
     }

@@ -363,11 +363,11 @@ namespace UnityEngine
             return cond();
         }
 
-        /// <summary>Sends a lifecycle or application message to every live behaviour.</summary>
+        /// <summary>Sends an application message (pause, quit) to every live behaviour on an active object, as Unity does.</summary>
         public static void SendToAll(string message, object arg)
         {
             foreach (var mb in _behaviours.ToArray())
-                if (!mb.destroyed) Messages.Send(mb, message, arg, false);
+                if (!mb.destroyed && mb.gameObject.activeInHierarchy) Messages.Send(mb, message, arg, false);
         }
 
         // ---------------------------------------------------------------- messages
@@ -450,7 +450,7 @@ namespace UnityEngine
                     if (!more)
                     {
                         co.stack.Pop();
-                        if (co.stack.Count == 0) { Finish(co); return; }
+                        if (co.stack.Count == 0) { Finish(co); ResumeWaiters(co); return; }
                         continue;
                     }
                     var y = top.Current;
@@ -469,6 +469,12 @@ namespace UnityEngine
             }
 
             static void Finish(Coroutine co) { co.done = true; All.Remove(co); }
+
+            // As in Unity, a coroutine that yields another one goes on in the frame that one ends.
+            static void ResumeWaiters(Coroutine co)
+            {
+                foreach (var w in All.ToArray()) if (!w.done && w.waitingOn == co) Advance(w);
+            }
 
             static bool Ready(Coroutine co, Type phase)
             {
@@ -545,6 +551,10 @@ namespace UnityEngine
         public static class Serialized
         {
             static readonly Assembly StubAssembly = typeof(Engine).Assembly;
+            static readonly HashSet<KeyValuePair<object, string>> Unset = new HashSet<KeyValuePair<object, string>>();
+
+            /// <summary>Marks a field that the scene leaves empty, so it gets no placeholder.</summary>
+            public static void LeaveEmpty(object obj, string field) { Unset.Add(new KeyValuePair<object, string>(obj, field)); }
 
             static IEnumerable<FieldInfo> Fields(Type type)
             {
@@ -572,7 +582,7 @@ namespace UnityEngine
                 if (obj.GetType().Assembly == StubAssembly) return;
                 foreach (var f in Fields(obj.GetType()))
                 {
-                    if (f.DeclaringType.Assembly == StubAssembly) continue;
+                    if (f.DeclaringType.Assembly == StubAssembly || Unset.Remove(new KeyValuePair<object, string>(obj, f.Name))) continue;
                     var t = f.FieldType;
                     var v = f.GetValue(obj);
                     if (v == null)

@@ -1,6 +1,6 @@
 // Stand-in for Unity's Android Java bridge (own code, not the engine's): no Java here. Objects and
-// classes construct without error and their calls return defaults; a proxy's methods can be called
-// by name through Invoke, as Java would call them.
+// classes construct without error and their calls return defaults (a pay plugin's "pay" is cancelled);
+// a proxy's methods can be called by name through Invoke, as Java would call them.
 using System;
 using System.Linq;
 using System.Reflection;
@@ -11,9 +11,15 @@ namespace UnityEngine
 
     public class AndroidJavaObject
     {
-        public AndroidJavaObject(string className, params object[] args) { }
+        readonly AndroidJavaProxy _proxy;
 
-        public void Call(string methodName, params object[] args) { }
+        public AndroidJavaObject(string className, params object[] args) { _proxy = (args ?? new object[0]).OfType<AndroidJavaProxy>().FirstOrDefault(); }
+
+        // A channel pay plugin's "pay" answers unpaid: the proxy it was made with hears onPayCancel(code).
+        public void Call(string methodName, params object[] args)
+        {
+            if (methodName == "pay" && _proxy != null && args != null && args.Length > 0) _proxy.Invoke("onPayCancel", new[] { args[0] });
+        }
         public void CallStatic(string methodName, params object[] args) { }
         public T CallStatic<T>(string methodName, params object[] args) { return default(T); }
         public T GetStatic<T>(string fieldName) { return default(T); }

@@ -1,0 +1,130 @@
+// Area 3 of the "UI" scene: the warehouse with its model preview, prepare, lottery, shop and reward
+// pages, and the pools and top bar they use. Only the widgets the scripts look up or index.
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+
+namespace Host
+{
+    public static partial class SceneTable
+    {
+        static T Widget<T>(string name, Transform parent) where T : Component
+        {
+            return (T)Script(Make(name, parent), typeof(T).FullName);
+        }
+
+        static T[] Widgets<T>(string name, Transform parent, int n) where T : Component
+        {
+            var group = Make(name, parent, "UIWidget");
+            return Enumerable.Range(0, n).Select(i => Widget<T>(name + i, group.transform)).ToArray();
+        }
+
+        /// <summary>A compo: one entry per tab (ItemTypes 0..4), each with its detail row.</summary>
+        static Component Compo(string name, Transform parent)
+        {
+            var go = Make(name, parent, "UIWidget");
+            var compo = Script(go, "CompoController");
+            var entries = new List<Transform>();
+            for (int i = 0; i < 5; i++)
+            {
+                var entry = Make(name + "-" + i, go.transform, "UIWidget", "CompoDetailInfo");
+                Wire(entry.GetComponent("CompoDetailInfo"), "AdvancedStars", Widgets<UISprite>("Star", entry.transform, 5));
+                entries.Add(entry.transform);
+            }
+            Wire(compo, "Transform", entries);
+            return compo;
+        }
+
+        static System.Array Compos(Transform parent, int n)
+        {
+            var type = Engine.FindType("CompoController");
+            var arr = System.Array.CreateInstance(type, n);
+            for (int i = 0; i < n; i++) arr.SetValue(Compo("Compo" + i, parent), i);
+            return arr;
+        }
+
+        /// <summary>A row that shows a name or a count (SetSpecialDetail) has no upgrade value label (a
+        /// reference that compares equal to null, as the serializer gives for None).</summary>
+        static void NameRow(System.Array compos, int compo, ItemTypes tab)
+        {
+            var row = ((List<Transform>)((Component)compos.GetValue(compo)).GetType().GetField("Transform").GetValue(compos.GetValue(compo)))[(int)tab];
+            var none = Widget<UILabel>("None", row);
+            Object.DestroyImmediate(none.gameObject);
+            Wire(row.GetComponent("CompoDetailInfo"), "UpgradeValueLbl", none);
+        }
+
+        static partial void Area3Page(string page, GameObject go)
+        {
+            var t = go.transform;
+            switch (page)
+            {
+                case "WarehouseViewPage":
+                {
+                    var view = go.GetComponent("WarehouseViewPage");
+                    var names = new[] { "Primary", "Secondary", "Armor", "Ally", "Item" };
+                    var toggles = names.Select(n => Widget<UIToggle>("Toggle" + n, t)).ToArray();
+                    foreach (var toggle in toggles)
+                        toggle.onChange.Add(new EventDelegate(() => view.SendMessage("OnToggle")));
+                    Wire(view, "UiToggles", toggles);
+                    break;
+                }
+                case "PrepareViewPage":
+                {
+                    // The loadout: gun and armor previews, the player and first-ally showcase, the consumables.
+                    var view = go.GetComponent("PrepareViewPage");
+                    foreach (var slot in new[] { "Primary", "Secondary", "Armor" })
+                        Wire(view, slot, Script(Make(slot, t), "PrepareWeaponItem"));
+                    var ally = Script(Make("Ally", t), "AllyItem");
+                    Wire(ally, "AllyInfoItem1", Script(Make("AllyInfoItem1", ally.transform), "AllyInfoItem"));
+                    Wire(view, "Ally", ally);
+                    var items = Script(Make("Item", t), "PrepareItem");
+                    var infos = System.Array.CreateInstance(Engine.FindType("PrepareInfoItem"), 4);
+                    for (int i = 0; i < infos.Length; i++) infos.SetValue(Script(Make("Item" + i, items.transform), "PrepareInfoItem"), i);
+                    Wire(items, "Items", infos);
+                    Wire(view, "Item", items);
+                    break;
+                }
+                case "FragmentViewPage":
+                    Wire(go.GetComponent("FragmentViewPage"), "DetailCompos", Compos(t, 4));
+                    break;
+            }
+        }
+
+        static partial void UIContent(GameObject root)
+        {
+            // The warehouse preview: its widgets, the model holder and the state machine over them.
+            var ui = Make("UIModelState", root.transform, "UIPanel");
+            var state = Script(ui, "UIModelState");
+            var holder = Make("ModelController", root.transform, "ModelController");
+            var model = holder.GetComponent("ModelController");
+            Wire(state, "ModelController", model);
+            var slider = Make("ModelsSlider", ui.transform, "UIWidget", "ModelsSlider");
+            var panel = Make("Scroll", slider.transform, "UIPanel", "UIScrollView");
+            var grid = Make("Grid", panel.transform, "UIGrid", "UICenterOnChild");
+            var sprite = Make("Sprite", slider.transform, "UISprite", "SliderItem");
+            Wire(slider.GetComponent("ModelsSlider"), "Sprite", sprite.GetComponent<UISprite>());
+            Wire(slider.GetComponent("ModelsSlider"), "Grid", grid.GetComponent<UIGrid>());
+            Wire(slider.GetComponent("ModelsSlider"), "Slider", panel.GetComponent<UIScrollView>());
+            Wire(state, "ModelsSlider", slider.GetComponent("ModelsSlider"));
+            Wire(state, "PrimaryButtons", Widgets<UISprite>("PrimaryButton", ui.transform, 4).Select(b => b.transform).ToArray());
+            Wire(state, "ArmorButtons", Widgets<UISprite>("ArmorButton", ui.transform, 4).Select(b => b.transform).ToArray());
+            Wire(state, "AdvancedStars", Widgets<UISprite>("AdvancedStar", ui.transform, 5));
+            var compos = Compos(ui.transform, 5);
+            foreach (var tab in new[] { ItemTypes.Armor, ItemTypes.Ally, ItemTypes.Item }) NameRow(compos, 0, tab);
+            NameRow(compos, 3, ItemTypes.Item);
+            Wire(state, "Compos", compos);
+            var progress = Widget<UIProgressBar>("FragmentsProgress", ui.transform);
+            Make("Button", progress.transform, "UISprite");
+            Wire(state, "FragmentsProgress", progress);
+            var advanced = Widget<UILabel>("AdvancedBtnLbl", ui.transform);
+            Script(advanced.gameObject, "UILocalize");
+            Wire(state, "AdvancedBtnLbl", advanced);
+            Wire(state, "UpgradeUiDoTween", Script(Make("Upgrade", ui.transform, "UIWidget"), "UIDOTweenPosition"));
+            // The pool the shown player model spawns its weapons from.
+            Make("POOL_WILL_DESTROY", root.transform, "PathologicalGames.SpawnPool");
+            var manager = Script(Make("ModelStateManager", root.transform), "ModelStateManager");
+            Wire(manager, "UIModel", state);
+            Wire(manager, "Model", model);
+        }
+    }
+}

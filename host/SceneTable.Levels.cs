@@ -1,0 +1,136 @@
+// Area 2: the map, mode and mission screens of the "UI" scene, and the level scenes ("ZLevel.c.n.t"
+// from the level settings, "PVP", "jidimoshi1", the elevator maps) with their in-level managers.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+
+namespace Host
+{
+    public static partial class SceneTable
+    {
+        static partial void CombatContent(GameObject levelRoot);
+        static partial void CombatEnemiesContent(GameObject levelRoot);
+
+        /// <summary>A child object with one script, wired to the owner's field (a list field gets it appended).</summary>
+        static Component Part(Component owner, string field, string name, string type)
+        {
+            var c = Script(Make(name, owner.transform), type);
+            var f = owner.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
+            if (c != null && f != null && typeof(System.Collections.IList).IsAssignableFrom(f.FieldType) && !f.FieldType.IsArray)
+            {
+                var list = (System.Collections.IList)(f.GetValue(owner) ?? Activator.CreateInstance(f.FieldType));
+                list.Add(c);
+                f.SetValue(owner, list);
+            }
+            else Wire(owner, field, c);
+            return c;
+        }
+
+        /// <summary>Several children wired as the owner's array field.</summary>
+        static void Parts(Component owner, string field, string type, int count)
+        {
+            var f = owner.GetType().GetField(field);
+            var arr = Array.CreateInstance(f.FieldType.GetElementType(), count);
+            for (int i = 0; i < count; i++) arr.SetValue(Script(Make(field + i, owner.transform), type), i);
+            f.SetValue(owner, arr);
+        }
+
+        /// <summary>The mission manager, kept across scenes on the messenger helper's object of scene 1, with the lifetime missions.</summary>
+        static void Missions(GameObject keeper)
+        {
+            var m = Script(keeper, "MissionManager");
+            Wire(m, "Stats", new List<Mission>
+            {
+                new Mission(MissionCategory.Total, 100, new List<MissionReward> { new MissionReward(MissionReward.Type.Coin, "", 500) }) { Type = MissionType.KillEnemy, ID = "" },
+                new Mission(MissionCategory.Total, 10, new List<MissionReward> { new MissionReward(MissionReward.Type.Diamond, "", 5) }) { Type = MissionType.PlayGame, ID = "" },
+            });
+        }
+
+        static partial void Area2Page(string page, GameObject go)
+        {
+            var view = go.GetComponents<Component>().LastOrDefault();
+            switch (page)
+            {
+                case "MapViewPage":
+                    Wire(view, "tweenType", UITweenTypeDefine.Special);
+                    foreach (var tab in new[] { "BtnTabNormal", "BtnTabElite", "BtnTabFuben" }) Part(view, tab, tab, "MapTabButton");
+                    Part(view, "Left", "Left", "UIDOTweenPosition");
+                    Part(view, "Right", "Right", "UIDOTweenPosition");
+                    for (int i = 0; i < 3; i++) { Part(view, "Stars", "Star" + i, "UISprite"); Part(view, "Missions", "Mission" + i, "UILabel"); }
+                    Parts(view, "DropItems", "LevelDropItem", 3);
+                    break;
+                case "CupViewPage":
+                    Script(Part(view, "CupItemList", "CupItemList", "UIGrid").gameObject, "UIScrollView");
+                    break;
+            }
+        }
+
+        static partial void AddLevelScenes()
+        {
+            var managers = Engine.Scenes["Managers"];
+            Engine.Scenes["Managers"] = () => { managers(); Missions(Engine.Roots.Last(g => g.name == "MessengerHelper")); };
+            var dir = System.IO.Path.Combine(Resources.Root, "Levels/_Settings");
+            if (!System.IO.Directory.Exists(dir)) return;
+            foreach (var file in System.IO.Directory.GetFiles(dir, "*.json").OrderBy(f => f, StringComparer.Ordinal))
+            {
+                var name = System.IO.Path.GetFileNameWithoutExtension(file);
+                var art = System.Text.Json.JsonDocument.Parse(System.IO.File.ReadAllText(file)).RootElement.GetProperty("_Scene").GetString();
+                Add(name, () => Level(name));
+                if (!string.IsNullOrEmpty(art) && !Engine.Scenes.ContainsKey(art)) Add(art, () => Make(art, null));
+            }
+        }
+
+        /// <summary>A control point: tagged "ControlPoints", named as LevelManager parses it.</summary>
+        static GameObject Point(Transform parent, string name, Vector3 position, params string[] scripts)
+        {
+            var go = Make(name, parent, scripts);
+            go.tag = LevelManager.CONTROL_POINTS;
+            go.transform.position = position;
+            return go;
+        }
+
+        /// <summary>A level scene: its manager, control points, waves, the gaming HUD with its result screens, then the combat part.</summary>
+        static void Level(string name)
+        {
+            var root = Make("Level", null, "LevelManager", "WaveManager", "WaveEventManager", "TimeManager");
+            var points = Make("ControlPoints", root.transform);
+            for (int row = 0; row < 2; row++)
+                for (int col = 0; col < 2; col++)
+                {
+                    var p = Point(points.transform, "Player." + row + "." + col, new Vector3(col * 4, 0, row * 10), "PlayerControlPoint");
+                    Wire(p.GetComponent<PlayerControlPoint>(), "startPoint", row == 0 && col == 0);
+                    Wire(p.GetComponent<PlayerControlPoint>(), "RotationXLimit", new Vector2(-60 + row * 10, 60 - row * 10));
+                    Point(points.transform, "Allies." + row + "." + col, new Vector3(col * 4 + 2, 0, row * 10));
+                }
+            for (int i = 1; i <= 4; i++) Point(points.transform, "Enemy.SpawnPoint_" + i, new Vector3(i * 3 - 7, 0, 30));
+            Point(points.transform, "Enemy.Boss", new Vector3(0, 0, 40));
+            Point(points.transform, "Patrol.0", new Vector3(0, 0, 25));
+            Point(points.transform, "Victory.0", new Vector3(0, 0, 5));
+
+            var gaming = Make("GamingManager", root.transform, "GamingManager");
+            var ui = Script(Make("GamingUI", gaming.transform, "Canvas"), "GamingUIManager");
+            Wire(gaming.GetComponent<GamingManager>(), "UIManager", ui);
+            foreach (var group in new[] { "Gaming", "Pause", "Result" }) Wire(ui, group, Make(group, ui.transform, "CanvasGroup").GetComponent<CanvasGroup>());
+            var gamingGroup = ((GamingUIManager)ui).Gaming.transform;
+            Make("MissionInGame", ui.transform, "MissionInGame");
+            foreach (var show in new[] { "Crouch:Crouch", "Stand:StandUp" })
+            {
+                var g = Script(Make(show.Split(':')[0] + "Controls", gamingGroup, "CanvasGroup"), "GamingUIShow");
+                Wire(g, "PlayerState", Enum.Parse(typeof(PlayerState), show.Split(':')[1]));
+                Wire(g, "Show", true);
+            }
+            var result = ((GamingUIManager)ui).Result.transform;
+            var victory = Make("VictoryResult", result, "CanvasGroup", "VictoryResultController");
+            var v = victory.GetComponent<VictoryResultController>();
+            Parts(v, "stars", "StarResultController", 3);
+            Parts(v, "missions", "MissionResultController", 3);
+            var loose = Make("LooseResult", result, "CanvasGroup", "LooseResultController");
+            foreach (var r in new[] { victory, loose }) r.SetActive(false);
+            Wire(gaming.GetComponent<GamingManager>(), "VictoryResult", victory);
+            Wire(gaming.GetComponent<GamingManager>(), "LooseResult", loose);
+            CombatContent(root);
+            CombatEnemiesContent(root);
+        }
+    }
+}

@@ -1,0 +1,271 @@
+using System.Collections.Generic;
+using System.Linq;
+using com.lanbenex;
+using UnityEngine;
+using UnityStandardAssets.CrossPlatformInput;
+using Xunit;
+
+namespace Tests
+{
+    public class CombatPlayerTests
+    {
+        static void NoErrors() { Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Errors.Select(e => e.ToString()))); }
+
+        /// <summary>The first level started from the map and the prepare page, the player's weapons ready.</summary>
+        static Host.Shell Level(bool waves = false)
+        {
+            var shell = TestGame.Booted();
+            shell.Tap("UIManager/MainPage", "MainPage.OnFirstBtnClick");
+            Engine.Seconds(1f);
+            shell.Tap("UIManager/MapViewPage", "MapViewPage.OnBtnGoOnClick");
+            Engine.Seconds(1f);
+            shell.Tap("UIManager/PrepareViewPage", "PrepareViewPage.OnBtnStartClick");
+            Assert.True(Engine.Until(() => Application.loadedLevelName == "ZLevel.1.1.0" && PlayerController.WeaponsCtrl != null
+                && PlayerController.WeaponsCtrl.IsReady && WaveManager.Instance != null, 3000), "level up " + string.Join("\n", Engine.Errors.Take(3)));
+            // What the screens before the level raised is theirs to answer for; from here on, errors are the level's.
+            Engine.Errors.Clear();
+            WaveManager.Instance.IsSkipAi = !waves;
+            Random.seed = 7;
+            return shell;
+        }
+
+        /// <summary>The first unit the waves send.</summary>
+        static AgentEnemy FirstEnemy()
+        {
+            Assert.True(Engine.Until(() => AgentEnemy.AgentEnemies.Count > 0, 600), "the first wave spawns");
+            var enemy = AgentEnemy.AgentEnemies.Values.First();
+            Engine.Frames(2);
+            return enemy;
+        }
+
+        /// <summary>The player's animator curves (the asset's part): the raise, change or takedown clip has played through.</summary>
+        static void AnimationDone(string progress)
+        {
+            PlayerController.Player.Animator.SetFloat(Animator.StringToHash(progress), 1f);
+        }
+
+        static void Melee(Agent target, Agent attacker, float damage, string zone = "Body")
+        {
+            target.transform.Find(zone).GetComponent<HitZone>().OnMeleeDamage(new DamageData { Attacker = attacker, Damage = damage, WeaponType = E_DamageType.Melee });
+        }
+
+        [Fact]
+        public void PlayerLosesHpSlowsOnceAtLowHpDiesWithItsMessageAndRevives()
+        {
+            if (TestGame.Isolated()) return;
+            Level(true);
+            var zombie = FirstEnemy();
+            var player = PlayerController.Player;
+            Assert.Equal(GameManager.PlayerHP + ItemsDataBase.Instance.GetEquipedArmor().CurrentPlayerHP, player.MaxHP);
+            Assert.Equal(0f, player.CurrentArmor);
+
+            float max = player.MaxHP;
+            Melee(player, zombie, max * 0.5f);
+            Assert.Equal(max * 0.5f, player.CurrentHP);
+            Melee(player, player, max * 0.3f);
+            Assert.Equal(max * 0.5f, player.CurrentHP);
+
+            Melee(player, zombie, max * 0.35f);
+            Engine.Frames(1);
+            Assert.True(TimeManager.TimeScale < 1f, "slow motion at low HP");
+            Assert.False(GameManager.IsGameOver);
+            Melee(player, zombie, max);
+            Assert.False(player.IsAlive);
+            Assert.True(GameManager.IsGameOver, "PlayerDying in a normal level");
+
+            player.Revive();
+            Assert.Equal(max, player.CurrentHP);
+            Engine.Seconds(10f);
+            float scale = TimeManager.TimeScale;
+            Melee(player, zombie, max * 0.9f);
+            Engine.Frames(1);
+            Assert.True(TimeManager.TimeScale >= scale, "no second slowdown after revive");
+            NoErrors();
+        }
+    
+        [Fact]
+        public void FiringSpendsAmmoAndSpreadsReloadRefillsAfterItsTimeAndChangeWeaponSwitchesSlots()
+        {
+            if (TestGame.Isolated()) return;
+            Level();
+            var wc = PlayerController.WeaponsCtrl;
+            Assert.Equal(new[] { "PrimaryWeapon", "SecondaryWeapon", "Gatling", "RPG" }, wc.Weapons.Select(w => w.name).ToArray());
+            Assert.Equal(0, wc.CurrentWeaponIndex);
+            Assert.True(Engine.Until(() => PlayerController.PlayerState == PlayerState.Crouch, 900), "at cover");
+            var gun = wc.ActiveWeapon;
+            Assert.Equal(30, gun.WeaponAmmo);
+
+            CrossPlatformInputManager.SetButtonDown("Fire");
+            Assert.True(Engine.Until(() => PlayerController.PlayerState == PlayerState.StandUp, 30), "fire stands the player up");
+            AnimationDone("AttackProgress");
+            // The angle of each player shot off the line from the camera to the aim point.
+            var aims = new List<float>();
+            ProjectileManager.Instance.OnProjectileFinished += p =>
+                aims.Add(Vector3.Angle(p.Transform.forward, PlayerController.AimPoint - PlayerController.Instance.FPSCameraPoint));
+            Assert.True(Engine.Until(() => gun.WeaponAmmo <= 22, 300), "shoots at its rate");
+            CrossPlatformInputManager.SetButtonUp("Fire");
+            Engine.Frames(2);
+            Assert.False(gun.Firing);
+            // The first shot flies straight at the aim point; later ones deviate as spread grows.
+            Engine.Seconds(1f);
+            Assert.True(aims.Count >= 6);
+            Assert.True(aims[0] < 0.01f, "the first shot has no spread");
+            Assert.True(aims.Skip(1).Max() > 0.1f, "spread grows with held fire");
+
+            CrossPlatformInputManager.SetButtonDown("Reload");
+            CrossPlatformInputManager.SetButtonUp("Reload");
+            Engine.Frames(2);
+            Assert.True(gun.Reloading);
+            float duration = gun.FirearmSetting.CurrentReloadDuration;
+            Engine.Seconds(duration - 0.3f);
+            Assert.True(gun.WeaponAmmo <= 22);
+            Engine.Seconds(0.5f);
+            Assert.False(gun.Reloading);
+            Assert.Equal(30, gun.WeaponAmmo);
+
+            CrossPlatformInputManager.SetButtonDown("ChangeWeapon");
+            CrossPlatformInputManager.SetButtonUp("ChangeWeapon");
+            Engine.Frames(2);
+            Assert.True(wc.ChangingWeapon);
+            AnimationDone("ChangeWeaponProgress");
+            Engine.Frames(2);
+            Assert.Equal(1, wc.CurrentWeaponIndex);
+            Assert.Equal("13", wc.ActiveWeapon.FirearmSetting.ID);
+            NoErrors();
+        }
+
+    
+        static string PathOf(Component c)
+        {
+            var path = c.name;
+            for (var t = c.transform.parent; t != null; t = t.parent) path = t.name + "/" + path;
+            return path;
+        }
+
+        [Fact]
+        public void GatlingButtonUsesItsItemSwitchesWeaponStartsItsCooldownAndCountsTheUse()
+        {
+            if (TestGame.Isolated()) return;
+            var shell = Level();
+            var wc = PlayerController.WeaponsCtrl;
+            var button = Object.FindObjectOfType<ItemButtonGatling>();
+            var item = ItemsDataBase.Instance.GetItem("Gatling");
+            int stock = item.ItemsStock;
+            Assert.Equal(stock.ToString(), button.stockLabel.text);
+            AnimationDone("ChangeWeaponProgress");
+
+            shell.Tap(PathOf(button), "ItemButtonGatling.OnClick");
+            Assert.Equal(stock - 1, item.ItemsStock);
+            Assert.Equal(1, DataCollector.Query(DataType.UseItem, "Gatling").Value);
+            Assert.True(button.spCooldown.fillAmount > 0.95f, "cooldown starts full");
+            Engine.Frames(2);
+            Assert.Equal(2, wc.CurrentWeaponIndex);
+            Assert.Equal("Gatling", wc.ActiveWeapon.FirearmSetting.CName);
+            Assert.Equal((stock - 1).ToString(), button.stockLabel.text);
+
+            shell.Tap(PathOf(button), "ItemButtonGatling.OnClick");
+            Assert.Equal(stock - 1, item.ItemsStock);
+            Engine.Seconds(5f);
+            Assert.InRange(button.spCooldown.fillAmount, 0.05f, 0.95f);
+            Engine.Seconds(5.5f);
+            Assert.Equal(0f, button.spCooldown.fillAmount);
+            Assert.Equal(0, wc.CurrentWeaponIndex);
+            NoErrors();
+        }
+
+        [Fact]
+        public void TakedownKillsThroughTheHeadAndRaisesTheComboWhichCountsDownAndResets()
+        {
+            if (TestGame.Isolated()) return;
+            Level(true);
+            var enemy = FirstEnemy();
+            WaveManager.Instance.IsSkipAi = true;
+            Assert.True(Engine.Until(() => PlayerController.PlayerState == PlayerState.Crouch, 900), "at cover");
+            int best = DataCollector.Query(DataType.HighestCombo).Value;
+
+            Assert.True(CloseCombatController.Instance.ShowCloseCombat(enemy));
+            Assert.True(TimeManager.TimeScale < 0.1f, "slow motion");
+            Engine.Frames(10);
+            var slider = CloseCombatController.Instance.closeCombat;
+            Assert.True(slider.gameObject.activeSelf);
+            slider.value = 1f;
+            Engine.Frames(2);
+            Assert.False(slider.gameObject.activeSelf);
+            AnimationDone("CloseCombatProgress");
+            Engine.Frames(2);
+            Assert.False(enemy.IsAlive);
+            Assert.Equal(1, ComboManager.Instance.Combo);
+            Assert.Equal("1", ComboManager.Instance.ComboText.text);
+            Assert.Equal(System.Math.Max(best, 1), DataCollector.Query(DataType.HighestCombo).Value);
+            Assert.Equal(1, DataCollector.Query(DataType.LevelBestCombo).Value);
+            Assert.Equal(1f, TimeManager.TimeScale);
+
+            Engine.Seconds(9f);
+            Assert.Equal(1, ComboManager.Instance.Combo);
+            Engine.Seconds(1.5f);
+            Assert.Equal(0, ComboManager.Instance.Combo);
+            NoErrors();
+        }
+
+        [Fact]
+        public void PlayerShotHasItsShadowAndAHeadHitTakesArmourThenHpCountsAHeadshotAndKills()
+        {
+            if (TestGame.Isolated()) return;
+            Level(true);
+            var enemy = FirstEnemy();
+            WaveManager.Instance.IsSkipAi = true;
+            var gun = (WeaponFirearm)PlayerController.WeaponsCtrl.ActiveWeapon.Weapon;
+            var head = enemy.transform.Find("Head").GetComponent<HitZone>();
+            int headshots = DataCollector.Query(DataType.HeadshotEnemy).Value;
+            float hp = enemy.CurrentHP, armor = enemy.CurrentArmor;
+            // Level with the top of the head, above the body zone.
+            var to = head.Center + Vector3.up * 0.15f;
+            var from = PlayerController.Instance.FPSCameraPoint;
+            from.y = to.y;
+            int before = Object.FindObjectsOfType<Projectile>().Count(p => p.gameObject.activeInHierarchy);
+
+            System.Func<Projectile> fire = () => ProjectileManager.Instance.SpawnProjectile(to, from, to - from, gun.FirePoint.position, to - gun.FirePoint.position, gun.ProjectileInitSetting);
+            var shot = fire();
+            Assert.Equal(before + 2, Object.FindObjectsOfType<Projectile>().Count(p => p.gameObject.activeInHierarchy));
+            Assert.True(Engine.Until(() => shot.IsFinished(), 60));
+            Engine.Frames(5);
+            // Armour takes the hit first, the rest goes to HP; a critical doubles it.
+            float damage = gun.ProjectileInitSetting.Damage * head.DamageModifier;
+            float lost = armor + hp - enemy.CurrentArmor - enemy.CurrentHP;
+            Assert.True(System.Math.Abs(lost - damage) < 0.01f || System.Math.Abs(lost - 2 * damage) < 0.01f, "lost " + lost);
+            Assert.Equal(System.Math.Max(0f, armor - lost), enemy.CurrentArmor);
+            Assert.Equal(headshots + 1, DataCollector.Query(DataType.HeadshotEnemy).Value);
+
+            int kills = DataCollector.Query(DataType.KillEnemy).Value, headKills = DataCollector.Query(DataType.HeadshotKillEnemy).Value;
+            for (int i = 0; i < 50 && enemy.IsAlive; i++) { shot = fire(); Engine.Until(() => shot.IsFinished(), 60); }
+            Assert.False(enemy.IsAlive);
+            Engine.Frames(5);
+            Assert.Equal(kills + 1, DataCollector.Query(DataType.KillEnemy).Value);
+            Assert.Equal(headKills + 1, DataCollector.Query(DataType.HeadshotKillEnemy).Value);
+            NoErrors();
+        }
+    
+        [Fact]
+        public void PlayerDeathPlaysTheLossCameraAndOnlyTheFirstResultCounts()
+        {
+            if (TestGame.Isolated()) return;
+            Level(true);
+            var zombie = FirstEnemy();
+            var special = Object.FindObjectOfType<SpecialAniManager>();
+            var player = (AgentPlayerAirJetFP)PlayerController.Player;
+            Assert.False(special.LooseCamera.gameObject.activeSelf);
+            Assert.True(special.Gaming.activeSelf);
+
+            Melee(player, zombie, player.MaxHP * 2);
+            Engine.Frames(2);
+            Assert.True(special.LooseCamera.gameObject.activeSelf);
+            Assert.False(special.Gaming.activeSelf);
+            Assert.True(player.Mod.activeSelf, "the result model of the player shows");
+
+            special.BeginVictoryCamera();
+            Engine.Frames(2);
+            Assert.False(special.VictoryCamera.gameObject.activeSelf);
+            NoErrors();
+        }
+    }
+}

@@ -1,0 +1,97 @@
+using System.Collections.Generic;
+using System.Reflection;
+using Batch;
+using belranex.UI;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>Ads, promo codes and restore, Google Play social, China channel payment (B8-B11).</summary>
+    public class PlatformPluginTests
+    {
+        [Fact]
+        public void VideoWithNoAdServiceReturnsFalseAndShowsItsMessage()
+        {
+            if (TestGame.Isolated()) return;
+            var shell = PlatformTests.Boot();
+            Assert.False(PluginController.Instance.ShowRewardVideo(1));
+            shell.Tap("UIManager/MainPage/VideoButton", "VideoButton.OnShowVideo");
+            Engine.Seconds(1f);
+            Assert.Equal(Localization.Get("msg-Video-Not-Loaded"), UIPopup.instance.msg_center.text);
+            shell.Tap("UIManager/MainPage/MoreGamesButton", "MoreGamesButton.OnShowMoreGames");
+            Assert.Empty(Engine.Errors);
+        }
+
+        [Fact]
+        public void PromoCodesAndRestoreWithNoOfferGrantNothingAndAnAutomaticOfferGrantsOnce()
+        {
+            if (TestGame.Isolated()) return;
+            var shell = TestGame.New();
+            uint diamonds = GameManager.PlayerDiamond, cash = GameManager.PlayerCash;
+            BatchPlugin.TestAutomaticOffer = new Offer { Reference = "promo_AppGratis",
+                Resources = { new Resource { Reference = "GEMS", Quantity = 50 }, new Resource { Reference = "gems", Quantity = 7 } } };
+            Assert.True(shell.Boot());
+            Engine.Errors.Clear();
+            Engine.Seconds(2f);
+            Assert.Equal(diamonds + 50, GameManager.PlayerDiamond);
+            Assert.Contains(Localization.Get("msg-ThankAppGratis"), UIPopup.instance.msg_center.text);
+            Assert.Equal(0, PlayerPrefs.GetInt("TBAAutoRestore", 0));
+            Assert.False(GameManager.RemoveAds);
+
+            PluginController.Instance.CodeField.text = "NOSUCHCODE";
+            shell.Tap("PluginController", "PluginController.StartRedeem");
+            Engine.Seconds(1f);
+            Assert.Equal(diamonds + 50, GameManager.PlayerDiamond);
+            Assert.Equal(cash, GameManager.PlayerCash);
+            Assert.Empty(Engine.Errors);
+        }
+
+        [Fact]
+        public void ScoresReportedWhileSignedOutAreDroppedAndTheLeaderboardButtonSignsIn()
+        {
+            if (TestGame.Isolated()) return;
+            var shell = PlatformTests.Boot();
+            PluginController.Instance.ReportLeaderBoardScores("LEADERBOARD_TOTALSTARS_ID", 120);
+            PluginController.Instance.ReportAchievementCompleted("ACH");
+            Assert.Empty(Social.ReportsForTest);
+
+            shell.Tap("UIManager/TopBarItem", "ShopBarItem.OnBtnSettingClick");
+            Engine.Seconds(1f);
+            shell.Tap("UIManager/SettingViewPage/GooglePlayBtn", "LeaderboardButton.OnShowLeaderboard");
+            Assert.False(Social.localUser.authenticated);
+            Social.SetSignInAnswerForTest(true);
+            shell.Tap("UIManager/SettingViewPage/GooglePlayBtn", "LeaderboardButton.OnShowLeaderboard");
+            Assert.True(Social.localUser.authenticated);
+            PluginController.Instance.ReportLeaderBoardScores("LEADERBOARD_TOTALSTARS_ID", 120);
+            Assert.Equal(new[] { "score LEADERBOARD_TOTALSTARS_ID 120" }, Social.ReportsForTest);
+            Assert.Empty(Engine.Errors);
+        }
+
+        [Fact]
+        public void ChinaChannelPaymentAnswersUnpaidAndGrantsNothing()
+        {
+            if (TestGame.Isolated()) return;
+            PlatformTests.Boot();
+            uint diamonds = GameManager.PlayerDiamond;
+            var results = new List<string>();
+            foreach (var type in new[] { typeof(com.belranex.mi.PayPlugin), typeof(com.belranex.baidu.PayPlugin) })
+            {
+                var plugin = new GameObject(type.FullName).AddComponent(type);
+                var doPay = type.GetMethod("doPay", BindingFlags.Instance | BindingFlags.NonPublic);
+                var args = new List<object> { "gems_50" };
+                for (int i = doPay.GetParameters().Length - 4; i > 0; i--) args.Add("6");
+                args.Add((System.Action<string>)(code => results.Add("paid " + code)));
+                args.Add((System.Action<string, int, string>)((code, error, msg) => results.Add("failed " + code)));
+                args.Add((System.Action<string>)(code => results.Add("cancelled " + code)));
+                doPay.Invoke(plugin, args.ToArray());
+                Engine.Frames(2);
+            }
+            com.belranex.mi.PayPlugin.Pay("gems_50", code => results.Add("paid " + code), (c, e, m) => results.Add("failed"), c => results.Add("cancelled"));
+            Engine.Frames(2);
+            Assert.Equal(new[] { "cancelled gems_50", "cancelled gems_50" }, results);
+            Assert.Equal(diamonds, GameManager.PlayerDiamond);
+            Assert.Empty(Engine.Errors);
+        }
+    }
+}

@@ -1,0 +1,177 @@
+using System.Linq;
+using System.Net.Http;
+using System.Text;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>The hub pages: main page, settings, page stack, PVP leaderboard (B12-B15).</summary>
+    public class PlatformTests
+    {
+        /// <summary>Another player on the server stand-in, as its own device would register it; wins adds PVP wins.</summary>
+        static uint OtherPlayer(string name, int wins)
+        {
+            using (var http = new HttpClient())
+            {
+                var reply = Post(http, "auth/regist", "{\"account\":\"" + name + "\",\"name\":\"" + name + "\"}");
+                var pid = (uint)(int)LitJson.JsonMapper.ToObject((string)LitJson.JsonMapper.ToObject(reply)["content"])["playerId"];
+                http.GetStringAsync(GameServerStub.BaseUrl + "pvp/rank?playerid=" + pid).Wait();
+                for (int i = 0; i < wins; i++) Post(http, "pvp/result?playerid=" + pid, "{\"result\":1}");
+                return pid;
+            }
+        }
+
+        static string Post(HttpClient http, string path, string json)
+        {
+            var r = http.PostAsync(GameServerStub.BaseUrl + path, new StringContent(json, Encoding.UTF8, "application/json")).Result;
+            return r.Content.ReadAsStringAsync().Result;
+        }
+
+        /// <summary>A booted game; the boot's own errors are BootTests' to catch.</summary>
+        internal static Host.Shell Boot()
+        {
+            var shell = TestGame.Booted();
+            Engine.Errors.Clear();
+            return shell;
+        }
+
+        [Fact]
+        public void MainPageShowsItsBadgesAndOpensEachModeAndShop()
+        {
+            if (TestGame.Isolated()) return;
+            var shell = Boot();
+            var ui = UIManager.Instance;
+            var main = ui.MainPage;
+            Engine.Frames(60);
+            Assert.True(main.LotteryReddot.activeSelf);
+            Assert.Equal("2", main.LotteryReddotLabel.text);
+            Assert.Equal("+0%", main.CupLabel.text);
+            Assert.True(main.FirstPayPS.activeSelf);
+            Assert.False(main.FirstPayReddot.activeSelf);
+            foreach (var tap in new[] { "OnFirstBtnClick:MapViewPage:Normal", "OnSecondBtnClick:MapViewPage:Dungeon",
+                "OnThirdBtnClick:ChallengeViewPage:Challenge", "OnFourthBtnClick:MapViewPage:Endless", "OnCupButtonClick:CupViewPage:",
+                "OnLotteryClick:LotteryViewPage:", "OnWeaponClick:WarehouseViewPage:", "OnBtnMissionClick:MissionViewPage:" })
+            {
+                var p = tap.Split(':');
+                shell.Tap("UIManager/MainPage", "MainPage." + p[0]);
+                Engine.Seconds(1f);
+                Assert.Equal(p[1], ui.CurrentViewPage.GetType().Name);
+                Assert.True(ui.CurrentViewPage.CanTransPage, p[1] + " finished showing");
+                Assert.False(main.gameObject.activeSelf);
+                if (p[2] != "") Assert.Equal(p[2], GameManager.LevelMode.ToString());
+                ui.BackPage();
+                Engine.Seconds(1f);
+                Assert.Same(main, ui.CurrentViewPage);
+            }
+            shell.Tap("UIManager/TopBarItem", "ShopBarItem.OnBtnShopClick");
+            Engine.Seconds(1f);
+            Assert.IsType<ShopViewPage>(ui.CurrentViewPage);
+            Assert.Empty(Engine.Errors);
+        }
+
+        [Fact]
+        public void SettingsSwitchTheLanguageAndSaveQualityAndVolume()
+        {
+            if (TestGame.Isolated()) return;
+            var shell = Boot();
+            var ui = UIManager.Instance;
+            shell.Tap("UIManager/TopBarItem", "ShopBarItem.OnBtnSettingClick");
+            Engine.Seconds(1f);
+            Assert.True(ui.SettingViewPage.CanTransPage);
+            var title = ui.SettingViewPage.transform.Find("Title").GetComponent<UnityEngine.UI.Text>();
+            Assert.Equal(Localization.Get("lb-setting-title"), title.text);
+            shell.Tap("UIManager/SettingViewPage", "SettingViewPage.onChangeLanguageCH");
+            Assert.Equal("Chinese", Localization.language);
+            Assert.Equal("Chinese", PlayerPrefs.GetString("Language"));
+            Assert.Equal(Localization.Get("lb-setting-title"), title.text);
+            Assert.True(ui.MainPage.GetComponentInChildren<LogoController>().LogoChs.enabled);
+
+            var slider = ui.SettingViewPage.transform.Find("Volume").GetComponent<UISlider>();
+            Assert.Equal(1f, slider.value);
+            slider.value = 0.25f;
+            Assert.Equal(0.25f, AudioController.volume);
+            Engine.Seconds(2f);
+            Assert.Contains("AudioVolume", System.IO.File.ReadAllText(System.IO.Path.Combine(Application.persistentDataPath, "DAT", "xData.dat")));
+
+            Assert.Equal(DeviceQuality.Good, GameManager.Quality);
+            Assert.True(ui.SettingViewPage.transform.Find("QualityGood").GetComponent<UIToggle>().value);
+            shell.Tap("UIManager/SettingViewPage/QualityFantastic", "QualityToggle.OnClick");
+            Engine.Seconds(1f);
+            Assert.Equal(DeviceQuality.Good, GameManager.Quality);
+            shell.Tap("Popup/UIPopup", "UIPopup.onOK");
+            Engine.Seconds(1f);
+            Assert.Equal(DeviceQuality.Fantastic, GameManager.Quality);
+            Assert.True(Application.quitRequested);
+            Assert.Empty(Engine.Errors);
+        }
+
+        [Fact]
+        public void PagesMoveAndComeBackAndHudViewsFollowTheirBroadcasts()
+        {
+            if (TestGame.Isolated()) return;
+            var shell = Boot();
+            var ui = UIManager.Instance;
+            var seen = new System.Collections.Generic.List<string>();
+            BaseViewPage.OnUIStateChanged += (show, page) => seen.Add((show ? "show " : "hide ") + page.name);
+            shell.Tap("UIManager/MainPage", "MainPage.OnCupButtonClick");
+            Engine.Seconds(1f);
+            Assert.Same(ui.CupViewPage, ui.CurrentViewPage);
+            Assert.False(ui.MainPage.gameObject.activeSelf);
+            ui.BackPage();
+            Engine.Seconds(1f);
+            Assert.Same(ui.MainPage, ui.CurrentViewPage);
+            Assert.False(ui.CupViewPage.gameObject.activeSelf);
+            Assert.Equal(new[] { "hide MainPage", "show CupViewPage", "hide CupViewPage", "show MainPage" }, seen);
+
+            var hud = new GameObject("HUD");
+            hud.SetActive(false);
+            var ammo = hud.AddComponent<UIMsgUGUIText>();
+            ammo.msg = UIMsg.GamingWeaponAmmo;
+            ammo.text = new GameObject("Ammo").AddComponent<UnityEngine.UI.Text>();
+            var hp = hud.AddComponent<UIMsgUGUISlider>();
+            hp.msg = UIMsg.GamingAlly1HP;
+            hp.slider = new GameObject("HP").AddComponent<UnityEngine.UI.Slider>();
+            hud.SetActive(true);
+            UIMsgCtrl<string>.Broadcast(UIMsg.GamingWeaponAmmo, "12/30");
+            UIMsgCtrl<float>.Broadcast(UIMsg.GamingAlly1HP, 0.4f);
+            Engine.Seconds(1f);
+            Assert.Equal("12/30", ammo.text.text);
+            Assert.Equal(0.4f, hp.slider.value, 3);
+            Assert.Empty(Engine.Errors);
+        }
+
+        [Fact]
+        public void LeaderboardFillsItsRowsFromTheServerAndARowOpensThePlayersDetails()
+        {
+            if (TestGame.Isolated()) return;
+            var shell = TestGame.New();
+            OtherPlayer("Ace", 2);
+            OtherPlayer("Bob", 0);
+            Assert.True(shell.Boot());
+            Engine.Errors.Clear();
+            var ui = UIManager.Instance;
+            ui.TranslatePage(ui.MainPage, ui.PVPViewPage);
+            Assert.True(Engine.Until(() => ui.PVPViewPage.CurrentUserInfo != null, 300));
+            shell.Tap("UIManager/PVPViewPage", "PVPViewPage.OnLeaderboardClick");
+            Engine.Seconds(2f);
+            var board = ui.LeaderboardPopPage;
+            Assert.Equal(LeaderboardPopPage.RankGroup.Bronze, board.CurrentSelectGroup);
+            var rows = board.rankGrid.GetComponentsInChildren<LeaderboardRowController>()
+                .Select(r => r.name + " " + r.Rank.text + " " + r.Name.text + " " + r.Score.text).OrderBy(s => s).ToList();
+            Assert.Contains("Row_00000001 1st Ace 1,032", rows);
+            Assert.Contains("Row_00000002 2nd Bob 1,000", rows);
+            Assert.Contains("Row_00000000 3rd Player 1,000", rows);
+
+            shell.Tap("UIManager/LeaderboardPopPage/RankView/RankGrid/Row_00000001", "LeaderboardRowController.OnClick");
+            Engine.Seconds(1f);
+            var detail = ui.LeaderboardDetailInfo;
+            Assert.True(detail.gameObject.activeSelf);
+            Assert.Equal("Ace", detail.Name.text);
+            Assert.Equal("1st", detail.Rank.text);
+            Assert.Equal("2", detail.Wins.text);
+            Assert.Equal("100.00%", detail.Rate.text);
+            Assert.Empty(Engine.Errors);
+        }
+    }
+}

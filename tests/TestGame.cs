@@ -46,9 +46,12 @@ namespace Tests
                     catch (TargetInvocationException e) { failure = e.InnerException; }
                     catch (Exception e) { failure = e; }
                 }, 16 << 20) { IsBackground = true };
-                run.Start();
-                if (!run.Join(TimeSpan.FromSeconds(Limit))) throw new TimeoutException(caller.Name + " ran past " + Limit + " s");
-                if (failure != null) ExceptionDispatchInfo.Capture(failure).Throw();
+                try
+                {
+                    run.Start();
+                    if (!run.Join(TimeSpan.FromSeconds(Limit))) throw new TimeoutException(caller.Name + " ran past " + Limit + " s");
+                    if (failure != null) ExceptionDispatchInfo.Capture(failure).Throw();
+                }
                 finally
                 {
                     var server = context.LoadFromAssemblyName(typeof(GameServerStub).Assembly.GetName()).GetType("GameServerStub");

@@ -84,6 +84,42 @@ namespace Host
                     Wire(view, "Item", items);
                     break;
                 }
+                case "MainPage":
+                {
+                    // The streak calendar: a cell per reward ("1".."7", "7+"), its claim and VIP buttons. The
+                    // scene's reward amounts are not known; these are plain stand-in values.
+                    var calendar = Make("DailyRewards", t);
+                    var days = Make("Days", calendar.transform);
+                    var rewards = new List<DailyRewards.DailyReward>
+                    {
+                        new DailyRewards.DailyReward { Coin = 500 }, new DailyRewards.DailyReward { Coin = 800, Revive = 1 },
+                        new DailyRewards.DailyReward { Coin = 1000, Decelerate = 1 }, new DailyRewards.DailyReward { Coin = 1200, Diamond = 10 },
+                        new DailyRewards.DailyReward { Coin = 1500, Variable = 1 }, new DailyRewards.DailyReward { Coin = 2000, Revive = 2 },
+                        new DailyRewards.DailyReward { Coin = 2500, Diamond = 20 }, new DailyRewards.DailyReward { Coin = 3000, Diamond = 30 },
+                    };
+                    for (int i = 1; i <= rewards.Count; i++)
+                    {
+                        var cell = Make(i < rewards.Count ? i.ToString() : (rewards.Count - 1) + "+", days.transform);
+                        foreach (var label in new[] { "lbDay", "lbCoin", "lbDiamond", "lbItem" }) Widget<UILabel>(label, cell.transform);
+                        foreach (var sprite in new[] { "spReward", "SpriteToday" }) Widget<UISprite>(sprite, cell.transform);
+                        Widget<UISprite>("Sprite", Widget<UISprite>("SpriteReceived", cell.transform).transform);
+                    }
+                    var daily = Script(calendar, "DailyRewards");
+                    Wire(daily, "days", days.transform);
+                    Wire(daily, "rewards", rewards);
+                    Wire(daily, "btnReceive", Make("btnReceive", calendar.transform));
+                    Wire(daily, "btnVIP", Make("btnVIP", calendar.transform));
+                    Wire(daily, "labRemainTime", Widget<UILabel>("labRemainTime", calendar.transform));
+                    break;
+                }
+                case "SevenDayPopup":
+                {
+                    var view = go.GetComponent("SevenDayPopup");
+                    var scroll = Make("Scroll", t, "UIPanel", "UIScrollView");
+                    Wire(view, "scrollView", scroll.GetComponent<UIScrollView>());
+                    Wire(view, "SignInGrid", Make("SignInGrid", scroll.transform, "UIGrid").GetComponent<UIGrid>());
+                    break;
+                }
                 case "FragmentViewPage":
                     Wire(go.GetComponent("FragmentViewPage"), "DetailCompos", Compos(t, 4));
                     break;
@@ -120,6 +156,16 @@ namespace Host
             Script(advanced.gameObject, "UILocalize");
             Wire(state, "AdvancedBtnLbl", advanced);
             Wire(state, "UpgradeUiDoTween", Script(Make("Upgrade", ui.transform, "UIWidget"), "UIDOTweenPosition"));
+            // The treasure box over the pages: its board, message and the chest model that drops in and opens.
+            var box = Make("TreasureBox", root.transform, "UIPanel");
+            var boxModel = Script(Make("Model", box.transform), "TreasureBoxModel");
+            Wire(boxModel, "goModel", Make("goModel", boxModel.transform));
+            Wire(boxModel, "itemPs", Make("itemPs", boxModel.transform).transform);
+            foreach (var ps in new[] { "goldBg", "smokeBg" }) Wire(boxModel, ps, Widget<ParticleSystem>(ps, boxModel.transform));
+            var treasure = Script(box, "belranex.UI.UITreasureBox");
+            Wire(treasure, "model", boxModel);
+            Wire(treasure, "Board", Make("Board", box.transform, "UIWidget"));
+            Wire(treasure, "msg", Widget<UILabel>("msg", box.transform));
             // The pool the shown player model spawns its weapons from.
             Make("POOL_WILL_DESTROY", root.transform, "PathologicalGames.SpawnPool");
             var manager = Script(Make("ModelStateManager", root.transform), "ModelStateManager");

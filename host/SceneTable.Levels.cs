@@ -50,6 +50,7 @@ namespace Host
         static partial void Area2Page(string page, GameObject go)
         {
             var view = go.GetComponents<Component>().LastOrDefault();
+            LevelModePage(page, go, view);
             switch (page)
             {
                 case "MapViewPage":
@@ -79,6 +80,7 @@ namespace Host
                 Add(name, () => Level(name));
                 if (!string.IsNullOrEmpty(art) && !Engine.Scenes.ContainsKey(art)) Add(art, () => Make(art, null));
             }
+            LevelModeScenes();
         }
 
         /// <summary>A control point: tagged "ControlPoints", named as LevelManager parses it.</summary>
@@ -131,6 +133,56 @@ namespace Host
             Wire(gaming.GetComponent<GamingManager>(), "LooseResult", loose);
             CombatContent(root);
             CombatEnemiesContent(root);
+            LevelPlayContent(root);
+        }
+
+        /// <summary>Levels-3a: the result cameras hide only the gaming controls' group, not the HUD that holds the result screens.</summary>
+        static void LevelPlayContent(GameObject root)
+        {
+            var ui = (GamingUIManager)Existing(root, "GamingUIManager");
+            var special = Existing(root, "SpecialAniManager");
+            if (ui != null) Wire(special, "Gaming", ui.Gaming.gameObject);
+            // The level's opening animation and its own UI, whose start button shows the missions.
+            var cam = Make("UICamera", Make("SceneAni", root.transform, "SceneAniManager").transform);
+            var start = Make("StartButton", Make("ButtonPanel", Make("Downside", cam.transform).transform).transform);
+            Make("Bubble", start.transform);
+            Make("MissionIcon", start.transform).SetActive(false);
+            cam.SetActive(false);
+            // The boss intro: its cut-scene camera with the animator that plays the clip, behind a fade.
+            var boss = Existing(root, "BossCamera");
+            if (boss != null)
+            {
+                var cover = Make("FadeCover", ui != null ? ui.transform : root.transform, "CanvasGroup").GetComponent<CanvasGroup>();
+                cover.alpha = 0f;
+                Wire(Script(boss.gameObject, "CameraFade"), "Cover", cover);
+                Wire(boss, "Target", Make("BossCutScene", boss.transform, "Camera", "Animator").GetComponent<Animator>());
+                var fps = Existing(root, "FPSCamera");
+                if (fps != null) Wire(boss, "Source", fps.GetComponent<Camera>());
+            }
+            // The swipe pad feeds the aim camera's axes; the crosshair over it looks along the FPS camera.
+            var pad = Existing(root, "UGuiTouchSwipePad");
+            if (pad != null)
+            {
+                Wire(pad, "horizontalAxisName", "Mouse X");
+                Wire(pad, "verticalAxisName", "Mouse Y");
+                Wire(Existing(root, "CameraController"), "m_TurnSmoothing", 10f);
+                var cross = Script(Make("CrossHair", pad.transform.parent, "Image"), "UGuiCrossHair");
+                var fpsCam = Existing(root, "FPSCamera");
+                if (fpsCam != null) Wire(cross, "fpsCamera", fpsCam.GetComponent<Camera>());
+                // The zoom of the FPS camera by player state, which also scales the swipe (1 unless scoped).
+                if (fpsCam != null) Wire(Script(fpsCam.gameObject, "FOVController"), "CrossHair", cross.gameObject);
+                // The Tracking item's aim assist stays off until that item is in use; free aiming meanwhile.
+                var tracking = Existing(root, "AutoTrackingEnemy");
+                if (tracking != null) Disable(tracking);
+                Wire(cross, "LockImage", Make("Lock", cross.transform, "Image").GetComponent<UnityEngine.UI.Image>());
+                Wire(cross, "CrossHairImages", new[] { "Up", "Down", "Left", "Right" }.Select(n => Make(n, cross.transform, "Image").GetComponent<UnityEngine.UI.Image>()).ToArray());
+            }
+            // The victory screen's drops: one slot per item the server may grant.
+            var victory = Existing(root, "VictoryResultController");
+            if (victory == null) return;
+            var drops = Script(Make("DropResult", victory.transform, "CanvasRenderer"), "DropResultController");
+            Wire(victory, "DropResultController", drops);
+            for (int i = 0; i < 3; i++) Part(drops, "Items", "DropItem" + i, "DropResultItem");
         }
     }
 }

@@ -57,8 +57,9 @@ public class GameMapModel
 		return new GameMapModel
 		{
 			Name = settings.Name,
-			Chapter = settings.Chapter.ToChapterString(),
-			UnLockIndex = settings.Level,
+			// A scene's settings that is no map level ("PVP") has no chapter or level fields.
+			Chapter = parts.Length > 1 ? settings.Chapter.ToChapterString() : null,
+			UnLockIndex = parts.Length > 2 ? settings.Level : 0,
 			Branch = parts.Length > 3 ? settings.Branch : 0,
 			Infinity = settings.MapMode,
 			LevelMode = settings.LevelMode,

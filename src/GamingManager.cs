@@ -54,6 +54,8 @@ public class GamingManager : MonoBehaviour
     public void Resume()
     {
         TimeManager.UnpauseTime();
+        // The missions panel stopped time itself; closing it gives the kept scale back.
+        if (UIManager.StateMachine.currentState is GamingUIStateMission && MissionInGame.Instance) Time.timeScale = MissionInGame.Instance.OriginalTimeScale;
         UIManager.StateMachine.changeState<GamingUIStateGaming>();
         CanClickGamingUI = true;
     }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using com.lanbenex;
+using GameDataEditor;
 using Prime31.StateKit;
 using UnityEngine;
 
@@ -13,6 +14,12 @@ public class PVPAgentBase : Agent
 	public AIComponent AIComponent { get; private set; }
 	public SKStateMachine<PVPAgentBase> StateMachine { get; private set; }
 
+	/// <summary>
+	/// The enemy data row the scene gives this fighter (its HP, weapons and attack rhythm), used
+	/// when nobody has set the AI component's setting.
+	/// </summary>
+	public string SettingKey;
+
 	private PVPWeaponController _weaponController;
 
 	protected override void Awake()
@@ -20,6 +27,13 @@ public class PVPAgentBase : Agent
 		base.Awake();
 		AIComponent = GetComponent<AIComponent>();
 		_weaponController = GetComponent<PVPWeaponController>();
+		EnemySetting setting;
+		if (AIComponent.AISetting == null && !string.IsNullOrEmpty(SettingKey) && GDEDataManager.DataDictionary.TryGetCustom(SettingKey, out setting))
+		{
+			var other = AIComponent as PVPOtherPlayerComponet;
+			if (other != null) other.EnemySetting = setting;
+			else AIComponent.AISetting = setting;
+		}
 	}
 
 	protected override void Start()

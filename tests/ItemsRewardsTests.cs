@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -18,6 +19,13 @@ namespace Tests
             shell.Tap("UIManager/MapViewPage", "MapViewPage.OnBtnGoOnClick");
             Engine.Seconds(1f);
             Assert.Same(UIManager.Instance.PrepareViewPage, UIManager.Instance.CurrentViewPage);
+        }
+
+        /// <summary>OK on the popup; its answer comes once the board has faded out.</summary>
+        static void Ok()
+        {
+            belranex.UI.UIPopup.instance.onOK();
+            Engine.Seconds(0.5f);
         }
 
         static string PopupText()
@@ -95,6 +103,218 @@ namespace Tests
             Assert.True(AllyManager.Instance.UI_Ally1.activeSelf);
             Assert.False(AllyManager.Instance.UI_Ally2.activeSelf);
             Assert.Equal(new[] { ally }, AllyManager.GetAllies());
+            NoErrors();
+        }
+        const string Calendar = "UIManager/MainPage/DailyRewards";
+
+        /// <summary>A game whose network time comes from the server stand-in's clock, booted at <paramref name="now"/>.</summary>
+        static Host.Shell BootedAt(Func<DateTime> now)
+        {
+            var shell = TestGame.New();
+            GameServerStub.Clock = now;
+            Assert.True(shell.Boot());
+            Assert.True(Engine.Until(() => NetworkTime.UtcNow.HasValue, 600));
+            Engine.Frames(2);
+            return shell;
+        }
+
+        /// <summary>The player leaves the game and comes back: the network time is fetched anew.</summary>
+        static void PauseAndResume()
+        {
+            Engine.SendToAll("OnApplicationPause", true);
+            Engine.SendToAll("OnApplicationPause", false);
+            Assert.True(Engine.Until(() => NetworkTime.UtcNow.HasValue, 600));
+            Engine.Frames(2);
+        }
+
+        [Fact]
+        public void TheStreakCalendarPaysOnceADayAndRestartsAfterMissedDays()
+        {
+            if (TestGame.Isolated()) return;
+            var now = new DateTime(2026, 3, 10, 12, 0, 0, DateTimeKind.Utc);
+            var shell = BootedAt(() => now);
+            var daily = Host.Shell.Find(Calendar).GetComponent<DailyRewards>();
+            Assert.True(daily.btnReceive.activeSelf);
+            uint cash = GameManager.PlayerCash;
+            shell.Tap(Calendar, "DailyRewards.OnReceive");
+            Assert.Equal(cash + 500, GameManager.PlayerCash);
+            Assert.Equal(1, xDataPrefs.Get("DailyRewards", "ReceiveDays", 0));
+            Assert.False(daily.btnReceive.activeSelf);
+            shell.Tap(Calendar, "DailyRewards.OnReceive");
+            Assert.Equal(cash + 500, GameManager.PlayerCash);
+            Assert.Equal("lb-daily-remain-time", daily.labRemainTime.text);
+
+            now = now.AddDays(1);
+            PauseAndResume();
+            Assert.True(daily.btnReceive.activeSelf);
+            int revive = ItemsDataBase.Instance.GetItem("Revive").ItemsStock;
+            shell.Tap(Calendar, "DailyRewards.OnReceive");
+            Assert.Equal(cash + 1300, GameManager.PlayerCash);
+            Assert.Equal(revive + 1, ItemsDataBase.Instance.GetItem("Revive").ItemsStock);
+            Assert.Equal(2, xDataPrefs.Get("DailyRewards", "ReceiveDays", 0));
+
+            now = now.AddDays(3);
+            PauseAndResume();
+            Assert.Equal(0, xDataPrefs.Get("DailyRewards", "ReceiveDays", 0));
+            shell.Tap(Calendar, "DailyRewards.OnReceive");
+            Assert.Equal(cash + 1800, GameManager.PlayerCash);
+            Assert.Equal(1, xDataPrefs.Get("DailyRewards", "ReceiveDays", 0));
+            NoErrors();
+        }
+
+        [Fact]
+        public void VipThroughBillingFailsUnpaidAndAPaidAnswerMakesItOwnedAndClaimsDoubleOnce()
+        {
+            if (TestGame.Isolated()) return;
+            var shell = TestGame.Booted();
+            Assert.True(Engine.Until(() => NetworkTime.UtcNow.HasValue, 600));
+            uint cash = GameManager.PlayerCash;
+            shell.Tap(Calendar, "DailyRewards.VIP");
+            Assert.Equal("msg-not-vip", PopupText());
+            Ok();
+            Assert.Equal("VIP", OnePF.OpenIAB.PendingSku);
+            Engine.Seconds(OnePF.OpenIAB.PendingSeconds + 1f);
+            Assert.Null(OnePF.OpenIAB.PendingSku);
+            Assert.Equal("Purchase failed.", PopupText());
+            Assert.Equal(0, GameManager.VIP);
+            Assert.Equal(cash, GameManager.PlayerCash);
+            Assert.False(IAP.IAPInitialize.GetIAPInfo(IAPSKU.VIP).IsOwned);
+            Ok();
+
+            shell.Tap(Calendar, "DailyRewards.VIP");
+            Engine.Seconds(1f);
+            Ok();
+            Engine.Seconds(0.3f);
+            Assert.Equal("msg-purchasing", belranex.UI.UIPopup.instance.msg_ActivityIndicator.text);
+            Assert.True(OnePF.OpenIAB.AnswerPending(true));
+            Assert.Equal("msg-purchase-succeed", PopupText());
+            Assert.True(IAP.IAPInitialize.GetIAPInfo(IAPSKU.VIP).IsOwned);
+            Assert.Equal(1, PlayerPrefs.GetInt("IAP_VIP", 0));
+            Ok();
+            Assert.Equal(1, GameManager.VIP);
+            Assert.Equal(cash + 500 * 2, GameManager.PlayerCash);
+            Assert.False(OnePF.OpenIAB.AnswerPending(true));
+            shell.Tap(Calendar, "DailyRewards.VIP");
+            Engine.Seconds(1f);
+            Assert.Equal(cash + 500 * 2, GameManager.PlayerCash);
+            NoErrors();
+        }
+
+        [Fact]
+        public void AStaminaRefillBoughtForRealMoneyFillsOnlyWhenPaidAndIsNotOwned()
+        {
+            if (TestGame.Isolated()) return;
+            TestGame.Booted();
+            var stamina = StaminaManager.Instance;
+            Assert.True(stamina.UseStamina(6));
+            stamina.ShowPurchaseStamina();
+            Engine.Seconds(1f);
+            Ok();
+            Assert.Equal("RecoverStamina", OnePF.OpenIAB.PendingSku);
+            Engine.Seconds(OnePF.OpenIAB.PendingSeconds + 1f);
+            Assert.Null(OnePF.OpenIAB.PendingSku);
+            Assert.Equal(StaminaManager.MAX_STAMINA - 6, stamina.Stamina);
+            Assert.Equal("", PopupText());
+
+            stamina.ShowPurchaseStamina();
+            Engine.Seconds(1f);
+            Ok();
+            Engine.Seconds(0.3f);
+            Assert.True(OnePF.OpenIAB.AnswerPending(true));
+            Engine.Seconds(1f);
+            Assert.Equal(StaminaManager.MAX_STAMINA, stamina.Stamina);
+            Assert.False(IAP.IAPInitialize.GetIAPInfo(IAPSKU.RecoverStamina).IsOwned);
+            Assert.Equal(0, PlayerPrefs.GetInt("IAP_RecoverStamina", 1));
+            NoErrors();
+        }
+
+        [Fact]
+        public void TheSevenDaySignInGrantsEachDaysRewardOnce()
+        {
+            if (TestGame.Isolated()) return;
+            var now = new DateTime(2026, 3, 10, 12, 0, 0, DateTimeKind.Utc);
+            var shell = BootedAt(() => now);
+            shell.Tap("UIManager/MainPage", "MainPage.OnSevenDaySignInClick");
+            Engine.Seconds(1f);
+            var page = UIManager.Instance.servenDayPopupPage;
+            var days = ItemsDataBase.Instance.SevenDayRewardInfo;
+            var first = page.SignInGrid.transform.Find("SignInItem0").GetComponent<SignInItemInfo>();
+            Assert.True(first.GetButton.gameObject.activeSelf);
+            uint cash = GameManager.PlayerCash, diamond = GameManager.PlayerDiamond;
+            shell.Tap("UIManager/SevenDayPopup", "SevenDayPopup.OnReceive");
+            Assert.Equal(cash + (uint)days[0].Coins, GameManager.PlayerCash);
+            Assert.Equal(1, xDataPrefs.Get("SignInRewards", "SignInCount", 0));
+            Assert.True(first.GotBtn.gameObject.activeSelf);
+            Assert.False(first.GetButton.gameObject.activeSelf);
+            shell.Tap("UIManager/SevenDayPopup", "SevenDayPopup.OnReceive");
+            Assert.Equal(cash + (uint)days[0].Coins, GameManager.PlayerCash);
+
+            now = now.AddDays(1);
+            PauseAndResume();
+            Engine.Seconds(1f);
+            var second = page.SignInGrid.transform.Find("SignInItem1").GetComponent<SignInItemInfo>();
+            Assert.True(second.GetButton.gameObject.activeSelf);
+            var item = ItemsDataBase.Instance.GetItem(days[1].ItemName);
+            int stock = item.ItemsStock;
+            shell.Tap("UIManager/SevenDayPopup", "SevenDayPopup.OnReceive");
+            Assert.Equal(cash + (uint)(days[0].Coins + days[1].Coins), GameManager.PlayerCash);
+            Assert.Equal(diamond + (uint)days[1].Diamonds, GameManager.PlayerDiamond);
+            Assert.Equal(stock + days[1].ItemAmount, item.ItemsStock);
+            Assert.Equal(2, xDataPrefs.Get("SignInRewards", "SignInCount", 0));
+            NoErrors();
+        }
+
+        [Fact]
+        public void TheLotteryChestDropsOpensOnATapAndRevealsTheGrantedReward()
+        {
+            if (TestGame.Isolated()) return;
+            var shell = TestGame.Booted();
+            Assert.True(Engine.Until(() => NetworkTime.UtcNow.HasValue, 600));
+            shell.Tap("UIManager/MainPage", "MainPage.OnLotteryClick");
+            Engine.Seconds(1f);
+            var ally = ItemsDataBase.Instance.GetAllyByID("Ally_02");
+            shell.Tap("UIManager/LotteryViewPage", "LotteryViewPage.BuyOneGold");
+            Assert.True(ally.IsPurchased);
+            var reward = UIManager.Instance.LotteryRewardPage;
+            Engine.Seconds(2f);
+            var chest = Host.Shell.Find("UIManager/TreasureBox/Model/goModel").transform.GetChild(0);
+            Assert.Equal("baoxiang_daiji_gold", chest.name);
+            Assert.Equal(0f, chest.localPosition.y);
+            Assert.True(Host.Shell.Find("UIManager/TreasureBox/msg").activeSelf);
+            Assert.False(reward.grid.gameObject.activeSelf);
+            Assert.False(reward.buttonsGroup.activeSelf);
+
+            shell.Tap("UIManager/TreasureBox/Model", "TreasureBoxModel.ClickBox");
+            var open = Host.Shell.Find("UIManager/TreasureBox/Model/goModel").transform.GetChild(0);
+            Assert.Equal("baoxiang_dakai_gold", open.name);
+            // The opening clip's curve drives BoxOpen below zero at its end.
+            open.GetComponent<Animator>().SetFloat("BoxOpen", -1f);
+            Engine.Seconds(1f);
+            Assert.Equal(0, Host.Shell.Find("UIManager/TreasureBox/Model/goModel").transform.childCount);
+            Assert.True(reward.buttonsGroup.activeSelf);
+            Assert.True(reward.btnOK.activeSelf);
+            Assert.True(reward.grid.gameObject.activeSelf);
+            Assert.Equal(1, reward.grid.transform.childCount);
+            NoErrors();
+        }
+
+        [Fact]
+        public void AGoldenChestGrantsAFreeReward()
+        {
+            if (TestGame.Isolated()) return;
+            var shell = TestGame.Booted();
+            UnityEngine.Random.seed = 1;
+            uint cash = GameManager.PlayerCash, diamond = GameManager.PlayerDiamond;
+            int stocks = ItemsDataBase.Instance.GetAllItems().Sum(i => i.ItemsStock);
+            belranex.UI.UITreasureBox.Show(TreasureBoxType.Golden, "msg");
+            Engine.Seconds(2f);
+            shell.Tap("UIManager/TreasureBox/Model", "TreasureBoxModel.ClickBox");
+            Host.Shell.Find("UIManager/TreasureBox/Model/goModel").GetComponentInChildren<Animator>().SetFloat("BoxOpen", -1f);
+            Engine.Seconds(1f);
+            // Exactly one entry of the free-reward table is paid: 1000 coins, 10 diamonds or one item.
+            Assert.Equal(1, (GameManager.PlayerCash - cash) / 1000 + (GameManager.PlayerDiamond - diamond) / 10
+                + ItemsDataBase.Instance.GetAllItems().Sum(i => i.ItemsStock) - stocks);
+            Assert.Equal(0, Host.Shell.Find("UIManager/TreasureBox/Model/goModel").transform.childCount);
             NoErrors();
         }
     }

@@ -1,0 +1,99 @@
+// Area 2, the modes beside the map levels: the "PVP" scene (control points of both sides, the PvP
+// player, the AI opponent, the match and its result screen), the base raid scene "jidimoshi1",
+// and the screens of the sweep, the weapon challenge, the tutorial and the base pages.
+using System.Collections.Generic;
+using System.Linq;
+using PathologicalGames;
+using UnityEngine;
+
+namespace Host
+{
+    public static partial class SceneTable
+    {
+        static void LevelModeScenes()
+        {
+            Engine.Scenes["PVP"] = Pvp;
+            if (!Engine.BuildScenes.Contains("PVP")) Engine.BuildScenes.Add("PVP");
+        }
+
+        static void LevelModePage(string page, GameObject go, Component view)
+        {
+            switch (page)
+            {
+                case "SweepViewPage":
+                    Script(Part(view, "RewardsList", "RewardsList", "UIGrid").gameObject, "UIScrollView");
+                    break;
+                case "JidiViewPage":
+                    foreach (var f in new[] { "YuanBg", "JinBg", "NumberBg" }) Label(view, f, "UISprite");
+                    foreach (var f in new[] { "DefendPowerLabel", "DefendersLabel", "TotalCrystalLabel", "CrystalPerHourLabel", "CrystalSlotPercentLabel" }) Label(view, f);
+                    break;
+                case "JidiUpgradeViewPage":
+                    Label(view, "Map", "UISprite");
+                    Label(view, "MapNumber", "UISprite");
+                    var marks = Part(view, "JidiUpgradeMapPageItem", "MapPages", "JidiUpgradeMapPageItem");
+                    Wire(marks, "Pages", Enumerable.Range(1, 6).Select(i => Make("Page" + i, marks.transform)).ToList());
+                    var list = Part(view, "JidiUpgradeListManager", "Figures", "JidiUpgradeListManager");
+                    Label(list, "CrystalSpeedLabel");
+                    Label(list, "CrystalSlotLabel");
+                    var buttons = Part(view, "JidiUpgradeButtons", "Buttons", "JidiUpgradeButtons");
+                    Wire(buttons, "BuyButton", Make("BuyButton", buttons.transform));
+                    Label(buttons, "PriceLabel");
+                    Wire(buttons, "ChangeToCurrentButton", Make("ChangeToCurrentButton", buttons.transform));
+                    break;
+            }
+        }
+
+        /// <summary>A label (NGUI) or text (UGUI) child wired to the view's field.</summary>
+        static Component Label(Component view, string field, string type = "UILabel")
+        {
+            return Part(view, field, field, type);
+        }
+
+        /// <summary>The PVP scene: the level manager and the point manager both read the sides' points, the player
+        /// walks along the level manager's rows; the opponent stands at PlayerB.0; enemy allies come at A1, A2.</summary>
+        static void Pvp()
+        {
+            var root = Make("PVP", null, "LevelManager", "PVPPointManager", "WaveManager", "TimeManager");
+            var points = Make("ControlPoints", root.transform);
+            // "PlayerA.row.col" serves both readers: the level manager's rows and the point manager's start point "row".
+            for (int row = 0; row < 2; row++)
+                foreach (var side in new[] { "A", "B" })
+                {
+                    var z = side == "A" ? row * 8 : 30 - row * 8;
+                    var p = Point(points.transform, "Player" + side + "." + row + "." + (side == "A" ? 0 : 1), new Vector3(0, 0, z), "PlayerControlPoint");
+                    if (side == "B") p.transform.rotation = Quaternion.Euler(0, 180, 0);
+                    Wire(p.GetComponent<PlayerControlPoint>(), "startPoint", side == "A" && row == 0);
+                    Wire(p.GetComponent<PlayerControlPoint>(), "RotationXLimit", new Vector2(-60, 60));
+                    Point(points.transform, "Allies" + side + "." + row + "." + (side == "A" ? 0 : 1), new Vector3(2, 0, z));
+                }
+            for (int i = 1; i <= 2; i++) Point(points.transform, "Enemy.A" + i, new Vector3(i * 2, 0, 32));
+            var pool = (SpawnPool)Script(Make("POOL_WILL_DESTROY", root.transform), "SpawnPool");
+            pool.CreatePrefabPool(new PrefabPool(Resources.Load<GameObject>("PVP/Enemy201").transform) { preloadAmount = 0 });
+            foreach (var name in new[] { "ProjectileManager", "ProjectileEffectManager", "GamingSoundController", "AutoTrackingEnemy", "ItemTipManager", "PVPNPCManager" })
+                Make(name, root.transform, name);
+
+            var gaming = Make("GamingManager", root.transform, "GamingManager", "PVPManager");
+            var ui = Script(Make("GamingUI", gaming.transform, "Canvas"), "GamingUIManager");
+            Wire(gaming.GetComponent<GamingManager>(), "UIManager", ui);
+            foreach (var group in new[] { "Gaming", "Pause", "Result" }) Wire(ui, group, Make(group, ui.transform, "CanvasGroup").GetComponent<CanvasGroup>());
+            var result = Script(Make("PVPResult", ((GamingUIManager)ui).Result.transform), "PVPResultController");
+            var panel = Make("Panel", result.transform, "CanvasGroup");
+            Wire(result, "Victory", Make("Victory", panel.transform));
+            Wire(result, "Defeat", Make("Defeat", panel.transform));
+            foreach (var text in new[] { "Result", "Score" }) Wire(result, text, Make(text, panel.transform, "Text").GetComponent<UnityEngine.UI.Text>());
+            Wire(gaming.GetComponent<PVPManager>(), "ResultController", result);
+
+            Make("CameraMotion", null, "CameraMotion");
+            var playerCtrl = Make("PVPPlayerController", root.transform);
+            var rig = Make("CameraRig", playerCtrl.transform, "CameraController");
+            Make("FPSCamera", Make("Pivot", rig.transform).transform, "Camera", "FPSCamera");
+            Script(playerCtrl, "PVPPlayerController");
+
+            var other = Object.Instantiate(Resources.Load<GameObject>("PVP/OtherPlayer"));
+            other.name = "OtherPlayer";
+            other.transform.SetParent(root.transform, false);
+            other.transform.position = new Vector3(0, 0, 30);
+            other.transform.rotation = Quaternion.Euler(0, 180, 0);
+        }
+    }
+}

@@ -1,0 +1,382 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+    public class LevelPlayTests
+    {
+        static void NoErrors() { Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Errors.Select(e => e.ToString()))); }
+
+        /// <summary>The first level started from the map and the prepare page, no AI sent.</summary>
+        static Host.Shell Level(bool waves = false)
+        {
+            var shell = TestGame.Booted();
+            shell.Tap("UIManager/MainPage", "MainPage.OnFirstBtnClick");
+            Engine.Seconds(1f);
+            shell.Tap("UIManager/MapViewPage", "MapViewPage.OnBtnGoOnClick");
+            Engine.Seconds(1f);
+            shell.Tap("UIManager/PrepareViewPage", "PrepareViewPage.OnBtnStartClick");
+            Assert.True(Engine.Until(() => Application.loadedLevelName == "ZLevel.1.1.0" && PlayerController.WeaponsCtrl != null
+                && PlayerController.WeaponsCtrl.IsReady && WaveManager.Instance != null, 3000), "level up " + string.Join("\n", Engine.Errors.Take(3)));
+            Engine.Errors.Clear();
+            WaveManager.Instance.IsSkipAi = !waves;
+            Random.seed = 7;
+            return shell;
+        }
+
+        static string PathOf(Component c)
+        {
+            var path = c.name;
+            for (var t = c.transform.parent; t != null; t = t.parent) path = t.name + "/" + path;
+            return path;
+        }
+
+        /// <summary>The first unit of the waves kills the player.</summary>
+        static void PlayerKilled()
+        {
+            Assert.True(Engine.Until(() => AgentEnemy.AgentEnemies.Count > 0, 600), "the first wave spawns");
+            var enemy = AgentEnemy.AgentEnemies.Values.First();
+            WaveManager.Instance.IsSkipAi = true;
+            Engine.Frames(2);
+            var player = PlayerController.Player;
+            player.transform.Find("Body").GetComponent<HitZone>().OnMeleeDamage(new DamageData { Attacker = enemy, Damage = player.MaxHP * 2, WeaponType = E_DamageType.Melee });
+            Engine.Frames(2);
+        }
+
+        static string ServerGet(string path)
+        {
+            using (var http = new System.Net.Http.HttpClient())
+                return http.GetStringAsync(GameServerStub.BaseUrl + path).Result;
+        }
+
+        [Fact]
+        public void WinShowsStarsOfTheDoneMissionsTheRewardsAndUploadsTheResult()
+        {
+            if (TestGame.Isolated()) return;
+            Level();
+            var gaming = GamingManager.Instance;
+            var missions = MissionManager.Instance.CurrentLevelMission;
+            Assert.Equal(3, missions.Count);
+            DataCollector.Collect(DataType.KillEnemy, 10);
+            Assert.Equal(MissionState.Complete, missions[0].CurrentState());
+            Assert.Equal(MissionState.Progress, missions[1].CurrentState());
+
+            Messenger.Broadcast("GameWin");
+            var victory = gaming.VictoryResult.GetComponent<VictoryResultController>();
+            Assert.True(Engine.Until(() => victory.gameObject.activeInHierarchy, 600), "the victory camera hands over to the result " + string.Join("\n", Engine.Errors.Take(3)));
+            Assert.True(Engine.Until(() => victory.TotalScore.text != "", 300), "the result fills in");
+            Assert.Equal(new[] { true, false, false }, victory.stars.Select(s => s.gameObject.activeSelf));
+            Assert.Equal("600", victory.LevelReward.text);
+            Assert.Equal("0", victory.StarReward.text);
+            Assert.Equal("600", victory.TotalScore.text);
+            Engine.Seconds(0.5f);
+            Assert.Equal(1f, gaming.UIManager.Result.alpha);
+            Assert.Equal(0f, gaming.UIManager.Gaming.alpha);
+            Assert.IsType<GamingUIStateVictory>(gaming.UIManager.StateMachine.currentState);
+            Assert.Equal(MissionState.Reward, missions[0].CurrentState());
+
+            var maps = Newtonsoft.Json.Linq.JArray.Parse((string)Newtonsoft.Json.Linq.JObject.Parse(ServerGet("maps?playerid=" + ServerData.generalInstance.playerId))["content"]);
+            var section = maps[0]["sections"].First(s => (int)s["level"] == 1);
+            Assert.Equal(1, (int)section["star"]);
+            Assert.Equal(new[] { 1, 0, 0 }, section["mission"].Select(m => (int)m));
+            NoErrors();
+        }
+    
+        [Fact]
+        public void LossOffersARevivePaidWithARevivalItemThatPutsThePlayerBack()
+        {
+            if (TestGame.Isolated()) return;
+            var shell = Level(true);
+            var item = ItemsDataBase.Instance.GetItem("Item_02");
+            item.ItemsStock = 2;
+            PlayerKilled();
+            var player = PlayerController.Player;
+            Assert.False(player.IsAlive);
+            var loose = Object.FindObjectOfType<SpecialAniManager>().LooseCamera;
+            Assert.True(loose.gameObject.activeSelf);
+            Assert.False(loose.Source.gameObject.activeSelf);
+            Assert.False(loose.Revive.activeSelf);
+            // The end of the camera's fly-up (its clip's event) offers the revive.
+            loose.ShowUI();
+            Assert.True(loose.Revive.activeSelf);
+
+            shell.Tap(PathOf(loose), "LooseCamera.OnReviveClick");
+            Assert.Equal(1, item.ItemsStock);
+            Assert.False(loose.Revive.activeSelf);
+            Engine.Seconds(1.5f);
+            Assert.True(player.IsAlive);
+            Assert.Equal(player.MaxHP, player.CurrentHP);
+            Assert.False(loose.gameObject.activeSelf);
+            Assert.True(loose.Source.gameObject.activeSelf);
+            // The withdrawn 5 s confirmation does not end the level later.
+            Engine.Seconds(5f);
+            Assert.False(GamingManager.Instance.LooseResult.activeSelf);
+            NoErrors();
+        }
+
+        [Fact]
+        public void LossWithoutAReviveEndsTheLevelWithItsResult()
+        {
+            if (TestGame.Isolated()) return;
+            Level(true);
+            ItemsDataBase.Instance.GetItem("Item_02").ItemsStock = 0;
+            DataCollector.Collect(DataType.KillEnemy, 10);
+            DataCollector.Collect(DataType.LevelBestCombo, 4);
+            var missions = MissionManager.Instance.CurrentLevelMission;
+            PlayerKilled();
+            var loose = Object.FindObjectOfType<SpecialAniManager>().LooseCamera;
+            loose.ShowUI();
+            Assert.False(loose.Revive.activeSelf);
+            var gaming = GamingManager.Instance;
+            var result = gaming.LooseResult.GetComponent<LooseResultController>();
+            Assert.True(gaming.LooseResult.activeInHierarchy, "no stock confirms the loss at once");
+            Assert.False(loose.gameObject.activeSelf);
+            Engine.Seconds(1f);
+            Assert.Equal(1f, gaming.UIManager.Result.alpha);
+            Assert.IsType<GamingUIStateLoose>(gaming.UIManager.StateMachine.currentState);
+            Assert.Equal("0", result.LevelReward.text);
+            Assert.Equal("4", result.Combo.text);
+            Assert.Equal("40", result.TotalScore.text);
+            Assert.Equal(MissionState.Idle, missions[1].CurrentState());
+            NoErrors();
+        }
+    
+        [Fact]
+        public void HudMovesBetweenGamingPauseAndMissionStates()
+        {
+            if (TestGame.Isolated()) return;
+            var shell = Level();
+            var gaming = GamingManager.Instance;
+            var ui = gaming.UIManager;
+            Engine.Seconds(0.5f);
+            Assert.IsType<GamingUIStateGaming>(ui.StateMachine.currentState);
+            Assert.Equal(new[] { 1f, 0f, 0f }, new[] { ui.Gaming.alpha, ui.Pause.alpha, ui.Result.alpha });
+
+            shell.Tap("Level/GamingManager", "GamingManager.Pause");
+            Assert.Equal(0f, Time.timeScale);
+            Assert.False(gaming.CanClickGamingUI);
+            Engine.Frames(30);
+            Assert.IsType<GamingUIStatePause>(ui.StateMachine.currentState);
+            Assert.Equal(new[] { 0f, 1f }, new[] { ui.Gaming.alpha, ui.Pause.alpha });
+            Assert.True(ui.Pause.blocksRaycasts);
+            Assert.False(ui.Gaming.blocksRaycasts);
+
+            shell.Tap("Level/GamingManager", "GamingManager.Resume");
+            Engine.Seconds(0.5f);
+            Assert.Equal(1f, Time.timeScale);
+            Assert.True(gaming.CanClickGamingUI);
+            Assert.Equal(new[] { 1f, 0f }, new[] { ui.Gaming.alpha, ui.Pause.alpha });
+
+            shell.Tap("Level/GamingManager", "GamingManager.ShowMissions");
+            Assert.IsType<GamingUIStateMission>(ui.StateMachine.currentState);
+            Assert.Equal(0f, Time.timeScale);
+            var button = SceneAniManager.Instance.transform.Find("UICamera/Downside/ButtonPanel/StartButton");
+            Assert.True(button.gameObject.activeInHierarchy);
+            Assert.False(button.Find("Bubble").gameObject.activeSelf);
+            Assert.True(button.Find("MissionIcon").gameObject.activeSelf);
+            shell.Tap("Level/GamingManager", "GamingManager.Resume");
+            Assert.Equal(1f, Time.timeScale);
+            Assert.IsType<GamingUIStateGaming>(ui.StateMachine.currentState);
+            NoErrors();
+        }
+    
+        [Fact]
+        public void LevelReadsItsSettingsAndPointsAndMovesThePlayerBetweenCoversOnTheMoveEvents()
+        {
+            if (TestGame.Isolated()) return;
+            Level();
+            var lm = LevelManager.Instance;
+            Assert.Equal("ZLevel.1.1.0", lm.LevelSettings.Name);
+            Assert.Equal("ZLevel.1.1.0_Art", lm.LevelSettings.Scene);
+            Assert.Equal(new[] { 2, 2 }, lm.PlayerControlPoints.Select(r => r.Length));
+            Assert.Equal("Player.0.0", lm.CurrentPlayerControlPoint.name);
+            Assert.Equal("Enemy.Boss", lm.GetEnemyControlPoint("Boss").name);
+            Assert.Single(lm.VictoryControlPoints);
+            var player = PlayerController.Player.transform;
+            Assert.True(Engine.Until(() => PlayerController.PlayerState == PlayerState.Crouch, 900), "at the first cover");
+            Assert.True((player.position - Vector3.zero).magnitude < 1f);
+
+            var moves = new System.Collections.Generic.List<string>();
+            Messenger.AddListener<bool>("MoveAround", b => moves.Add("around " + b));
+            Messenger.AddListener<bool>("MoveForward", b => moves.Add("forward " + b));
+            Messenger.AddListener("Advanced", () => moves.Add("advanced"));
+            Messenger.Broadcast("TurnRight");
+            Assert.True(Engine.Until(() => PlayerController.PlayerState == PlayerState.Running, 60));
+            Assert.True(Engine.Until(() => PlayerController.PlayerState == PlayerState.Crouch, 900), "at the right cover");
+            Assert.Equal("Player.0.1", lm.CurrentPlayerControlPoint.name);
+            Assert.True((player.position - new Vector3(4, 0, 0)).magnitude < 1f);
+            // Nothing further right: refused, and the next move still goes.
+            Messenger.Broadcast("TurnRight");
+            Engine.Frames(5);
+            Assert.Equal("Player.0.1", lm.CurrentPlayerControlPoint.name);
+
+            Messenger.Broadcast<string, string>("PlayerMoveForward", "Advanced", ((int)MoveForwardType.Player).ToString());
+            Assert.True(Engine.Until(() => moves.Contains("advanced"), 1200), "the move's callback message");
+            Assert.Equal("Player.1.1", lm.CurrentPlayerControlPoint.name);
+            Assert.True((player.position - new Vector3(4, 0, 10)).magnitude < 1f);
+            Assert.Equal(new[] { "around True", "around False", "forward True", "forward False", "advanced" }, moves);
+            Assert.Equal(PlayerState.Crouch, PlayerController.PlayerState);
+            NoErrors();
+        }
+    
+        [Fact]
+        public void SlowMotionTakesTheLowestUnexpiredScaleEndsOnTimeAndPauseStopsGameTime()
+        {
+            if (TestGame.Isolated()) return;
+            var shell = Level();
+            shell.Tap("Level/Combat/CombatHUD/SlowButton", "GameSlowButton.OnSlowButtonClick");
+            Assert.Equal(0.3f, TimeManager.TimeScale);
+            var tag = new object();
+            TimeManager.StartSlowTimeWithTag(tag, 0.05f, 5f);
+            TimeManager.SlowTime(0.5f, 1f);
+            Engine.Frames(1);
+            Assert.Equal(0.05f, TimeManager.TimeScale);
+            TimeManager.StopSlowTimeWithTag(tag);
+            Engine.Frames(1);
+            Assert.Equal(0.3f, TimeManager.TimeScale);
+            Assert.Equal(1f, Time.timeScale);
+
+            // Five seconds of slowed time at 0.3 last about 16.7 s.
+            float game = TimeManager.GameTime;
+            Engine.Seconds(16f);
+            Assert.Equal(0.3f, TimeManager.TimeScale);
+            Assert.InRange(TimeManager.GameTime - game, 4.7f, 4.9f);
+            Engine.Seconds(1f);
+            Assert.Equal(1f, TimeManager.TimeScale);
+
+            TimeManager.PauseTime();
+            Assert.Equal(0f, Time.timeScale);
+            game = TimeManager.GameTime;
+            shell.Tap("Level/Combat/CombatHUD/SlowButton", "GameSlowButton.OnSlowButtonClick");
+            Engine.Frames(60);
+            Assert.Equal(game, TimeManager.GameTime);
+            Assert.Equal(1f, TimeManager.TimeScale);
+            TimeManager.UnpauseTime();
+            Engine.Frames(1);
+            Assert.Equal(1f, Time.timeScale);
+            Assert.Equal(0.3f, TimeManager.TimeScale);
+            NoErrors();
+        }
+    
+        [Fact]
+        public void WaveEventsSetTheKillTargetDropAndPullTheRopeAndCallReinforcements()
+        {
+            if (TestGame.Isolated()) return;
+            Level(true);
+            var events = WaveEventManager.Instance;
+            var player = PlayerController.Player;
+            Messenger.Broadcast<string, string>("KillEnemiesCounted", "KillEnemiesCounted", "2");
+            Assert.Equal(2, events.CheckCount);
+            Assert.True(Engine.Until(() => AgentEnemy.AgentEnemies.Count >= 2, 900), "two of the first wave's three");
+            WaveManager.Instance.IsSkipAi = true;
+            var enemies = AgentEnemy.AgentEnemies.Values.Take(2).ToList();
+            foreach (var enemy in enemies)
+            {
+                Assert.False(WaveManager.Instance.IsLastEnemy);
+                enemy.transform.Find("Body").GetComponent<HitZone>().OnMeleeDamage(new DamageData { Attacker = player, Damage = 100000f, WeaponType = E_DamageType.Melee });
+                Engine.Frames(2);
+            }
+            Assert.True(WaveManager.Instance.IsLastEnemy, "the second kill meets the target");
+
+            bool down = false;
+            Messenger.AddListener("RopeDown", () => down = true);
+            Messenger.Broadcast<string, string>("DropRope", "RopeDown", "0SpawnPoint_4");
+            var rope = Object.FindObjectsOfType<RopeController>().Single(r => r.gameObject.activeInHierarchy);
+            Assert.Equal(LevelManager.Instance.GetEnemyControlPoint("SpawnPoint_4").transform.position, rope.transform.position);
+            Assert.False(WaveManager.Instance.IsRopePulled);
+            Engine.Seconds(6.5f);
+            Assert.True(down, "the rope is down");
+            Assert.Same(rope.transform, events.RopeInstance);
+            Assert.Equal(8.8f, rope.transform.localScale.y, 3);
+            Messenger.Broadcast<string, string>("PullRope", "", "");
+            Assert.True(WaveManager.Instance.IsRopePulled);
+            Assert.Null(events.RopeInstance);
+            Engine.Seconds(6.5f);
+            Assert.False(rope.gameObject.activeInHierarchy, "back in the pool");
+
+            int allies = AllyManager.Instance.Allies.Count;
+            Messenger.Broadcast<string, string>("Reinforcement", "", "Ally_02");
+            Engine.Frames(3);
+            Assert.Equal(allies + 1, AllyManager.Instance.Allies.Count);
+            var ally = AllyManager.Instance.Allies.Last();
+            Assert.Equal(3, ally.AllyIndex);
+            Assert.Equal("Ally_02", ally.AllyComponent.AllyModel.ID);
+            NoErrors();
+        }
+    
+        [Fact]
+        public void BossIntroPlaysItsClipWithEnemiesHeldThenGivesControlBack()
+        {
+            if (TestGame.Isolated()) return;
+            Level();
+            var boss = Object.FindObjectOfType<SpecialAniManager>().BossCamera;
+            var gaming = GamingManager.Instance.UIManager.Gaming;
+            Engine.Seconds(0.5f);
+            Assert.False(boss.gameObject.activeSelf);
+            Messenger.Broadcast<string>("Special_Enemy_Ani", "BossArrives");
+            Assert.True(boss.gameObject.activeSelf);
+            Engine.Seconds(0.6f);
+            Assert.True(boss.Target.gameObject.activeSelf);
+            Assert.False(boss.Source.gameObject.activeSelf);
+            Assert.Equal(0f, gaming.alpha);
+            Assert.True(boss.Target.GetCurrentAnimatorStateInfo(0).IsName("BossArrives"));
+            Assert.False(AgentEnemy.CanMove);
+            Assert.True(AgentEnemy.IsPresetEnemy);
+
+            // The clip (a nominal second) and the fade back.
+            Engine.Seconds(1.6f);
+            Assert.False(boss.gameObject.activeSelf);
+            Assert.True(boss.Source.gameObject.activeSelf);
+            Assert.Equal(1f, gaming.alpha);
+            Assert.True(AgentEnemy.CanMove);
+            Assert.False(AgentEnemy.IsPresetEnemy);
+            NoErrors();
+        }
+    
+        static float Yaw() { var y = LevelManager.FreeCamera.transform.localEulerAngles.y; return y > 180 ? y - 360 : y; }
+
+        static void Swipe(UGuiTouchSwipePad pad, float dx, int frames)
+        {
+            var data = new UnityEngine.EventSystems.PointerEventData { pointerId = 1, delta = new Vector2(dx, 0) };
+            pad.OnPointerDown(data);
+            for (int i = 0; i < frames; i++) { pad.OnDrag(data); Engine.Frames(1); }
+            pad.OnPointerUp(data);
+            Engine.Frames(30);
+        }
+
+        [Fact]
+        public void CameraTurnsWithTheSwipePadWithinTheCoverLimitsAndTheCrosshairReportsTheEnemyUnderIt()
+        {
+            if (TestGame.Isolated()) return;
+            Level(true);
+            Assert.True(Engine.Until(() => PlayerController.PlayerState == PlayerState.Crouch, 900), "at cover");
+            var pad = Object.FindObjectOfType<UGuiTouchSwipePad>();
+            float yaw = Yaw();
+            Swipe(pad, 5f, 10);
+            Assert.True(Yaw() > yaw + 5f, "turns right " + Yaw());
+            Swipe(pad, 20f, 120);
+            Assert.InRange(Yaw(), 55f, 60.5f);
+            Swipe(pad, -20f, 240);
+            Assert.InRange(Yaw(), -60.5f, -55f);
+
+            var cross = Object.FindObjectOfType<UGuiCrossHair>();
+            Assert.True(Engine.Until(() => AgentEnemy.AgentEnemies.Count > 0, 600), "the first wave spawns");
+            WaveManager.Instance.IsSkipAi = true;
+            var enemy = AgentEnemy.AgentEnemies.Values.First();
+            Engine.Frames(6);
+            Assert.False(cross.IsAimEnemy());
+            var cam = cross.fpsCamera.transform;
+            var at = PlayerController.Instance.FPSCameraPoint + cam.forward * 8f;
+            System.Action hold = () => enemy.transform.position = new Vector3(at.x, at.y - 1.2f, at.z);
+            for (int i = 0; i < 6; i++) { hold(); Engine.Frames(1); }
+            Assert.True(cross.IsAimEnemy(), "the enemy under the crosshair");
+            for (int i = 0; i < 20; i++) { hold(); Engine.Frames(1); }
+            Assert.Equal(cross.EnemyColor, cross.CrossHairImages[0].color);
+            enemy.transform.position = at + cam.right * 20f;
+            Engine.Frames(6);
+            Assert.False(cross.IsAimEnemy());
+            NoErrors();
+        }
+    }
+}

@@ -1,7 +1,5 @@
 // Area 2, the modes beside the map levels: the "PVP" scene (control points of both sides, the PvP
-// player, the AI opponent, the match and its result screen), the base raid scene "jidimoshi1",
-// and the screens of the sweep, the weapon challenge, the tutorial and the base pages.
-using System.Collections.Generic;
+// player, the AI opponent, the match and its result screen) and the sweep and base pages' content.
 using System.Linq;
 using PathologicalGames;
 using UnityEngine;
@@ -14,6 +12,7 @@ namespace Host
         {
             Engine.Scenes["PVP"] = Pvp;
             if (!Engine.BuildScenes.Contains("PVP")) Engine.BuildScenes.Add("PVP");
+            BaseScenes();
         }
 
         static void LevelModePage(string page, GameObject go, Component view)

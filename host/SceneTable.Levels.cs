@@ -51,6 +51,7 @@ namespace Host
         {
             var view = go.GetComponents<Component>().LastOrDefault();
             LevelModePage(page, go, view);
+            LevelScreensPage(page, go, view);
             switch (page)
             {
                 case "MapViewPage":
@@ -81,6 +82,7 @@ namespace Host
                 if (!string.IsNullOrEmpty(art) && !Engine.Scenes.ContainsKey(art)) Add(art, () => Make(art, null));
             }
             LevelModeScenes();
+            ElevatorScenes();
         }
 
         /// <summary>A control point: tagged "ControlPoints", named as LevelManager parses it.</summary>

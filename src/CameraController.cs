@@ -191,7 +191,7 @@ public class CameraController : UnityStandardAssets.Cameras.PivotBasedCameraRig
                 if (m_LookAngle > m_TurnMax)
                 {
                     //有時候因為限制死被環繞一圈的角度還要處理，故判斷一下比較兩邊弧度哪邊效果較佳
-                    m_LookAngle = (angle2 - m_TurnMax) > (-m_TurnMin - angle1) ? angle2 : angle1;
+                    m_LookAngle = (angle2 - m_TurnMax) < (-m_TurnMin - angle1) ? angle2 : angle1;
                 }
 
                 // Clamping happens before input is added, so one frame's input may push past the

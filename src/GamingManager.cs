@@ -41,6 +41,8 @@ public class GamingManager : MonoBehaviour
             // The missions the map listed for this level ("chapter-number-type").
             MissionManager.Instance.AddCurrentLevelMissions(GameManager.CurrentPlayingLevelId);
             MissionManager.Instance.StartOneGame();
+            // A started challenge level uses one of the day's tries (ChallengeViewPage reads the count).
+            if (GameManager.LevelMode == GameManager.GameMode.Challenge) MissionController.Instance.Collect(MissionController.MissionGroup.Daily, MissionController.MissionName.PlayChallengeGame);
         }
         CanClickGamingUI = true;
     }

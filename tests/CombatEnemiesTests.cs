@@ -117,23 +117,26 @@ namespace Tests
             Assert.Equal(10f, lost);
             NoErrors();
         }
+
         [Fact]
         public void EnemySoldierOfAWaveThinksAttacksReactsToInjuryAndOnDeathCountsTheKillAndDespawns()
         {
             if (TestGame.Isolated()) return;
             Level(false);
-            var enemy = (AgentEnemy)Spawn("Enemy_01", "SpawnPoint_1", "SpawnPoint_2");
-            Assert.Equal(120f, enemy.MaxHP);
+            // The sturdiest soldier, so that the ally at the player's side cannot bring it down first.
+            var enemy = (AgentEnemy)Spawn("Enemy_03", "SpawnPoint_1", "SpawnPoint_2");
+            Assert.Equal(300f, enemy.MaxHP);
             int shots = 0;
             ProjectileManager.Instance.OnProjectileFinished += p => { if (p.Agent == enemy) shots++; };
             Swung(enemy);
             Assert.True(Engine.Until(() => enemy.StateMachine.currentState is EnemyAttackState, 1500), "walks to its point, then attacks");
             var attack = (EnemyAttackState)enemy.StateMachine.currentState;
             Assert.True(attack.CurrentAttackTarget == AgentPlayer.Player || attack.CurrentAttackTarget is AgentAlly);
-            Assert.True(Engine.Until(() => shots == 3, 600), "its burst of 3 shots at the target");
+            Assert.True(Engine.Until(() => shots == 5, 600), "its burst of 5 shots at the target");
             Assert.True(Engine.Until(() => enemy.StateMachine.currentState is EnemyThinkingState, 1500), "thinks again after its shots");
 
-            Hit(enemy, 50f);
+            // Down to 40%: below the 0.5 band.
+            Hit(enemy, enemy.CurrentHP - 0.4f * enemy.MaxHP);
             Assert.True(enemy.IsInjured);
             Assert.IsType<EnemyInjuredState>(enemy.StateMachine.currentState);
             Assert.True(Engine.Until(() => !enemy.IsInjured, 600), "the injury passes");
@@ -161,6 +164,8 @@ namespace Tests
             var neighbour = (AgentEnemyZombie)Spawn("Zombie_01", "SpawnPoint_1");
             var far = (AgentEnemyZombie)Spawn("Zombie_01", "SpawnPoint_2");
             Engine.Frames(2);
+            // Beyond the reach of the ally's rifle (60 m), so that only the blast hurts them.
+            exploder.transform.position = new Vector3(0, 0, 100);
             neighbour.transform.position = exploder.transform.position + Vector3.right;
             far.transform.position = exploder.transform.position + Vector3.right * 6f;
             float hp = neighbour.CurrentHP, farHp = far.CurrentHP;
@@ -212,6 +217,7 @@ namespace Tests
 
             var victim = (AgentHostage)Spawn("Hostage_01", "SpawnPoint_4", "SpawnPoint_4", "SpawnPoint_4", "SpawnPoint_4", "SpawnPoint_4");
             uint cash = GameManager.PlayerCash;
+            Assert.True(cash > 0);
             ShootDead(victim);
             Assert.False(victim.IsAlive);
             Assert.Equal(cash - (uint)(int)(cash * 0.3f), GameManager.PlayerCash);
@@ -246,10 +252,15 @@ namespace Tests
             int shots = 0;
             ProjectileManager.Instance.OnProjectileFinished += p => { if (p.Agent == drone) shots++; };
             Swung(drone);
-            Assert.True(Engine.Until(() => enemy.CurrentHP < enemy.MaxHP, 600), "the drone's shots hit the enemy");
+            bool aimed = false;
+            Assert.True(Engine.Until(() =>
+            {
+                var attack = drone.StateMachine.currentState as AllyAttackState;
+                aimed |= attack != null && attack.CurrentAttackTarget == enemy;
+                return enemy.CurrentHP < enemy.MaxHP;
+            }, 600), "the drone's shots hit the enemy");
+            Assert.True(aimed, "attacks the enemy it sees");
             Assert.True(shots > 0);
-            Assert.IsType<AllyAttackState>(drone.StateMachine.currentState);
-            Assert.Same(enemy, ((AllyAttackState)drone.StateMachine.currentState).CurrentAttackTarget);
             NoErrors();
         }
 
@@ -315,6 +326,24 @@ namespace Tests
             Assert.True(WaveManager.Instance.IsSkipAi);
             Engine.Seconds(1f);
             Assert.Equal(1, crashes);
+            NoErrors();
+        }
+
+        [Fact]
+        public void AShieldSoldierMovesSidewaysKeepingItsShieldToItsTargetThenAttacks()
+        {
+            if (TestGame.Isolated()) return;
+            Level(false);
+            var shield = (AgentEnemyShield)Spawn("Enemy_04", "SpawnPoint_1", "SpawnPoint_3");
+            Assert.True(Engine.Until(() => shield.StateMachine.currentState is AIMoveAndRotateState, 900), "moves on after its first think");
+            var start = shield.transform.position;
+            Assert.True(Engine.Until(() => Vector3.Distance(shield.transform.position, start) > 2f, 300), "walks across");
+            // Walking along x, it faces its target (the player or the ally, both towards -z), not the way it goes.
+            Assert.False(shield.NavMeshAgent.updateRotation);
+            Assert.True(Vector3.Angle(shield.transform.forward, Vector3.right) > 45f, "not turned to the way ahead");
+            Assert.True(shield.transform.forward.z < -0.5f, "its front towards the player's side");
+            Assert.True(Engine.Until(() => shield.StateMachine.currentState is EnemyAttackState, 900), "then attacks");
+            Assert.True(shield.NavMeshAgent.updateRotation, "turns with its path again");
             NoErrors();
         }
     }

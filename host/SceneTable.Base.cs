@@ -1,0 +1,56 @@
+// Area 2, the base ("Jidi") raid and defence: the defence page's map holder, defender list and ally
+// description, and the "jidimoshi1" raid scene: the base level manager with its player point and the
+// defenders' "JidiEnemy" points (its waves asset puts the defenders there), the player, and the raid
+// manager with its result screen.
+using System.Linq;
+using UnityEngine;
+
+namespace Host
+{
+    public static partial class SceneTable
+    {
+        static void BaseScenes()
+        {
+            var ui = Engine.Scenes["UI"];
+            Engine.Scenes["UI"] = () => { ui(); DefensePage(Engine.Roots.Last(g => g.name == "UIManager").transform.Find("JidiDefenseViewPage")); };
+            Engine.Scenes["jidimoshi1"] = Raid;
+            if (!Engine.BuildScenes.Contains("jidimoshi1")) Engine.BuildScenes.Add("jidimoshi1");
+        }
+
+        static void DefensePage(Transform page)
+        {
+            var view = page.GetComponent<JidiDefenseViewPage>();
+            Wire(view, "CurrentJidiMap", Make("CurrentJidiMap", page));
+            Script(Part(view, "DefenderList", "DefenderList", "UIGrid").gameObject, "UIScrollView");
+            foreach (var f in new[] { "AllyNameLabel", "AllyTypeLabel", "AllyLevelLabel", "AllyAttackLabel" }) Label(view, f);
+            for (int i = 1; i <= 5; i++) Wire(view, "Star" + i, Make("Star" + i, page));
+        }
+
+        static void Raid()
+        {
+            var root = Make("jidimoshi1", null, "JidiLevelManager", "WaveManager", "WaveEventManager", "TimeManager");
+            var points = Make("ControlPoints", root.transform);
+            var start = Point(points.transform, "Player.0.0", Vector3.zero, "PlayerControlPoint");
+            Wire(start.GetComponent<PlayerControlPoint>(), "startPoint", true);
+            Wire(start.GetComponent<PlayerControlPoint>(), "RotationXLimit", new Vector2(-60, 60));
+            Point(points.transform, "Allies.0.0", new Vector3(2, 0, 0));
+            for (int i = 1; i <= 2; i++) Point(points.transform, "JidiEnemy.1.A." + i + ".1", new Vector3(i * 3 - 4, 0, 20));
+            Point(points.transform, "Spawn.A", new Vector3(0, 0, 30));
+
+            var gaming = Make("GamingManager", root.transform, "GamingManager", "JidiManager");
+            var ui = Script(Make("GamingUI", gaming.transform, "Canvas"), "GamingUIManager");
+            Wire(gaming.GetComponent<GamingManager>(), "UIManager", ui);
+            foreach (var group in new[] { "Gaming", "Pause", "Result" }) Wire(ui, group, Make(group, ui.transform, "CanvasGroup").GetComponent<CanvasGroup>());
+            var result = Script(Make("JidiResult", ((GamingUIManager)ui).Result.transform), "JidiResultController");
+            var panel = Make("Panel", result.transform, "CanvasGroup");
+            Wire(result, "Victory", Make("Victory", panel.transform));
+            Wire(result, "Defeat", Make("Defeat", panel.transform));
+            foreach (var text in new[] { "Result", "Score" }) Wire(result, text, Make(text, panel.transform, "Text").GetComponent<UnityEngine.UI.Text>());
+            Wire(gaming.GetComponent<JidiManager>(), "ResultController", result);
+            CombatContent(root);
+            CombatEnemiesContent(root);
+            // The raid's HUD has no weapon switch: that button reads the map level being played.
+            Object.DestroyImmediate(Existing(root, "ChangeWeaponBtn").gameObject);
+        }
+    }
+}

@@ -1,0 +1,137 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+    public class LevelModesTests
+    {
+        static void NoErrors() { Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Errors.Select(e => e.ToString()))); }
+
+        static void Post(string path, string json)
+        {
+            using (var http = new System.Net.Http.HttpClient())
+                http.PostAsync(GameServerStub.BaseUrl + path, new System.Net.Http.StringContent(json)).Result.EnsureSuccessStatusCode();
+        }
+
+        static string Get(string path)
+        {
+            using (var http = new System.Net.Http.HttpClient()) return http.GetStringAsync(GameServerStub.BaseUrl + path).Result;
+        }
+
+        /// <summary>A rival on the server, matched on the PVP page, and the PVP scene entered from its confirm page.</summary>
+        static Host.Shell Pvp()
+        {
+            var shell = TestGame.Booted();
+            Post("users/77", "{\"name\":\"Rival\"}");
+            Get("pvp/rank?playerid=77");
+            UIManager.Instance.TranslatePage(UIManager.Instance.MainPage, UIManager.Instance.PVPViewPage);
+            Assert.True(Engine.Until(() => UIManager.Instance.PVPViewPage.CurrentUserInfo != null, 300));
+            Engine.Seconds(1f);
+            shell.Tap("UIManager/PVPViewPage", "PVPViewPage.OnMatchClick");
+            Assert.True(Engine.Until(() => UIManager.Instance.CurrentViewPage == UIManager.Instance.PVPMatchConfirmViewPage, 300));
+            Engine.Seconds(1f);
+            shell.Tap("UIManager/PVPMatchConfirmViewPage", "PVPMatchConfirmViewPage.OnStartBtnClick");
+            Assert.True(Engine.Until(() => Application.loadedLevelName == "PVP" && Object.FindObjectOfType<LoadingSceneManager>() == null, 3000),
+                "PVP up " + string.Join("\n", Engine.Errors.Take(3)));
+            Assert.True(PVPManager.Instance.CanBeginPVP);
+            return shell;
+        }
+
+        [Fact]
+        public void PvpResultComputesTheScoreAndUploadsIt()
+        {
+            if (TestGame.Isolated()) return;
+            Pvp();
+            NoErrors();
+            var before = GlobalSettingManager.Instance.PvpRank.score;
+            Messenger.Broadcast("PVP_Victory");
+            var result = Object.FindObjectOfType<PVPResultController>();
+            var panel = result.transform.GetChild(0).GetComponent<CanvasGroup>();
+            Assert.True(Engine.Until(() => panel.alpha == 1f, 300), "the server's reply shows the result");
+            var rank = LitJson.JsonMapper.ToObject<ResponseObj>(Get("pvp/rank?playerid=" + GlobalSettingManager.Instance.PvpRank.playerId));
+            var after = LitJson.JsonMapper.ToObject<PVPRank>(rank.content);
+            Assert.True(after.score > before);
+            Assert.Equal((after.score - before).ToString("N0"), result.Score.text);
+            Assert.True(result.Victory.activeSelf);
+            Assert.False(result.Defeat.activeSelf);
+            Assert.Equal(1, after.attackWin);
+            NoErrors();
+        }
+
+        [Fact]
+        public void PvpPlayerWalksToTheNextPointAndTheOpponentWakesAttacksInBurstsAndStays()
+        {
+            if (TestGame.Isolated()) return;
+            Pvp();
+            var other = PVPNPCManager.Instance.OtherAgent;
+            Assert.NotNull(PVPNPCManager.Instance.MineAgent);
+            Assert.True(PVPNPCManager.Instance.BeginGame, "woken");
+            var shots = 0;
+            ProjectileManager.Instance.OnProjectileFinished += p => { if (p.Agent == other) shots++; };
+            // One burst: AttackCounts "3" shots after the preparation, then a fixed two-second stay, then the next burst.
+            Assert.True(Engine.Until(() => other.StateMachine.currentState is PVPAIStayState, 600), "stays after a burst");
+            Engine.Seconds(0.5f);
+            Assert.Equal(3, shots);
+            Engine.Seconds(1.2f);
+            Assert.IsType<PVPAIStayState>(other.StateMachine.currentState);
+            Assert.True(Engine.Until(() => other.StateMachine.currentState is PVPAIAttackState, 60), "attacks again after the stay");
+
+            var level = LevelManager.Instance;
+            var player = PlayerController.Player.transform;
+            Assert.Equal(0, level.CurrentRow);
+            Assert.Equal(PVPPointManager.Instance.GetMinePlayer(0).PGameObject.transform.position, player.position);
+            Messenger.Broadcast<string, string>(WaveManager.WaveEvent.PlayerMoveForward.ToString(), "", "");
+            Assert.Equal(1, level.CurrentRow);
+            Assert.True(Engine.Until(() => PlayerController.PlayerState == PlayerState.Running, 30));
+            Assert.True(Engine.Until(() => PlayerController.PlayerState == PlayerState.Crouch, 900), "arrives and takes cover");
+            Assert.True(Vector3.Distance(level.CurrentPlayerControlPoint.transform.position, player.position) < 0.5f);
+            NoErrors();
+        }
+
+        [Fact]
+        public void BaseCollectsItsCrystalsThenBuysAndEnablesTheNextBase()
+        {
+            if (TestGame.Isolated()) return;
+            var shell = TestGame.Booted();
+            var page = UIManager.Instance.JidiViewPage;
+            UIManager.Instance.TranslatePage(UIManager.Instance.MainPage, page);
+            Assert.True(Engine.Until(() => page.CurrentJidiData != null && page.CurrentUserInfo != null, 300));
+            Engine.Seconds(1f);
+            Assert.Equal(1, page.CurrentJidiData.model.jidiTempId);
+            Assert.Equal("jidi_yuan_base1", page.YuanBg.spriteName);
+            Assert.Equal("10", page.CrystalPerHourLabel.text);
+            Assert.Equal("0", page.TotalCrystalLabel.text);
+
+            // Four hours later the server gives one crystal a minute at speed level 1.
+            var now = System.DateTime.UtcNow.AddHours(4);
+            GameServerStub.Clock = () => now;
+            shell.Tap("UIManager/JidiViewPage", "JidiViewPage.OnGetCrystalButtonClick");
+            Assert.True(Engine.Until(() => GameManager.PlayerCrystal > 0, 300));
+            Assert.Equal(240, GameManager.PlayerCrystal);
+            Assert.Equal("240", page.TotalCrystalLabel.text);
+
+            shell.Tap("UIManager/JidiViewPage", "JidiViewPage.OnLevelUpJidiClick");
+            Engine.Seconds(1f);
+            var upgrade = UIManager.Instance.JidiUpgradeViewPage;
+            Assert.Same(upgrade, UIManager.Instance.CurrentViewPage);
+            shell.Tap("UIManager/JidiUpgradeViewPage", "JidiUpgradeViewPage.OnRightButtonClick");
+            Assert.Equal(2, upgrade.CurrentJidiData.model.jidiTempId);
+            Assert.Equal("jidi_yuan_base2", upgrade.Map.spriteName);
+            Assert.True(upgrade.JidiUpgradeButtons.BuyButton.activeSelf);
+            Assert.Equal("200", upgrade.JidiUpgradeButtons.PriceLabel.text);
+            shell.Tap("UIManager/JidiUpgradeViewPage", "JidiUpgradeViewPage.OnBuyBaseClick");
+            Assert.True(Engine.Until(() => upgrade.CurrentJidiData.model.purchased, 300));
+            Assert.Equal(40, GameManager.PlayerCrystal);
+            Assert.False(upgrade.JidiUpgradeButtons.BuyButton.activeSelf);
+            Assert.True(upgrade.JidiUpgradeButtons.ChangeToCurrentButton.activeSelf);
+            shell.Tap("UIManager/JidiUpgradeViewPage", "JidiUpgradeViewPage.OnChangeToCurrentClick");
+            Assert.True(Engine.Until(() => upgrade.CurrentJidiData.model.enabled, 300));
+            Assert.Equal(1, upgrade.JidiList.Count(j => j.model.enabled));
+            var bases = LitJson.JsonMapper.ToObject<System.Collections.Generic.List<JidiServerData>>(
+                LitJson.JsonMapper.ToObject<ResponseObj>(Get("jidi?playerid=" + page.CurrentUserInfo.playerId)).content);
+            Assert.Equal(new[] { 2 }, bases.Where(b => b.model.enabled).Select(b => b.model.jidiTempId));
+            NoErrors();
+        }
+    }
+}

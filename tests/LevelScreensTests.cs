@@ -1,0 +1,179 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+using belranex.UI;
+
+namespace Tests
+{
+    public class LevelScreensTests
+    {
+        static void NoErrors() { Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Errors.Select(e => e.ToString()))); }
+
+        [Fact]
+        public void WeaponChallengeStartsAChallengeLevelWithTheTrialGunAndCountsTries()
+        {
+            if (TestGame.Isolated()) return;
+            // Day 3 of the year: the first of the three trial guns (AK 47, "zhuqiang01", chapter 101).
+            GameServerStub.Clock = () => new System.DateTime(2026, 1, 3, 12, 0, 0, System.DateTimeKind.Utc);
+            var shell = TestGame.Booted();
+            for (int tries = 0; tries < 3; tries++)
+            {
+                shell.Tap("UIManager/MainPage", "MainPage.OnThirdBtnClick");
+                Engine.Seconds(1f);
+                var page = UIManager.Instance.ChallengeViewPage;
+                Assert.Same(page, UIManager.Instance.CurrentViewPage);
+                Assert.Equal("zhuqiang01", ItemsDataBase.Instance.TrialWeapon.PName);
+                Assert.Equal("Level 10", page.WeaponLevel.text);
+                Assert.Equal(ItemsDataBase.Instance.TrialWeapon.LevelDamage(10).ToString("N2"), page.Power.text);
+                Assert.Equal(101, GameManager.CurrentPlayingLevel.Chapter);
+                Assert.Equal(4, GameManager.CurrentPlayingLevel.Type);
+                Assert.Equal("32", page.Fragment.spriteName);
+                Assert.Equal("Tries left: " + (2 - tries), page.RestTimes.text);
+                shell.Tap("UIManager/ChallengeViewPage", "ChallengeViewPage.OnStartBtnClick");
+                var scene = GlobalSettingManager.Instance.storeLoadSceneName;
+                Assert.Equal("ZLevel.101." + GameManager.CurrentPlayingLevel.Number + ".4", scene);
+                if (tries == 2) break;
+                Assert.True(Engine.Until(() => Application.loadedLevelName == scene && GamingManager.Instance != null, 3000), "challenge level loaded");
+                Engine.Seconds(1f);
+                Assert.Contains(ItemsDataBase.Instance.TrialWeapon.ID, Object.FindObjectOfType<PlayerWeaponsController>().WeaponID);
+                Assert.Equal(tries + 1, MissionController.Instance.QueryChallengeInfo(MissionController.MissionName.PlayChallengeGame));
+                NoErrors();
+                Engine.LoadNow("UI", false);
+                Engine.Seconds(1f);
+            }
+            // No tries left: the start is refused with a message and nothing loads.
+            Engine.Seconds(1f);
+            Assert.Equal("UI", Application.loadedLevelName);
+            Assert.Equal(Localization.Get("challenge-msg-NotEnough"), UIPopup.instance.msg_center.text);
+            NoErrors();
+        }
+
+        [Fact]
+        public void TutorialAdvancesStepByStepOnItsMessagesAndSavesTheStep()
+        {
+            if (TestGame.Isolated()) return;
+            var shell = TestGame.Booted();
+            var guide = Object.FindObjectOfType<GuideUI>();
+            Assert.Equal(1, GameManager.GuideStepNumber);
+            Assert.True(guide.BG.activeSelf);
+            Assert.Equal("Tap here to start the game", guide.Tip.TipLabel.text);
+
+            shell.Tap("UIManager/GuideUI", "GuideUI.OnGuideButtonClick");
+            Engine.Seconds(1f);
+            Assert.Same(UIManager.Instance.MapViewPage, UIManager.Instance.CurrentViewPage);
+            Assert.Equal(2, GameManager.GuideStepNumber);
+            Assert.Equal("Choose this level", guide.Tip.TipLabel.text);
+
+            shell.Tap("UIManager/GuideUI", "GuideUI.OnGuideButtonClick");
+            Engine.Seconds(1f);
+            Assert.Equal(3, GameManager.GuideStepNumber);
+            Assert.Equal("1-1    Outskirts", UIManager.Instance.MapViewPage.LevelName.text);
+            shell.Tap("UIManager/GuideUI", "GuideUI.OnGuideButtonClick");
+            Engine.Seconds(1f);
+            Assert.Same(UIManager.Instance.PrepareViewPage, UIManager.Instance.CurrentViewPage);
+            Assert.Equal(4, GameManager.GuideStepNumber);
+            Assert.Equal("ZLevel.1.1.0", GlobalSettingManager.Instance.storeLoadSceneName);
+            NoErrors();
+
+            // The step is saved; a restart rewinds it to the first step of its group while level 1 has no stars.
+            Assert.Equal(4, xDataPrefs.Get("Player", "GuideStep", 0));
+            Engine.LoadNow("UI", false);
+            Engine.Seconds(1f);
+            Assert.Equal(1, GameManager.GuideStepNumber);
+            Assert.Equal("Tap here to start the game", Object.FindObjectOfType<GuideUI>().Tip.TipLabel.text);
+            NoErrors();
+        }
+
+        [Fact]
+        public void SweepOfAThreeStarLevelSpendsDiamondsAndStaminaAndGrantsRewardsOrRefuses()
+        {
+            if (TestGame.Isolated()) return;
+            var shell = TestGame.Booted();
+            shell.Tap("UIManager/MainPage", "MainPage.OnFirstBtnClick");
+            Engine.Seconds(1f);
+            var map = UIManager.Instance.MapViewPage;
+            // Level 1-1 won with three stars, as the victory screen uploads it; then the map reads the server's map list.
+            WWW posted = null;
+            NetManager.Instance.uploadMapResult(new MapUpload { chapter = 1, mapLevel = 1, mapType = 0, result = 1, star = 3, mission = new[] { 1, 1, 1 } }, w => posted = w);
+            Assert.True(Engine.Until(() => posted != null, 600));
+            Assert.Equal(1, LitJson.JsonMapper.ToObject<ResponseObj>(posted.text).status);
+            var list = new WWW(ServerConstants.GameServerBaseUrl + "maps?playerid=" + Account.Instance.playerId);
+            Assert.True(Engine.Until(() => list.isDone, 600));
+            map.MapListCallback(list);
+            shell.Tap("UIManager/MapViewPage/MapLevelList/level0", "MapLevelItem.OnLevelClick");
+            Engine.Seconds(1f);
+            NoErrors();
+
+            var stamina = ActionManager.Instance.Stamina;
+            var diamonds = GameManager.PlayerDiamond;
+            var cash = GameManager.PlayerCash;
+            Assert.True(stamina >= 6 && stamina < 60, "stamina " + stamina);
+            shell.Tap("UIManager/MapViewPage", "MapViewPage.OnSweep10ButtonClick");
+            Engine.Seconds(1f);
+            Assert.Equal("msg-stamina-not-enouth", UIPopup.instance.msg_center.text);
+            Assert.Equal(diamonds, GameManager.PlayerDiamond);
+            Assert.Equal(stamina, ActionManager.Instance.Stamina);
+            shell.Tap("Popup/UIPopup", "UIPopup.onOK");
+            Engine.Seconds(1f);
+
+            var item = ItemsDataBase.Instance.GetItem("Decelerate");
+            var stock = item.ItemsStock;
+            shell.Tap("UIManager/MapViewPage", "MapViewPage.OnSweep1ButtonClick");
+            Engine.Seconds(3f);
+            Assert.Equal(stamina - 6, ActionManager.Instance.Stamina);
+            Assert.Equal(diamonds - 1, GameManager.PlayerDiamond);
+            var done = MissionManager.Instance.AllLevelMissions["1-1-0"].Where(m => m.IsDone()).Sum(m => m.Rewards[0].value);
+            Assert.Equal(cash + 600 + done, GameManager.PlayerCash);
+            Assert.Equal(stock + 1, item.ItemsStock);
+            var rewards = UIManager.Instance.SweepViewPage.RewardsList.transform;
+            var first = rewards.Find("reward1").GetComponent<SweepRewardItem>();
+            Assert.Equal((600 + done).ToString("N0"), first.GoldLabel.text);
+            Assert.Equal("6", first.EXPLabel.text);
+            Assert.Equal(2, rewards.childCount);
+            NoErrors();
+
+            // Too few diamonds: refused before anything is spent.
+            GameManager.PlusOrMinusPlayerDiamond(-(int)GameManager.PlayerDiamond);
+            shell.Tap("UIManager/MapViewPage", "MapViewPage.OnSweep1ButtonClick");
+            Engine.Seconds(1f);
+            Assert.Equal("Not enough diamonds to sweep", UIPopup.instance.msg_center.text);
+            Assert.Equal(stamina - 6, ActionManager.Instance.Stamina);
+            NoErrors();
+        }
+
+        [Fact]
+        public void ElevatorRunLoadsItsMapsInTurnAndRaisesTheFloorEventOncePerChange()
+        {
+            if (TestGame.Isolated()) return;
+            TestGame.Booted();
+            var floors = new System.Collections.Generic.List<int>();
+            ElevatorLevelManager.OnElevatorFloorChange += floors.Add;
+            Engine.LoadNow("Elevator", false);
+            var elevator = ElevatorLevelManager.Instance;
+            Assert.True(Engine.Until(() => floors.Count == 1, 600));
+            // Two of the chapter's three elevator maps (levels 10-12), each loaded once.
+            var first = elevator.CurrentMap.Scene;
+            Assert.Equal(first, Application.loadedLevelName);
+            Assert.Matches(@"^ZLevel\.1\.1[0-2]\.0$", first);
+            Assert.Equal(1, elevator.Maps.Count);
+            Assert.NotNull(GameObject.Find("ElevatorCar"));
+            Engine.Frames(10);
+            Assert.Equal(new[] { 1 }, floors);
+
+            Assert.True(elevator.StartNextGameMap());
+            Assert.True(Engine.Until(() => floors.Count == 2, 600));
+            Assert.NotEqual(first, Application.loadedLevelName);
+            Assert.Equal(elevator.CurrentMap.Scene, Application.loadedLevelName);
+            Assert.Equal(2, elevator.CurrentFloor);
+            Assert.False(elevator.StartNextGameMap());
+
+            // Back in the UI the run ends: the manager and the objects it kept are gone.
+            Engine.LoadNow("UI", false);
+            Engine.Frames(5);
+            Assert.Equal(new[] { 1, 2 }, floors);
+            Assert.Null(GameObject.Find("ElevatorCar"));
+            Assert.True(elevator == null);
+            NoErrors();
+        }
+    }
+}

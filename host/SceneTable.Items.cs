@@ -56,6 +56,7 @@ namespace Host
         static partial void Area3Page(string page, GameObject go)
         {
             var t = go.transform;
+            ShopPage(page, go);
             switch (page)
             {
                 case "WarehouseViewPage":
@@ -128,6 +129,7 @@ namespace Host
 
         static partial void UIContent(GameObject root)
         {
+            ShopContent(root);
             // The warehouse preview: its widgets, the model holder and the state machine over them.
             var ui = Make("UIModelState", root.transform, "UIPanel");
             var state = Script(ui, "UIModelState");

@@ -214,6 +214,8 @@ namespace Tests
             Level(true);
             var enemy = FirstEnemy();
             WaveManager.Instance.IsSkipAi = true;
+            // The equipped ally fights too; its kills would not be the player's.
+            foreach (var ally in Object.FindObjectsOfType<AgentAlly>()) ally.gameObject.SetActive(false);
             var gun = (WeaponFirearm)PlayerController.WeaponsCtrl.ActiveWeapon.Weapon;
             var head = enemy.transform.Find("Head").GetComponent<HitZone>();
             int headshots = DataCollector.Query(DataType.HeadshotEnemy).Value;

@@ -33,19 +33,9 @@ namespace Tests
         /// <summary>The first level started from the map and the prepare page, as a player does it.</summary>
         static Host.Shell Level(bool waves = true, System.Action before = null)
         {
-            var shell = TestGame.Booted();
-            if (before != null) before();
-            shell.Tap("UIManager/MainPage", "MainPage.OnFirstBtnClick");
-            Engine.Seconds(1f);
-            shell.Tap("UIManager/MapViewPage", "MapViewPage.OnBtnGoOnClick");
-            Engine.Seconds(1f);
-            shell.Tap("UIManager/PrepareViewPage", "PrepareViewPage.OnBtnStartClick");
-            Assert.True(Engine.Until(() => Application.loadedLevelName == "ZLevel.1.1.0" && WaveManager.Instance != null
-                && LevelManager.IsSceneDoneLoaded && AgentPlayer.Player != null && PlayerController.WeaponsCtrl != null
-                && PlayerController.WeaponsCtrl.IsReady, 3000), "level up");
+            var shell = TestGame.FirstLevel(before);
             _loadErrors = Engine.Errors.Count;
             WaveManager.Instance.IsSkipAi = !waves;
-            Random.seed = 7;
             return shell;
         }
 

@@ -11,17 +11,9 @@ namespace Tests
         /// <summary>The first level started from the map and the prepare page, no AI sent.</summary>
         static Host.Shell Level(bool waves = false)
         {
-            var shell = TestGame.Booted();
-            shell.Tap("UIManager/MainPage", "MainPage.OnFirstBtnClick");
-            Engine.Seconds(1f);
-            shell.Tap("UIManager/MapViewPage", "MapViewPage.OnBtnGoOnClick");
-            Engine.Seconds(1f);
-            shell.Tap("UIManager/PrepareViewPage", "PrepareViewPage.OnBtnStartClick");
-            Assert.True(Engine.Until(() => Application.loadedLevelName == "ZLevel.1.1.0" && PlayerController.WeaponsCtrl != null
-                && PlayerController.WeaponsCtrl.IsReady && WaveManager.Instance != null, 3000), "level up " + string.Join("\n", Engine.Errors.Take(3)));
+            var shell = TestGame.FirstLevel();
             Engine.Errors.Clear();
             WaveManager.Instance.IsSkipAi = !waves;
-            Random.seed = 7;
             return shell;
         }
 

@@ -99,6 +99,26 @@ namespace Tests
             return new Shell(TextWriter.Null);
         }
 
+        /// <summary>
+        /// The first level, entered as a player does: main page, map, Go, Prepare, Start; then the
+        /// player's weapons are ready and the seed is fixed. before runs once the game is booted.
+        /// </summary>
+        public static Shell FirstLevel(Action before = null)
+        {
+            var shell = Booted();
+            if (before != null) before();
+            shell.Tap("UIManager/MainPage", "MainPage.OnFirstBtnClick");
+            Engine.Seconds(1f);
+            shell.Tap("UIManager/MapViewPage", "MapViewPage.OnBtnGoOnClick");
+            Engine.Seconds(1f);
+            shell.Tap("UIManager/PrepareViewPage", "PrepareViewPage.OnBtnStartClick");
+            Xunit.Assert.True(Engine.Until(() => Application.loadedLevelName == "ZLevel.1.1.0" && WaveManager.Instance != null
+                && LevelManager.IsSceneDoneLoaded && AgentPlayer.Player != null && PlayerController.WeaponsCtrl != null
+                && PlayerController.WeaponsCtrl.IsReady, 3000), "level up");
+            UnityEngine.Random.seed = 7;
+            return shell;
+        }
+
         /// <summary>A fresh game booted to the UI scene.</summary>
         public static Shell Booted()
         {

@@ -1,0 +1,146 @@
+using System.Collections.Generic;
+using System.Linq;
+using Batch;
+using com.lanbenex;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>Loss branches of PVP and the base raid, Batch's automatic restore, ally tips and reinforcements.</summary>
+    public class ExtrasTests
+    {
+        static void NoErrors() { Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Errors.Select(e => e.ToString()))); }
+
+        static void Post(string path, string json)
+        {
+            using (var http = new System.Net.Http.HttpClient())
+                http.PostAsync(GameServerStub.BaseUrl + path, new System.Net.Http.StringContent(json)).Result.EnsureSuccessStatusCode();
+        }
+
+        static string Get(string path)
+        {
+            using (var http = new System.Net.Http.HttpClient()) return LitJson.JsonMapper.ToObject<ResponseObj>(http.GetStringAsync(GameServerStub.BaseUrl + path).Result).content;
+        }
+
+        static void Kill(Agent target, Agent attacker)
+        {
+            target.transform.Find("Body").GetComponent<HitZone>().OnMeleeDamage(new DamageData { Attacker = attacker, Damage = 100000f, WeaponType = E_DamageType.Melee });
+        }
+
+        [Fact]
+        public void PvpLostByThePlayersDeathUploadsTheLossAndShowsTheScoreDrop()
+        {
+            if (TestGame.Isolated()) return;
+            var shell = TestGame.Booted();
+            Post("users/77", "{\"name\":\"Rival\"}");
+            Get("pvp/rank?playerid=77");
+            UIManager.Instance.TranslatePage(UIManager.Instance.MainPage, UIManager.Instance.PVPViewPage);
+            Assert.True(Engine.Until(() => UIManager.Instance.PVPViewPage.CurrentUserInfo != null, 300));
+            Engine.Seconds(1f);
+            shell.Tap("UIManager/PVPViewPage", "PVPViewPage.OnMatchClick");
+            Assert.True(Engine.Until(() => UIManager.Instance.CurrentViewPage == UIManager.Instance.PVPMatchConfirmViewPage, 300));
+            Engine.Seconds(1f);
+            shell.Tap("UIManager/PVPMatchConfirmViewPage", "PVPMatchConfirmViewPage.OnStartBtnClick");
+            Assert.True(Engine.Until(() => Application.loadedLevelName == "PVP" && Object.FindObjectOfType<LoadingSceneManager>() == null, 3000),
+                "PVP up " + string.Join("\n", Engine.Errors.Take(3)));
+            var before = GlobalSettingManager.Instance.PvpRank.score;
+
+            Kill(PlayerController.Player, PVPNPCManager.Instance.OtherAgent);
+            var result = Object.FindObjectOfType<PVPResultController>();
+            var panel = result.transform.GetChild(0).GetComponent<CanvasGroup>();
+            Assert.True(Engine.Until(() => panel.alpha == 1f, 300), "the server's reply shows the result");
+            var after = LitJson.JsonMapper.ToObject<PVPRank>(Get("pvp/rank?playerid=" + GlobalSettingManager.Instance.PvpRank.playerId));
+            Assert.True(after.score < before);
+            Assert.Equal((after.score - before).ToString("N0"), result.Score.text);
+            Assert.True(result.Defeat.activeSelf);
+            Assert.False(result.Victory.activeSelf);
+            Assert.Equal(Color.red, result.Result.color);
+            Assert.Equal(1, after.attackLose);
+            Assert.Equal(0, after.attackWin);
+            Assert.Equal(1, LitJson.JsonMapper.ToObject<PVPRank>(Get("pvp/rank?playerid=77")).defendWin);
+            NoErrors();
+        }
+
+        [Fact]
+        public void RaidLostByThePlayersDeathWinsNoCrystalAndLeavesTheRivalsBase()
+        {
+            if (TestGame.Isolated()) return;
+            var shell = TestGame.Booted();
+            Post("users/77", "{\"name\":\"Rival\",\"crystal\":5}");
+            Get("pvp/rank?playerid=77");
+            Get("jidi?playerid=77");
+            Post("jidi/update?playerid=77", "{\"model\":{\"id\":771},\"defenderDataList\":[{\"pointId\":1,\"allyKey\":\"Ally_01\"}]}");
+            var page = UIManager.Instance.JidiViewPage;
+            UIManager.Instance.TranslatePage(UIManager.Instance.MainPage, page);
+            Assert.True(Engine.Until(() => page.CurrentJidiData != null && page.CurrentUserInfo != null, 300));
+            Engine.Seconds(1f);
+            shell.Tap("UIManager/JidiViewPage", "JidiViewPage.OnAttackButtonClick");
+            Assert.True(Engine.Until(() => UIManager.Instance.CurrentViewPage == UIManager.Instance.JidiMatchConfirmViewPage, 300));
+            Engine.Seconds(1f);
+            shell.Tap("UIManager/JidiMatchConfirmViewPage", "JidiMatchConfirmViewPage.OnStartBtnClick");
+            Assert.True(Engine.Until(() => Application.loadedLevelName == "jidimoshi1" && Object.FindObjectOfType<LoadingSceneManager>() == null, 3000),
+                "raid up " + string.Join("\n", Engine.Errors.Take(3)));
+            Assert.True(Engine.Until(() => AgentEnemy.AgentEnemies.Count == 2, 600), "the defenders stand at their points");
+
+            var result = Object.FindObjectOfType<JidiResultController>();
+            Assert.NotEqual("0", result.Score.text);
+            Kill(PlayerController.Player, AgentEnemy.AgentEnemies.Values.First());
+            Assert.True(result.Defeat.activeSelf, "Jidi_Lose shows the defeat at once");
+            Assert.False(result.Victory.activeSelf);
+            Assert.True(Engine.Until(() => result.Score.text == "0", 300), "the server's reply shows no crystal won");
+            Assert.Equal(Color.red, result.Result.color);
+            Assert.Equal(0, GameManager.PlayerCrystal);
+            Assert.Equal(5, (int)LitJson.JsonMapper.ToObject(Get("users/77"))["crystal"]);
+            Assert.False(GameManager.IsGameOver, "a raid is not the normal level's game over");
+            NoErrors();
+        }
+
+        [Fact]
+        public void AutoRestoreOfRemoveAdsRemovesTheAdsAndMarksTheRestoreDone()
+        {
+            if (TestGame.Isolated()) return;
+            var shell = TestGame.New();
+            BatchPlugin.TestRestoredFeatures = new List<Feature> { new Feature { Reference = "REMOVEADS" } };
+            Assert.True(shell.Boot());
+            Engine.Seconds(2f);
+            Assert.True(GameManager.RemoveAds);
+            Assert.Equal(1, PlayerPrefs.GetInt("TBAAutoRestore", 0));
+            NoErrors();
+        }
+
+        [Fact]
+        public void AReinforcementDuringALevelSpawnsTheNamedAllyOutsideTheUiSlots()
+        {
+            if (TestGame.Isolated()) return;
+            var shell = TestGame.Booted();
+            shell.Tap("UIManager/MainPage", "MainPage.OnFirstBtnClick");
+            Engine.Seconds(1f);
+            shell.Tap("UIManager/MapViewPage", "MapViewPage.OnBtnGoOnClick");
+            Engine.Seconds(1f);
+            shell.Tap("UIManager/PrepareViewPage", "PrepareViewPage.OnBtnStartClick");
+            Assert.True(Engine.Until(() => Application.loadedLevelName == "ZLevel.1.1.0" && AllyManager.Instance != null && AllyManager.Instance.IsInited, 3000));
+            var own = AllyManager.Instance.Allies.Single();
+            var model = ItemsDataBase.Instance.GetAllAllies().Single(a => a.ID == "Ally_01");
+            // The points a level with reinforcements holds on its AllyManager (no level data here has one).
+            AllyManager.Instance.ReinforcementPoints.Add("SpawnPoint_1");
+
+            Messenger.Broadcast<string, string>(WaveManager.WaveEvent.Reinforcement.ToString(), "", "NoSuchAlly;P1");
+            Engine.Frames(3);
+            Assert.Same(own, AllyManager.Instance.Allies.Single());
+            Messenger.Broadcast<string, string>(WaveManager.WaveEvent.Reinforcement.ToString(), "", model.ID + ";SpawnPoint_2");
+            Engine.Frames(3);
+            var extra = AllyManager.Instance.Allies.Single(a => a != own);
+            Assert.Same(model, extra.AllyComponent.AllyModel);
+            Assert.Equal(3, extra.AllyIndex);
+            Assert.Equal("SpawnPoint_2", extra.SpecialPoint);
+            Assert.Same(AllyManager.Instance.ReinforcementPoints, extra.AllyComponent.AttackPoints);
+            var point = LevelManager.Instance.GetEnemyControlPoint("SpawnPoint_2").transform.position;
+            Assert.Equal(point, extra.GetCurrentMoveTarget());
+            Assert.Equal(new[] { own.AllyComponent.AllyModel, model }, AllyManager.GetAllies());
+            Assert.True(Engine.Until(() => Vector3.Distance(extra.transform.position, point) < 1f, 900), "walks to its point " + extra.transform.position);
+            Assert.True(extra.IsAlive);
+            NoErrors();
+        }
+    }
+}

@@ -6,19 +6,6 @@ namespace Tests
 {
     public class BaseRaidTests
     {
-        static void NoErrors() { Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Errors.Select(e => e.ToString()))); }
-
-        static void Post(string path, string json)
-        {
-            using (var http = new System.Net.Http.HttpClient())
-                http.PostAsync(GameServerStub.BaseUrl + path, new System.Net.Http.StringContent(json)).Result.EnsureSuccessStatusCode();
-        }
-
-        static string Get(string path)
-        {
-            using (var http = new System.Net.Http.HttpClient()) return LitJson.JsonMapper.ToObject<ResponseObj>(http.GetStringAsync(GameServerStub.BaseUrl + path).Result).content;
-        }
-
         /// <summary>The base page opened from the main page, with the player's base and rank loaded.</summary>
         static JidiViewPage BasePage()
         {
@@ -73,11 +60,11 @@ namespace Tests
 
             shell.Tap("UIManager/JidiDefenseViewPage", "JidiDefenseViewPage.OnBackButtonClick");
             Assert.True(Engine.Until(() => UIManager.Instance.CurrentViewPage == page, 300));
-            var bases = LitJson.JsonMapper.ToObject<System.Collections.Generic.List<JidiServerData>>(Get("jidi?playerid=" + page.CurrentUserInfo.playerId));
+            var bases = LitJson.JsonMapper.ToObject<System.Collections.Generic.List<JidiServerData>>(TestGame.Get("jidi?playerid=" + page.CurrentUserInfo.playerId));
             var stored = bases.Single(b => b.model.enabled).defenderDataList.Single();
             Assert.Equal(3, stored.pointId);
             Assert.Equal(ally.ID, stored.allyKey);
-            NoErrors();
+            TestGame.NoErrors();
         }
 
         [Fact]
@@ -86,10 +73,10 @@ namespace Tests
             if (TestGame.Isolated()) return;
             var shell = TestGame.Booted();
             // A rival with crystals and a defended base, through the server's own routes.
-            Post("users/77", "{\"name\":\"Rival\",\"crystal\":5}");
-            Get("pvp/rank?playerid=77");
-            Get("jidi?playerid=77");
-            Post("jidi/update?playerid=77", "{\"model\":{\"id\":771},\"defenderDataList\":[{\"pointId\":1,\"allyKey\":\"Ally_01\"}]}");
+            TestGame.Post("users/77", "{\"name\":\"Rival\",\"crystal\":5}");
+            TestGame.Get("pvp/rank?playerid=77");
+            TestGame.Get("jidi?playerid=77");
+            TestGame.Post("jidi/update?playerid=77", "{\"model\":{\"id\":771},\"defenderDataList\":[{\"pointId\":1,\"allyKey\":\"Ally_01\"}]}");
             var page = BasePage();
             shell.Tap("UIManager/JidiViewPage", "JidiViewPage.OnAttackButtonClick");
             Assert.True(Engine.Until(() => UIManager.Instance.CurrentViewPage == UIManager.Instance.JidiMatchConfirmViewPage, 300));
@@ -113,10 +100,10 @@ namespace Tests
             Assert.True(result.Victory.activeSelf);
             Assert.False(result.Defeat.activeSelf);
             Assert.Equal(1, GameManager.PlayerCrystal);
-            var rival = LitJson.JsonMapper.ToObject(Get("users/77"));
+            var rival = LitJson.JsonMapper.ToObject(TestGame.Get("users/77"));
             Assert.Equal(4, (int)rival["crystal"]);
             Engine.Seconds(5f);
-            NoErrors();
+            TestGame.NoErrors();
         }
     }
 }

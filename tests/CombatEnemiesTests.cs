@@ -10,8 +10,6 @@ namespace Tests
     {
         // Errors raised after the level is up (those of loading it belong to the level's own tests).
         static int _loadErrors;
-        static void NoErrors() { Assert.True(Engine.Errors.Count == _loadErrors, string.Join("\n", Engine.Errors.Skip(_loadErrors).Select(e => e.ToString()))); }
-
         // The game's messenger is internal to it: its broadcasts and listeners are reached by name.
         static readonly System.Type Msg = typeof(WaveManager).Assembly.GetType("Messenger");
 
@@ -105,7 +103,7 @@ namespace Tests
             Assert.True(Vector3.Distance(zombie.transform.position, hit.transform.position) < 2.7f, "in melee reach");
             // Claw 103 deals 10 at level 1.
             Assert.Equal(10f, lost);
-            NoErrors();
+            TestGame.NoErrors(_loadErrors);
         }
 
         [Fact]
@@ -142,7 +140,7 @@ namespace Tests
             Engine.Frames(5);
             Assert.Equal(1, DataCollector.Query(DataType.KillEnemy).Value);
             Assert.True(Engine.Until(() => !enemy.gameObject.activeSelf, 400), "despawned after the ragdoll delay");
-            NoErrors();
+            TestGame.NoErrors(_loadErrors);
         }
 
         [Fact]
@@ -165,7 +163,7 @@ namespace Tests
             // Zombie_03's weapon 103 deals 10 at level 1, to friends too, within the blast's 4 m.
             Assert.Equal(hp - 10f, neighbour.CurrentHP);
             Assert.Equal(farHp, far.CurrentHP);
-            NoErrors();
+            TestGame.NoErrors(_loadErrors);
         }
 
         [Fact]
@@ -188,7 +186,7 @@ namespace Tests
             Assert.True(WaveManager.Instance.IsRopePulled);
             Assert.Null(WaveEventManager.Instance.RopeInstance);
             Assert.True(Engine.Until(() => !rope.gameObject.activeSelf, 600), "pulled up and back in the pool");
-            NoErrors();
+            TestGame.NoErrors(_loadErrors);
         }
 
         [Fact]
@@ -212,7 +210,7 @@ namespace Tests
             Assert.False(victim.IsAlive);
             Assert.Equal(cash - (uint)(int)(cash * 0.3f), GameManager.PlayerCash);
             Assert.Equal(1, DataCollector.Query(DataType.RescueHostage).Value);
-            NoErrors();
+            TestGame.NoErrors(_loadErrors);
         }
 
         [Fact]
@@ -251,7 +249,7 @@ namespace Tests
             }, 600), "the drone's shots hit the enemy");
             Assert.True(aimed, "attacks the enemy it sees");
             Assert.True(shots > 0);
-            NoErrors();
+            TestGame.NoErrors(_loadErrors);
         }
 
         [Fact]
@@ -287,7 +285,7 @@ namespace Tests
             var target = attack.CurrentAttackTarget.BodyPoint.position - wc.Pedestal.position;
             target.y = 0;
             Assert.True(Vector3.Angle(wc.Pedestal.forward, target) < 1f, "faces the target");
-            NoErrors();
+            TestGame.NoErrors(_loadErrors);
         }
 
         [Fact]
@@ -316,7 +314,7 @@ namespace Tests
             Assert.True(WaveManager.Instance.IsSkipAi);
             Engine.Seconds(1f);
             Assert.Equal(1, crashes);
-            NoErrors();
+            TestGame.NoErrors(_loadErrors);
         }
 
         [Fact]
@@ -334,7 +332,7 @@ namespace Tests
             Assert.True(shield.transform.forward.z < -0.5f, "its front towards the player's side");
             Assert.True(Engine.Until(() => shield.StateMachine.currentState is EnemyAttackState, 900), "then attacks");
             Assert.True(shield.NavMeshAgent.updateRotation, "turns with its path again");
-            NoErrors();
+            TestGame.NoErrors(_loadErrors);
         }
     }
 }

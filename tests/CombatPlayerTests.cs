@@ -9,8 +9,6 @@ namespace Tests
 {
     public class CombatPlayerTests
     {
-        static void NoErrors() { Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Errors.Select(e => e.ToString()))); }
-
         /// <summary>The first level started from the map and the prepare page, the player's weapons ready.</summary>
         static Host.Shell Level(bool waves = false)
         {
@@ -72,7 +70,7 @@ namespace Tests
             Melee(player, zombie, max * 0.9f);
             Engine.Frames(1);
             Assert.True(TimeManager.TimeScale >= scale, "no second slowdown after revive");
-            NoErrors();
+            TestGame.NoErrors();
         }
     
         [Fact]
@@ -123,7 +121,7 @@ namespace Tests
             Engine.Frames(2);
             Assert.Equal(1, wc.CurrentWeaponIndex);
             Assert.Equal("13", wc.ActiveWeapon.FirearmSetting.ID);
-            NoErrors();
+            TestGame.NoErrors();
         }
 
     
@@ -162,7 +160,7 @@ namespace Tests
             Engine.Seconds(5.5f);
             Assert.Equal(0f, button.spCooldown.fillAmount);
             Assert.Equal(0, wc.CurrentWeaponIndex);
-            NoErrors();
+            TestGame.NoErrors();
         }
 
         [Fact]
@@ -196,7 +194,7 @@ namespace Tests
             Assert.Equal(1, ComboManager.Instance.Combo);
             Engine.Seconds(1.5f);
             Assert.Equal(0, ComboManager.Instance.Combo);
-            NoErrors();
+            TestGame.NoErrors();
         }
 
         [Fact]
@@ -236,7 +234,7 @@ namespace Tests
             Engine.Frames(5);
             Assert.Equal(kills + 1, DataCollector.Query(DataType.KillEnemy).Value);
             Assert.Equal(headKills + 1, DataCollector.Query(DataType.HeadshotKillEnemy).Value);
-            NoErrors();
+            TestGame.NoErrors();
         }
     
         [Fact]
@@ -259,7 +257,7 @@ namespace Tests
             special.BeginVictoryCamera();
             Engine.Frames(2);
             Assert.False(special.VictoryCamera.gameObject.activeSelf);
-            NoErrors();
+            TestGame.NoErrors();
         }
     }
 }

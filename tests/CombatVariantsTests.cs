@@ -10,8 +10,6 @@ namespace Tests
     {
         // Errors raised after the level is up (those of loading it belong to the level's own tests).
         static int _loadErrors;
-        static void NoErrors() { Assert.True(Engine.Errors.Count == _loadErrors, string.Join("\n", Engine.Errors.Skip(_loadErrors).Select(e => e.ToString()))); }
-
         /// <summary>The first level started from the map and the prepare page, as a player does it; no waves of its own.</summary>
         static Host.Shell Level()
         {
@@ -67,7 +65,7 @@ namespace Tests
             Assert.True(melee.startCloseCombat);
             Assert.True(Engine.Until(() => CloseCombatController.Instance.closeCombat.gameObject.activeSelf, 300), "the takedown slider shows");
             Assert.Equal(PlayerState.StandUp, PlayerController.PlayerState);
-            NoErrors();
+            TestGame.NoErrors(_loadErrors);
         }
 
         /// <summary>The agent's attack clip has played through (the animation asset's curve, which the stand-in lacks).</summary>
@@ -103,7 +101,7 @@ namespace Tests
             Assert.False(barricade.gameObject.activeSelf);
             Assert.Equal(hp, Health(targets));
             Assert.True(Engine.Until(() => !Health(targets).SequenceEqual(hp), 3000), "then the zombie goes through to its target");
-            NoErrors();
+            TestGame.NoErrors(_loadErrors);
         }
 
         [Fact]
@@ -123,7 +121,7 @@ namespace Tests
             Assert.Equal(ZombieSetting.ZombieType.Ranger, (ZombieSetting.ZombieType)ranger.AiComponet.AISetting.Type);
             // It keeps to its point: it never rushes to the target.
             Assert.True(Vector3.Distance(point, ranger.transform.position) < 1f, "shoots from its point");
-            NoErrors();
+            TestGame.NoErrors(_loadErrors);
         }
 
         [Fact]
@@ -138,7 +136,7 @@ namespace Tests
             Assert.Equal(0, DataCollector.Query(DataType.RescueHostage).Value);
             Assert.True(Engine.Until(() => !survivor.gameObject.activeSelf, 300), "leaves after its line");
             Assert.Equal(1, DataCollector.Query(DataType.RescueHostage).Value);
-            NoErrors();
+            TestGame.NoErrors(_loadErrors);
         }
 
         [Fact]
@@ -165,7 +163,7 @@ namespace Tests
                 return shots > 0;
             }, 1500), "attacks after its walk");
             Assert.True(aimed == AgentPlayer.Player || aimed is AgentAlly, "at the player or its ally");
-            NoErrors();
+            TestGame.NoErrors(_loadErrors);
         }
 
         [Fact]
@@ -181,7 +179,7 @@ namespace Tests
             Assert.True(Engine.Until(() => shotsOnTheMove > 0, 1500), "shoots while moving");
             Assert.IsType<AIMoveAndAttackState>(enemy.StateMachine.currentState);
             Assert.True(Vector3.Distance(start, enemy.transform.position) > 0.5f, "has moved on from its spawn point");
-            NoErrors();
+            TestGame.NoErrors(_loadErrors);
         }
 
         [Fact]
@@ -207,7 +205,7 @@ namespace Tests
             Assert.True(Engine.Until(() => shot.IsFinished(), 60), "the shot lands");
             Assert.True(shot.hitProcessed, "on the soldier");
             Assert.Equal(0.1f, TimeManager.TimeScale, 3);
-            NoErrors();
+            TestGame.NoErrors(_loadErrors);
         }
 
         [Fact]
@@ -231,7 +229,7 @@ namespace Tests
             // Unlike the soldier's, its removal tells the HUD nothing.
             Assert.Equal(0, counts);
             Assert.True(Engine.Until(() => !enemy.gameObject.activeSelf, 400), "despawned after the ragdoll delay");
-            NoErrors();
+            TestGame.NoErrors(_loadErrors);
         }
     }
 }

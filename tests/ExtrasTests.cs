@@ -10,19 +10,6 @@ namespace Tests
     /// <summary>Loss branches of PVP and the base raid, Batch's automatic restore, ally tips and reinforcements.</summary>
     public class ExtrasTests
     {
-        static void NoErrors() { Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Errors.Select(e => e.ToString()))); }
-
-        static void Post(string path, string json)
-        {
-            using (var http = new System.Net.Http.HttpClient())
-                http.PostAsync(GameServerStub.BaseUrl + path, new System.Net.Http.StringContent(json)).Result.EnsureSuccessStatusCode();
-        }
-
-        static string Get(string path)
-        {
-            using (var http = new System.Net.Http.HttpClient()) return LitJson.JsonMapper.ToObject<ResponseObj>(http.GetStringAsync(GameServerStub.BaseUrl + path).Result).content;
-        }
-
         static void Kill(Agent target, Agent attacker)
         {
             target.transform.Find("Body").GetComponent<HitZone>().OnMeleeDamage(new DamageData { Attacker = attacker, Damage = 100000f, WeaponType = E_DamageType.Melee });
@@ -33,8 +20,8 @@ namespace Tests
         {
             if (TestGame.Isolated()) return;
             var shell = TestGame.Booted();
-            Post("users/77", "{\"name\":\"Rival\"}");
-            Get("pvp/rank?playerid=77");
+            TestGame.Post("users/77", "{\"name\":\"Rival\"}");
+            TestGame.Get("pvp/rank?playerid=77");
             UIManager.Instance.TranslatePage(UIManager.Instance.MainPage, UIManager.Instance.PVPViewPage);
             Assert.True(Engine.Until(() => UIManager.Instance.PVPViewPage.CurrentUserInfo != null, 300));
             Engine.Seconds(1f);
@@ -50,7 +37,7 @@ namespace Tests
             var result = Object.FindObjectOfType<PVPResultController>();
             var panel = result.transform.GetChild(0).GetComponent<CanvasGroup>();
             Assert.True(Engine.Until(() => panel.alpha == 1f, 300), "the server's reply shows the result");
-            var after = LitJson.JsonMapper.ToObject<PVPRank>(Get("pvp/rank?playerid=" + GlobalSettingManager.Instance.PvpRank.playerId));
+            var after = LitJson.JsonMapper.ToObject<PVPRank>(TestGame.Get("pvp/rank?playerid=" + GlobalSettingManager.Instance.PvpRank.playerId));
             Assert.True(after.score < before);
             Assert.Equal((after.score - before).ToString("N0"), result.Score.text);
             Assert.True(result.Defeat.activeSelf);
@@ -58,8 +45,8 @@ namespace Tests
             Assert.Equal(Color.red, result.Result.color);
             Assert.Equal(1, after.attackLose);
             Assert.Equal(0, after.attackWin);
-            Assert.Equal(1, LitJson.JsonMapper.ToObject<PVPRank>(Get("pvp/rank?playerid=77")).defendWin);
-            NoErrors();
+            Assert.Equal(1, LitJson.JsonMapper.ToObject<PVPRank>(TestGame.Get("pvp/rank?playerid=77")).defendWin);
+            TestGame.NoErrors();
         }
 
         [Fact]
@@ -67,10 +54,10 @@ namespace Tests
         {
             if (TestGame.Isolated()) return;
             var shell = TestGame.Booted();
-            Post("users/77", "{\"name\":\"Rival\",\"crystal\":5}");
-            Get("pvp/rank?playerid=77");
-            Get("jidi?playerid=77");
-            Post("jidi/update?playerid=77", "{\"model\":{\"id\":771},\"defenderDataList\":[{\"pointId\":1,\"allyKey\":\"Ally_01\"}]}");
+            TestGame.Post("users/77", "{\"name\":\"Rival\",\"crystal\":5}");
+            TestGame.Get("pvp/rank?playerid=77");
+            TestGame.Get("jidi?playerid=77");
+            TestGame.Post("jidi/update?playerid=77", "{\"model\":{\"id\":771},\"defenderDataList\":[{\"pointId\":1,\"allyKey\":\"Ally_01\"}]}");
             var page = UIManager.Instance.JidiViewPage;
             UIManager.Instance.TranslatePage(UIManager.Instance.MainPage, page);
             Assert.True(Engine.Until(() => page.CurrentJidiData != null && page.CurrentUserInfo != null, 300));
@@ -91,9 +78,9 @@ namespace Tests
             Assert.True(Engine.Until(() => result.Score.text == "0", 300), "the server's reply shows no crystal won");
             Assert.Equal(Color.red, result.Result.color);
             Assert.Equal(0, GameManager.PlayerCrystal);
-            Assert.Equal(5, (int)LitJson.JsonMapper.ToObject(Get("users/77"))["crystal"]);
+            Assert.Equal(5, (int)LitJson.JsonMapper.ToObject(TestGame.Get("users/77"))["crystal"]);
             Assert.False(GameManager.IsGameOver, "a raid is not the normal level's game over");
-            NoErrors();
+            TestGame.NoErrors();
         }
 
         [Fact]
@@ -106,7 +93,7 @@ namespace Tests
             Engine.Seconds(2f);
             Assert.True(GameManager.RemoveAds);
             Assert.Equal(1, PlayerPrefs.GetInt("TBAAutoRestore", 0));
-            NoErrors();
+            TestGame.NoErrors();
         }
 
         [Fact]
@@ -140,7 +127,7 @@ namespace Tests
             Assert.Equal(new[] { own.AllyComponent.AllyModel, model }, AllyManager.GetAllies());
             Assert.True(Engine.Until(() => Vector3.Distance(extra.transform.position, point) < 1f, 900), "walks to its point " + extra.transform.position);
             Assert.True(extra.IsAlive);
-            NoErrors();
+            TestGame.NoErrors();
         }
     }
 }

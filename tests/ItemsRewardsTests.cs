@@ -9,8 +9,6 @@ namespace Tests
     {
         const string Prepare = "UIManager/PrepareViewPage";
 
-        static void NoErrors() { Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Errors.Select(e => e.ToString()))); }
-
         /// <summary>Level 1-1 picked on the map: the prepare page shows.</summary>
         static void OpenPrepare(Host.Shell shell)
         {
@@ -59,7 +57,7 @@ namespace Tests
             shell.Tap(Prepare, "PrepareViewPage.OnBtnStartClick");
             Assert.Equal(stamina - 6, ActionManager.Instance.Stamina);
             Assert.True(Engine.Until(() => Application.loadedLevelName == "ZLevel.1.1.0", 3000));
-            NoErrors();
+            TestGame.NoErrors();
         }
 
         [Fact]
@@ -84,7 +82,7 @@ namespace Tests
             Engine.Seconds(2f);
             Assert.Equal("UI", Application.loadedLevelName);
             Assert.Same(UIManager.Instance.PrepareViewPage, UIManager.Instance.CurrentViewPage);
-            NoErrors();
+            TestGame.NoErrors();
         }
 
         [Fact]
@@ -103,7 +101,7 @@ namespace Tests
             Assert.True(AllyManager.Instance.UI_Ally1.activeSelf);
             Assert.False(AllyManager.Instance.UI_Ally2.activeSelf);
             Assert.Equal(new[] { ally }, AllyManager.GetAllies());
-            NoErrors();
+            TestGame.NoErrors();
         }
         const string Calendar = "UIManager/MainPage/DailyRewards";
 
@@ -159,7 +157,7 @@ namespace Tests
             shell.Tap(Calendar, "DailyRewards.OnReceive");
             Assert.Equal(cash + 1800, GameManager.PlayerCash);
             Assert.Equal(1, xDataPrefs.Get("DailyRewards", "ReceiveDays", 0));
-            NoErrors();
+            TestGame.NoErrors();
         }
 
         [Fact]
@@ -197,7 +195,7 @@ namespace Tests
             shell.Tap(Calendar, "DailyRewards.VIP");
             Engine.Seconds(1f);
             Assert.Equal(cash + 500 * 2, GameManager.PlayerCash);
-            NoErrors();
+            TestGame.NoErrors();
         }
 
         [Fact]
@@ -225,7 +223,7 @@ namespace Tests
             Assert.Equal(StaminaManager.MAX_STAMINA, stamina.Stamina);
             Assert.False(IAP.IAPInitialize.GetIAPInfo(IAPSKU.RecoverStamina).IsOwned);
             Assert.Equal(0, PlayerPrefs.GetInt("IAP_RecoverStamina", 1));
-            NoErrors();
+            TestGame.NoErrors();
         }
 
         [Fact]
@@ -261,7 +259,7 @@ namespace Tests
             Assert.Equal(diamond + (uint)days[1].Diamonds, GameManager.PlayerDiamond);
             Assert.Equal(stock + days[1].ItemAmount, item.ItemsStock);
             Assert.Equal(2, xDataPrefs.Get("SignInRewards", "SignInCount", 0));
-            NoErrors();
+            TestGame.NoErrors();
         }
 
         [Fact]
@@ -295,7 +293,7 @@ namespace Tests
             Assert.True(reward.btnOK.activeSelf);
             Assert.True(reward.grid.gameObject.activeSelf);
             Assert.Equal(1, reward.grid.transform.childCount);
-            NoErrors();
+            TestGame.NoErrors();
         }
 
         [Fact]
@@ -315,7 +313,7 @@ namespace Tests
             Assert.Equal(1, (GameManager.PlayerCash - cash) / 1000 + (GameManager.PlayerDiamond - diamond) / 10
                 + ItemsDataBase.Instance.GetAllItems().Sum(i => i.ItemsStock) - stocks);
             Assert.Equal(0, Host.Shell.Find("UIManager/TreasureBox/Model/goModel").transform.childCount);
-            NoErrors();
+            TestGame.NoErrors();
         }
     }
 }

@@ -6,25 +6,12 @@ namespace Tests
 {
     public class LevelModesTests
     {
-        static void NoErrors() { Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Errors.Select(e => e.ToString()))); }
-
-        static void Post(string path, string json)
-        {
-            using (var http = new System.Net.Http.HttpClient())
-                http.PostAsync(GameServerStub.BaseUrl + path, new System.Net.Http.StringContent(json)).Result.EnsureSuccessStatusCode();
-        }
-
-        static string Get(string path)
-        {
-            using (var http = new System.Net.Http.HttpClient()) return http.GetStringAsync(GameServerStub.BaseUrl + path).Result;
-        }
-
         /// <summary>A rival on the server, matched on the PVP page, and the PVP scene entered from its confirm page.</summary>
         static Host.Shell Pvp()
         {
             var shell = TestGame.Booted();
-            Post("users/77", "{\"name\":\"Rival\"}");
-            Get("pvp/rank?playerid=77");
+            TestGame.Post("users/77", "{\"name\":\"Rival\"}");
+            TestGame.Get("pvp/rank?playerid=77");
             UIManager.Instance.TranslatePage(UIManager.Instance.MainPage, UIManager.Instance.PVPViewPage);
             Assert.True(Engine.Until(() => UIManager.Instance.PVPViewPage.CurrentUserInfo != null, 300));
             Engine.Seconds(1f);
@@ -43,20 +30,20 @@ namespace Tests
         {
             if (TestGame.Isolated()) return;
             Pvp();
-            NoErrors();
+            TestGame.NoErrors();
             var before = GlobalSettingManager.Instance.PvpRank.score;
             Messenger.Broadcast("PVP_Victory");
             var result = Object.FindObjectOfType<PVPResultController>();
             var panel = result.transform.GetChild(0).GetComponent<CanvasGroup>();
             Assert.True(Engine.Until(() => panel.alpha == 1f, 300), "the server's reply shows the result");
-            var rank = LitJson.JsonMapper.ToObject<ResponseObj>(Get("pvp/rank?playerid=" + GlobalSettingManager.Instance.PvpRank.playerId));
-            var after = LitJson.JsonMapper.ToObject<PVPRank>(rank.content);
+            var rank = TestGame.Get("pvp/rank?playerid=" + GlobalSettingManager.Instance.PvpRank.playerId);
+            var after = LitJson.JsonMapper.ToObject<PVPRank>(rank);
             Assert.True(after.score > before);
             Assert.Equal((after.score - before).ToString("N0"), result.Score.text);
             Assert.True(result.Victory.activeSelf);
             Assert.False(result.Defeat.activeSelf);
             Assert.Equal(1, after.attackWin);
-            NoErrors();
+            TestGame.NoErrors();
         }
 
         [Fact]
@@ -86,7 +73,7 @@ namespace Tests
             Assert.True(Engine.Until(() => PlayerController.PlayerState == PlayerState.Running, 30));
             Assert.True(Engine.Until(() => PlayerController.PlayerState == PlayerState.Crouch, 900), "arrives and takes cover");
             Assert.True(Vector3.Distance(level.CurrentPlayerControlPoint.transform.position, player.position) < 0.5f);
-            NoErrors();
+            TestGame.NoErrors();
         }
 
         [Fact]
@@ -129,9 +116,9 @@ namespace Tests
             Assert.True(Engine.Until(() => upgrade.CurrentJidiData.model.enabled, 300));
             Assert.Equal(1, upgrade.JidiList.Count(j => j.model.enabled));
             var bases = LitJson.JsonMapper.ToObject<System.Collections.Generic.List<JidiServerData>>(
-                LitJson.JsonMapper.ToObject<ResponseObj>(Get("jidi?playerid=" + page.CurrentUserInfo.playerId)).content);
+                TestGame.Get("jidi?playerid=" + page.CurrentUserInfo.playerId));
             Assert.Equal(new[] { 2 }, bases.Where(b => b.model.enabled).Select(b => b.model.jidiTempId));
-            NoErrors();
+            TestGame.NoErrors();
         }
     }
 }

@@ -6,8 +6,6 @@ namespace Tests
 {
     public class LevelPlayTests
     {
-        static void NoErrors() { Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Errors.Select(e => e.ToString()))); }
-
         /// <summary>The first level started from the map and the prepare page, no AI sent.</summary>
         static Host.Shell Level(bool waves = false)
         {
@@ -72,7 +70,7 @@ namespace Tests
             var section = maps[0]["sections"].First(s => (int)s["level"] == 1);
             Assert.Equal(1, (int)section["star"]);
             Assert.Equal(new[] { 1, 0, 0 }, section["mission"].Select(m => (int)m));
-            NoErrors();
+            TestGame.NoErrors();
         }
     
         [Fact]
@@ -104,7 +102,7 @@ namespace Tests
             // The withdrawn 5 s confirmation does not end the level later.
             Engine.Seconds(5f);
             Assert.False(GamingManager.Instance.LooseResult.activeSelf);
-            NoErrors();
+            TestGame.NoErrors();
         }
 
         [Fact]
@@ -131,7 +129,7 @@ namespace Tests
             Assert.Equal("4", result.Combo.text);
             Assert.Equal("40", result.TotalScore.text);
             Assert.Equal(MissionState.Idle, missions[1].CurrentState());
-            NoErrors();
+            TestGame.NoErrors();
         }
     
         [Fact]
@@ -170,7 +168,7 @@ namespace Tests
             shell.Tap("Level/GamingManager", "GamingManager.Resume");
             Assert.Equal(1f, Time.timeScale);
             Assert.IsType<GamingUIStateGaming>(ui.StateMachine.currentState);
-            NoErrors();
+            TestGame.NoErrors();
         }
     
         [Fact]
@@ -209,7 +207,7 @@ namespace Tests
             Assert.True((player.position - new Vector3(4, 0, 10)).magnitude < 1f);
             Assert.Equal(new[] { "around True", "around False", "forward True", "forward False", "advanced" }, moves);
             Assert.Equal(PlayerState.Crouch, PlayerController.PlayerState);
-            NoErrors();
+            TestGame.NoErrors();
         }
     
         [Fact]
@@ -248,7 +246,7 @@ namespace Tests
             Engine.Frames(1);
             Assert.Equal(1f, Time.timeScale);
             Assert.Equal(0.3f, TimeManager.TimeScale);
-            NoErrors();
+            TestGame.NoErrors();
         }
     
         [Fact]
@@ -294,7 +292,7 @@ namespace Tests
             var ally = AllyManager.Instance.Allies.Last();
             Assert.Equal(3, ally.AllyIndex);
             Assert.Equal("Ally_02", ally.AllyComponent.AllyModel.ID);
-            NoErrors();
+            TestGame.NoErrors();
         }
     
         [Fact]
@@ -323,7 +321,7 @@ namespace Tests
             Assert.Equal(1f, gaming.alpha);
             Assert.True(AgentEnemy.CanMove);
             Assert.False(AgentEnemy.IsPresetEnemy);
-            NoErrors();
+            TestGame.NoErrors();
         }
     
         static float Yaw() { var y = LevelManager.FreeCamera.transform.localEulerAngles.y; return y > 180 ? y - 360 : y; }
@@ -372,7 +370,7 @@ namespace Tests
             enemy.transform.position = at + cam.right * 20f;
             Engine.Frames(6);
             Assert.False(cross.IsAimEnemy());
-            NoErrors();
+            TestGame.NoErrors();
         }
     }
 }

@@ -7,8 +7,6 @@ namespace Tests
 {
     public class LevelScreensTests
     {
-        static void NoErrors() { Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Errors.Select(e => e.ToString()))); }
-
         [Fact]
         public void WeaponChallengeStartsAChallengeLevelWithTheTrialGunAndCountsTries()
         {
@@ -37,7 +35,7 @@ namespace Tests
                 Engine.Seconds(1f);
                 Assert.Contains(ItemsDataBase.Instance.TrialWeapon.ID, Object.FindObjectOfType<PlayerWeaponsController>().WeaponID);
                 Assert.Equal(tries + 1, MissionController.Instance.QueryChallengeInfo(MissionController.MissionName.PlayChallengeGame));
-                NoErrors();
+                TestGame.NoErrors();
                 Engine.LoadNow("UI", false);
                 Engine.Seconds(1f);
             }
@@ -45,7 +43,7 @@ namespace Tests
             Engine.Seconds(1f);
             Assert.Equal("UI", Application.loadedLevelName);
             Assert.Equal(Localization.Get("challenge-msg-NotEnough"), UIPopup.instance.msg_center.text);
-            NoErrors();
+            TestGame.NoErrors();
         }
 
         [Fact]
@@ -73,7 +71,7 @@ namespace Tests
             Assert.Same(UIManager.Instance.PrepareViewPage, UIManager.Instance.CurrentViewPage);
             Assert.Equal(4, GameManager.GuideStepNumber);
             Assert.Equal("ZLevel.1.1.0", GlobalSettingManager.Instance.storeLoadSceneName);
-            NoErrors();
+            TestGame.NoErrors();
 
             // The step is saved; a restart rewinds it to the first step of its group while level 1 has no stars.
             Assert.Equal(4, xDataPrefs.Get("Player", "GuideStep", 0));
@@ -81,7 +79,7 @@ namespace Tests
             Engine.Seconds(1f);
             Assert.Equal(1, GameManager.GuideStepNumber);
             Assert.Equal("Tap here to start the game", Object.FindObjectOfType<GuideUI>().Tip.TipLabel.text);
-            NoErrors();
+            TestGame.NoErrors();
         }
 
         [Fact]
@@ -102,7 +100,7 @@ namespace Tests
             map.MapListCallback(list);
             shell.Tap("UIManager/MapViewPage/MapLevelList/level0", "MapLevelItem.OnLevelClick");
             Engine.Seconds(1f);
-            NoErrors();
+            TestGame.NoErrors();
 
             var stamina = ActionManager.Instance.Stamina;
             var diamonds = GameManager.PlayerDiamond;
@@ -130,7 +128,7 @@ namespace Tests
             Assert.Equal((600 + done).ToString("N0"), first.GoldLabel.text);
             Assert.Equal("6", first.EXPLabel.text);
             Assert.Equal(2, rewards.childCount);
-            NoErrors();
+            TestGame.NoErrors();
 
             // Too few diamonds: refused before anything is spent.
             GameManager.PlusOrMinusPlayerDiamond(-(int)GameManager.PlayerDiamond);
@@ -138,7 +136,7 @@ namespace Tests
             Engine.Seconds(1f);
             Assert.Equal("Not enough diamonds to sweep", UIPopup.instance.msg_center.text);
             Assert.Equal(stamina - 6, ActionManager.Instance.Stamina);
-            NoErrors();
+            TestGame.NoErrors();
         }
 
         [Fact]
@@ -173,7 +171,7 @@ namespace Tests
             Assert.Equal(new[] { 1, 2 }, floors);
             Assert.Null(GameObject.Find("ElevatorCar"));
             Assert.True(elevator == null);
-            NoErrors();
+            TestGame.NoErrors();
         }
     }
 }

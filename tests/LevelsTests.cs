@@ -7,8 +7,6 @@ namespace Tests
 {
     public class LevelsTests
     {
-        static void NoErrors() { Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Errors.Select(e => e.ToString()))); }
-
         [Fact]
         public void MapListsTheChapterAndStartsAnUnlockedLevelOrRefusesALockedOne()
         {
@@ -35,7 +33,7 @@ namespace Tests
             Assert.Equal("Clear the previous level first", UIPopup.instance.msg_center.text);
             Assert.Same(map, UIManager.Instance.CurrentViewPage);
             shell.Tap("Popup/UIPopup", "UIPopup.onOK");
-            NoErrors();
+            TestGame.NoErrors();
 
             shell.Tap("UIManager/MapViewPage/MapLevelList/level0", "MapLevelItem.OnLevelClick");
             Engine.Seconds(1f);
@@ -73,7 +71,7 @@ namespace Tests
             ServerData.generalInstance.apRecoverTimePoint = System.DateTime.UtcNow.AddDays(-1).Ticks;
             stamina.OnApplicationPause(false);
             Assert.Equal(StaminaManager.MAX_STAMINA, stamina.Stamina);
-            NoErrors();
+            TestGame.NoErrors();
         }
 
         [Fact]
@@ -95,7 +93,7 @@ namespace Tests
             MissionManager.Instance.FinishTotal();
             Assert.Equal(cash + 500, GameManager.PlayerCash);
             Assert.Equal((int)MissionState.Reward, xDataPrefs.Get("Mission", mission.Key + "_State", 0));
-            NoErrors();
+            TestGame.NoErrors();
         }
 
         [Fact]
@@ -115,7 +113,7 @@ namespace Tests
             Assert.Equal(pvp.CurrentUserInfo.score.ToString(), pvp.Score.text);
 
             shell.Tap("UIManager/PVPViewPage", "PVPViewPage.OnMatchClick");
-            NoErrors();
+            TestGame.NoErrors();
             var confirm = UIManager.Instance.PVPMatchConfirmViewPage;
             Assert.True(Engine.Until(() => UIManager.Instance.CurrentViewPage == confirm, 300));
             Assert.Equal("Rival", GlobalSettingManager.Instance.PvpPlayer.name);
@@ -126,7 +124,7 @@ namespace Tests
             shell.Tap("UIManager/PVPMatchConfirmViewPage", "PVPMatchConfirmViewPage.OnStartBtnClick");
             Assert.True(Engine.Until(() => Application.loadedLevelName == "Loading", 300));
             Assert.Equal("PVP", GlobalSettingManager.Instance.storeLoadSceneName);
-            NoErrors();
+            TestGame.NoErrors();
         }
     }
 }

@@ -9,8 +9,6 @@ namespace Tests
         const string Main = "UIManager/MainPage";
         const string First = "UIManager/FirstIAPPopup";
 
-        static void NoErrors() { Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Errors.Select(e => e.ToString()))); }
-
         [Fact]
         public void FirstPurchaseBonusIsClaimedOnceAndUnpaidItOpensTheShop()
         {
@@ -41,7 +39,7 @@ namespace Tests
             Assert.Equal(rpg + 2, db.GetItem("RPG").ItemsStock);
             Assert.Equal(-1, GameManager.FirstPayTag);
             Assert.Equal("lb-daily-received", UIManager.Instance.FirstIAPViewPage.buttonLabel.text);
-            NoErrors();
+            TestGame.NoErrors();
         }
 
         [Fact]
@@ -57,7 +55,7 @@ namespace Tests
             Engine.Seconds(1f);
             shell.Tap(First, "FirstIAPPopup.OnBtnShopClick");
             Assert.Equal(fragments + 5, ItemsDataBase.Instance.GetGunByID("32").CurrentFragments);
-            NoErrors();
+            TestGame.NoErrors();
         }
 
         [Fact]
@@ -87,7 +85,7 @@ namespace Tests
             Assert.Equal(sp.Revive.ToString("N0"), package.lbRevive.text);
             Assert.Equal(sp.Decelerate.ToString("N0"), package.lbDecelerate.text);
             Assert.Equal("sp_" + GameManager.Variable.ToLower(), package.spVariable.spriteName);
-            NoErrors();
+            TestGame.NoErrors();
         }
 
         [Fact]
@@ -116,7 +114,7 @@ namespace Tests
             Engine.Frames(61);
             Assert.Equal(0L, GameManager.GiftTime);
             Assert.False(bar.GiftbagButton.activeSelf);
-            NoErrors();
+            TestGame.NoErrors();
         }
 
         [Fact]
@@ -141,7 +139,7 @@ namespace Tests
             shell.Tap("UIManager/IAPDetailPage", "IAPDetailPage.OnLeftClick");
             Assert.Equal("8", page.SelectVIPSprite.spriteName);
             Assert.True(page.RightArrow.activeSelf);
-            NoErrors();
+            TestGame.NoErrors();
         }
     }
 }

@@ -119,6 +119,26 @@ namespace Tests
             return shell;
         }
 
+        /// <summary>No error raised by the game since the first `from` errors.</summary>
+        public static void NoErrors(int from = 0)
+        {
+            Xunit.Assert.True(Engine.Errors.Count == from, string.Join("\n", System.Linq.Enumerable.Skip(Engine.Errors, from)));
+        }
+
+        /// <summary>A POST to the server stand-in through its own routes, as another player's game would send it.</summary>
+        public static void Post(string path, string json)
+        {
+            using (var http = new System.Net.Http.HttpClient())
+                http.PostAsync(GameServerStub.BaseUrl + path, new System.Net.Http.StringContent(json)).Result.EnsureSuccessStatusCode();
+        }
+
+        /// <summary>The content of the server stand-in's ResponseObj reply to a GET.</summary>
+        public static string Get(string path)
+        {
+            using (var http = new System.Net.Http.HttpClient())
+                return LitJson.JsonMapper.ToObject<ResponseObj>(http.GetStringAsync(GameServerStub.BaseUrl + path).Result).content;
+        }
+
         /// <summary>A fresh game booted to the UI scene.</summary>
         public static Shell Booted()
         {

@@ -88,12 +88,13 @@ public class WaveManager : MonoBehaviour
 			float interval = spawns.Length > 0 ? wave.WaveSpawnDuration / spawns.Length : 0f;
 			for (int i = 0; i < spawns.Length; i++)
 			{
-				spawns[i].WaveLevel = wave.WaveLevel;
-				Spawn(spawns[i]);
-				if (interval > 0f)
+				// No wait after the last spawn: a kill of the last unit right away must count as the last.
+				if (i > 0 && interval > 0f)
 				{
 					yield return new WaitForSeconds(interval);
 				}
+				spawns[i].WaveLevel = wave.WaveLevel;
+				Spawn(spawns[i]);
 			}
 			_lastWaveSpawned = CurrentWaveIndex >= _waves.Length - 1;
 			while (AgentEnemy.AgentEnemies.Count > 0)

@@ -41,10 +41,10 @@ namespace Tests
         }
 
         [Fact]
-        public void WinShowsStarsOfTheDoneMissionsTheRewardsAndUploadsTheResult()
+        public void KillingTheLastUnitOfTheWavesWinsWithStarsOfTheDoneMissionsRewardsAndUpload()
         {
             if (TestGame.Isolated()) return;
-            Level();
+            Level(true);
             var gaming = GamingManager.Instance;
             var missions = MissionManager.Instance.CurrentLevelMission;
             Assert.Equal(3, missions.Count);
@@ -52,9 +52,14 @@ namespace Tests
             Assert.Equal(MissionState.Complete, missions[0].CurrentState());
             Assert.Equal(MissionState.Progress, missions[1].CurrentState());
 
-            Messenger.Broadcast("GameWin");
+            // The player cuts down each unit of the waves as it comes; the last kill wins the level.
             var victory = gaming.VictoryResult.GetComponent<VictoryResultController>();
-            Assert.True(Engine.Until(() => victory.gameObject.activeInHierarchy, 600), "the victory camera hands over to the result " + string.Join("\n", Engine.Errors.Take(3)));
+            Assert.True(Engine.Until(() =>
+            {
+                foreach (var enemy in AgentEnemy.AgentEnemies.Values.Where(e => e.IsAlive).ToList())
+                    enemy.transform.Find("Body").GetComponent<HitZone>().OnMeleeDamage(new DamageData { Attacker = PlayerController.Player, Damage = 1e6f, WeaponType = E_DamageType.Melee });
+                return victory.gameObject.activeInHierarchy;
+            }, 9000), "the last kill's camera hands over to the result " + string.Join("\n", Engine.Errors.Take(3)));
             Assert.True(Engine.Until(() => victory.TotalScore.text != "", 300), "the result fills in");
             Assert.Equal(new[] { true, false, false }, victory.stars.Select(s => s.gameObject.activeSelf));
             Assert.Equal("600", victory.LevelReward.text);

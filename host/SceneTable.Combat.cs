@@ -105,8 +105,9 @@ namespace Host
             var special = Script(Make("SpecialAniManager", combat.transform), "SpecialAniManager");
             foreach (var cam in new[] { "LooseCamera", "VictoryCamera", "BossCamera" })
                 Wire(special, cam, ExistingOrMake(levelRoot, special.transform, cam, cam));
-            var gaming = Existing(levelRoot, "GamingUIManager");
-            Wire(special, "Gaming", gaming != null ? gaming.gameObject : hud);
+            // They hide only the gaming controls' group, not the HUD that holds the result screens.
+            var gaming = (GamingUIManager)Existing(levelRoot, "GamingUIManager");
+            Wire(special, "Gaming", gaming != null ? gaming.Gaming.gameObject : hud);
         }
     }
 }

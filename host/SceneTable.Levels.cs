@@ -138,13 +138,10 @@ namespace Host
             LevelPlayContent(root);
         }
 
-        /// <summary>Levels-3a: the result cameras hide only the gaming controls' group, not the HUD that holds the result screens.</summary>
+        /// <summary>Levels-3a: the level's opening animation and its own UI, whose start button shows the missions.</summary>
         static void LevelPlayContent(GameObject root)
         {
             var ui = (GamingUIManager)Existing(root, "GamingUIManager");
-            var special = Existing(root, "SpecialAniManager");
-            if (ui != null) Wire(special, "Gaming", ui.Gaming.gameObject);
-            // The level's opening animation and its own UI, whose start button shows the missions.
             var cam = Make("UICamera", Make("SceneAni", root.transform, "SceneAniManager").transform);
             var start = Make("StartButton", Make("ButtonPanel", Make("Downside", cam.transform).transform).transform);
             Make("Bubble", start.transform);

@@ -1,12 +1,8 @@
-using Prime31.StateKit;
-
 /// <summary>
 /// Crouches in cover for HideDuration, then thinks again.
 /// </summary>
-public class AIHideState : SKState<AgentAI>
+public class AIHideState : AITimedState
 {
-    protected float _durationLeft;
-
     public AIHideState()
     {
     }
@@ -14,7 +10,6 @@ public class AIHideState : SKState<AgentAI>
     public override void begin()
     {
         base.begin();
-        _durationLeft = _context.AiComponet.AISetting.HideDuration;
         if (_context.Animator != null)
         {
             _context.Animator.SetBool(GlobalKeys.ANIMATOR_HASH_RUN, false);
@@ -34,12 +29,8 @@ public class AIHideState : SKState<AgentAI>
     public override void reason()
     {
         base.reason();
-        _durationLeft -= TimeManager.DeltaTime(true);
         // A zero or negative HideDuration leaves on the first reason tick.
-        if (_durationLeft <= 0)
-        {
-            _context.ChangeToAiThinkState();
-        }
+        CountDown(TimeManager.DeltaTime(true));
     }
 
     public override void update(float deltaTime)

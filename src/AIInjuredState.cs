@@ -1,13 +1,9 @@
-using Prime31.StateKit;
-
 /// <summary>
 /// Stands hurt for HideDuration, then thinks again; leaving clears IsInjured so the next injury
 /// can react.
 /// </summary>
-public class AIInjuredState : SKState<AgentAI>
+public class AIInjuredState : AITimedState
 {
-    protected float _durationLeft;
-
     public AIInjuredState()
     {
     }
@@ -15,7 +11,6 @@ public class AIInjuredState : SKState<AgentAI>
     public override void begin()
     {
         base.begin();
-        _durationLeft = _context.AiComponet.AISetting.HideDuration;
         if (_context.NavMeshAgent != null && _context.NavMeshAgent.enabled)
         {
             _context.NavMeshAgent.Stop();
@@ -37,10 +32,6 @@ public class AIInjuredState : SKState<AgentAI>
     /// </summary>
     public override void update(float deltaTime)
     {
-        _durationLeft -= deltaTime;
-        if (_durationLeft <= 0)
-        {
-            _context.ChangeToAiThinkState();
-        }
+        CountDown(deltaTime);
     }
 }

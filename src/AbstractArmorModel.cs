@@ -7,54 +7,18 @@ using System.Globalization;
 /// "name,value" (e.g. "Decelerate,3": seconds of slow time).
 /// </summary>
 [Serializable]
-public abstract class AbstractArmorModel : BaseItemModel
+public abstract class AbstractArmorModel : AbstractGearModel<ArmorSetting>
 {
-	protected bool isEquiped;
 	int currentArmorHPLevel = 1;
 	int currentSkillLevel = 1;
 	int currentPlayerHPLevel = 1;
-
-	public ArmorSetting Setting { get; set; }
 
 	public override ItemTypes Type
 	{
 		get { return ItemTypes.Armor; }
 	}
 
-	public bool IsEquiped
-	{
-		get { return isEquiped; }
-		set
-		{
-			if (isEquiped != value)
-			{
-				isEquiped = value;
-				SavePropertie("IsEquiped", isEquiped);
-			}
-		}
-	}
-
 	#region Row values
-
-	public override string ID { get { return Setting.Key; } }
-
-	public override bool Showcase { get { return Setting.Showcase; } }
-
-	public override string PName { get { return Setting.PrefabName != null ? Setting.PrefabName.Trim() : string.Empty; } }
-
-	public override string EName { get { return Setting.EName != null ? Setting.EName.Trim() : string.Empty; } }
-
-	public override int CashPrice { get { return Setting.CashPrice; } }
-
-	public override int Fragments { get { return Setting.Fragments; } }
-
-	public override int Quality { get { return Setting.Quality; } }
-
-	public override int UnlockLevel { get { return Setting.UnlockLevel; } }
-
-	public override int MaxLevel { get { return Setting.MaxLevel; } }
-
-	public override int MaxAdvancedLevel { get { return Setting.MaxAdvancedLevel; } }
 
 	public int ArmorHP { get { return Setting.ArmorHP; } }
 
@@ -77,36 +41,11 @@ public abstract class AbstractArmorModel : BaseItemModel
 
 	#region Saved upgrade levels
 
-	public int CurrentArmorHPLevel
-	{
-		get { return currentArmorHPLevel; }
-		set { SetLevel(ref currentArmorHPLevel, value, "ArmorHPLevel"); }
-	}
+	public int CurrentArmorHPLevel { get { return currentArmorHPLevel; } set { SetLevel(ref currentArmorHPLevel, value, "ArmorHPLevel"); } }
 
-	public int CurrentSkillLevel
-	{
-		get { return currentSkillLevel; }
-		set { SetLevel(ref currentSkillLevel, value, "SkillLevel"); }
-	}
+	public int CurrentSkillLevel { get { return currentSkillLevel; } set { SetLevel(ref currentSkillLevel, value, "SkillLevel"); } }
 
-	public int CurrentPlayerHPLevel
-	{
-		get { return currentPlayerHPLevel; }
-		set { SetLevel(ref currentPlayerHPLevel, value, "PlayerHPLevel"); }
-	}
-
-	void SetLevel(ref int field, int value, string key)
-	{
-		if (field != value && value <= MaxLevel)
-		{
-			if (value > field)
-			{
-				Audios.PlayRewardSound();
-			}
-			field = value;
-			SavePropertie(key, field);
-		}
-	}
+	public int CurrentPlayerHPLevel { get { return currentPlayerHPLevel; } set { SetLevel(ref currentPlayerHPLevel, value, "PlayerHPLevel"); } }
 
 	#endregion
 
@@ -158,17 +97,8 @@ public abstract class AbstractArmorModel : BaseItemModel
 
 	#endregion
 
-	public override void Init()
+	protected override void LoadLevels()
 	{
-		if (isInited)
-		{
-			return;
-		}
-		isInited = true;
-		isPurchased = LoadPropertie("IsPurchased", isPurchased);
-		isEquiped = LoadPropertie("IsEquiped", isEquiped);
-		currentFragments = LoadPropertie("CurrentFragments", currentFragments);
-		currentAdvancedLevel = LoadPropertie("AdvancedLevel", currentAdvancedLevel);
 		currentArmorHPLevel = LoadPropertie("ArmorHPLevel", currentArmorHPLevel);
 		currentSkillLevel = LoadPropertie("SkillLevel", currentSkillLevel);
 		currentPlayerHPLevel = LoadPropertie("PlayerHPLevel", currentPlayerHPLevel);

@@ -7,9 +7,8 @@ using System;
 /// (CaculateGunProperties); one advance level counts as five levels.
 /// </summary>
 [Serializable]
-public abstract class AbstractGunModel : BaseItemModel
+public abstract class AbstractGunModel : AbstractGearModel<WeaponSetting>
 {
-	protected bool isEquiped;
 	float damage;
 	float spread;
 	int currentDamageLevel = 1;
@@ -17,42 +16,7 @@ public abstract class AbstractGunModel : BaseItemModel
 	int currentSpreadLevel = 1;
 	int currentReloadDurationLevel = 1;
 
-	public WeaponSetting Setting { get; set; }
-
-	public bool IsEquiped
-	{
-		get { return isEquiped; }
-		set
-		{
-			if (isEquiped != value)
-			{
-				isEquiped = value;
-				SavePropertie("IsEquiped", isEquiped);
-			}
-		}
-	}
-
 	#region Row values
-
-	public override string ID { get { return Setting.Key; } }
-
-	public override bool Showcase { get { return Setting.Showcase; } }
-
-	public override string PName { get { return Setting.PrefabName != null ? Setting.PrefabName.Trim() : string.Empty; } }
-
-	public override string EName { get { return Setting.EName != null ? Setting.EName.Trim() : string.Empty; } }
-
-	public override int CashPrice { get { return Setting.CashPrice; } }
-
-	public override int Fragments { get { return Setting.Fragments; } }
-
-	public override int Quality { get { return Setting.Quality; } }
-
-	public override int UnlockLevel { get { return Setting.UnlockLevel; } }
-
-	public override int MaxLevel { get { return Setting.MaxLevel; } }
-
-	public override int MaxAdvancedLevel { get { return Setting.MaxAdvancedLevel; } }
 
 	/// <summary>
 	/// Base damage at level 1 (a copy of the row's, which a caller may change).
@@ -73,43 +37,13 @@ public abstract class AbstractGunModel : BaseItemModel
 
 	#region Saved upgrade levels
 
-	public int CurrentDamageLevel
-	{
-		get { return currentDamageLevel; }
-		set { SetLevel(ref currentDamageLevel, value, "DamageLevel"); }
-	}
+	public int CurrentDamageLevel { get { return currentDamageLevel; } set { SetLevel(ref currentDamageLevel, value, "DamageLevel"); } }
 
-	public int CurrentCriticalRatingLevel
-	{
-		get { return currentCriticalRatingLevel; }
-		set { SetLevel(ref currentCriticalRatingLevel, value, "CriticalRatingLevel"); }
-	}
+	public int CurrentCriticalRatingLevel { get { return currentCriticalRatingLevel; } set { SetLevel(ref currentCriticalRatingLevel, value, "CriticalRatingLevel"); } }
 
-	public int CurrentSpreadLevel
-	{
-		get { return currentSpreadLevel; }
-		set { SetLevel(ref currentSpreadLevel, value, "SpreadLevel"); }
-	}
+	public int CurrentSpreadLevel { get { return currentSpreadLevel; } set { SetLevel(ref currentSpreadLevel, value, "SpreadLevel"); } }
 
-	public int CurrentReloadDurationLevel
-	{
-		get { return currentReloadDurationLevel; }
-		set { SetLevel(ref currentReloadDurationLevel, value, "ReloadDurationLevel"); }
-	}
-
-	void SetLevel(ref int field, int value, string key)
-	{
-		// Levels above MaxLevel are refused; a raise plays the reward sound.
-		if (field != value && value <= MaxLevel)
-		{
-			if (value > field)
-			{
-				Audios.PlayRewardSound();
-			}
-			field = value;
-			SavePropertie(key, field);
-		}
-	}
+	public int CurrentReloadDurationLevel { get { return currentReloadDurationLevel; } set { SetLevel(ref currentReloadDurationLevel, value, "ReloadDurationLevel"); } }
 
 	#endregion
 
@@ -204,20 +138,8 @@ public abstract class AbstractGunModel : BaseItemModel
 
 	#endregion
 
-	/// <summary>
-	/// Loads the saved state once; saves are taken only after this.
-	/// </summary>
-	public override void Init()
+	protected override void LoadLevels()
 	{
-		if (isInited)
-		{
-			return;
-		}
-		isInited = true;
-		isPurchased = LoadPropertie("IsPurchased", isPurchased);
-		isEquiped = LoadPropertie("IsEquiped", isEquiped);
-		currentFragments = LoadPropertie("CurrentFragments", currentFragments);
-		currentAdvancedLevel = LoadPropertie("AdvancedLevel", currentAdvancedLevel);
 		currentDamageLevel = LoadPropertie("DamageLevel", currentDamageLevel);
 		currentCriticalRatingLevel = LoadPropertie("CriticalRatingLevel", currentCriticalRatingLevel);
 		currentSpreadLevel = LoadPropertie("SpreadLevel", currentSpreadLevel);

@@ -48,45 +48,12 @@ public class AllySetting : GDEAllyData, AISetting
 		return Skill.AmmoBuff;
 	}
 
-	string AISetting.Key => Key;
-
-	int AISetting.Type => Type;
-
-	string AISetting.PrefabPath => PrefabPath;
-
+	// The other AISetting members are the public members of this class and its row.
 	float AISetting.CurrentHP => HP * (1f + Upgrade.HP * (Level - 1));
 
 	int AISetting.CurrentValuation => 0;
 
-	int AISetting.Level => Level;
-
-	bool AISetting.Marked => Marked;
-
-	float AISetting.HideChance => HideChance;
-
-	float AISetting.HideDuration => HideDuration;
-
-	float AISetting.BulletSpread => BulletSpread;
-
-	float AISetting.AttackPreparation => AttackPreparation;
-
-	string AISetting.AttackCounts => AttackCounts;
-
-	string AISetting.AttackOrder => AttackOrder;
-
 	float AISetting.CurrentAttackFrequency => AttackFrequency;
-
-	float AISetting.Aggressivity => Aggressivity;
-
-	string AISetting.WeaponID => WeaponID;
-
-	string AISetting.WeaponScale => WeaponScale;
-
-	float AISetting.PatrolSpeed => PatrolSpeed;
-
-	float AISetting.MoveSpeed => MoveSpeed;
-
-	float AISetting.RushSpeed => RushSpeed;
 
 	bool AISetting.Accelerated => false;
 

@@ -42,15 +42,12 @@ public class EnemyAttackState : AIAttackState
             else
             {
                 _context.AiComponet.StopForceFire();
-                if (_ewc.IsLastWeapon())
-                {
-                    _ewc.ChangeWeapon();
-                    CanExit = true;
-                }
-                else
+                // The weapon changes either way; after the last one of the order the state leaves.
+                CanExit = _ewc.IsLastWeapon();
+                _ewc.ChangeWeapon();
+                if (!CanExit)
                 {
                     // The next weapon of the order gets its own preparation time.
-                    _ewc.ChangeWeapon();
                     AttackCount = 0;
                     NextAllowedFireTime = TimeManager.GameTime + _context.AiComponet.AISetting.AttackPreparation;
                 }

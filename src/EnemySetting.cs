@@ -15,45 +15,14 @@ public class EnemySetting : GDEEnemyData, AISetting
         Level = 1;
     }
 
-    string AISetting.Key => Key;
-
-    int AISetting.Type => Type;
-
+    // The other AISetting members are the public members of this class and its row.
     string AISetting.PrefabPath => string.Format("AIEnemy/{0}", PrefabName);
 
     float AISetting.CurrentHP => HP * (1f + HPGrowth * (float)(Level - 1));
 
     int AISetting.CurrentValuation => (int)((float)Valuation * (1f + ValuationGrowth * (float)(Level - 1)));
 
-    int AISetting.Level => Level;
-
-    bool AISetting.Marked => Marked;
-
-    float AISetting.HideChance => HideChance;
-
-    float AISetting.HideDuration => HideDuration;
-
-    float AISetting.BulletSpread => BulletSpread;
-
-    float AISetting.AttackPreparation => AttackPreparation;
-
-    string AISetting.AttackCounts => AttackCounts;
-
-    string AISetting.AttackOrder => AttackOrder;
-
     float AISetting.CurrentAttackFrequency => AttackFrequency * (1f - AttackFrequencyGrowth * (float)(Level - 1));
-
-    float AISetting.Aggressivity => Aggressivity;
-
-    string AISetting.WeaponID => WeaponID;
-
-    string AISetting.WeaponScale => WeaponScale;
-
-    float AISetting.PatrolSpeed => PatrolSpeed;
-
-    float AISetting.MoveSpeed => MoveSpeed;
-
-    float AISetting.RushSpeed => RushSpeed;
 
     bool AISetting.Accelerated => false;
 

@@ -6,16 +6,6 @@ namespace Tests
 {
     public class BaseRaidTests
     {
-        /// <summary>The base page opened from the main page, with the player's base and rank loaded.</summary>
-        static JidiViewPage BasePage()
-        {
-            var page = UIManager.Instance.JidiViewPage;
-            UIManager.Instance.TranslatePage(UIManager.Instance.MainPage, page);
-            Assert.True(Engine.Until(() => page.CurrentJidiData != null && page.CurrentUserInfo != null, 300));
-            Engine.Seconds(1f);
-            return page;
-        }
-
         /// <summary>An NGUI drag of the item onto the surface: press, drag start, then release over the surface.</summary>
         static void Drag(GameObject item, GameObject surface)
         {
@@ -34,7 +24,7 @@ namespace Tests
         {
             if (TestGame.Isolated()) return;
             var shell = TestGame.Booted();
-            var page = BasePage();
+            var page = TestGame.BasePage();
             shell.Tap("UIManager/JidiViewPage", "JidiViewPage.OnDefendButtonClick");
             Engine.Seconds(1f);
             var defense = UIManager.Instance.JidiDefenseViewPage;
@@ -72,27 +62,18 @@ namespace Tests
         {
             if (TestGame.Isolated()) return;
             var shell = TestGame.Booted();
-            // A rival with crystals and a defended base, through the server's own routes.
-            TestGame.Post("users/77", "{\"name\":\"Rival\",\"crystal\":5}");
-            TestGame.Get("pvp/rank?playerid=77");
-            TestGame.Get("jidi?playerid=77");
-            TestGame.Post("jidi/update?playerid=77", "{\"model\":{\"id\":771},\"defenderDataList\":[{\"pointId\":1,\"allyKey\":\"Ally_01\"}]}");
-            var page = BasePage();
-            shell.Tap("UIManager/JidiViewPage", "JidiViewPage.OnAttackButtonClick");
-            Assert.True(Engine.Until(() => UIManager.Instance.CurrentViewPage == UIManager.Instance.JidiMatchConfirmViewPage, 300));
+            var confirm = UIManager.Instance.JidiMatchConfirmViewPage;
+            TestGame.Raid(shell);
+            // The confirm page showed the rival's base, and the raid keeps it.
             Assert.Equal(771u, GlobalSettingManager.Instance.JidiAgainst.model.id);
-            Assert.Equal("Rival", UIManager.Instance.JidiMatchConfirmViewPage.RedName.text);
-            Engine.Seconds(1f);
-            shell.Tap("UIManager/JidiMatchConfirmViewPage", "JidiMatchConfirmViewPage.OnStartBtnClick");
-            Assert.True(Engine.Until(() => Application.loadedLevelName == "jidimoshi1" && Object.FindObjectOfType<LoadingSceneManager>() == null, 3000),
-                "raid up " + string.Join("\n", Engine.Errors.Take(3)));
+            Assert.Equal("Rival", confirm.RedName.text);
             Assert.True(JidiManager.Instance.CanBeginJidi);
 
             Assert.True(Engine.Until(() => AgentEnemy.AgentEnemies.Count == 2, 600), "the defenders stand at their points");
             var player = PlayerController.Player;
             foreach (var enemy in AgentEnemy.AgentEnemies.Values.ToList())
             {
-                enemy.transform.Find("Body").GetComponent<HitZone>().OnMeleeDamage(new DamageData { Attacker = player, Damage = 100000f, WeaponType = E_DamageType.Melee });
+                TestGame.Hit(enemy, player, 100000f);
                 Engine.Frames(2);
             }
             var result = Object.FindObjectOfType<JidiResultController>();

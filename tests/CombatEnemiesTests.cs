@@ -8,8 +8,6 @@ namespace Tests
 {
     public class CombatEnemiesTests
     {
-        // Errors raised after the level is up (those of loading it belong to the level's own tests).
-        static int _loadErrors;
         // The game's messenger is internal to it: its broadcasts and listeners are reached by name.
         static readonly System.Type Msg = typeof(WaveManager).Assembly.GetType("Messenger");
 
@@ -28,34 +26,6 @@ namespace Tests
             add.Invoke(null, new object[] { ev, System.Delegate.CreateDelegate(t, handler.Target, handler.Method) });
         }
 
-        /// <summary>The first level started from the map and the prepare page, as a player does it.</summary>
-        static Host.Shell Level(bool waves = true, System.Action before = null)
-        {
-            var shell = TestGame.FirstLevel(before);
-            _loadErrors = Engine.Errors.Count;
-            WaveManager.Instance.IsSkipAi = !waves;
-            return shell;
-        }
-
-        /// <summary>A wave's spawn of one unit at the named enemy control points, as WaveManager runs it.</summary>
-        static AgentAI Spawn(string id, params string[] points)
-        {
-            var spawn = new SpawnModel { ID = id, Points = points, Level = 1 };
-            bool skip = WaveManager.Instance.IsSkipAi;
-            WaveManager.Instance.IsSkipAi = false;
-            typeof(WaveManager).GetMethod("Spawn", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(WaveManager.Instance, new object[] { spawn });
-            WaveManager.Instance.IsSkipAi = skip;
-            Engine.Frames(3);
-            return Object.FindObjectsOfType<AgentAI>().Where(a => a.AiComponet != null && a.AiComponet.AISetting != null && a.AiComponet.AISetting.Key == id)
-                .OrderByDescending(a => a.GetInstanceID()).First();
-        }
-
-        /// <summary>The agent's attack clip has played through (the animation asset's curve, which the stand-in lacks).</summary>
-        static void Swung(AgentAI agent)
-        {
-            agent.Animator.SetFloat(GlobalKeys.ANIMATOR_HASH_ATTACK_PROGRESS, 1f);
-        }
-
         /// <summary>The player's shots at the zone until the agent dies (at most 50), as the first weapon fires them.</summary>
         static void ShootDead(AgentAI target, string zone = "Body")
         {
@@ -70,19 +40,13 @@ namespace Tests
             }
         }
 
-        static void Hit(Agent target, float damage, string zone = "Body")
-        {
-            var data = new DamageData { Attacker = AgentPlayer.Player, Damage = damage, WeaponType = E_DamageType.Projectile };
-            target.transform.Find(zone).GetComponent<HitZone>().OnMeleeDamage(data);
-        }
-
         [Fact]
         public void ZombiePicksTheAllyOrThePlayerRushesAndHitsItInReach()
         {
             if (TestGame.Isolated()) return;
-            Level(false);
-            var zombie = (AgentEnemyZombie)Spawn("Zombie_01", "SpawnPoint_1");
-            Swung(zombie);
+            TestGame.Level();
+            var zombie = (AgentEnemyZombie)TestGame.Spawn(false, "Zombie_01", "SpawnPoint_1");
+            TestGame.Swung(zombie);
             // Its targets: the ally at the player's side and the player; the pick is redrawn as it goes.
             var targets = new Agent[] { AgentPlayer.Player }.Concat(AllyManager.Instance.Allies).ToArray();
             Assert.Equal(2, targets.Length);
@@ -103,20 +67,20 @@ namespace Tests
             Assert.True(Vector3.Distance(zombie.transform.position, hit.transform.position) < 2.7f, "in melee reach");
             // Claw 103 deals 10 at level 1.
             Assert.Equal(10f, lost);
-            TestGame.NoErrors(_loadErrors);
+            TestGame.NoErrors();
         }
 
         [Fact]
         public void EnemySoldierOfAWaveThinksAttacksReactsToInjuryAndOnDeathCountsTheKillAndDespawns()
         {
             if (TestGame.Isolated()) return;
-            Level(false);
+            TestGame.Level();
             // The sturdiest soldier, so that the ally at the player's side cannot bring it down first.
-            var enemy = (AgentEnemy)Spawn("Enemy_03", "SpawnPoint_1", "SpawnPoint_2");
+            var enemy = (AgentEnemy)TestGame.Spawn(false, "Enemy_03", "SpawnPoint_1", "SpawnPoint_2");
             Assert.Equal(300f, enemy.MaxHP);
             int shots = 0;
             ProjectileManager.Instance.OnProjectileFinished += p => { if (p.Agent == enemy) shots++; };
-            Swung(enemy);
+            TestGame.Swung(enemy);
             Assert.True(Engine.Until(() => enemy.StateMachine.currentState is EnemyAttackState, 1500), "walks to its point, then attacks");
             var attack = (EnemyAttackState)enemy.StateMachine.currentState;
             Assert.True(attack.CurrentAttackTarget == AgentPlayer.Player || attack.CurrentAttackTarget is AgentAlly);
@@ -124,7 +88,7 @@ namespace Tests
             Assert.True(Engine.Until(() => enemy.StateMachine.currentState is EnemyThinkingState, 1500), "thinks again after its shots");
 
             // Down to 40%: below the 0.5 band.
-            Hit(enemy, enemy.CurrentHP - 0.4f * enemy.MaxHP);
+            TestGame.Hit(enemy, AgentPlayer.Player, enemy.CurrentHP - 0.4f * enemy.MaxHP, E_DamageType.Projectile);
             Assert.True(enemy.IsInjured);
             Assert.IsType<EnemyInjuredState>(enemy.StateMachine.currentState);
             Assert.True(Engine.Until(() => !enemy.IsInjured, 600), "the injury passes");
@@ -132,7 +96,7 @@ namespace Tests
             var counts = new System.Collections.Generic.List<int>();
             Listen("EnemyCount", (System.Action<int>)(n => counts.Add(n)), "Callback`1", typeof(int));
             int alive = AgentEnemy.AgentEnemies.Count, killed = AgentEnemy.EnemiesKilledCount;
-            Hit(enemy, 500f);
+            TestGame.Hit(enemy, AgentPlayer.Player, 500f, E_DamageType.Projectile);
             Assert.False(enemy.IsAlive);
             Assert.False(AgentEnemy.AgentEnemies.ContainsKey(enemy.gameObject));
             Assert.Equal(new[] { alive - 1 }, counts);
@@ -140,37 +104,37 @@ namespace Tests
             Engine.Frames(5);
             Assert.Equal(1, DataCollector.Query(DataType.KillEnemy).Value);
             Assert.True(Engine.Until(() => !enemy.gameObject.activeSelf, 400), "despawned after the ragdoll delay");
-            TestGame.NoErrors(_loadErrors);
+            TestGame.NoErrors();
         }
 
         [Fact]
         public void AnExploderKilledByABodyShotBlastsTheZonesInItsRadiusOnly()
         {
             if (TestGame.Isolated()) return;
-            Level(false);
-            var exploder = (AgentEnemyZombie)Spawn("Zombie_03", "SpawnPoint_1");
-            var neighbour = (AgentEnemyZombie)Spawn("Zombie_01", "SpawnPoint_1");
-            var far = (AgentEnemyZombie)Spawn("Zombie_01", "SpawnPoint_2");
+            TestGame.Level();
+            var exploder = (AgentEnemyZombie)TestGame.Spawn(false, "Zombie_03", "SpawnPoint_1");
+            var neighbour = (AgentEnemyZombie)TestGame.Spawn(false, "Zombie_01", "SpawnPoint_1");
+            var far = (AgentEnemyZombie)TestGame.Spawn(false, "Zombie_01", "SpawnPoint_2");
             Engine.Frames(2);
             // Beyond the reach of the ally's rifle (60 m), so that only the blast hurts them.
             exploder.transform.position = new Vector3(0, 0, 100);
             neighbour.transform.position = exploder.transform.position + Vector3.right;
             far.transform.position = exploder.transform.position + Vector3.right * 6f;
             float hp = neighbour.CurrentHP, farHp = far.CurrentHP;
-            Hit(exploder, 1000f);
+            TestGame.Hit(exploder, AgentPlayer.Player, 1000f, E_DamageType.Projectile);
             Assert.False(exploder.IsAlive);
             Engine.Frames(3);
             // Zombie_03's weapon 103 deals 10 at level 1, to friends too, within the blast's 4 m.
             Assert.Equal(hp - 10f, neighbour.CurrentHP);
             Assert.Equal(farHp, far.CurrentHP);
-            TestGame.NoErrors(_loadErrors);
+            TestGame.NoErrors();
         }
 
         [Fact]
         public void ARopeDropsFromItsPointBroadcastsWhenDownAndIsPulledBack()
         {
             if (TestGame.Isolated()) return;
-            Level(false);
+            TestGame.Level();
             bool down = false;
             Listen("RopeDown", (System.Action)(() => down = true), "Callback");
             Broadcast(WaveManager.WaveEvent.DropRope.ToString(), "RopeDown", "0SpawnPoint_2");
@@ -186,15 +150,15 @@ namespace Tests
             Assert.True(WaveManager.Instance.IsRopePulled);
             Assert.Null(WaveEventManager.Instance.RopeInstance);
             Assert.True(Engine.Until(() => !rope.gameObject.activeSelf, 600), "pulled up and back in the pool");
-            TestGame.NoErrors(_loadErrors);
+            TestGame.NoErrors();
         }
 
         [Fact]
         public void AHostageWalksItsPointsAndCountsARescueAtTheEndAndKillingOneCostsCash()
         {
             if (TestGame.Isolated()) return;
-            Level(false);
-            var hostage = (AgentHostage)Spawn("Hostage_01", "SpawnPoint_1", "SpawnPoint_2", "SpawnPoint_3");
+            TestGame.Level();
+            var hostage = (AgentHostage)TestGame.Spawn(false, "Hostage_01", "SpawnPoint_1", "SpawnPoint_2", "SpawnPoint_3");
             Assert.Same(hostage, AgentHostage.AgentUnits[hostage.gameObject]);
             var last = LevelManager.Instance.GetEnemyControlPoint("SpawnPoint_3").transform.position;
             Assert.True(Engine.Until(() => Vector3.Distance(hostage.transform.position, last) < 0.1f, 900), "walks to its last point");
@@ -203,14 +167,14 @@ namespace Tests
             Assert.Equal(1, DataCollector.Query(DataType.RescueHostage).Value);
             Assert.False(AgentHostage.AgentUnits.ContainsKey(hostage.gameObject));
 
-            var victim = (AgentHostage)Spawn("Hostage_01", "SpawnPoint_4", "SpawnPoint_4", "SpawnPoint_4", "SpawnPoint_4", "SpawnPoint_4");
+            var victim = (AgentHostage)TestGame.Spawn(false, "Hostage_01", "SpawnPoint_4", "SpawnPoint_4", "SpawnPoint_4", "SpawnPoint_4", "SpawnPoint_4");
             uint cash = GameManager.PlayerCash;
             Assert.True(cash > 0);
             ShootDead(victim);
             Assert.False(victim.IsAlive);
             Assert.Equal(cash - (uint)(int)(cash * 0.3f), GameManager.PlayerCash);
             Assert.Equal(1, DataCollector.Query(DataType.RescueHostage).Value);
-            TestGame.NoErrors(_loadErrors);
+            TestGame.NoErrors();
         }
 
         [Fact]
@@ -218,7 +182,7 @@ namespace Tests
         {
             if (TestGame.Isolated()) return;
             // The drone equipped in the second ally slot, as the warehouse does it.
-            Level(false, () => ItemsDataBase.Instance.Equip(ItemsDataBase.Instance.GetAllyByID("Ally_03"), true, AllySlot.Right));
+            TestGame.Level(false, () => ItemsDataBase.Instance.Equip(ItemsDataBase.Instance.GetAllyByID("Ally_03"), true, AllySlot.Right));
             Assert.True(Engine.Until(() => AgentAllyDrone.Instance != null && PlayerController.PlayerState == PlayerState.Crouch, 900), "the drone is up, the player at cover");
             var drone = AgentAllyDrone.Instance;
             Assert.Contains(drone, AllyManager.Instance.Allies);
@@ -236,10 +200,10 @@ namespace Tests
             Engine.Seconds(2f);
             Assert.True(Vector3.Distance(player.transform.position + Vector3.up * GlobalKeys.ALLY_DRONE_HEIGHT, drone.transform.position) < 0.01f, "hovers over the player");
 
-            var enemy = Spawn("Enemy_01", "SpawnPoint_2");
+            var enemy = TestGame.Spawn(false, "Enemy_01", "SpawnPoint_2");
             int shots = 0;
             ProjectileManager.Instance.OnProjectileFinished += p => { if (p.Agent == drone) shots++; };
-            Swung(drone);
+            TestGame.Swung(drone);
             bool aimed = false;
             Assert.True(Engine.Until(() =>
             {
@@ -249,15 +213,15 @@ namespace Tests
             }, 600), "the drone's shots hit the enemy");
             Assert.True(aimed, "attacks the enemy it sees");
             Assert.True(shots > 0);
-            TestGame.NoErrors(_loadErrors);
+            TestGame.NoErrors();
         }
 
         [Fact]
         public void ATankTurnsToItsTargetAndFiresEachWeaponsBurstAtItsCadence()
         {
             if (TestGame.Isolated()) return;
-            Level(false);
-            var tank = (AgentEnemyWarGear)Spawn("Tank_01", "SpawnPoint_2");
+            TestGame.Level();
+            var tank = (AgentEnemyWarGear)TestGame.Spawn(false, "Tank_01", "SpawnPoint_2");
             var wc = tank.GetComponent<EnemyWarGearWeaponController>();
             // The weapon change clip has played through (the animation asset's curve).
             tank.Animator.SetFloat(GlobalKeys.ANIMATOR_HASH_CHANGE_WEAPON_PROGRESS, 1f);
@@ -285,15 +249,15 @@ namespace Tests
             var target = attack.CurrentAttackTarget.BodyPoint.position - wc.Pedestal.position;
             target.y = 0;
             Assert.True(Vector3.Angle(wc.Pedestal.forward, target) < 1f, "faces the target");
-            TestGame.NoErrors(_loadErrors);
+            TestGame.NoErrors();
         }
 
         [Fact]
         public void AHelicopterShotDownWithItsRopeOutBroadcastsTheCrashAndDropsTheRope()
         {
             if (TestGame.Isolated()) return;
-            Level(false);
-            var heli = (AgentEnemyWarGear)Spawn("Helicopter_01", "SpawnPoint_1", "SpawnPoint_2", "SpawnPoint_3");
+            TestGame.Level();
+            var heli = (AgentEnemyWarGear)TestGame.Spawn(false, "Helicopter_01", "SpawnPoint_1", "SpawnPoint_2", "SpawnPoint_3");
             Assert.Same(heli.transform, WaveEventManager.Instance.HelicopterInstance);
             int crashes = 0;
             Listen(WaveManager.WaveEvent.HelicopterCrashed.ToString(), (System.Action<string, string>)((a, b) => crashes++), "Callback`2", typeof(string), typeof(string));
@@ -304,7 +268,7 @@ namespace Tests
             WaveManager.Instance.IsSkipAi = false;
             Engine.Seconds(1f);
 
-            Hit(heli, 1000f);
+            TestGame.Hit(heli, AgentPlayer.Player, 1000f, E_DamageType.Projectile);
             Assert.False(heli.IsAlive);
             Assert.True(Engine.Until(() => crashes > 0, 300), "the crash is broadcast");
             Assert.Equal(1, crashes);
@@ -314,15 +278,15 @@ namespace Tests
             Assert.True(WaveManager.Instance.IsSkipAi);
             Engine.Seconds(1f);
             Assert.Equal(1, crashes);
-            TestGame.NoErrors(_loadErrors);
+            TestGame.NoErrors();
         }
 
         [Fact]
         public void AShieldSoldierMovesSidewaysKeepingItsShieldToItsTargetThenAttacks()
         {
             if (TestGame.Isolated()) return;
-            Level(false);
-            var shield = (AgentEnemyShield)Spawn("Enemy_04", "SpawnPoint_1", "SpawnPoint_3");
+            TestGame.Level();
+            var shield = (AgentEnemyShield)TestGame.Spawn(false, "Enemy_04", "SpawnPoint_1", "SpawnPoint_3");
             Assert.True(Engine.Until(() => shield.StateMachine.currentState is AIMoveAndRotateState, 900), "moves on after its first think");
             var start = shield.transform.position;
             Assert.True(Engine.Until(() => Vector3.Distance(shield.transform.position, start) > 2f, 300), "walks across");
@@ -332,7 +296,7 @@ namespace Tests
             Assert.True(shield.transform.forward.z < -0.5f, "its front towards the player's side");
             Assert.True(Engine.Until(() => shield.StateMachine.currentState is EnemyAttackState, 900), "then attacks");
             Assert.True(shield.NavMeshAgent.updateRotation, "turns with its path again");
-            TestGame.NoErrors(_loadErrors);
+            TestGame.NoErrors();
         }
     }
 }

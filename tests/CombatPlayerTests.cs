@@ -9,16 +9,6 @@ namespace Tests
 {
     public class CombatPlayerTests
     {
-        /// <summary>The first level started from the map and the prepare page, the player's weapons ready.</summary>
-        static Host.Shell Level(bool waves = false)
-        {
-            var shell = TestGame.FirstLevel();
-            // What the screens before the level raised is theirs to answer for; from here on, errors are the level's.
-            Engine.Errors.Clear();
-            WaveManager.Instance.IsSkipAi = !waves;
-            return shell;
-        }
-
         /// <summary>The first unit the waves send.</summary>
         static AgentEnemy FirstEnemy()
         {
@@ -34,32 +24,27 @@ namespace Tests
             PlayerController.Player.Animator.SetFloat(Animator.StringToHash(progress), 1f);
         }
 
-        static void Melee(Agent target, Agent attacker, float damage, string zone = "Body")
-        {
-            target.transform.Find(zone).GetComponent<HitZone>().OnMeleeDamage(new DamageData { Attacker = attacker, Damage = damage, WeaponType = E_DamageType.Melee });
-        }
-
         [Fact]
         public void PlayerLosesHpSlowsOnceAtLowHpDiesWithItsMessageAndRevives()
         {
             if (TestGame.Isolated()) return;
-            Level(true);
+            TestGame.Level(true);
             var zombie = FirstEnemy();
             var player = PlayerController.Player;
             Assert.Equal(GameManager.PlayerHP + ItemsDataBase.Instance.GetEquipedArmor().CurrentPlayerHP, player.MaxHP);
             Assert.Equal(0f, player.CurrentArmor);
 
             float max = player.MaxHP;
-            Melee(player, zombie, max * 0.5f);
+            TestGame.Hit(player, zombie, max * 0.5f);
             Assert.Equal(max * 0.5f, player.CurrentHP);
-            Melee(player, player, max * 0.3f);
+            TestGame.Hit(player, player, max * 0.3f);
             Assert.Equal(max * 0.5f, player.CurrentHP);
 
-            Melee(player, zombie, max * 0.35f);
+            TestGame.Hit(player, zombie, max * 0.35f);
             Engine.Frames(1);
             Assert.True(TimeManager.TimeScale < 1f, "slow motion at low HP");
             Assert.False(GameManager.IsGameOver);
-            Melee(player, zombie, max);
+            TestGame.Hit(player, zombie, max);
             Assert.False(player.IsAlive);
             Assert.True(GameManager.IsGameOver, "PlayerDying in a normal level");
 
@@ -67,7 +52,7 @@ namespace Tests
             Assert.Equal(max, player.CurrentHP);
             Engine.Seconds(10f);
             float scale = TimeManager.TimeScale;
-            Melee(player, zombie, max * 0.9f);
+            TestGame.Hit(player, zombie, max * 0.9f);
             Engine.Frames(1);
             Assert.True(TimeManager.TimeScale >= scale, "no second slowdown after revive");
             TestGame.NoErrors();
@@ -77,7 +62,7 @@ namespace Tests
         public void FiringSpendsAmmoAndSpreadsReloadRefillsAfterItsTimeAndChangeWeaponSwitchesSlots()
         {
             if (TestGame.Isolated()) return;
-            Level();
+            TestGame.Level();
             var wc = PlayerController.WeaponsCtrl;
             Assert.Equal(new[] { "PrimaryWeapon", "SecondaryWeapon", "Gatling", "RPG" }, wc.Weapons.Select(w => w.name).ToArray());
             Assert.Equal(0, wc.CurrentWeaponIndex);
@@ -124,19 +109,11 @@ namespace Tests
             TestGame.NoErrors();
         }
 
-    
-        static string PathOf(Component c)
-        {
-            var path = c.name;
-            for (var t = c.transform.parent; t != null; t = t.parent) path = t.name + "/" + path;
-            return path;
-        }
-
         [Fact]
         public void GatlingButtonUsesItsItemSwitchesWeaponStartsItsCooldownAndCountsTheUse()
         {
             if (TestGame.Isolated()) return;
-            var shell = Level();
+            var shell = TestGame.Level();
             var wc = PlayerController.WeaponsCtrl;
             var button = Object.FindObjectOfType<ItemButtonGatling>();
             var item = ItemsDataBase.Instance.GetItem("Gatling");
@@ -144,7 +121,7 @@ namespace Tests
             Assert.Equal(stock.ToString(), button.stockLabel.text);
             AnimationDone("ChangeWeaponProgress");
 
-            shell.Tap(PathOf(button), "ItemButtonGatling.OnClick");
+            shell.Tap(TestGame.PathOf(button), "ItemButtonGatling.OnClick");
             Assert.Equal(stock - 1, item.ItemsStock);
             Assert.Equal(1, DataCollector.Query(DataType.UseItem, "Gatling").Value);
             Assert.True(button.spCooldown.fillAmount > 0.95f, "cooldown starts full");
@@ -153,7 +130,7 @@ namespace Tests
             Assert.Equal("Gatling", wc.ActiveWeapon.FirearmSetting.CName);
             Assert.Equal((stock - 1).ToString(), button.stockLabel.text);
 
-            shell.Tap(PathOf(button), "ItemButtonGatling.OnClick");
+            shell.Tap(TestGame.PathOf(button), "ItemButtonGatling.OnClick");
             Assert.Equal(stock - 1, item.ItemsStock);
             Engine.Seconds(5f);
             Assert.InRange(button.spCooldown.fillAmount, 0.05f, 0.95f);
@@ -167,7 +144,7 @@ namespace Tests
         public void TakedownKillsThroughTheHeadAndRaisesTheComboWhichCountsDownAndResets()
         {
             if (TestGame.Isolated()) return;
-            Level(true);
+            TestGame.Level(true);
             var enemy = FirstEnemy();
             WaveManager.Instance.IsSkipAi = true;
             Assert.True(Engine.Until(() => PlayerController.PlayerState == PlayerState.Crouch, 900), "at cover");
@@ -201,7 +178,7 @@ namespace Tests
         public void PlayerShotHasItsShadowAndAHeadHitTakesArmourThenHpCountsAHeadshotAndKills()
         {
             if (TestGame.Isolated()) return;
-            Level(true);
+            TestGame.Level(true);
             var enemy = FirstEnemy();
             WaveManager.Instance.IsSkipAi = true;
             // The equipped ally fights too; its kills would not be the player's.
@@ -241,14 +218,14 @@ namespace Tests
         public void PlayerDeathPlaysTheLossCameraAndOnlyTheFirstResultCounts()
         {
             if (TestGame.Isolated()) return;
-            Level(true);
+            TestGame.Level(true);
             var zombie = FirstEnemy();
             var special = Object.FindObjectOfType<SpecialAniManager>();
             var player = (AgentPlayerAirJetFP)PlayerController.Player;
             Assert.False(special.LooseCamera.gameObject.activeSelf);
             Assert.True(special.Gaming.activeSelf);
 
-            Melee(player, zombie, player.MaxHP * 2);
+            TestGame.Hit(player, zombie, player.MaxHP * 2);
             Engine.Frames(2);
             Assert.True(special.LooseCamera.gameObject.activeSelf);
             Assert.False(special.Gaming.activeSelf);

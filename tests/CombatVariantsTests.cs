@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Reflection;
 using com.lanbenex;
 using UnityEngine;
 using Xunit;
@@ -8,55 +7,12 @@ namespace Tests
 {
     public class CombatVariantsTests
     {
-        // Errors raised after the level is up (those of loading it belong to the level's own tests).
-        static int _loadErrors;
-        /// <summary>The first level started from the map and the prepare page, as a player does it; no waves of its own.</summary>
-        static Host.Shell Level()
-        {
-            var shell = TestGame.Booted();
-            shell.Tap("UIManager/MainPage", "MainPage.OnFirstBtnClick");
-            Engine.Seconds(1f);
-            shell.Tap("UIManager/MapViewPage", "MapViewPage.OnBtnGoOnClick");
-            Engine.Seconds(1f);
-            shell.Tap("UIManager/PrepareViewPage", "PrepareViewPage.OnBtnStartClick");
-            Assert.True(Engine.Until(() => Application.loadedLevelName == "ZLevel.1.1.0" && WaveManager.Instance != null
-                && LevelManager.IsSceneDoneLoaded && AgentPlayer.Player != null && PlayerController.WeaponsCtrl != null
-                && PlayerController.WeaponsCtrl.IsReady, 3000), "level up");
-            _loadErrors = Engine.Errors.Count;
-            WaveManager.Instance.IsSkipAi = true;
-            Random.seed = 7;
-            return shell;
-        }
-
-        /// <summary>A wave's spawn of one unit at the named enemy control points, as WaveManager runs it; made sturdy, so
-        /// that the ally at the player's side (its fire lands at random) cannot bring it down while the test watches.</summary>
-        static AgentAI Spawn(string id, params string[] points) { return Spawn(true, id, points); }
-
-        static AgentAI Spawn(bool sturdy, string id, params string[] points)
-        {
-            var spawn = new SpawnModel { ID = id, Points = points, Level = 1 };
-            WaveManager.Instance.IsSkipAi = false;
-            typeof(WaveManager).GetMethod("Spawn", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(WaveManager.Instance, new object[] { spawn });
-            WaveManager.Instance.IsSkipAi = true;
-            Engine.Frames(3);
-            var unit = Object.FindObjectsOfType<AgentAI>().Where(a => a.AiComponet != null && a.AiComponet.AISetting != null && a.AiComponet.AISetting.Key == id)
-                .OrderByDescending(a => a.GetInstanceID()).First();
-            if (sturdy) typeof(Agent).GetProperty("MaxHP").SetValue(unit, 100000f);
-            return unit;
-        }
-
-        static void Hit(Agent target, float damage, string zone = "Body")
-        {
-            var data = new DamageData { Attacker = AgentPlayer.Player, Damage = damage, WeaponType = E_DamageType.Projectile };
-            target.transform.Find(zone).GetComponent<HitZone>().OnMeleeDamage(data);
-        }
-
         [Fact]
         public void AMeleeSoldierRunsToTheMeleePointBeforeThePlayerAndOffersTheTakedown()
         {
             if (TestGame.Isolated()) return;
-            Level();
-            var melee = (AgentEnemyMelee)Spawn("Enemy_05", "SpawnPoint_1");
+            TestGame.Level();
+            var melee = (AgentEnemyMelee)TestGame.Spawn(true, "Enemy_05", "SpawnPoint_1");
             var point = LevelManager.Instance.GetTargetMeleeControlPoint();
             Assert.Equal("Melee.0.0", point.name);
             Assert.True(Engine.Until(() => melee.StateMachine.currentState is EnemyMeleeAttackState, 1500), "runs to the melee point, then attacks");
@@ -65,13 +21,7 @@ namespace Tests
             Assert.True(melee.startCloseCombat);
             Assert.True(Engine.Until(() => CloseCombatController.Instance.closeCombat.gameObject.activeSelf, 300), "the takedown slider shows");
             Assert.Equal(PlayerState.StandUp, PlayerController.PlayerState);
-            TestGame.NoErrors(_loadErrors);
-        }
-
-        /// <summary>The agent's attack clip has played through (the animation asset's curve, which the stand-in lacks).</summary>
-        static void Swung(AgentAI agent)
-        {
-            agent.Animator.SetFloat(GlobalKeys.ANIMATOR_HASH_ATTACK_PROGRESS, 1f);
+            TestGame.NoErrors();
         }
 
         /// <summary>The player and the ally at its side, with their HP plus armour.</summary>
@@ -82,7 +32,7 @@ namespace Tests
         public void AZombieHitsTheBarricadeBeforeThePlayerUntilItBreaksThenGoesThrough()
         {
             if (TestGame.Isolated()) return;
-            Level();
+            TestGame.Level();
             // The level's barricade of the first row, just before the start cover.
             var barricade = ((GameObject)Object.Instantiate(Resources.Load<GameObject>("Fortification/Barricade01"), new Vector3(0, 0, 1.5f), Quaternion.identity))
                 .GetComponent<FortificationController>();
@@ -90,8 +40,8 @@ namespace Tests
             Assert.Contains(barricade, FortificationManager.Instance.Fortifications["1"]);
             var targets = Targets();
             var hp = Health(targets);
-            var zombie = (AgentEnemyZombie)Spawn("Zombie_01", "SpawnPoint_1");
-            Swung(zombie);
+            var zombie = (AgentEnemyZombie)TestGame.Spawn(true, "Zombie_01", "SpawnPoint_1");
+            TestGame.Swung(zombie);
             Assert.True(Engine.Until(() => barricade.CurrentHP < barricade.MaxHP, 3000), "the zombie reaches the barricade and hits it");
             Assert.Same(barricade, zombie.CurrentFortification);
             // Claw 103 deals 10 at level 1: the barricade takes it, the player and the ally nothing.
@@ -101,61 +51,61 @@ namespace Tests
             Assert.False(barricade.gameObject.activeSelf);
             Assert.Equal(hp, Health(targets));
             Assert.True(Engine.Until(() => !Health(targets).SequenceEqual(hp), 3000), "then the zombie goes through to its target");
-            TestGame.NoErrors(_loadErrors);
+            TestGame.NoErrors();
         }
 
         [Fact]
         public void ARangedZombieShootsItsTargetFromItsPoint()
         {
             if (TestGame.Isolated()) return;
-            Level();
+            TestGame.Level();
             var targets = Targets();
             var hp = Health(targets);
-            var ranger = (AgentEnemyZombie)Spawn("Zombie_02", "Ranged_1");
+            var ranger = (AgentEnemyZombie)TestGame.Spawn(true, "Zombie_02", "Ranged_1");
             int shots = 0;
             ProjectileManager.Instance.OnProjectileFinished += p => { if (p.Agent == ranger) shots++; };
-            Swung(ranger);
+            TestGame.Swung(ranger);
             var point = LevelManager.Instance.GetEnemyControlPoint("Ranged_1").transform.position;
             Assert.True(Engine.Until(() => !Health(targets).SequenceEqual(hp), 3000), "its shots reach a target");
             Assert.True(shots > 0);
             Assert.Equal(ZombieSetting.ZombieType.Ranger, (ZombieSetting.ZombieType)ranger.AiComponet.AISetting.Type);
             // It keeps to its point: it never rushes to the target.
             Assert.True(Vector3.Distance(point, ranger.transform.position) < 1f, "shoots from its point");
-            TestGame.NoErrors(_loadErrors);
+            TestGame.NoErrors();
         }
 
         [Fact]
         public void ASurvivorWalksToTheSafeHouseSpeaksThereAndCountsARescueAfterItsLine()
         {
             if (TestGame.Isolated()) return;
-            Level();
-            var survivor = (AgentSurvivor)Spawn("Survivor_01", "SpawnPoint_1", "SpawnPoint_2");
+            TestGame.Level();
+            var survivor = (AgentSurvivor)TestGame.Spawn(true, "Survivor_01", "SpawnPoint_1", "SpawnPoint_2");
             var safe = SafeHouse.Instance.transform.position;
             Assert.Equal("SafeHouse", survivor.EnemyComponet.AttackPoints.Last());
             Assert.True(Engine.Until(() => Vector3.Distance(survivor.transform.position, safe) < 0.1f, 1500), "walks its points, then to the safe house");
             Assert.Equal(0, DataCollector.Query(DataType.RescueHostage).Value);
             Assert.True(Engine.Until(() => !survivor.gameObject.activeSelf, 300), "leaves after its line");
             Assert.Equal(1, DataCollector.Query(DataType.RescueHostage).Value);
-            TestGame.NoErrors(_loadErrors);
+            TestGame.NoErrors();
         }
 
         [Fact]
         public void TheEnemyPlayerStandsWithArmourAndHpOf2000TakesArmourFirstAndAttacksThePlayerSide()
         {
             if (TestGame.Isolated()) return;
-            Level();
-            var rival = (AgentEnemyPlayer)Spawn(false, "EnemyPlayer_01", "SpawnPoint_1", "SpawnPoint_2");
+            TestGame.Level();
+            var rival = (AgentEnemyPlayer)TestGame.Spawn(false, "EnemyPlayer_01", "SpawnPoint_1", "SpawnPoint_2");
             Assert.Equal(2000f, rival.MaxHP);
             Assert.Equal(2000f, rival.MaxArmor);
             // A hit goes to its armour first (the ally's fire may already have taken some).
             float armour = rival.CurrentArmor;
-            Hit(rival, 300f);
+            TestGame.Hit(rival, AgentPlayer.Player, 300f, E_DamageType.Projectile);
             Assert.Equal(armour - 300f, rival.CurrentArmor);
             Assert.Equal(2000f, rival.CurrentHP);
             int shots = 0;
             Agent aimed = null;
             ProjectileManager.Instance.OnProjectileFinished += p => { if (p.Agent == rival) shots++; };
-            Swung(rival);
+            TestGame.Swung(rival);
             Assert.True(Engine.Until(() =>
             {
                 var attack = rival.StateMachine.currentState as EnemyAttackState;
@@ -163,34 +113,34 @@ namespace Tests
                 return shots > 0;
             }, 1500), "attacks after its walk");
             Assert.True(aimed == AgentPlayer.Player || aimed is AgentAlly, "at the player or its ally");
-            TestGame.NoErrors(_loadErrors);
+            TestGame.NoErrors();
         }
 
         [Fact]
         public void AMoveAttackSoldierFiresWhileItWalksBetweenItsPoints()
         {
             if (TestGame.Isolated()) return;
-            Level();
-            var enemy = Spawn("EnemyMoveAttack_01", "SpawnPoint_1", "SpawnPoint_4");
+            TestGame.Level();
+            var enemy = TestGame.Spawn(true, "EnemyMoveAttack_01", "SpawnPoint_1", "SpawnPoint_4");
             int shotsOnTheMove = 0;
             ProjectileManager.Instance.OnProjectileFinished += p => { if (p.Agent == enemy && enemy.StateMachine.currentState is AIMoveAndAttackState) shotsOnTheMove++; };
-            Swung(enemy);
+            TestGame.Swung(enemy);
             var start = enemy.transform.position;
             Assert.True(Engine.Until(() => shotsOnTheMove > 0, 1500), "shoots while moving");
             Assert.IsType<AIMoveAndAttackState>(enemy.StateMachine.currentState);
             Assert.True(Vector3.Distance(start, enemy.transform.position) > 0.5f, "has moved on from its spawn point");
-            TestGame.NoErrors(_loadErrors);
+            TestGame.NoErrors();
         }
 
         [Fact]
         public void ASoloTimeSoldierSlowsTimeOnEveryHitAndNeverAttacks()
         {
             if (TestGame.Isolated()) return;
-            Level();
-            var enemy = Spawn("EnemySoloTime_01", "SpawnPoint_1", "SpawnPoint_2");
+            TestGame.Level();
+            var enemy = TestGame.Spawn(true, "EnemySoloTime_01", "SpawnPoint_1", "SpawnPoint_2");
             int shots = 0;
             ProjectileManager.Instance.OnProjectileFinished += p => { if (p.Agent == enemy) shots++; };
-            Swung(enemy);
+            TestGame.Swung(enemy);
             Engine.Seconds(5f);
             Assert.Equal(0, shots);
             Assert.False(enemy.StateMachine.currentState is AIAttackState);
@@ -205,15 +155,15 @@ namespace Tests
             Assert.True(Engine.Until(() => shot.IsFinished(), 60), "the shot lands");
             Assert.True(shot.hitProcessed, "on the soldier");
             Assert.Equal(0.1f, TimeManager.TimeScale, 3);
-            TestGame.NoErrors(_loadErrors);
+            TestGame.NoErrors();
         }
 
         [Fact]
         public void AnEnemyAllyKilledCountsTheKillWithoutTheEnemyCountBroadcastAndDespawns()
         {
             if (TestGame.Isolated()) return;
-            Level();
-            var enemy = (AgentEnemyAlly)Spawn("EnemyAlly_01", "SpawnPoint_1", "SpawnPoint_2");
+            TestGame.Level();
+            var enemy = (AgentEnemyAlly)TestGame.Spawn(true, "EnemyAlly_01", "SpawnPoint_1", "SpawnPoint_2");
             Assert.True(AgentEnemy.AgentEnemies.ContainsKey(enemy.gameObject));
             int killed = AgentEnemy.EnemiesKilledCount, counts = 0;
             var msg = typeof(WaveManager).Assembly.GetType("Messenger");
@@ -221,7 +171,7 @@ namespace Tests
             System.Action<int> onCount = n => counts++;
             msg.GetMethods().Single(m => m.Name == "AddListener" && m.GetGenericArguments().Length == 1).MakeGenericMethod(typeof(int))
                 .Invoke(null, new object[] { "EnemyCount", System.Delegate.CreateDelegate(cb, onCount.Target, onCount.Method) });
-            Hit(enemy, 1000000f);
+            TestGame.Hit(enemy, AgentPlayer.Player, 1000000f, E_DamageType.Projectile);
             Assert.False(enemy.IsAlive);
             Assert.Null(enemy.StateMachine);
             Assert.False(AgentEnemy.AgentEnemies.ContainsKey(enemy.gameObject));
@@ -229,7 +179,22 @@ namespace Tests
             // Unlike the soldier's, its removal tells the HUD nothing.
             Assert.Equal(0, counts);
             Assert.True(Engine.Until(() => !enemy.gameObject.activeSelf, 400), "despawned after the ragdoll delay");
-            TestGame.NoErrors(_loadErrors);
+            TestGame.NoErrors();
+        }
+
+        [Fact]
+        public void AnAirJetSoldiersThrustGoesOutWithItsDeath()
+        {
+            if (TestGame.Isolated()) return;
+            TestGame.Level();
+            var jet = (AgentEnemyAirJet)TestGame.Spawn(false, "EnemyAirJet_01", "SpawnPoint_1", "SpawnPoint_2");
+            // Its flight clip shows the thrust (an animation event of the asset).
+            jet.ShowAirJetFx();
+            Assert.True(jet.AirJetFx.activeSelf);
+            TestGame.Hit(jet, AgentPlayer.Player, 1000000f, E_DamageType.Projectile);
+            Assert.False(jet.IsAlive);
+            Assert.False(jet.AirJetFx.activeSelf);
+            TestGame.NoErrors();
         }
     }
 }

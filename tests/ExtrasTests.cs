@@ -10,30 +10,14 @@ namespace Tests
     /// <summary>Loss branches of PVP and the base raid, Batch's automatic restore, ally tips and reinforcements.</summary>
     public class ExtrasTests
     {
-        static void Kill(Agent target, Agent attacker)
-        {
-            target.transform.Find("Body").GetComponent<HitZone>().OnMeleeDamage(new DamageData { Attacker = attacker, Damage = 100000f, WeaponType = E_DamageType.Melee });
-        }
-
         [Fact]
         public void PvpLostByThePlayersDeathUploadsTheLossAndShowsTheScoreDrop()
         {
             if (TestGame.Isolated()) return;
-            var shell = TestGame.Booted();
-            TestGame.Post("users/77", "{\"name\":\"Rival\"}");
-            TestGame.Get("pvp/rank?playerid=77");
-            UIManager.Instance.TranslatePage(UIManager.Instance.MainPage, UIManager.Instance.PVPViewPage);
-            Assert.True(Engine.Until(() => UIManager.Instance.PVPViewPage.CurrentUserInfo != null, 300));
-            Engine.Seconds(1f);
-            shell.Tap("UIManager/PVPViewPage", "PVPViewPage.OnMatchClick");
-            Assert.True(Engine.Until(() => UIManager.Instance.CurrentViewPage == UIManager.Instance.PVPMatchConfirmViewPage, 300));
-            Engine.Seconds(1f);
-            shell.Tap("UIManager/PVPMatchConfirmViewPage", "PVPMatchConfirmViewPage.OnStartBtnClick");
-            Assert.True(Engine.Until(() => Application.loadedLevelName == "PVP" && Object.FindObjectOfType<LoadingSceneManager>() == null, 3000),
-                "PVP up " + string.Join("\n", Engine.Errors.Take(3)));
+            TestGame.Pvp();
             var before = GlobalSettingManager.Instance.PvpRank.score;
 
-            Kill(PlayerController.Player, PVPNPCManager.Instance.OtherAgent);
+            TestGame.Hit(PlayerController.Player, PVPNPCManager.Instance.OtherAgent, 100000f);
             var result = Object.FindObjectOfType<PVPResultController>();
             var panel = result.transform.GetChild(0).GetComponent<CanvasGroup>();
             Assert.True(Engine.Until(() => panel.alpha == 1f, 300), "the server's reply shows the result");
@@ -53,26 +37,12 @@ namespace Tests
         public void RaidLostByThePlayersDeathWinsNoCrystalAndLeavesTheRivalsBase()
         {
             if (TestGame.Isolated()) return;
-            var shell = TestGame.Booted();
-            TestGame.Post("users/77", "{\"name\":\"Rival\",\"crystal\":5}");
-            TestGame.Get("pvp/rank?playerid=77");
-            TestGame.Get("jidi?playerid=77");
-            TestGame.Post("jidi/update?playerid=77", "{\"model\":{\"id\":771},\"defenderDataList\":[{\"pointId\":1,\"allyKey\":\"Ally_01\"}]}");
-            var page = UIManager.Instance.JidiViewPage;
-            UIManager.Instance.TranslatePage(UIManager.Instance.MainPage, page);
-            Assert.True(Engine.Until(() => page.CurrentJidiData != null && page.CurrentUserInfo != null, 300));
-            Engine.Seconds(1f);
-            shell.Tap("UIManager/JidiViewPage", "JidiViewPage.OnAttackButtonClick");
-            Assert.True(Engine.Until(() => UIManager.Instance.CurrentViewPage == UIManager.Instance.JidiMatchConfirmViewPage, 300));
-            Engine.Seconds(1f);
-            shell.Tap("UIManager/JidiMatchConfirmViewPage", "JidiMatchConfirmViewPage.OnStartBtnClick");
-            Assert.True(Engine.Until(() => Application.loadedLevelName == "jidimoshi1" && Object.FindObjectOfType<LoadingSceneManager>() == null, 3000),
-                "raid up " + string.Join("\n", Engine.Errors.Take(3)));
+            TestGame.Raid(TestGame.Booted());
             Assert.True(Engine.Until(() => AgentEnemy.AgentEnemies.Count == 2, 600), "the defenders stand at their points");
 
             var result = Object.FindObjectOfType<JidiResultController>();
             Assert.NotEqual("0", result.Score.text);
-            Kill(PlayerController.Player, AgentEnemy.AgentEnemies.Values.First());
+            TestGame.Hit(PlayerController.Player, AgentEnemy.AgentEnemies.Values.First(), 100000f);
             Assert.True(result.Defeat.activeSelf, "Jidi_Lose shows the defeat at once");
             Assert.False(result.Victory.activeSelf);
             Assert.True(Engine.Until(() => result.Score.text == "0", 300), "the server's reply shows no crystal won");
@@ -100,12 +70,7 @@ namespace Tests
         public void AReinforcementDuringALevelSpawnsTheNamedAllyOutsideTheUiSlots()
         {
             if (TestGame.Isolated()) return;
-            var shell = TestGame.Booted();
-            shell.Tap("UIManager/MainPage", "MainPage.OnFirstBtnClick");
-            Engine.Seconds(1f);
-            shell.Tap("UIManager/MapViewPage", "MapViewPage.OnBtnGoOnClick");
-            Engine.Seconds(1f);
-            shell.Tap("UIManager/PrepareViewPage", "PrepareViewPage.OnBtnStartClick");
+            TestGame.FirstLevel();
             Assert.True(Engine.Until(() => Application.loadedLevelName == "ZLevel.1.1.0" && AllyManager.Instance != null && AllyManager.Instance.IsInited, 3000));
             var own = AllyManager.Instance.Allies.Single();
             var model = ItemsDataBase.Instance.GetAllAllies().Single(a => a.ID == "Ally_01");

@@ -12,10 +12,7 @@ namespace Tests
         /// <summary>Level 1-1 picked on the map: the prepare page shows.</summary>
         static void OpenPrepare(Host.Shell shell)
         {
-            shell.Tap("UIManager/MainPage", "MainPage.OnFirstBtnClick");
-            Engine.Seconds(1f);
-            shell.Tap("UIManager/MapViewPage", "MapViewPage.OnBtnGoOnClick");
-            Engine.Seconds(1f);
+            TestGame.ToPrepare(shell);
             Assert.Same(UIManager.Instance.PrepareViewPage, UIManager.Instance.CurrentViewPage);
         }
 
@@ -24,12 +21,6 @@ namespace Tests
         {
             belranex.UI.UIPopup.instance.onOK();
             Engine.Seconds(0.5f);
-        }
-
-        static string PopupText()
-        {
-            Engine.Seconds(1f);
-            return belranex.UI.UIPopup.instance.msg_center.text;
         }
 
         [Fact]
@@ -70,14 +61,14 @@ namespace Tests
             ItemsDataBase.Instance.Equip(ally, false, AllySlot.Null);
             int stamina = ActionManager.Instance.Stamina;
             shell.Tap(Prepare, "PrepareViewPage.OnBtnStartClick");
-            Assert.Equal("msg-need-ally", PopupText());
+            Assert.Equal("msg-need-ally", TestGame.PopupText());
             Assert.Equal(stamina, ActionManager.Instance.Stamina);
             belranex.UI.UIPopup.instance.onOK();
 
             ItemsDataBase.Instance.Equip(ally, true, AllySlot.Left);
             ActionManager.Instance.Add(5 - stamina);
             shell.Tap(Prepare, "PrepareViewPage.OnBtnStartClick");
-            Assert.Equal("msg-stamina-not-enouth", PopupText());
+            Assert.Equal("msg-stamina-not-enouth", TestGame.PopupText());
             Assert.Equal(5, ActionManager.Instance.Stamina);
             Engine.Seconds(2f);
             Assert.Equal("UI", Application.loadedLevelName);
@@ -168,12 +159,12 @@ namespace Tests
             Assert.True(Engine.Until(() => NetworkTime.UtcNow.HasValue, 600));
             uint cash = GameManager.PlayerCash;
             shell.Tap(Calendar, "DailyRewards.VIP");
-            Assert.Equal("msg-not-vip", PopupText());
+            Assert.Equal("msg-not-vip", TestGame.PopupText());
             Ok();
             Assert.Equal("VIP", OnePF.OpenIAB.PendingSku);
             Engine.Seconds(OnePF.OpenIAB.PendingSeconds + 1f);
             Assert.Null(OnePF.OpenIAB.PendingSku);
-            Assert.Equal("Purchase failed.", PopupText());
+            Assert.Equal("Purchase failed.", TestGame.PopupText());
             Assert.Equal(0, GameManager.VIP);
             Assert.Equal(cash, GameManager.PlayerCash);
             Assert.False(IAP.IAPInitialize.GetIAPInfo(IAPSKU.VIP).IsOwned);
@@ -185,7 +176,7 @@ namespace Tests
             Engine.Seconds(0.3f);
             Assert.Equal("msg-purchasing", belranex.UI.UIPopup.instance.msg_ActivityIndicator.text);
             Assert.True(OnePF.OpenIAB.AnswerPending(true));
-            Assert.Equal("msg-purchase-succeed", PopupText());
+            Assert.Equal("msg-purchase-succeed", TestGame.PopupText());
             Assert.True(IAP.IAPInitialize.GetIAPInfo(IAPSKU.VIP).IsOwned);
             Assert.Equal(1, PlayerPrefs.GetInt("IAP_VIP", 0));
             Ok();
@@ -212,7 +203,7 @@ namespace Tests
             Engine.Seconds(OnePF.OpenIAB.PendingSeconds + 1f);
             Assert.Null(OnePF.OpenIAB.PendingSku);
             Assert.Equal(StaminaManager.MAX_STAMINA - 6, stamina.Stamina);
-            Assert.Equal("", PopupText());
+            Assert.Equal("", TestGame.PopupText());
 
             stamina.ShowPurchaseStamina();
             Engine.Seconds(1f);
@@ -266,10 +257,7 @@ namespace Tests
         public void TheLotteryChestDropsOpensOnATapAndRevealsTheGrantedReward()
         {
             if (TestGame.Isolated()) return;
-            var shell = TestGame.Booted();
-            Assert.True(Engine.Until(() => NetworkTime.UtcNow.HasValue, 600));
-            shell.Tap("UIManager/MainPage", "MainPage.OnLotteryClick");
-            Engine.Seconds(1f);
+            var shell = TestGame.Lottery();
             var ally = ItemsDataBase.Instance.GetAllyByID("Ally_02");
             shell.Tap("UIManager/LotteryViewPage", "LotteryViewPage.BuyOneGold");
             Assert.True(ally.IsPurchased);

@@ -29,12 +29,6 @@ namespace Tests
             Engine.Seconds(1f);
         }
 
-        static string PopupText()
-        {
-            Engine.Seconds(1f);
-            return belranex.UI.UIPopup.instance.msg_center.text;
-        }
-
         [Fact]
         public void WarehouseOpensOnGunsAndBrowsesModelsAndTabs()
         {
@@ -110,7 +104,7 @@ namespace Tests
             shell.Tap(Ui, "UIModelState.FirstCompoUpgrade");
             Assert.Equal(3, gun.CurrentDamageLevel);
             Assert.Equal(cash, GameManager.PlayerCash);
-            Assert.Equal("msg-highestLevel", PopupText());
+            Assert.Equal("msg-highestLevel", TestGame.PopupText());
             Assert.Empty(Engine.Errors);
         }
 
@@ -126,7 +120,7 @@ namespace Tests
             shell.Tap(Ui, "UIModelState.SpecialCompoUpgrade");
             Assert.Equal(level, gun.CurrentAdvancedLevel);
             Assert.Equal(need - 1, gun.CurrentFragments);
-            Assert.Equal("msg-notEnoughFragment", PopupText());
+            Assert.Equal("msg-notEnoughFragment", TestGame.PopupText());
             belranex.UI.UIPopup.instance.onOK();
             gun.CurrentFragments = need + 2;
             shell.Tap(Ui, "UIModelState.SpecialCompoUpgrade");
@@ -157,10 +151,7 @@ namespace Tests
         public void LuckyDrawIsFreeOnceADayThenCostsDiamondsAndGrantsAndCounts()
         {
             if (TestGame.Isolated()) return;
-            var shell = TestGame.Booted();
-            Assert.True(Engine.Until(() => NetworkTime.UtcNow.HasValue, 600));
-            shell.Tap("UIManager/MainPage", "MainPage.OnLotteryClick");
-            Engine.Seconds(1f);
+            var shell = TestGame.Lottery();
             var ally = ItemsDataBase.Instance.GetAllyByID("Ally_02");
             Assert.False(ally.IsPurchased);
             shell.Tap("UIManager/LotteryViewPage", "LotteryViewPage.BuyOneGold");

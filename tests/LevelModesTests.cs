@@ -6,30 +6,11 @@ namespace Tests
 {
     public class LevelModesTests
     {
-        /// <summary>A rival on the server, matched on the PVP page, and the PVP scene entered from its confirm page.</summary>
-        static Host.Shell Pvp()
-        {
-            var shell = TestGame.Booted();
-            TestGame.Post("users/77", "{\"name\":\"Rival\"}");
-            TestGame.Get("pvp/rank?playerid=77");
-            UIManager.Instance.TranslatePage(UIManager.Instance.MainPage, UIManager.Instance.PVPViewPage);
-            Assert.True(Engine.Until(() => UIManager.Instance.PVPViewPage.CurrentUserInfo != null, 300));
-            Engine.Seconds(1f);
-            shell.Tap("UIManager/PVPViewPage", "PVPViewPage.OnMatchClick");
-            Assert.True(Engine.Until(() => UIManager.Instance.CurrentViewPage == UIManager.Instance.PVPMatchConfirmViewPage, 300));
-            Engine.Seconds(1f);
-            shell.Tap("UIManager/PVPMatchConfirmViewPage", "PVPMatchConfirmViewPage.OnStartBtnClick");
-            Assert.True(Engine.Until(() => Application.loadedLevelName == "PVP" && Object.FindObjectOfType<LoadingSceneManager>() == null, 3000),
-                "PVP up " + string.Join("\n", Engine.Errors.Take(3)));
-            Assert.True(PVPManager.Instance.CanBeginPVP);
-            return shell;
-        }
-
         [Fact]
         public void PvpResultComputesTheScoreAndUploadsIt()
         {
             if (TestGame.Isolated()) return;
-            Pvp();
+            TestGame.Pvp();
             TestGame.NoErrors();
             var before = GlobalSettingManager.Instance.PvpRank.score;
             Messenger.Broadcast("PVP_Victory");
@@ -50,7 +31,7 @@ namespace Tests
         public void PvpPlayerWalksToTheNextPointAndTheOpponentWakesAttacksInBurstsAndStays()
         {
             if (TestGame.Isolated()) return;
-            Pvp();
+            TestGame.Pvp();
             var other = PVPNPCManager.Instance.OtherAgent;
             Assert.NotNull(PVPNPCManager.Instance.MineAgent);
             Assert.True(PVPNPCManager.Instance.BeginGame, "woken");
@@ -81,10 +62,7 @@ namespace Tests
         {
             if (TestGame.Isolated()) return;
             var shell = TestGame.Booted();
-            var page = UIManager.Instance.JidiViewPage;
-            UIManager.Instance.TranslatePage(UIManager.Instance.MainPage, page);
-            Assert.True(Engine.Until(() => page.CurrentJidiData != null && page.CurrentUserInfo != null, 300));
-            Engine.Seconds(1f);
+            var page = TestGame.BasePage();
             Assert.Equal(1, page.CurrentJidiData.model.jidiTempId);
             Assert.Equal("jidi_yuan_base1", page.YuanBg.spriteName);
             Assert.Equal("10", page.CrystalPerHourLabel.text);

@@ -6,22 +6,6 @@ namespace Tests
 {
     public class LevelPlayTests
     {
-        /// <summary>The first level started from the map and the prepare page, no AI sent.</summary>
-        static Host.Shell Level(bool waves = false)
-        {
-            var shell = TestGame.FirstLevel();
-            Engine.Errors.Clear();
-            WaveManager.Instance.IsSkipAi = !waves;
-            return shell;
-        }
-
-        static string PathOf(Component c)
-        {
-            var path = c.name;
-            for (var t = c.transform.parent; t != null; t = t.parent) path = t.name + "/" + path;
-            return path;
-        }
-
         /// <summary>The first unit of the waves kills the player.</summary>
         static void PlayerKilled()
         {
@@ -30,7 +14,7 @@ namespace Tests
             WaveManager.Instance.IsSkipAi = true;
             Engine.Frames(2);
             var player = PlayerController.Player;
-            player.transform.Find("Body").GetComponent<HitZone>().OnMeleeDamage(new DamageData { Attacker = enemy, Damage = player.MaxHP * 2, WeaponType = E_DamageType.Melee });
+            TestGame.Hit(player, enemy, player.MaxHP * 2);
             Engine.Frames(2);
         }
 
@@ -44,7 +28,7 @@ namespace Tests
         public void KillingTheLastUnitOfTheWavesWinsWithStarsOfTheDoneMissionsRewardsAndUpload()
         {
             if (TestGame.Isolated()) return;
-            Level(true);
+            TestGame.Level(true);
             var gaming = GamingManager.Instance;
             var missions = MissionManager.Instance.CurrentLevelMission;
             Assert.Equal(3, missions.Count);
@@ -57,7 +41,7 @@ namespace Tests
             Assert.True(Engine.Until(() =>
             {
                 foreach (var enemy in AgentEnemy.AgentEnemies.Values.Where(e => e.IsAlive).ToList())
-                    enemy.transform.Find("Body").GetComponent<HitZone>().OnMeleeDamage(new DamageData { Attacker = PlayerController.Player, Damage = 1e6f, WeaponType = E_DamageType.Melee });
+                    TestGame.Hit(enemy, PlayerController.Player, 1e6f);
                 return victory.gameObject.activeInHierarchy;
             }, 9000), "the last kill's camera hands over to the result " + string.Join("\n", Engine.Errors.Take(3)));
             Assert.True(Engine.Until(() => victory.TotalScore.text != "", 300), "the result fills in");
@@ -82,7 +66,7 @@ namespace Tests
         public void LossOffersARevivePaidWithARevivalItemThatPutsThePlayerBack()
         {
             if (TestGame.Isolated()) return;
-            var shell = Level(true);
+            var shell = TestGame.Level(true);
             var item = ItemsDataBase.Instance.GetItem("Item_02");
             item.ItemsStock = 2;
             PlayerKilled();
@@ -96,7 +80,7 @@ namespace Tests
             loose.ShowUI();
             Assert.True(loose.Revive.activeSelf);
 
-            shell.Tap(PathOf(loose), "LooseCamera.OnReviveClick");
+            shell.Tap(TestGame.PathOf(loose), "LooseCamera.OnReviveClick");
             Assert.Equal(1, item.ItemsStock);
             Assert.False(loose.Revive.activeSelf);
             Engine.Seconds(1.5f);
@@ -114,7 +98,7 @@ namespace Tests
         public void LossWithoutAReviveEndsTheLevelWithItsResult()
         {
             if (TestGame.Isolated()) return;
-            Level(true);
+            TestGame.Level(true);
             ItemsDataBase.Instance.GetItem("Item_02").ItemsStock = 0;
             DataCollector.Collect(DataType.KillEnemy, 10);
             DataCollector.Collect(DataType.LevelBestCombo, 4);
@@ -141,7 +125,7 @@ namespace Tests
         public void HudMovesBetweenGamingPauseAndMissionStates()
         {
             if (TestGame.Isolated()) return;
-            var shell = Level();
+            var shell = TestGame.Level();
             var gaming = GamingManager.Instance;
             var ui = gaming.UIManager;
             Engine.Seconds(0.5f);
@@ -180,7 +164,7 @@ namespace Tests
         public void LevelReadsItsSettingsAndPointsAndMovesThePlayerBetweenCoversOnTheMoveEvents()
         {
             if (TestGame.Isolated()) return;
-            Level();
+            TestGame.Level();
             var lm = LevelManager.Instance;
             Assert.Equal("ZLevel.1.1.0", lm.LevelSettings.Name);
             Assert.Equal("ZLevel.1.1.0_Art", lm.LevelSettings.Scene);
@@ -219,7 +203,7 @@ namespace Tests
         public void SlowMotionTakesTheLowestUnexpiredScaleEndsOnTimeAndPauseStopsGameTime()
         {
             if (TestGame.Isolated()) return;
-            var shell = Level();
+            var shell = TestGame.Level();
             shell.Tap("Level/Combat/CombatHUD/SlowButton", "GameSlowButton.OnSlowButtonClick");
             Assert.Equal(0.3f, TimeManager.TimeScale);
             var tag = new object();
@@ -258,7 +242,7 @@ namespace Tests
         public void WaveEventsSetTheKillTargetDropAndPullTheRopeAndCallReinforcements()
         {
             if (TestGame.Isolated()) return;
-            Level(true);
+            TestGame.Level(true);
             var events = WaveEventManager.Instance;
             var player = PlayerController.Player;
             Messenger.Broadcast<string, string>("KillEnemiesCounted", "KillEnemiesCounted", "2");
@@ -269,7 +253,7 @@ namespace Tests
             foreach (var enemy in enemies)
             {
                 Assert.False(WaveManager.Instance.IsLastEnemy);
-                enemy.transform.Find("Body").GetComponent<HitZone>().OnMeleeDamage(new DamageData { Attacker = player, Damage = 100000f, WeaponType = E_DamageType.Melee });
+                TestGame.Hit(enemy, player, 100000f);
                 Engine.Frames(2);
             }
             Assert.True(WaveManager.Instance.IsLastEnemy, "the second kill meets the target");
@@ -304,7 +288,7 @@ namespace Tests
         public void BossIntroPlaysItsClipWithEnemiesHeldThenGivesControlBack()
         {
             if (TestGame.Isolated()) return;
-            Level();
+            TestGame.Level();
             var boss = Object.FindObjectOfType<SpecialAniManager>().BossCamera;
             var gaming = GamingManager.Instance.UIManager.Gaming;
             Engine.Seconds(0.5f);
@@ -344,7 +328,7 @@ namespace Tests
         public void CameraTurnsWithTheSwipePadWithinTheCoverLimitsAndTheCrosshairReportsTheEnemyUnderIt()
         {
             if (TestGame.Isolated()) return;
-            Level(true);
+            TestGame.Level(true);
             Assert.True(Engine.Until(() => PlayerController.PlayerState == PlayerState.Crouch, 900), "at cover");
             var pad = Object.FindObjectOfType<UGuiTouchSwipePad>();
             float yaw = Yaw();

@@ -87,8 +87,7 @@ namespace Tests
         {
             if (TestGame.Isolated()) return;
             var shell = TestGame.Booted();
-            shell.Tap("UIManager/MainPage", "MainPage.OnFirstBtnClick");
-            Engine.Seconds(1f);
+            TestGame.ToMap(shell);
             var map = UIManager.Instance.MapViewPage;
             // Level 1-1 won with three stars, as the victory screen uploads it; then the map reads the server's map list.
             WWW posted = null;

@@ -12,8 +12,7 @@ namespace Tests
         {
             if (TestGame.Isolated()) return;
             var shell = TestGame.Booted();
-            shell.Tap("UIManager/MainPage", "MainPage.OnFirstBtnClick");
-            Engine.Seconds(1f);
+            TestGame.ToMap(shell);
             var map = UIManager.Instance.MapViewPage;
             Assert.Same(map, UIManager.Instance.CurrentViewPage);
             var cards = map.MapLevelList.GetComponentsInChildren<MapLevelItem>();

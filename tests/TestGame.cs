@@ -3,12 +3,14 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Runtime.ExceptionServices;
 using System.Runtime.Loader;
+using com.lanbenex;
 using Host;
 using UnityEngine;
 
@@ -99,6 +101,21 @@ namespace Tests
             return new Shell(TextWriter.Null);
         }
 
+        /// <summary>The map, tapped to from the main page.</summary>
+        public static void ToMap(Shell shell)
+        {
+            shell.Tap("UIManager/MainPage", "MainPage.OnFirstBtnClick");
+            Engine.Seconds(1f);
+        }
+
+        /// <summary>Level 1-1 picked on the map: the prepare page, tapped to from the main page.</summary>
+        public static void ToPrepare(Shell shell)
+        {
+            ToMap(shell);
+            shell.Tap("UIManager/MapViewPage", "MapViewPage.OnBtnGoOnClick");
+            Engine.Seconds(1f);
+        }
+
         /// <summary>
         /// The first level, entered as a player does: main page, map, Go, Prepare, Start; then the
         /// player's weapons are ready and the seed is fixed. before runs once the game is booted.
@@ -107,16 +124,128 @@ namespace Tests
         {
             var shell = Booted();
             if (before != null) before();
-            shell.Tap("UIManager/MainPage", "MainPage.OnFirstBtnClick");
-            Engine.Seconds(1f);
-            shell.Tap("UIManager/MapViewPage", "MapViewPage.OnBtnGoOnClick");
-            Engine.Seconds(1f);
+            ToPrepare(shell);
             shell.Tap("UIManager/PrepareViewPage", "PrepareViewPage.OnBtnStartClick");
             Xunit.Assert.True(Engine.Until(() => Application.loadedLevelName == "ZLevel.1.1.0" && WaveManager.Instance != null
                 && LevelManager.IsSceneDoneLoaded && AgentPlayer.Player != null && PlayerController.WeaponsCtrl != null
                 && PlayerController.WeaponsCtrl.IsReady, 3000), "level up");
             UnityEngine.Random.seed = 7;
             return shell;
+        }
+
+        /// <summary>
+        /// FirstLevel with the errors of the screens before it cleared (from here on, errors are the
+        /// level's) and, unless waves, no AI sent.
+        /// </summary>
+        public static Shell Level(bool waves = false, Action before = null)
+        {
+            var shell = FirstLevel(before);
+            Engine.Errors.Clear();
+            WaveManager.Instance.IsSkipAi = !waves;
+            return shell;
+        }
+
+        /// <summary>
+        /// A wave's spawn of one unit at the named enemy control points, as WaveManager runs it. A sturdy one
+        /// (MaxHP 100000) outlives the fire of the ally at the player's side, which lands at random.
+        /// </summary>
+        public static AgentAI Spawn(bool sturdy, string id, params string[] points)
+        {
+            var spawn = new SpawnModel { ID = id, Points = points, Level = 1 };
+            bool skip = WaveManager.Instance.IsSkipAi;
+            WaveManager.Instance.IsSkipAi = false;
+            typeof(WaveManager).GetMethod("Spawn", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(WaveManager.Instance, new object[] { spawn });
+            WaveManager.Instance.IsSkipAi = skip;
+            Engine.Frames(3);
+            var unit = UnityEngine.Object.FindObjectsOfType<AgentAI>().Where(a => a.AiComponet != null && a.AiComponet.AISetting != null && a.AiComponet.AISetting.Key == id)
+                .OrderByDescending(a => a.GetInstanceID()).First();
+            if (sturdy) typeof(Agent).GetProperty("MaxHP").SetValue(unit, 100000f);
+            return unit;
+        }
+
+        /// <summary>A hit of the attacker's on the target's zone.</summary>
+        public static void Hit(Agent target, Agent attacker, float damage, E_DamageType type = E_DamageType.Melee, string zone = "Body")
+        {
+            target.transform.Find(zone).GetComponent<HitZone>().OnMeleeDamage(new DamageData { Attacker = attacker, Damage = damage, WeaponType = type });
+        }
+
+        /// <summary>The agent's attack clip has played through (the animation asset's curve, which the stand-in lacks).</summary>
+        public static void Swung(AgentAI agent)
+        {
+            agent.Animator.SetFloat(GlobalKeys.ANIMATOR_HASH_ATTACK_PROGRESS, 1f);
+        }
+
+        /// <summary>The path of the component's object in the scene, as Shell.Tap takes it.</summary>
+        public static string PathOf(Component c)
+        {
+            var path = c.name;
+            for (var t = c.transform.parent; t != null; t = t.parent) path = t.name + "/" + path;
+            return path;
+        }
+
+        /// <summary>A fresh game booted, its network time fetched, on the lottery page.</summary>
+        public static Shell Lottery()
+        {
+            var shell = Booted();
+            Xunit.Assert.True(Engine.Until(() => NetworkTime.UtcNow.HasValue, 600));
+            shell.Tap("UIManager/MainPage", "MainPage.OnLotteryClick");
+            Engine.Seconds(1f);
+            return shell;
+        }
+
+        /// <summary>The popup's text, a second after what showed it.</summary>
+        public static string PopupText()
+        {
+            Engine.Seconds(1f);
+            return belranex.UI.UIPopup.instance.msg_center.text;
+        }
+
+        /// <summary>A rival on the server, matched on the PVP page, and the PVP scene entered from its confirm page.</summary>
+        public static Shell Pvp()
+        {
+            var shell = Booted();
+            Post("users/77", "{\"name\":\"Rival\"}");
+            Get("pvp/rank?playerid=77");
+            UIManager.Instance.TranslatePage(UIManager.Instance.MainPage, UIManager.Instance.PVPViewPage);
+            Xunit.Assert.True(Engine.Until(() => UIManager.Instance.PVPViewPage.CurrentUserInfo != null, 300));
+            Engine.Seconds(1f);
+            shell.Tap("UIManager/PVPViewPage", "PVPViewPage.OnMatchClick");
+            Xunit.Assert.True(Engine.Until(() => UIManager.Instance.CurrentViewPage == UIManager.Instance.PVPMatchConfirmViewPage, 300));
+            Engine.Seconds(1f);
+            shell.Tap("UIManager/PVPMatchConfirmViewPage", "PVPMatchConfirmViewPage.OnStartBtnClick");
+            Xunit.Assert.True(Engine.Until(() => Application.loadedLevelName == "PVP" && UnityEngine.Object.FindObjectOfType<LoadingSceneManager>() == null, 3000),
+                "PVP up " + string.Join("\n", Engine.Errors.Take(3)));
+            Xunit.Assert.True(PVPManager.Instance.CanBeginPVP);
+            return shell;
+        }
+
+        /// <summary>The base page opened from the main page, with the player's base and rank loaded.</summary>
+        public static JidiViewPage BasePage()
+        {
+            var page = UIManager.Instance.JidiViewPage;
+            UIManager.Instance.TranslatePage(UIManager.Instance.MainPage, page);
+            Xunit.Assert.True(Engine.Until(() => page.CurrentJidiData != null && page.CurrentUserInfo != null, 300));
+            Engine.Seconds(1f);
+            return page;
+        }
+
+        /// <summary>
+        /// A rival with 5 crystals and a defended base (771), through the server's own routes, matched
+        /// from the base page and its raid scene entered from the confirm page.
+        /// </summary>
+        public static void Raid(Shell shell)
+        {
+            Post("users/77", "{\"name\":\"Rival\",\"crystal\":5}");
+            Get("pvp/rank?playerid=77");
+            Get("jidi?playerid=77");
+            Post("jidi/update?playerid=77", "{\"model\":{\"id\":771},\"defenderDataList\":[{\"pointId\":1,\"allyKey\":\"Ally_01\"}]}");
+            BasePage();
+            shell.Tap("UIManager/JidiViewPage", "JidiViewPage.OnAttackButtonClick");
+            Xunit.Assert.True(Engine.Until(() => UIManager.Instance.CurrentViewPage == UIManager.Instance.JidiMatchConfirmViewPage, 300));
+            Engine.Seconds(1f);
+            shell.Tap("UIManager/JidiMatchConfirmViewPage", "JidiMatchConfirmViewPage.OnStartBtnClick");
+            Xunit.Assert.True(Engine.Until(() => Application.loadedLevelName == "jidimoshi1" && UnityEngine.Object.FindObjectOfType<LoadingSceneManager>() == null, 3000),
+                "raid up " + string.Join("\n", Engine.Errors.Take(3)));
         }
 
         /// <summary>No error raised by the game since the first `from` errors.</summary>

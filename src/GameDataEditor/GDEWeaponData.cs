@@ -5,22 +5,9 @@ namespace GameDataEditor
     /// <summary>
     /// One row of the "Weapon" schema of the game data table (Resources/gde_data.json).
     /// </summary>
-    public class GDEWeaponData : IGDEData
+    public class GDEWeaponData : GDEGearData
     {
-        public bool Showcase { get; set; }
-        public bool Disabled { get; set; }
         public int Type { get; set; }
-        public string PrefabName { get; set; }
-        public string EName { get; set; }
-        public float Scale { get; set; }
-        public bool IsPurchased { get; set; }
-        public bool IsEquiped { get; set; }
-        public int CashPrice { get; set; }
-        public int Fragments { get; set; }
-        public int Quality { get; set; }
-        public int UnlockLevel { get; set; }
-        public int MaxLevel { get; set; }
-        public int MaxAdvancedLevel { get; set; }
         public float Damage { get; set; }
         public float DamageGrowth { get; set; }
         public float MaxRangeDamage { get; set; }
@@ -46,27 +33,14 @@ namespace GameDataEditor
         public string MuzzleEffectPrefabName { get; set; }
         public string TrialAble { get; set; }
 
-        public GDEWeaponData() { _key = string.Empty; }
+        public GDEWeaponData() { }
 
-        public GDEWeaponData(string key) { _key = key; }
+        public GDEWeaponData(string key) : base(key) { }
 
         public override void LoadFromDict(string dataKey, Dictionary<string, object> dict)
         {
-            _key = dataKey;
-            Showcase = GDERow.Get<bool>(dict, "Showcase");
-            Disabled = GDERow.Get<bool>(dict, "Disabled");
+            base.LoadFromDict(dataKey, dict);
             Type = GDERow.Get<int>(dict, "Type");
-            PrefabName = GDERow.Get<string>(dict, "PrefabName");
-            EName = GDERow.Get<string>(dict, "EName");
-            Scale = GDERow.Get<float>(dict, "Scale");
-            IsPurchased = GDERow.Get<bool>(dict, "IsPurchased");
-            IsEquiped = GDERow.Get<bool>(dict, "IsEquiped");
-            CashPrice = GDERow.Get<int>(dict, "CashPrice");
-            Fragments = GDERow.Get<int>(dict, "Fragments");
-            Quality = GDERow.Get<int>(dict, "Quality");
-            UnlockLevel = GDERow.Get<int>(dict, "UnlockLevel");
-            MaxLevel = GDERow.Get<int>(dict, "MaxLevel");
-            MaxAdvancedLevel = GDERow.Get<int>(dict, "MaxAdvancedLevel");
             Damage = GDERow.Get<float>(dict, "Damage");
             DamageGrowth = GDERow.Get<float>(dict, "DamageGrowth");
             MaxRangeDamage = GDERow.Get<float>(dict, "MaxRangeDamage");
@@ -91,11 +65,6 @@ namespace GameDataEditor
             ProjectileName = GDERow.Get<string>(dict, "ProjectileName");
             MuzzleEffectPrefabName = GDERow.Get<string>(dict, "MuzzleEffectPrefabName");
             TrialAble = GDERow.Get<string>(dict, "TrialAble");
-        }
-
-        public override void LoadFromSavedData(string dataKey)
-        {
-            _key = dataKey;
         }
     }
 }

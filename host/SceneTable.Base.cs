@@ -37,16 +37,7 @@ namespace Host
             for (int i = 1; i <= 2; i++) Point(points.transform, "JidiEnemy.1.A." + i + ".1", new Vector3(i * 3 - 4, 0, 20));
             Point(points.transform, "Spawn.A", new Vector3(0, 0, 30));
 
-            var gaming = Make("GamingManager", root.transform, "GamingManager", "JidiManager");
-            var ui = Script(Make("GamingUI", gaming.transform, "Canvas"), "GamingUIManager");
-            Wire(gaming.GetComponent<GamingManager>(), "UIManager", ui);
-            foreach (var group in new[] { "Gaming", "Pause", "Result" }) Wire(ui, group, Make(group, ui.transform, "CanvasGroup").GetComponent<CanvasGroup>());
-            var result = Script(Make("JidiResult", ((GamingUIManager)ui).Result.transform), "JidiResultController");
-            var panel = Make("Panel", result.transform, "CanvasGroup");
-            Wire(result, "Victory", Make("Victory", panel.transform));
-            Wire(result, "Defeat", Make("Defeat", panel.transform));
-            foreach (var text in new[] { "Result", "Score" }) Wire(result, text, Make(text, panel.transform, "Text").GetComponent<UnityEngine.UI.Text>());
-            Wire(gaming.GetComponent<JidiManager>(), "ResultController", result);
+            ModeResult(root, "JidiManager", "JidiResult", "JidiResultController");
             CombatContent(root);
             CombatEnemiesContent(root);
             // The raid's HUD has no weapon switch: that button reads the map level being played.

@@ -71,16 +71,7 @@ namespace Host
             foreach (var name in new[] { "ProjectileManager", "ProjectileEffectManager", "GamingSoundController", "AutoTrackingEnemy", "ItemTipManager", "PVPNPCManager" })
                 Make(name, root.transform, name);
 
-            var gaming = Make("GamingManager", root.transform, "GamingManager", "PVPManager");
-            var ui = Script(Make("GamingUI", gaming.transform, "Canvas"), "GamingUIManager");
-            Wire(gaming.GetComponent<GamingManager>(), "UIManager", ui);
-            foreach (var group in new[] { "Gaming", "Pause", "Result" }) Wire(ui, group, Make(group, ui.transform, "CanvasGroup").GetComponent<CanvasGroup>());
-            var result = Script(Make("PVPResult", ((GamingUIManager)ui).Result.transform), "PVPResultController");
-            var panel = Make("Panel", result.transform, "CanvasGroup");
-            Wire(result, "Victory", Make("Victory", panel.transform));
-            Wire(result, "Defeat", Make("Defeat", panel.transform));
-            foreach (var text in new[] { "Result", "Score" }) Wire(result, text, Make(text, panel.transform, "Text").GetComponent<UnityEngine.UI.Text>());
-            Wire(gaming.GetComponent<PVPManager>(), "ResultController", result);
+            ModeResult(root, "PVPManager", "PVPResult", "PVPResultController");
 
             Make("CameraMotion", null, "CameraMotion");
             var playerCtrl = Make("PVPPlayerController", root.transform);
@@ -93,6 +84,21 @@ namespace Host
             other.transform.SetParent(root.transform, false);
             other.transform.position = new Vector3(0, 0, 30);
             other.transform.rotation = Quaternion.Euler(0, 180, 0);
+        }
+
+        /// <summary>A mode's GamingManager with its mode manager, the gaming HUD and the result screen the mode manager reports to.</summary>
+        static void ModeResult(GameObject root, string manager, string name, string controller)
+        {
+            var gaming = Make("GamingManager", root.transform, "GamingManager", manager);
+            var ui = Script(Make("GamingUI", gaming.transform, "Canvas"), "GamingUIManager");
+            Wire(gaming.GetComponent<GamingManager>(), "UIManager", ui);
+            foreach (var group in new[] { "Gaming", "Pause", "Result" }) Wire(ui, group, Make(group, ui.transform, "CanvasGroup").GetComponent<CanvasGroup>());
+            var result = Script(Make(name, ((GamingUIManager)ui).Result.transform), controller);
+            var panel = Make("Panel", result.transform, "CanvasGroup");
+            Wire(result, "Victory", Make("Victory", panel.transform));
+            Wire(result, "Defeat", Make("Defeat", panel.transform));
+            foreach (var text in new[] { "Result", "Score" }) Wire(result, text, Make(text, panel.transform, "Text").GetComponent<UnityEngine.UI.Text>());
+            Wire(gaming.GetComponent(manager), "ResultController", result);
         }
     }
 }

@@ -11,7 +11,7 @@ namespace Tests
         public void WeaponChallengeStartsAChallengeLevelWithTheTrialGunAndCountsTries()
         {
             if (TestGame.Isolated()) return;
-            // Day 3 of the year: the first of the three trial guns (AK 47, "zhuqiang01", chapter 101).
+            // The trial gun of the data (AK 47, "zhuqiang01", chapter 101).
             GameServerStub.Clock = () => new System.DateTime(2026, 1, 3, 12, 0, 0, System.DateTimeKind.Utc);
             var shell = TestGame.Booted();
             for (int tries = 0; tries < 3; tries++)

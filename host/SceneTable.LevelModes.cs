@@ -95,6 +95,7 @@ namespace Host
             foreach (var group in new[] { "Gaming", "Pause", "Result" }) Wire(ui, group, Make(group, ui.transform, "CanvasGroup").GetComponent<CanvasGroup>());
             var result = Script(Make(name, ((GamingUIManager)ui).Result.transform), controller);
             var panel = Make("Panel", result.transform, "CanvasGroup");
+            Make("MenuButton", panel.transform, "MenuButton");
             Wire(result, "Victory", Make("Victory", panel.transform));
             Wire(result, "Defeat", Make("Defeat", panel.transform));
             foreach (var text in new[] { "Result", "Score" }) Wire(result, text, Make(text, panel.transform, "Text").GetComponent<UnityEngine.UI.Text>());

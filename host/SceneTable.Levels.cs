@@ -130,6 +130,8 @@ namespace Host
             Parts(v, "stars", "StarResultController", 3);
             Parts(v, "missions", "MissionResultController", 3);
             var loose = Make("LooseResult", result, "CanvasGroup", "LooseResultController");
+            // The way back to the hub, on the pause panel and on each result screen.
+            foreach (var r in new[] { ((GamingUIManager)ui).Pause.gameObject, victory, loose }) Make("MenuButton", r.transform, "MenuButton");
             foreach (var r in new[] { victory, loose }) r.SetActive(false);
             Wire(gaming.GetComponent<GamingManager>(), "VictoryResult", victory);
             Wire(gaming.GetComponent<GamingManager>(), "LooseResult", loose);

@@ -28,7 +28,7 @@ namespace Tests
         public void KillingTheLastUnitOfTheWavesWinsWithStarsOfTheDoneMissionsRewardsAndUpload()
         {
             if (TestGame.Isolated()) return;
-            TestGame.Level(true);
+            var shell = TestGame.Level(true);
             var gaming = GamingManager.Instance;
             var missions = MissionManager.Instance.CurrentLevelMission;
             Assert.Equal(3, missions.Count);
@@ -59,6 +59,10 @@ namespace Tests
             var section = maps[0]["sections"].First(s => (int)s["level"] == 1);
             Assert.Equal(1, (int)section["star"]);
             Assert.Equal(new[] { 1, 0, 0 }, section["mission"].Select(m => (int)m));
+
+            // The result screen's menu button goes back through "Loading" to the hub.
+            shell.Tap("Level/GamingManager/GamingUI/Result/VictoryResult/MenuButton", "MenuButton.OnPointerClick");
+            Assert.True(Engine.Until(() => Application.loadedLevelName == "UI" && UIManager.Instance != null && UIManager.Instance.CurrentViewPage == UIManager.Instance.MainPage, 3000), "back at the main page");
             TestGame.NoErrors();
         }
     

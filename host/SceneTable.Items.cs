@@ -122,8 +122,24 @@ namespace Host
                     break;
                 }
                 case "FragmentViewPage":
-                    Wire(go.GetComponent("FragmentViewPage"), "DetailCompos", Compos(t, 4));
+                {
+                    // Each advance row shows one detail: its compo holds that row from the start.
+                    var compos = Compos(t, 4);
+                    foreach (Component compo in compos)
+                        Wire(compo, "CompoDetail", ((List<Transform>)compo.GetType().GetField("Transform").GetValue(compo))[0].GetComponent("CompoDetailInfo"));
+                    Wire(go.GetComponent("FragmentViewPage"), "DetailCompos", compos);
                     break;
+                }
+                case "MissionViewPage":
+                {
+                    // The Daily and Main tabs (UiToggles[0] and [1], as BaseMission.MissionTypes numbers them).
+                    var view = go.GetComponent("MissionViewPage");
+                    var toggles = new[] { "Daily", "Main" }.Select(n => Widget<UIToggle>("Toggle" + n, t)).ToArray();
+                    foreach (var toggle in toggles)
+                        toggle.onChange.Add(new EventDelegate(() => view.SendMessage("OnToggle")));
+                    Wire(view, "UiToggles", toggles);
+                    break;
+                }
             }
         }
 

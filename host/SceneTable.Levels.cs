@@ -79,7 +79,7 @@ namespace Host
                 var name = System.IO.Path.GetFileNameWithoutExtension(file);
                 var art = System.Text.Json.JsonDocument.Parse(System.IO.File.ReadAllText(file)).RootElement.GetProperty("_Scene").GetString();
                 Add(name, () => Level(name));
-                if (!string.IsNullOrEmpty(art) && !Engine.Scenes.ContainsKey(art)) Add(art, () => Make(art, null));
+                if (!string.IsNullOrEmpty(art) && !Engine.Scenes.ContainsKey(art)) Add(art, () => Make(art, null, "OpeningAnimation"));
             }
             LevelModeScenes();
             ElevatorScenes();

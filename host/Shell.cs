@@ -83,18 +83,20 @@ namespace Host
             if (t.IsEnum) return Enum.Parse(t, s);
             if (t == typeof(string)) return s;
             if (t == typeof(GameObject)) return Find(s);
+            // An object argument of a wired button (NGUI's event parameters): the script at that path, shown or hidden.
+            if (typeof(Component).IsAssignableFrom(t)) return Find(s, true).GetComponent(t);
             return System.Convert.ChangeType(s, t, System.Globalization.CultureInfo.InvariantCulture);
         }
 
-        /// <summary>An active object by root name or by path "Root/Child/...".</summary>
-        public static GameObject Find(string path)
+        /// <summary>An active object by root name or by path "Root/Child/..." (with hidden: a hidden child too).</summary>
+        public static GameObject Find(string path, bool hidden = false)
         {
             var parts = path.Split(new[] { '/' }, 2);
             foreach (var root in Engine.Roots.Where(g => g.name == parts[0] && g.activeInHierarchy))
             {
                 if (parts.Length == 1) return root;
                 var t = root.transform.Find(parts[1]);
-                if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
+                if (t != null && (hidden || t.gameObject.activeInHierarchy)) return t.gameObject;
             }
             return null;
         }

@@ -24,7 +24,7 @@ namespace Tests
         {
             if (TestGame.Isolated()) return;
             var shell = TestGame.Booted();
-            var page = TestGame.BasePage();
+            var page = TestGame.BasePage(shell);
             shell.Tap("UIManager/JidiViewPage", "JidiViewPage.OnDefendButtonClick");
             Engine.Seconds(1f);
             var defense = UIManager.Instance.JidiDefenseViewPage;

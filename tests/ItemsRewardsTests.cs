@@ -48,6 +48,9 @@ namespace Tests
             shell.Tap(Prepare, "PrepareViewPage.OnBtnStartClick");
             Assert.Equal(stamina - 6, ActionManager.Instance.Stamina);
             Assert.True(Engine.Until(() => Application.loadedLevelName == "ZLevel.1.1.0", 3000));
+            // The loading screen waits for the scenery's opening animation and the ready weapons, then goes.
+            Assert.True(Engine.Until(() => UnityEngine.Object.FindObjectOfType<LoadingSceneManager>() == null, 3000), "the loading screen closes");
+            Assert.Null(GlobalSettingManager.Instance.additional);
             TestGame.NoErrors();
         }
 

@@ -117,6 +117,12 @@ namespace Tests
             var gun = ItemsDataBase.Instance.GetEquipedGuns()[0];
             int need = gun.NextLevelFragments, level = gun.CurrentAdvancedLevel;
             gun.CurrentFragments = need - 1;
+            // The fragment page shows the count against the need and the advance's damage gain.
+            shell.Tap(Ui, "UIModelState.ShowFragmentView");
+            Engine.Seconds(1f);
+            var fragments = UIManager.Instance.FragmentViewPage;
+            Assert.Equal((need - 1) + "/" + need, fragments.LblFragments.text);
+            Assert.Equal("+" + (gun.NextAdvanceLevelDamage - gun.CurrentDamage).ToString("N"), fragments.DetailCompos[0].CompoDetail.UpgradeValueLbl.text);
             shell.Tap(Ui, "UIModelState.SpecialCompoUpgrade");
             Assert.Equal(level, gun.CurrentAdvancedLevel);
             Assert.Equal(need - 1, gun.CurrentFragments);

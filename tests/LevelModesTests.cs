@@ -62,7 +62,7 @@ namespace Tests
         {
             if (TestGame.Isolated()) return;
             var shell = TestGame.Booted();
-            var page = TestGame.BasePage();
+            var page = TestGame.BasePage(shell);
             Assert.Equal(1, page.CurrentJidiData.model.jidiTempId);
             Assert.Equal("jidi_yuan_base1", page.YuanBg.spriteName);
             Assert.Equal("10", page.CrystalPerHourLabel.text);

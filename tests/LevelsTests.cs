@@ -96,6 +96,35 @@ namespace Tests
         }
 
         [Fact]
+        public void MissionBoardListsTheDayAndMainMissionsAndAClaimOfADoneOneGrantsItsRewardOnce()
+        {
+            if (TestGame.Isolated()) return;
+            var shell = TestGame.Booted();
+            MissionController.Instance.Collect(MissionController.MissionGroup.Daily, MissionController.MissionName.PlayGame, 3, "0");
+            shell.Tap("UIManager/MainPage", "MainPage.OnBtnMissionClick");
+            Engine.Seconds(1f);
+            var board = UIManager.Instance.MissionViewPage;
+            Assert.Same(board, UIManager.Instance.CurrentViewPage);
+            var row = board.DailyMissionGrid.GetComponentsInChildren<MissionItem>().First(m => m.MissionNameLabel.text == "mission-daily-PlayGame-title");
+            Assert.Equal("3/3", row.ProgressLabel.text);
+            Assert.True(row.ReceiveButton.activeSelf);
+
+            var cash = GameManager.PlayerCash;
+            shell.Tap("UIManager/MissionViewPage/DailyMissionGrid/" + row.name, "MissionItem.OnReceiveClick");
+            Engine.Seconds(1f);
+            Assert.Equal(cash + 1000, GameManager.PlayerCash);
+            Assert.Equal(-1, MissionController.Instance.GetDailyMission("PlayGame").CurrentComplete);
+            Assert.False(row.ReceiveButton.activeInHierarchy);
+            Assert.True(row.CompleteGroup.activeSelf);
+
+            shell.Tap("UIManager/MissionViewPage/ToggleMain", "UIToggle.set_value", "True");
+            Engine.Seconds(1f);
+            Assert.Equal(BaseMission.MissionTypes.Main, board.Tab);
+            Assert.NotEmpty(board.MainMissionGrid.GetComponentsInChildren<MissionItem>());
+            TestGame.NoErrors();
+        }
+
+        [Fact]
         public void PvpMatchingStoresTheOpponentAndTheConfirmPageStartsThePvpLoad()
         {
             if (TestGame.Isolated()) return;
@@ -105,7 +134,7 @@ namespace Tests
                 http.PostAsync(GameServerStub.BaseUrl + "users/77", new System.Net.Http.StringContent("{\"name\":\"Rival\"}")).Result.EnsureSuccessStatusCode();
                 http.GetAsync(GameServerStub.BaseUrl + "pvp/rank?playerid=77").Result.EnsureSuccessStatusCode();
             }
-            UIManager.Instance.TranslatePage(UIManager.Instance.MainPage, UIManager.Instance.PVPViewPage);
+            TestGame.FromMainPage(shell, "PVPViewPage");
             var pvp = UIManager.Instance.PVPViewPage;
             Assert.True(Engine.Until(() => pvp.CurrentUserInfo != null, 300));
             Engine.Seconds(1f);

@@ -151,7 +151,7 @@ namespace Tests
             Assert.True(shell.Boot());
             Engine.Errors.Clear();
             var ui = UIManager.Instance;
-            ui.TranslatePage(ui.MainPage, ui.PVPViewPage);
+            TestGame.FromMainPage(shell, "PVPViewPage");
             Assert.True(Engine.Until(() => ui.PVPViewPage.CurrentUserInfo != null, 300));
             shell.Tap("UIManager/PVPViewPage", "PVPViewPage.OnLeaderboardClick");
             Engine.Seconds(2f);

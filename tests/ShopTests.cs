@@ -123,7 +123,7 @@ namespace Tests
             if (TestGame.Isolated()) return;
             var shell = TestGame.Booted();
             var page = UIManager.Instance.IapDetailPage;
-            UIManager.Instance.TranslatePage(UIManager.Instance.MainPage, page);
+            TestGame.FromMainPage(shell, "IAPDetailPage");
             Engine.Seconds(1f);
             Assert.Same(page, UIManager.Instance.CurrentViewPage);
             Assert.False(page.LeftArrow.activeSelf);

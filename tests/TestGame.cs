@@ -206,7 +206,7 @@ namespace Tests
             var shell = Booted();
             Post("users/77", "{\"name\":\"Rival\"}");
             Get("pvp/rank?playerid=77");
-            UIManager.Instance.TranslatePage(UIManager.Instance.MainPage, UIManager.Instance.PVPViewPage);
+            FromMainPage(shell, "PVPViewPage");
             Xunit.Assert.True(Engine.Until(() => UIManager.Instance.PVPViewPage.CurrentUserInfo != null, 300));
             Engine.Seconds(1f);
             shell.Tap("UIManager/PVPViewPage", "PVPViewPage.OnMatchClick");
@@ -219,11 +219,17 @@ namespace Tests
             return shell;
         }
 
+        /// <summary>A page opened by a main page button wired to UIManager.TranslatePage(MainPage, page).</summary>
+        public static void FromMainPage(Shell shell, string page)
+        {
+            shell.Tap("UIManager", "UIManager.TranslatePage", "UIManager/MainPage", "UIManager/" + page);
+        }
+
         /// <summary>The base page opened from the main page, with the player's base and rank loaded.</summary>
-        public static JidiViewPage BasePage()
+        public static JidiViewPage BasePage(Shell shell)
         {
             var page = UIManager.Instance.JidiViewPage;
-            UIManager.Instance.TranslatePage(UIManager.Instance.MainPage, page);
+            FromMainPage(shell, "JidiViewPage");
             Xunit.Assert.True(Engine.Until(() => page.CurrentJidiData != null && page.CurrentUserInfo != null, 300));
             Engine.Seconds(1f);
             return page;
@@ -239,7 +245,7 @@ namespace Tests
             Get("pvp/rank?playerid=77");
             Get("jidi?playerid=77");
             Post("jidi/update?playerid=77", "{\"model\":{\"id\":771},\"defenderDataList\":[{\"pointId\":1,\"allyKey\":\"Ally_01\"}]}");
-            BasePage();
+            BasePage(shell);
             shell.Tap("UIManager/JidiViewPage", "JidiViewPage.OnAttackButtonClick");
             Xunit.Assert.True(Engine.Until(() => UIManager.Instance.CurrentViewPage == UIManager.Instance.JidiMatchConfirmViewPage, 300));
             Engine.Seconds(1f);

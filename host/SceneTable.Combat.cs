@@ -57,6 +57,25 @@ namespace Host
                 Wire(t, "CanvasParent", hud.transform);
             }
 
+            // The player's gauges: HP and armour bars, ammo, the reload bar and the active weapon's icon.
+            foreach (var bar in new[] { UIMsg.GamingPlayerHP, UIMsg.GamingPlayerArmor })
+            {
+                var gauge = Script(Make(bar.ToString(), hud.transform), "UIMsgUGUISlider");
+                Wire(gauge, "msg", bar);
+                Wire(gauge, "slider", Make("Bar", gauge.transform, "Slider").GetComponent<UnityEngine.UI.Slider>());
+                Wire(gauge, "text", Make("Value", gauge.transform, "Text").GetComponent<UnityEngine.UI.Text>());
+            }
+            var ammo = Script(Make("Ammo", hud.transform, "Text"), "UIMsgUGUIText");
+            Wire(ammo, "msg", UIMsg.GamingWeaponAmmo);
+            Wire(ammo, "text", ammo.GetComponent<UnityEngine.UI.Text>());
+            var reload = Script(Make("Reload", hud.transform), "UIMsgWeaponReload");
+            Wire(reload, "msg", UIMsg.GamingWeaponReload);
+            Wire(reload, "slider", Make("Bar", reload.transform, "Slider").GetComponent<UnityEngine.UI.Slider>());
+            Wire(reload, "remain", Make("Remain", reload.transform, "Text").GetComponent<UnityEngine.UI.Text>());
+            var icon = Script(Make("WeaponIcon", hud.transform), "UIMsgWeaponIcon");
+            Wire(icon, "msg", UIMsg.GamingCurrentWeaponIndex);
+            Wire(icon, "icons", Enumerable.Range(0, 4).Select(i => Make("Icon" + i, icon.transform, "Image").GetComponent<UnityEngine.UI.Image>()).ToArray());
+
             // Area 3 (items-3): the battle allies, spawned from the equipped allies, with their HUD icons.
             var allies = Script(Make("AllyManager", combat.transform), "AllyManager");
             foreach (var slot in new[] { "UI_Ally1", "UI_Ally2" })

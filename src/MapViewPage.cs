@@ -337,6 +337,8 @@ public class MapViewPage : BasePrimaryViewPage
 		GameManager.LastMapLevel = _lastLevelKey;
 
 		Refresh(false, true);
+		UIManager.Instance.WaitingBegin();
+		NetManager.Instance.getMapList(MapListCallback);
 		
 		if((GameManager.LevelMode & (GameManager.GameMode.Normal | GameManager.GameMode.Elite)) != 0)
 		{

@@ -54,6 +54,11 @@ public class NetManager : MonoBehaviour
 		Post("maps", string.Empty, map, callback);
 	}
 
+	public void getMapList(ServerCallback callback)
+	{
+		Get("maps", string.Empty, callback);
+	}
+
 	#endregion
 
 	#region Jidi

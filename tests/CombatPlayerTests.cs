@@ -37,6 +37,9 @@ namespace Tests
             float max = player.MaxHP;
             TestGame.Hit(player, zombie, max * 0.5f);
             Assert.Equal(max * 0.5f, player.CurrentHP);
+            // The HUD's HP bar follows.
+            Engine.Frames(1);
+            Assert.Equal(0.5f, Object.FindObjectsOfType<UIMsgUGUISlider>().Single(g => g.msg == UIMsg.GamingPlayerHP).slider.value, 3);
             TestGame.Hit(player, player, max * 0.3f);
             Assert.Equal(max * 0.5f, player.CurrentHP);
 
@@ -81,6 +84,9 @@ namespace Tests
             CrossPlatformInputManager.SetButtonUp("Fire");
             Engine.Frames(2);
             Assert.False(gun.Firing);
+            // The HUD's ammo count follows each shot.
+            var hudAmmo = Object.FindObjectOfType<UIMsgUGUIText>().text;
+            Assert.StartsWith(gun.WeaponAmmo + "/", hudAmmo.text);
             // The first shot flies straight at the aim point; later ones deviate as spread grows.
             Engine.Seconds(1f);
             Assert.True(aims.Count >= 6);
@@ -91,6 +97,7 @@ namespace Tests
             CrossPlatformInputManager.SetButtonUp("Reload");
             Engine.Frames(2);
             Assert.True(gun.Reloading);
+            Assert.True(Object.FindObjectOfType<UIMsgWeaponReload>().slider.gameObject.activeSelf, "the reload bar shows");
             float duration = gun.FirearmSetting.CurrentReloadDuration;
             Engine.Seconds(duration - 0.3f);
             Assert.True(gun.WeaponAmmo <= 22);

@@ -63,6 +63,11 @@ namespace Tests
             // The result screen's menu button goes back through "Loading" to the hub.
             shell.Tap("Level/GamingManager/GamingUI/Result/VictoryResult/MenuButton", "MenuButton.OnPointerClick");
             Assert.True(Engine.Until(() => Application.loadedLevelName == "UI" && UIManager.Instance != null && UIManager.Instance.CurrentViewPage == UIManager.Instance.MainPage, 3000), "back at the main page");
+            // The map reads the server's list: the won level has its star and the next one is open.
+            TestGame.ToMap(shell);
+            var cards = UIManager.Instance.MapViewPage.MapLevelList.GetComponentsInChildren<MapLevelItem>();
+            Assert.Equal(new[] { false, false, true }, cards.Take(3).Select(c => c.Locked.activeSelf));
+            Assert.Equal("xingxing_1", cards[0].Star1.spriteName);
             TestGame.NoErrors();
         }
     

@@ -87,16 +87,13 @@ namespace Tests
         {
             if (TestGame.Isolated()) return;
             var shell = TestGame.Booted();
-            TestGame.ToMap(shell);
-            var map = UIManager.Instance.MapViewPage;
-            // Level 1-1 won with three stars, as the victory screen uploads it; then the map reads the server's map list.
+            // Level 1-1 won with three stars, as the victory screen uploads it; the map reads the server's map list when it opens.
             WWW posted = null;
             NetManager.Instance.uploadMapResult(new MapUpload { chapter = 1, mapLevel = 1, mapType = 0, result = 1, star = 3, mission = new[] { 1, 1, 1 } }, w => posted = w);
             Assert.True(Engine.Until(() => posted != null, 600));
             Assert.Equal(1, LitJson.JsonMapper.ToObject<ResponseObj>(posted.text).status);
-            var list = new WWW(ServerConstants.GameServerBaseUrl + "maps?playerid=" + Account.Instance.playerId);
-            Assert.True(Engine.Until(() => list.isDone, 600));
-            map.MapListCallback(list);
+            TestGame.ToMap(shell);
+            var map = UIManager.Instance.MapViewPage;
             shell.Tap("UIManager/MapViewPage/MapLevelList/level0", "MapLevelItem.OnLevelClick");
             Engine.Seconds(1f);
             TestGame.NoErrors();

@@ -108,12 +108,13 @@ public class WaveManager : MonoBehaviour
 
 	void Spawn(SpawnModel spawn)
 	{
-		string point = spawn.Points != null && spawn.Points.Length > 0 ? spawn.Points[0] : string.Empty;
 		if (spawn.Type == E_SpawnType.Event)
 		{
-			Messenger.Broadcast<string, string>(spawn.ID, spawn.ID, point);
+			// The spawn names an event settings asset, which sends its message to WaveEventManager.
+			EventSettingsManager.Construct().Get(spawn.ID).DoStartEvent();
 			return;
 		}
+		string point = spawn.Points != null && spawn.Points.Length > 0 ? spawn.Points[0] : string.Empty;
 		if (IsSkipAi)
 		{
 			return;

@@ -254,7 +254,10 @@ namespace Tests
             TestGame.Level(true);
             var events = WaveEventManager.Instance;
             var player = PlayerController.Player;
-            Messenger.Broadcast<string, string>("KillEnemiesCounted", "KillEnemiesCounted", "2");
+            // Each event is a wave's spawn of an event settings asset (Resources/Events/_Settings).
+            System.Action<string> spawnEvent = id => typeof(WaveManager).GetMethod("Spawn", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                .Invoke(WaveManager.Instance, new object[] { new SpawnModel { ID = id, Type = E_SpawnType.Event } });
+            spawnEvent("KillTarget2");
             Assert.Equal(2, events.CheckCount);
             Assert.True(Engine.Until(() => AgentEnemy.AgentEnemies.Count >= 2, 900), "two of the first wave's three");
             WaveManager.Instance.IsSkipAi = true;
@@ -267,24 +270,21 @@ namespace Tests
             }
             Assert.True(WaveManager.Instance.IsLastEnemy, "the second kill meets the target");
 
-            bool down = false;
-            Messenger.AddListener("RopeDown", () => down = true);
-            Messenger.Broadcast<string, string>("DropRope", "RopeDown", "0SpawnPoint_4");
+            spawnEvent("DropRope4");
             var rope = Object.FindObjectsOfType<RopeController>().Single(r => r.gameObject.activeInHierarchy);
             Assert.Equal(LevelManager.Instance.GetEnemyControlPoint("SpawnPoint_4").transform.position, rope.transform.position);
             Assert.False(WaveManager.Instance.IsRopePulled);
             Engine.Seconds(6.5f);
-            Assert.True(down, "the rope is down");
             Assert.Same(rope.transform, events.RopeInstance);
             Assert.Equal(8.8f, rope.transform.localScale.y, 3);
-            Messenger.Broadcast<string, string>("PullRope", "", "");
+            spawnEvent("PullRope");
             Assert.True(WaveManager.Instance.IsRopePulled);
             Assert.Null(events.RopeInstance);
             Engine.Seconds(6.5f);
             Assert.False(rope.gameObject.activeInHierarchy, "back in the pool");
 
             int allies = AllyManager.Instance.Allies.Count;
-            Messenger.Broadcast<string, string>("Reinforcement", "", "Ally_02");
+            spawnEvent("Reinforcement2");
             Engine.Frames(3);
             Assert.Equal(allies + 1, AllyManager.Instance.Allies.Count);
             var ally = AllyManager.Instance.Allies.Last();

@@ -221,6 +221,9 @@ namespace UnityEngine
             {
                 var f = FindFile(path, ".json", ".asset.json");
                 if (f == null) return null;
+                // An asset of a derived settings class names its script, as Unity's asset files do.
+                var script = (string)JObject.Parse(File.ReadAllText(f))["m_Script"];
+                if (script != null && type.IsAssignableFrom(Engine.FindType(script))) type = Engine.FindType(script);
                 var so = (ScriptableObject)Activator.CreateInstance(type, true);
                 Engine.Serialized.InitFields(so, false);
                 JsonConvert.PopulateObject(File.ReadAllText(f), so, Settings);

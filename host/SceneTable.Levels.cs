@@ -107,7 +107,7 @@ namespace Host
                     Wire(p.GetComponent<PlayerControlPoint>(), "RotationXLimit", new Vector2(-60 + row * 10, 60 - row * 10));
                     Point(points.transform, "Allies." + row + "." + col, new Vector3(col * 4 + 2, 0, row * 10));
                 }
-            for (int i = 1; i <= 4; i++) Point(points.transform, "Enemy.SpawnPoint_" + i, new Vector3(i * 3 - 7, 0, 30));
+            for (int i = 1; i <= 6; i++) Point(points.transform, "Enemy.SpawnPoint_" + i, new Vector3(i * 3 - 7, 0, 30));
             Point(points.transform, "Enemy.Boss", new Vector3(0, 0, 40));
             Point(points.transform, "Patrol.0", new Vector3(0, 0, 25));
             Point(points.transform, "Victory.0", new Vector3(0, 0, 5));

@@ -91,6 +91,12 @@ namespace Tests
             TestGame.Hit(enemy, AgentPlayer.Player, enemy.CurrentHP - 0.4f * enemy.MaxHP, E_DamageType.Projectile);
             Assert.True(enemy.IsInjured);
             Assert.IsType<EnemyInjuredState>(enemy.StateMachine.currentState);
+            // The hit shows its tag bar over the head, with its level and what is left of its HP.
+            Engine.Frames(1);
+            var tag = Object.FindObjectsOfType<tag_Text>().Single(t => t.m_Transform == enemy.HeadPoint);
+            Assert.Equal("LV:1", tag.LevelText.text);
+            Engine.Seconds(0.5f);
+            Assert.Equal(0.4f, tag.Slider.value, 3);
             Assert.True(Engine.Until(() => !enemy.IsInjured, 600), "the injury passes");
 
             var counts = new System.Collections.Generic.List<int>();

@@ -65,7 +65,10 @@ namespace Host
                     var names = new[] { "Primary", "Secondary", "Armor", "Ally", "Item" };
                     var toggles = names.Select(n => Widget<UIToggle>("Toggle" + n, t)).ToArray();
                     foreach (var toggle in toggles)
+                    {
+                        toggle.group = 1;
                         toggle.onChange.Add(new EventDelegate(() => view.SendMessage("OnToggle")));
+                    }
                     Wire(view, "UiToggles", toggles);
                     break;
                 }
@@ -136,7 +139,10 @@ namespace Host
                     var view = go.GetComponent("MissionViewPage");
                     var toggles = new[] { "Daily", "Main" }.Select(n => Widget<UIToggle>("Toggle" + n, t)).ToArray();
                     foreach (var toggle in toggles)
+                    {
+                        toggle.group = 2;
                         toggle.onChange.Add(new EventDelegate(() => view.SendMessage("OnToggle")));
+                    }
                     Wire(view, "UiToggles", toggles);
                     break;
                 }

@@ -6,7 +6,7 @@ using UnityEngine;
 
 /// <summary>
 /// Runs the waves of the level's WavesSettings: each wave's spawns are spread over its spawn
-/// duration (AI units from the pool at their first point, events broadcast by name), the next
+/// duration (AI units from the pool at their first point, events from their event settings), the next
 /// wave starts WaveEndDuration after the last enemy is gone. The level is won by the kill that
 /// meets its target (all waves cleared, or a kill count set by a wave event): that enemy gets the
 /// last-kill camera, then "GameWin" is broadcast.

@@ -48,6 +48,13 @@ namespace Tests
             Engine.Seconds(2f);
             Assert.IsType<ArmorModelState>(ui.CurrentModelState);
             Assert.Equal(Localization.Get(ItemsDataBase.Instance.GetEquipedArmor().PName), ui.LblName.text);
+            // The tabs are radio buttons: the guns' tab went off, and a second tap keeps the armour tab.
+            var tabs = UIManager.Instance.WarehouseViewPage.UiToggles;
+            Assert.Equal(new[] { false, false, true, false, false }, tabs.Select(tab => tab.value));
+            shell.Tap("UIManager/WarehouseViewPage/ToggleArmor", "UIToggle.OnClick");
+            Engine.Seconds(1f);
+            Assert.True(tabs[2].value);
+            Assert.IsType<ArmorModelState>(ui.CurrentModelState);
             Assert.Empty(Engine.Errors);
         }
     

@@ -46,14 +46,18 @@ public class UIButton : UIButtonColor
 }
 
 /// <summary>
-/// Checkbox: OnClick flips value. Before Start a set value is only remembered; Start applies it and
-/// notifies. Each change runs onChange with UIToggle.current set to the toggle.
+/// Checkbox: OnClick flips value (a radio button of a group only turns on). Before Start a set value
+/// is only remembered; Start applies it and notifies. Each change runs onChange with UIToggle.current
+/// set to the toggle.
 /// </summary>
 public class UIToggle : UIWidgetContainer
 {
     public static UIToggle current;
+    static readonly List<UIToggle> list = new List<UIToggle>();
 
     public List<EventDelegate> onChange = new List<EventDelegate>();
+    /// <summary>Toggles of one group other than 0 are radio buttons: one on, the others off.</summary>
+    public int group;
 
     [System.NonSerialized] bool mIsActive;
     bool mStartsActive;
@@ -73,14 +77,21 @@ public class UIToggle : UIWidgetContainer
         Set(mStartsActive);
     }
 
+    void OnEnable() { list.Add(this); }
+    void OnDisable() { list.Remove(this); }
+
     protected void OnClick()
     {
-        if (enabled) value = !value;
+        // A radio button that is on stays on: another of its group turns it off.
+        if (enabled && !(group != 0 && value)) value = !value;
     }
 
     void Set(bool state)
     {
         if (mIsActive == state) return;
+        if (state && group != 0)
+            foreach (var other in list.ToArray())
+                if (other != this && other.group == group) other.Set(false);
         mIsActive = state;
         if (current != null) return;
         current = this;

@@ -118,11 +118,14 @@ namespace Host
             foreach (var group in new[] { "Gaming", "Pause", "Result" }) Wire(ui, group, Make(group, ui.transform, "CanvasGroup").GetComponent<CanvasGroup>());
             var gamingGroup = ((GamingUIManager)ui).Gaming.transform;
             Make("MissionInGame", ui.transform, "MissionInGame");
-            foreach (var show in new[] { "Crouch:Crouch", "Stand:StandUp" })
+            foreach (var show in new[] { "Crouch:Crouch:Fire,Reload,ChangeWeapon", "Stand:StandUp:Fire,Crouch,Reload" })
             {
                 var g = Script(Make(show.Split(':')[0] + "Controls", gamingGroup, "CanvasGroup"), "GamingUIShow");
                 Wire(g, "PlayerState", Enum.Parse(typeof(PlayerState), show.Split(':')[1]));
                 Wire(g, "Show", true);
+                // The virtual buttons the player's controller reads (CrossPlatformInput).
+                foreach (var button in show.Split(':')[2].Split(','))
+                    Wire(Script(Make(button, g.transform), "ButtonHandler"), "Name", button);
             }
             var result = ((GamingUIManager)ui).Result.transform;
             var victory = Make("VictoryResult", result, "CanvasGroup", "VictoryResultController");

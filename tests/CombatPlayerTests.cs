@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using com.lanbenex;
 using UnityEngine;
-using UnityStandardAssets.CrossPlatformInput;
 using Xunit;
 
 namespace Tests
@@ -65,7 +64,8 @@ namespace Tests
         public void FiringSpendsAmmoAndSpreadsReloadRefillsAfterItsTimeAndChangeWeaponSwitchesSlots()
         {
             if (TestGame.Isolated()) return;
-            TestGame.Level();
+            var shell = TestGame.Level();
+            const string crouched = "Level/GamingManager/GamingUI/Gaming/CrouchControls/", standing = "Level/GamingManager/GamingUI/Gaming/StandControls/";
             var wc = PlayerController.WeaponsCtrl;
             Assert.Equal(new[] { "PrimaryWeapon", "SecondaryWeapon", "Gatling", "RPG" }, wc.Weapons.Select(w => w.name).ToArray());
             Assert.Equal(0, wc.CurrentWeaponIndex);
@@ -73,7 +73,7 @@ namespace Tests
             var gun = wc.ActiveWeapon;
             Assert.Equal(30, gun.WeaponAmmo);
 
-            CrossPlatformInputManager.SetButtonDown("Fire");
+            shell.Tap(crouched + "Fire", "ButtonHandler.SetDownState");
             Assert.True(Engine.Until(() => PlayerController.PlayerState == PlayerState.StandUp, 30), "fire stands the player up");
             AnimationDone("AttackProgress");
             // The angle of each player shot off the line from the camera to the aim point.
@@ -81,7 +81,7 @@ namespace Tests
             ProjectileManager.Instance.OnProjectileFinished += p =>
                 aims.Add(Vector3.Angle(p.Transform.forward, PlayerController.AimPoint - PlayerController.Instance.FPSCameraPoint));
             Assert.True(Engine.Until(() => gun.WeaponAmmo <= 22, 300), "shoots at its rate");
-            CrossPlatformInputManager.SetButtonUp("Fire");
+            shell.Tap(standing + "Fire", "ButtonHandler.SetUpState");
             Engine.Frames(2);
             Assert.False(gun.Firing);
             // The HUD's ammo count follows each shot.
@@ -93,8 +93,8 @@ namespace Tests
             Assert.True(aims[0] < 0.01f, "the first shot has no spread");
             Assert.True(aims.Skip(1).Max() > 0.1f, "spread grows with held fire");
 
-            CrossPlatformInputManager.SetButtonDown("Reload");
-            CrossPlatformInputManager.SetButtonUp("Reload");
+            shell.Tap(standing + "Reload", "ButtonHandler.SetDownState");
+            shell.Tap(standing + "Reload", "ButtonHandler.SetUpState");
             Engine.Frames(2);
             Assert.True(gun.Reloading);
             Assert.True(Object.FindObjectOfType<UIMsgWeaponReload>().slider.gameObject.activeSelf, "the reload bar shows");
@@ -105,8 +105,8 @@ namespace Tests
             Assert.False(gun.Reloading);
             Assert.Equal(30, gun.WeaponAmmo);
 
-            CrossPlatformInputManager.SetButtonDown("ChangeWeapon");
-            CrossPlatformInputManager.SetButtonUp("ChangeWeapon");
+            shell.Tap(crouched + "ChangeWeapon", "ButtonHandler.SetDownState");
+            shell.Tap(crouched + "ChangeWeapon", "ButtonHandler.SetUpState");
             Engine.Frames(2);
             Assert.True(wc.ChangingWeapon);
             AnimationDone("ChangeWeaponProgress");

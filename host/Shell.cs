@@ -43,7 +43,11 @@ namespace Host
                 switch (parts[0])
                 {
                     case "frames": Engine.Frames(int.Parse(parts[1])); break;
-                    case "wait": Engine.Seconds(float.Parse(parts[1], System.Globalization.CultureInfo.InvariantCulture)); break;
+                    case "wait":
+                        // Real time, as a player waits: it passes while the game is paused or slowed too.
+                        float end = Time.realtimeSinceStartup + float.Parse(parts[1], System.Globalization.CultureInfo.InvariantCulture);
+                        Engine.Until(() => Time.realtimeSinceStartup >= end - 1e-4f, int.MaxValue);
+                        break;
                     case "load": Engine.LoadNow(parts[1], false); Engine.Frames(1); break;
                     case "tree": Tree(); break;
                     case "tap": Tap(parts[1], parts[2], parts.Skip(3).ToArray()); break;

@@ -18,12 +18,6 @@ namespace Tests
             Engine.Frames(2);
         }
 
-        static string ServerGet(string path)
-        {
-            using (var http = new System.Net.Http.HttpClient())
-                return http.GetStringAsync(GameServerStub.BaseUrl + path).Result;
-        }
-
         [Fact]
         public void KillingTheLastUnitOfTheWavesWinsWithStarsOfTheDoneMissionsRewardsAndUpload()
         {
@@ -55,7 +49,7 @@ namespace Tests
             Assert.IsType<GamingUIStateVictory>(gaming.UIManager.StateMachine.currentState);
             Assert.Equal(MissionState.Reward, missions[0].CurrentState());
 
-            var maps = Newtonsoft.Json.Linq.JArray.Parse((string)Newtonsoft.Json.Linq.JObject.Parse(ServerGet("maps?playerid=" + ServerData.generalInstance.playerId))["content"]);
+            var maps = Newtonsoft.Json.Linq.JArray.Parse(TestGame.Get("maps?playerid=" + ServerData.generalInstance.playerId));
             var section = maps[0]["sections"].First(s => (int)s["level"] == 1);
             Assert.Equal(1, (int)section["star"]);
             Assert.Equal(new[] { 1, 0, 0 }, section["mission"].Select(m => (int)m));

@@ -129,11 +129,8 @@ namespace Tests
         {
             if (TestGame.Isolated()) return;
             var shell = TestGame.Booted();
-            using (var http = new System.Net.Http.HttpClient())
-            {
-                http.PostAsync(GameServerStub.BaseUrl + "users/77", new System.Net.Http.StringContent("{\"name\":\"Rival\"}")).Result.EnsureSuccessStatusCode();
-                http.GetAsync(GameServerStub.BaseUrl + "pvp/rank?playerid=77").Result.EnsureSuccessStatusCode();
-            }
+            TestGame.Post("users/77", "{\"name\":\"Rival\"}");
+            TestGame.Get("pvp/rank?playerid=77");
             TestGame.FromMainPage(shell, "PVPViewPage");
             var pvp = UIManager.Instance.PVPViewPage;
             Assert.True(Engine.Until(() => pvp.CurrentUserInfo != null, 300));

@@ -53,6 +53,18 @@ namespace Host
             Wire(row.GetComponent("CompoDetailInfo"), "UpgradeValueLbl", none);
         }
 
+        /// <summary>A page's tabs: toggles of one radio group, each change sent to the page's OnToggle, wired as its UiToggles.</summary>
+        static void Tabs(Component view, int group, params string[] names)
+        {
+            var toggles = names.Select(n => Widget<UIToggle>("Toggle" + n, view.transform)).ToArray();
+            foreach (var toggle in toggles)
+            {
+                toggle.group = group;
+                toggle.onChange.Add(new EventDelegate(() => view.SendMessage("OnToggle")));
+            }
+            Wire(view, "UiToggles", toggles);
+        }
+
         static partial void Area3Page(string page, GameObject go)
         {
             var t = go.transform;
@@ -60,18 +72,8 @@ namespace Host
             switch (page)
             {
                 case "WarehouseViewPage":
-                {
-                    var view = go.GetComponent("WarehouseViewPage");
-                    var names = new[] { "Primary", "Secondary", "Armor", "Ally", "Item" };
-                    var toggles = names.Select(n => Widget<UIToggle>("Toggle" + n, t)).ToArray();
-                    foreach (var toggle in toggles)
-                    {
-                        toggle.group = 1;
-                        toggle.onChange.Add(new EventDelegate(() => view.SendMessage("OnToggle")));
-                    }
-                    Wire(view, "UiToggles", toggles);
+                    Tabs(go.GetComponent("WarehouseViewPage"), 1, "Primary", "Secondary", "Armor", "Ally", "Item");
                     break;
-                }
                 case "PrepareViewPage":
                 {
                     // The loadout: gun and armor previews, the player and first-ally showcase, the consumables.
@@ -134,18 +136,9 @@ namespace Host
                     break;
                 }
                 case "MissionViewPage":
-                {
                     // The Daily and Main tabs (UiToggles[0] and [1], as BaseMission.MissionTypes numbers them).
-                    var view = go.GetComponent("MissionViewPage");
-                    var toggles = new[] { "Daily", "Main" }.Select(n => Widget<UIToggle>("Toggle" + n, t)).ToArray();
-                    foreach (var toggle in toggles)
-                    {
-                        toggle.group = 2;
-                        toggle.onChange.Add(new EventDelegate(() => view.SendMessage("OnToggle")));
-                    }
-                    Wire(view, "UiToggles", toggles);
+                    Tabs(go.GetComponent("MissionViewPage"), 2, "Daily", "Main");
                     break;
-                }
             }
         }
 

@@ -6,7 +6,6 @@ public class AgentEnemyAlly : AgentEnemy {
 	protected override void Start()
 	{
 		ExplosionTargets = GetComponentsInChildren<HitZone>();
-		foreach (var zone in ExplosionTargets) zone.Init(this, this);
 	}
 	
 	protected override void DoRemoveEnemy()

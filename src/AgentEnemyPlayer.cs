@@ -11,7 +11,6 @@ public class AgentEnemyPlayer : AgentEnemyAirJet
 	{
 
 		ExplosionTargets = GetComponentsInChildren<HitZone>();
-		foreach (var zone in ExplosionTargets) zone.Init(this, this);
 		MaxArmor = (AiComponet as EnemyPlayerComponet).MaxArmor;
 		CurrentArmor = MaxArmor;
 	}

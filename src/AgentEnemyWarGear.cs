@@ -107,7 +107,7 @@ public class AgentEnemyWarGear : AgentEnemy {
 		{
 				this.transform.GetChild(i).gameObject.SetActive(false);
 		}
-		if (m_Explosion) ProjectileEffectManager.Instance.GetExplosion(m_Explosion, this.transform.position + new Vector3(0f, 1.5f, 0f), Quaternion.identity);
+		var obj = ProjectileEffectManager.Instance.GetExplosion(m_Explosion, this.transform.position + new Vector3(0f, 1.5f, 0f), Quaternion.identity);
 		base.DoRemoveEnemy();
 	}
 	

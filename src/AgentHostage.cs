@@ -111,7 +111,6 @@ public class AgentHostage : AgentAI {
 		// Dictionary.Add throws if this GameObject is already registered, so each spawn needs a
 		// matching despawn first.
 		AgentUnits.Add(GameObject, this);
-		isInjured = false;
 		base.OnSpawned();
 	}
 

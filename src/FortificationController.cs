@@ -44,6 +44,11 @@ public class FortificationController : MonoBehaviour, IHitZoneOwner
 		TakeDamage(data.Damage);
 	}
 
+	public void OnHitZoneMeleeDamage(DamageData data, HitZone zone)
+	{
+		TakeDamage(data.Damage);
+	}
+
 	public void OnHitZoneRangeDamage(HitZone zone, Agent attacker, float damage, Vector3 impulse, float exploForce, Vector3 exploPosition, float exploRadius, string wpnId, E_DamageType wpnType)
 	{
 		TakeDamage(damage);

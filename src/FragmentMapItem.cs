@@ -78,8 +78,8 @@ public class FragmentMapItem : MonoBehaviour
         }
         if (GlobalSettingManager.Instance != null)
         {
-            // The scene name has the form "ZLevel.chapter.number.type", for example "ZLevel.3.5.2".
-            GlobalSettingManager.Instance.storeLoadSceneName = "ZLevel." + Model.Chapter + "." + Model.Number + "." + Model.Type;
+            // The scene name has the form "Level.chapter.number.type", for example "Level.3.5.2".
+            GlobalSettingManager.Instance.storeLoadSceneName = "Level." + Model.Chapter + "." + Model.Number + "." + Model.Type;
             GameManager.CurrentPlayingLevel = Model;
         }
         // The popup is closed before the warehouse page switches to the map.

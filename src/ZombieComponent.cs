@@ -37,7 +37,7 @@ public class ZombieComponent : EnemyComponet
                             // ally.
                             if (component.CurrentFortification != null && !component.CurrentFortification.IsDestroyed)
                             {
-                                component.CurrentFortification.OnHitZoneMeleeDamage(null, damageData);
+                                component.CurrentFortification.OnHitZoneMeleeDamage(damageData, null);
                             }
                             else
                             {
@@ -50,7 +50,7 @@ public class ZombieComponent : EnemyComponet
                         {
                             if (component.CurrentFortification != null && !component.CurrentFortification.IsDestroyed)
                             {
-                                component.CurrentFortification.OnHitZoneMeleeDamage(null, damageData);
+                                component.CurrentFortification.OnHitZoneMeleeDamage(damageData, null);
                             }
                             else
                             {
@@ -59,7 +59,8 @@ public class ZombieComponent : EnemyComponet
                         }
                         else if (component.CurrentAttackTarget is AgentSurvivor)
                         {
-                            // Survivors are hit directly, ignoring fortifications.
+                            // Survivors are hit directly, ignoring fortifications, with the
+                            // arguments in the other order.
                             component.CurrentAttackTarget.OnHitZoneMeleeDamage(null, damageData);
                         }
                         break;

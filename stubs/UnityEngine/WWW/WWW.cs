@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.WWW (Unity 5), own code: a real HTTP request made with HttpClient in the background.
-// Every request goes to the base in GAME_SERVER_REDIRECT, else to the local server stand-in at
+// Every request goes to the local server stand-in at
 // 127.0.0.1:$GAME_SERVER_PORT (default 18080), keeping the original path and query, so no run calls a
 // host that the game's code names.
 using System;
@@ -51,8 +51,7 @@ namespace UnityEngine
 
         static string Redirect(string url)
         {
-            string target = Environment.GetEnvironmentVariable("GAME_SERVER_REDIRECT");
-            if (string.IsNullOrEmpty(target)) target = "http://127.0.0.1:" + (Environment.GetEnvironmentVariable("GAME_SERVER_PORT") ?? "18080");
+            string target = "http://127.0.0.1:" + (Environment.GetEnvironmentVariable("GAME_SERVER_PORT") ?? "18080");
             Uri uri;
             if (!Uri.TryCreate(url, UriKind.Absolute, out uri)) return target.TrimEnd('/') + "/" + url.TrimStart('/');
             return target.TrimEnd('/') + uri.PathAndQuery;

@@ -1,7 +1,8 @@
 // Stand-in for the game server, the login server and the time servers, own code: a small HTTP server
 // (System.Net.HttpListener) on 127.0.0.1:$GAME_SERVER_PORT (default 18080). Replies are ResponseObj JSON
 // ({"status":1,"content":"<nested JSON>"}; status 0 + errorMessage on failure) computed from what was sent and
-// kept in memory. Every reply carries a Date header, so any GET serves as a time server.
+// kept in memory. Every reply carries a Date header, so any GET serves as a time server. It starts with the
+// other players of Players.json (their general, PVP rank, equipment and enabled base with its defenders).
 // Routes match from the first known segment (a base path before it is ignored): see the comment on Route.
 using System;
 using System.Collections.Generic;
@@ -23,13 +24,8 @@ public static class GameServerStub
     public static string BaseUrl { get { return "http://127.0.0.1:" + Port + "/"; } }
     public static bool IsRunning { get { return _listener != null && _listener.IsListening; } }
 
-    /// <summary>The server clock (Date header, record times). GAME_SERVER_NOW (ISO date) fixes it.</summary>
-    public static Func<DateTime> Clock = () =>
-    {
-        string now = Environment.GetEnvironmentVariable("GAME_SERVER_NOW");
-        DateTime fixedNow;
-        return !string.IsNullOrEmpty(now) && DateTime.TryParse(now, null, System.Globalization.DateTimeStyles.AdjustToUniversal | System.Globalization.DateTimeStyles.AssumeUniversal, out fixedNow) ? fixedNow : DateTime.UtcNow;
-    };
+    /// <summary>The server clock (Date header, record times).</summary>
+    public static Func<DateTime> Clock = () => DateTime.UtcNow;
 
     // In-memory state.
     static readonly List<JObject> Accounts = new List<JObject>();
@@ -39,7 +35,25 @@ public static class GameServerStub
     static readonly Dictionary<uint, JObject> Ranks = new Dictionary<uint, JObject>();
     static readonly List<JObject> Records = new List<JObject>();
     static readonly Dictionary<uint, List<JObject>> Jidis = new Dictionary<uint, List<JObject>>();
-    static readonly Dictionary<string, JToken> Documents = new Dictionary<string, JToken>();
+
+    /// <summary>The other players (Players.json): stored as if their own games had sent them.</summary>
+    static GameServerStub()
+    {
+        using (var reader = new StreamReader(typeof(GameServerStub).Assembly.GetManifestResourceStream("Players.json")))
+            foreach (JObject p in JArray.Parse(reader.ReadToEnd()))
+            {
+                uint pid = (uint)p["general"]["playerId"];
+                Merge(General(pid, NoQuery), (JObject)p["general"]);
+                Merge(Rank(pid), (JObject)p["pvp"]);
+                Equipment[pid] = p["equipments"].Select(e => { var c = (JObject)e.DeepClone(); c["playerId"] = pid; return c; }).ToList();
+                foreach (var j in JidiOf(pid))
+                {
+                    bool own = JToken.DeepEquals(j["model"]["jidiTempId"], p["jidi"]["jidiTempId"]);
+                    if (own) { Merge((JObject)j["model"], (JObject)p["jidi"]); j["model"]["purchased"] = true; j["defenderDataList"] = p["defenders"].DeepClone(); }
+                    j["model"]["enabled"] = own;
+                }
+            }
+    }
 
     /// <summary>Starts listening (port 0: $GAME_SERVER_PORT or 18080). Starting twice does nothing.</summary>
     public static void Start(int port = 0)
@@ -61,12 +75,6 @@ public static class GameServerStub
     public static void Stop()
     {
         lock (Gate) { if (_listener != null) try { _listener.Close(); } catch (Exception) { } _listener = null; }
-    }
-
-    /// <summary>Forgets every account, upload and record.</summary>
-    public static void Reset()
-    {
-        lock (Gate) { Accounts.Clear(); Generals.Clear(); Equipment.Clear(); Maps.Clear(); Ranks.Clear(); Records.Clear(); Jidis.Clear(); Documents.Clear(); }
     }
 
     static void Loop(HttpListener listener)
@@ -113,21 +121,21 @@ public static class GameServerStub
     /// Routes. {pid} is the player id, taken from users/{pid}, the query (playerid, id, pid), the body
     /// (playerId, srcId) or the token of a logged-in account.
     ///   login:  POST auth/regist (Account) -> account with playerId, groupId, token, code
-    ///           POST auth/code (Account) -> login code;  GET auth/login?code= -> account;  POST auth/update -> account
-    ///           GET auth/server -> [Server];  GET auth/area -> [Servergroup]
+    ///           POST auth/code (Account) -> login code;  GET auth/login?code= -> account
     ///   player: GET users/{pid}/all -> ServerData;  GET users/{pid} -> AccountGeneral;  POST users/{pid} (fields) -> AccountGeneral
-    ///           POST users/{pid}/equipment (Equipment) -> Equipment (one per itemType)
     ///   maps:   POST maps (MapUpload) -> UploadResult;  GET maps -> [Map]
-    ///   pvp:    GET pvp/rank -> PVPRank;  GET pvp/ranklist?group= -> [PVPRank] by score;  GET pvp/against?score=&amp;group= -> [PVPPlayer]
+    ///   rank:   GET ranking -> [Ranking], every player by rank (higher group first, then score)
+    ///   pvp:    GET pvp/rank -> PVPRank;  GET pvp/ranklist?group= -> [PVPRank] of the group by score, each with the group's base rank
+    ///           (the players of the higher groups), to which the client adds the list position;  GET pvp/against?score=&amp;group= -> [PVPPlayer]
     ///           POST pvp/result (PVPResult) -> the player's PVPRank after an Elo update;  GET pvp/records -> [PVPRecord]
-    ///   jidi:   GET jidi -> [JidiServerData];  POST jidi/update|enable|buy[?price=]|crystal (JidiServerData);  GET jidi/against -> [JidiServerData]
-    ///           POST jidi/result (JidiUploadModel) -> JidiUploadResult
-    ///   other:  POST any path stores the body and echoes it; GET any path returns what was stored there (status 0 if nothing).
+    ///   jidi:   GET jidi -> [JidiServerData];  POST jidi/update|enable|buy[?price=]|crystal (JidiServerData)
+    ///           GET jidi/against?score= -> [JidiServerData], the enabled base of the player nearest in score;  POST jidi/result (JidiUploadModel) -> JidiUploadResult
+    ///   other:  status 0 (still with the Date header).
     /// </summary>
     static JObject Route(string method, string path, Dictionary<string, string> query, string body)
     {
         var all = path.Trim('/').Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries).Select(s => s.ToLowerInvariant()).ToList();
-        int start = all.FindIndex(s => s == "auth" || s == "users" || s == "maps" || s == "pvp" || s == "jidi");
+        int start = all.FindIndex(s => s == "auth" || s == "users" || s == "maps" || s == "ranking" || s == "pvp" || s == "jidi");
         var seg = start < 0 ? all : all.Skip(start).ToList();
         string head = seg.Count > 0 ? seg[0] : "", action = seg.Count > 1 ? seg[seg.Count - 1] : "";
         bool post = method == "POST";
@@ -135,13 +143,7 @@ public static class GameServerStub
         if (post && body.Length > 0) { try { data = JToken.Parse(body); } catch (JsonException) { data = new JValue(body); } }
         var obj = data as JObject ?? new JObject();
 
-        if (start < 0)
-        {
-            string key = string.Join("/", all);
-            if (post) { Documents[key] = data; return Ok(data); }
-            JToken doc;
-            return Documents.TryGetValue(key, out doc) ? Ok(doc) : Fail("Nothing stored at /" + key);
-        }
+        if (start < 0) return Fail("Unknown route " + method + " " + path);
         if (head == "auth") return Auth(action, post, query, obj);
 
         uint pid = seg.Count > 1 && head == "users" ? ParseUint(seg[1]) : PlayerId(query, obj);
@@ -154,17 +156,15 @@ public static class GameServerStub
                 return Ok(new JObject { { "general", general }, { "userRanking", Rank(pid) }, { "equipmentList", new JArray(EquipmentOf(pid)) }, { "dropItems", new JObject() } });
             case "users GET ": return Ok(general);
             case "users POST ": Merge(general, obj); return Ok(general);
-            case "users POST equipment":
-                var list = EquipmentOf(pid);
-                list.RemoveAll(e => JToken.DeepEquals(e["itemType"], obj["itemType"]));
-                list.Add(obj);
-                return Ok(obj);
             case "maps POST ": return Ok(UploadMap(pid, general, obj));
             case "maps GET ": return Ok(new JArray(MapsOf(pid)));
+            case "ranking GET ": Rank(pid); return Ok(new JArray(Ranked()));
             case "pvp GET rank": return Ok(Rank(pid));
             case "pvp GET ranklist":
                 int group = IntOr(query, "group", IntOr(query, "type", (int)Rank(pid)["pvpGroup"]));
-                return Ok(new JArray(Ranked().Where(r => (int)r["pvpGroup"] == group)));
+                var ranked = Ranked();
+                int above = ranked.Count(r => (int)r["pvpGroup"] > group);
+                return Ok(new JArray(ranked.Where(r => (int)r["pvpGroup"] == group).Select(r => { var c = (JObject)r.DeepClone(); c["rank"] = above; return c; })));
             case "pvp GET against":
                 int score = IntOr(query, "score", (int)Rank(pid)["score"]);
                 var players = Ranked().Where(r => (uint)r["playerId"] != pid).OrderBy(r => Math.Abs((int)r["score"] - score)).Take(3).Select(r => Player((uint)r["playerId"]));
@@ -175,7 +175,8 @@ public static class GameServerStub
                 return Ok(new JArray(Records.Where(r => (uint)r["srcPlayerId"] == pid).OrderByDescending(r => (long)r["updateTime"])));
             case "jidi GET ": return Ok(new JArray(JidiOf(pid)));
             case "jidi GET against":
-                var targets = Jidis.Where(p => p.Key != pid).SelectMany(p => p.Value.Where(j => (bool)j["model"]["enabled"]))
+                int near = IntOr(query, "score", (int)Rank(pid)["score"]);
+                var targets = Jidis.Where(p => p.Key != pid).OrderBy(p => Math.Abs((int)Rank(p.Key)["score"] - near)).SelectMany(p => p.Value.Where(j => (bool)j["model"]["enabled"]))
                     .Select(j => { var c = (JObject)j.DeepClone(); c["playerInfo"] = Player((uint)j["model"]["playerId"]); return c; });
                 return Ok(new JArray(targets.Take(1)));
             case "jidi POST result": return Ok(JidiResult(pid, general, obj));
@@ -208,15 +209,6 @@ public static class GameServerStub
             case "login":
                 account = Accounts.FirstOrDefault(a => (string)a["code"] == Str(query, "code"));
                 return account == null ? Fail("Unknown code", "3") : Ok(account);
-            case "update":
-                account = Accounts.FirstOrDefault(a => (string)a["token"] == Str(query, "token") || (body["token"] != null && JToken.DeepEquals(a["token"], body["token"]))) ?? byBody();
-                if (account == null) return Fail("Unknown account", "4");
-                foreach (var p in body.Properties().Where(p => p.Name != "playerId" && p.Name != "token" && p.Name != "code")) account[p.Name] = p.Value;
-                return Ok(account);
-            case "server":
-                return Ok(new JArray(new JObject { { "id", 1 }, { "serverName", "Local" }, { "ipAddress", BaseUrl }, { "status", true }, { "notes", "" }, { "groupCount", 1 } }));
-            case "area":
-                return Ok(new JArray(new JObject { { "id", 1 }, { "serverId", 1 }, { "groupName", "1" }, { "status", true }, { "notes", "" }, { "userCount", Accounts.Count } }));
         }
         return Fail("Unknown route auth/" + action);
     }
@@ -288,11 +280,15 @@ public static class GameServerStub
         return rank;
     }
 
-    /// <summary>All ranks by score (then id), with rank = 1-based position.</summary>
+    /// <summary>All ranks, the higher group first, then by score (then id), with rank = 1-based position and the player's name and level.</summary>
     static List<JObject> Ranked()
     {
-        var list = Ranks.Values.OrderByDescending(r => (int)r["score"]).ThenBy(r => (uint)r["playerId"]).ToList();
-        for (int i = 0; i < list.Count; i++) list[i]["rank"] = i + 1;
+        var list = Ranks.Values.OrderByDescending(r => (int)r["pvpGroup"]).ThenByDescending(r => (int)r["score"]).ThenBy(r => (uint)r["playerId"]).ToList();
+        for (int i = 0; i < list.Count; i++)
+        {
+            var g = General((uint)list[i]["playerId"], NoQuery);
+            list[i]["rank"] = i + 1; list[i]["playerName"] = g["name"]; list[i]["LV"] = g["level"];
+        }
         return list;
     }
 

@@ -96,6 +96,7 @@ public class LeaderboardDetailInfo : BaseViewPage
                 Model.SetModel(_currentModel);
                 Model.ShowSpecified();
             }
+            go.SetActive(true);
         }
         else
         {

@@ -180,8 +180,8 @@ public class LeaderboardPopPage : BaseViewPage
 		int count = rankList.Count;
 		for (int i = 0; i < count; i++)
 		{
-			// The rank is the 1-based position in the tier's list.
-			rankList[i].rank = i + 1;
+			// Adds the 1-based list position to the rank the entry arrived with.
+			rankList[i].rank += i + 1;
 			InitRankRow(rankList[i]);
 		}
 		rankGrid.Reposition();

@@ -65,6 +65,7 @@ public class MainPage : BasePrimaryViewPage
         }
         // Fills the grid with 20 placeholder rows before any ranking arrives.
         CreateEmptyRanking();
+        NetManager.Instance.getRankingList(RankingListCallback);
         AddDayButton.SetActive(false);
         // ReSharper disable once UnusedVariable
         var init = ItemsDataBase.Instance;

@@ -61,6 +61,26 @@ public class NetManager : MonoBehaviour
 
 	#endregion
 
+	#region Ranking
+
+	/// <summary>
+	/// Every player by rank; the player's own entry becomes Ranking.Instance.
+	/// </summary>
+	public void getRankingList(ServerCallback callback)
+	{
+		Get("ranking", string.Empty, www =>
+		{
+			var list = Reply<List<Ranking>>(www);
+			if (list != null)
+			{
+				Ranking.Instance = list.Find(r => r.playerId == Account.Instance.playerId);
+			}
+			callback(www);
+		});
+	}
+
+	#endregion
+
 	#region Jidi
 
 	public void uploadJidiResult(JidiUploadModel result, ServerCallback callback)

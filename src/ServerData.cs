@@ -37,8 +37,6 @@ public class ServerData
 		set
 		{
 			UserRanking = value;
-			// The player's own ranking, as RankingItem reads it.
-			Ranking.Instance = value;
 		}
 	}
 

@@ -14,4 +14,13 @@ public class PVPAgentOtherPlayer : PVPAgentBase
 	{
 		return PVPNPCManager.Instance.MineAgent;
 	}
+
+	/// <summary>
+	/// The opponent's death wins the match, as AgentEnemyPlayer's does.
+	/// </summary>
+	public override void OnAgentDead()
+	{
+		base.OnAgentDead();
+		Messenger.Broadcast("PVP_Victory");
+	}
 }

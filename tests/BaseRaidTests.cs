@@ -64,9 +64,11 @@ namespace Tests
             var shell = TestGame.Booted();
             var confirm = UIManager.Instance.JidiMatchConfirmViewPage;
             TestGame.Raid(shell);
-            // The confirm page showed the rival's base, and the raid keeps it.
-            Assert.Equal(771u, GlobalSettingManager.Instance.JidiAgainst.model.id);
-            Assert.Equal("Rival", confirm.RedName.text);
+            // The confirm page showed the base of the stored player nearest in score (Eli, 12 crystals), and the raid keeps it.
+            var against = GlobalSettingManager.Instance.JidiAgainst;
+            Assert.True(against.model.enabled);
+            Assert.Equal("Eli", against.playerInfo.name);
+            Assert.Equal("Eli", confirm.RedName.text);
             Assert.True(JidiManager.Instance.CanBeginJidi);
 
             Assert.True(Engine.Until(() => AgentEnemy.AgentEnemies.Count == 2, 600), "the defenders stand at their points");
@@ -77,12 +79,13 @@ namespace Tests
                 Engine.Frames(2);
             }
             var result = Object.FindObjectOfType<JidiResultController>();
-            Assert.True(Engine.Until(() => result.Score.text == "1", 300), "the server's reply shows the crystal won");
+            // The base's crystalLose (2) is what a victory takes.
+            Assert.True(Engine.Until(() => result.Score.text == "2", 300), "the server's reply shows the crystals won");
             Assert.True(result.Victory.activeSelf);
             Assert.False(result.Defeat.activeSelf);
-            Assert.Equal(1, GameManager.PlayerCrystal);
-            var rival = LitJson.JsonMapper.ToObject(TestGame.Get("users/77"));
-            Assert.Equal(4, (int)rival["crystal"]);
+            Assert.Equal(2, GameManager.PlayerCrystal);
+            var rival = LitJson.JsonMapper.ToObject(TestGame.Get("users/" + against.playerInfo.pvpRank.playerId));
+            Assert.Equal(10, (int)rival["crystal"]);
             Engine.Seconds(5f);
             TestGame.NoErrors();
         }

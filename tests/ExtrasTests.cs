@@ -29,7 +29,7 @@ namespace Tests
             Assert.Equal(Color.red, result.Result.color);
             Assert.Equal(1, after.attackLose);
             Assert.Equal(0, after.attackWin);
-            Assert.Equal(1, LitJson.JsonMapper.ToObject<PVPRank>(TestGame.Get("pvp/rank?playerid=77")).defendWin);
+            Assert.Equal(1, LitJson.JsonMapper.ToObject<PVPRank>(TestGame.Get("pvp/rank?playerid=" + GlobalSettingManager.Instance.PvpPlayer.pvpRank.playerId)).defendWin);
             TestGame.NoErrors();
         }
 
@@ -48,7 +48,7 @@ namespace Tests
             Assert.True(Engine.Until(() => result.Score.text == "0", 300), "the server's reply shows no crystal won");
             Assert.Equal(Color.red, result.Result.color);
             Assert.Equal(0, GameManager.PlayerCrystal);
-            Assert.Equal(5, (int)LitJson.JsonMapper.ToObject(TestGame.Get("users/77"))["crystal"]);
+            Assert.Equal(12, (int)LitJson.JsonMapper.ToObject(TestGame.Get("users/" + GlobalSettingManager.Instance.JidiAgainst.playerInfo.pvpRank.playerId))["crystal"]);
             Assert.False(GameManager.IsGameOver, "a raid is not the normal level's game over");
             TestGame.NoErrors();
         }

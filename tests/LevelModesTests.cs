@@ -13,7 +13,8 @@ namespace Tests
             TestGame.Pvp();
             TestGame.NoErrors();
             var before = GlobalSettingManager.Instance.PvpRank.score;
-            Messenger.Broadcast("PVP_Victory");
+            var rival = GlobalSettingManager.Instance.PvpPlayer.pvpRank;
+            TestGame.Hit(PVPNPCManager.Instance.OtherAgent, PlayerController.Player, 100000f);
             var result = Object.FindObjectOfType<PVPResultController>();
             var panel = result.transform.GetChild(0).GetComponent<CanvasGroup>();
             Assert.True(Engine.Until(() => panel.alpha == 1f, 300), "the server's reply shows the result");
@@ -24,6 +25,9 @@ namespace Tests
             Assert.True(result.Victory.activeSelf);
             Assert.False(result.Defeat.activeSelf);
             Assert.Equal(1, after.attackWin);
+            // The rival's stored score loses what the player gained.
+            var rivalAfter = LitJson.JsonMapper.ToObject<PVPRank>(TestGame.Get("pvp/rank?playerid=" + rival.playerId));
+            Assert.Equal(rival.score - (after.score - before), rivalAfter.score);
             TestGame.NoErrors();
         }
 

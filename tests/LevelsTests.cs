@@ -129,8 +129,6 @@ namespace Tests
         {
             if (TestGame.Isolated()) return;
             var shell = TestGame.Booted();
-            TestGame.Post("users/77", "{\"name\":\"Rival\"}");
-            TestGame.Get("pvp/rank?playerid=77");
             TestGame.FromMainPage(shell, "PVPViewPage");
             var pvp = UIManager.Instance.PVPViewPage;
             Assert.True(Engine.Until(() => pvp.CurrentUserInfo != null, 300));
@@ -141,8 +139,9 @@ namespace Tests
             TestGame.NoErrors();
             var confirm = UIManager.Instance.PVPMatchConfirmViewPage;
             Assert.True(Engine.Until(() => UIManager.Instance.CurrentViewPage == confirm, 300));
-            Assert.Equal("Rival", GlobalSettingManager.Instance.PvpPlayer.name);
-            Assert.Equal("Rival", confirm.RedName.text);
+            // The stored player nearest in score (Eli, 980, to the new player's 1000).
+            Assert.Equal("Eli", GlobalSettingManager.Instance.PvpPlayer.name);
+            Assert.Equal("Eli", confirm.RedName.text);
             Assert.Same(pvp.CurrentUserInfo, GlobalSettingManager.Instance.PvpRank);
             Engine.Seconds(1f);
 

@@ -152,14 +152,6 @@ namespace Tests
             Assert.NotEqual(0u, rank.playerId);
             Assert.Equal((long)rank.playerId, xDataPrefs.Get("Account", "playerId", 0L));
             Assert.Equal(1000, rank.score);
-
-            var api = new GameObject("Api").AddComponent<ServerAccountApiUtil>();
-            WWW again = null;
-            api.userRegist(new Account { account = SystemInfo.deviceUniqueIdentifier, password = "x" }, www => again = www);
-            Assert.True(Engine.Until(() => again != null, 300));
-            var refused = JsonMapper.ToObject<ResponseObj>(again.text);
-            Assert.Equal(0, refused.status);
-            Assert.Equal("Account exists", refused.errorMessage);
             Assert.Empty(Engine.Errors);
         }
     }

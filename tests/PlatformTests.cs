@@ -1,6 +1,4 @@
 using System.Linq;
-using System.Net.Http;
-using System.Text;
 using UnityEngine;
 using Xunit;
 
@@ -9,25 +7,6 @@ namespace Tests
     /// <summary>The hub pages: main page, settings, page stack, PVP leaderboard (B12-B15).</summary>
     public class PlatformTests
     {
-        /// <summary>Another player on the server stand-in, as its own device would register it; wins adds PVP wins.</summary>
-        static uint OtherPlayer(string name, int wins)
-        {
-            using (var http = new HttpClient())
-            {
-                var reply = Post(http, "auth/regist", "{\"account\":\"" + name + "\",\"name\":\"" + name + "\"}");
-                var pid = (uint)(int)LitJson.JsonMapper.ToObject((string)LitJson.JsonMapper.ToObject(reply)["content"])["playerId"];
-                http.GetStringAsync(GameServerStub.BaseUrl + "pvp/rank?playerid=" + pid).Wait();
-                for (int i = 0; i < wins; i++) Post(http, "pvp/result?playerid=" + pid, "{\"result\":1}");
-                return pid;
-            }
-        }
-
-        static string Post(HttpClient http, string path, string json)
-        {
-            var r = http.PostAsync(GameServerStub.BaseUrl + path, new StringContent(json, Encoding.UTF8, "application/json")).Result;
-            return r.Content.ReadAsStringAsync().Result;
-        }
-
         /// <summary>A booted game; the boot's own errors are BootTests' to catch.</summary>
         internal static Host.Shell Boot()
         {
@@ -142,14 +121,25 @@ namespace Tests
         }
 
         [Fact]
+        public void RankingPanelListsEveryPlayerByRank()
+        {
+            if (TestGame.Isolated()) return;
+            Boot();
+            var grid = UIManager.Instance.MainPage.RankingGrid.transform;
+            System.Func<string[]> rows = () => Enumerable.Range(0, grid.childCount).Select(i => grid.GetChild(i).Find("UserInfo"))
+                .Where(r => r.Find("NameLabel").GetComponent<UILabel>().text != "")
+                .Select(r => string.Join(" ", new[] { "NameLabel", "LevelLabel", "RankLabel" }.Select(l => r.Find(l).GetComponent<UILabel>().text))).ToArray();
+            Assert.True(Engine.Until(() => rows().Length > 0, 300));
+            Assert.Equal(new[] { "Ace Lv.30 Rank 1", "Bea Lv.18 Rank 2", "Cole Lv.11 Rank 3", "Dana Lv.6 Rank 4", "Player Lv.1 Rank 5", "Eli Lv.4 Rank 6" }, rows());
+            Assert.Equal(5u, Ranking.Instance.rank);
+            Assert.Empty(Engine.Errors);
+        }
+
+        [Fact]
         public void LeaderboardFillsItsRowsFromTheServerAndARowOpensThePlayersDetails()
         {
             if (TestGame.Isolated()) return;
-            var shell = TestGame.New();
-            OtherPlayer("Ace", 2);
-            OtherPlayer("Bob", 0);
-            Assert.True(shell.Boot());
-            Engine.Errors.Clear();
+            var shell = Boot();
             var ui = UIManager.Instance;
             TestGame.FromMainPage(shell, "PVPViewPage");
             Assert.True(Engine.Until(() => ui.PVPViewPage.CurrentUserInfo != null, 300));
@@ -157,11 +147,15 @@ namespace Tests
             Engine.Seconds(2f);
             var board = ui.LeaderboardPopPage;
             Assert.Equal(LeaderboardPopPage.RankGroup.Bronze, board.CurrentSelectGroup);
-            var rows = board.rankGrid.GetComponentsInChildren<LeaderboardRowController>()
-                .Select(r => r.name + " " + r.Rank.text + " " + r.Name.text + " " + r.Score.text).OrderBy(s => s).ToList();
-            Assert.Contains("Row_00000001 1st Ace 1,032", rows);
-            Assert.Contains("Row_00000002 2nd Bob 1,000", rows);
-            Assert.Contains("Row_00000000 3rd Player 1,000", rows);
+            System.Func<System.Collections.Generic.List<string>> rows = () => board.rankGrid.GetComponentsInChildren<LeaderboardRowController>()
+                .Select(r => r.name + " " + r.Rank.text + " " + r.Name.text + " " + r.Score.text).ToList();
+            // The stored players of the three higher groups come first: the Bronze list starts at 4.
+            Assert.Contains("Row_00000004 4 Dana 1,040", rows());
+            Assert.Contains("Row_00000000 5 Player 1,000", rows());
+            Assert.Contains("Row_00000006 6 Eli 980", rows());
+            shell.Tap("UIManager/LeaderboardPopPage/Diamond", "UIToggle.set_value", "True");
+            Engine.Seconds(2f);
+            Assert.Contains("Row_00000001 1st Ace 1,650", rows());
 
             shell.Tap("UIManager/LeaderboardPopPage/RankView/RankGrid/Row_00000001", "LeaderboardRowController.OnClick");
             Engine.Seconds(1f);
@@ -169,8 +163,8 @@ namespace Tests
             Assert.True(detail.gameObject.activeSelf);
             Assert.Equal("Ace", detail.Name.text);
             Assert.Equal("1st", detail.Rank.text);
-            Assert.Equal("2", detail.Wins.text);
-            Assert.Equal("100.00%", detail.Rate.text);
+            Assert.Equal("90", detail.Wins.text);
+            Assert.Equal("74.38%", detail.Rate.text);
             Assert.Empty(Engine.Errors);
         }
     }

@@ -200,12 +200,10 @@ namespace Tests
             return belranex.UI.UIPopup.instance.msg_center.text;
         }
 
-        /// <summary>A rival on the server, matched on the PVP page, and the PVP scene entered from its confirm page.</summary>
+        /// <summary>A stored rival matched on the PVP page, and the PVP scene entered from its confirm page.</summary>
         public static Shell Pvp()
         {
             var shell = Booted();
-            Post("users/77", "{\"name\":\"Rival\"}");
-            Get("pvp/rank?playerid=77");
             FromMainPage(shell, "PVPViewPage");
             Xunit.Assert.True(Engine.Until(() => UIManager.Instance.PVPViewPage.CurrentUserInfo != null, 300));
             Engine.Seconds(1f);
@@ -235,16 +233,9 @@ namespace Tests
             return page;
         }
 
-        /// <summary>
-        /// A rival with 5 crystals and a defended base (771), through the server's own routes, matched
-        /// from the base page and its raid scene entered from the confirm page.
-        /// </summary>
+        /// <summary>A stored rival's base matched from the base page, and its raid scene entered from the confirm page.</summary>
         public static void Raid(Shell shell)
         {
-            Post("users/77", "{\"name\":\"Rival\",\"crystal\":5}");
-            Get("pvp/rank?playerid=77");
-            Get("jidi?playerid=77");
-            Post("jidi/update?playerid=77", "{\"model\":{\"id\":771},\"defenderDataList\":[{\"pointId\":1,\"allyKey\":\"Ally_01\"}]}");
             BasePage(shell);
             shell.Tap("UIManager/JidiViewPage", "JidiViewPage.OnAttackButtonClick");
             Xunit.Assert.True(Engine.Until(() => UIManager.Instance.CurrentViewPage == UIManager.Instance.JidiMatchConfirmViewPage, 300));
@@ -258,13 +249,6 @@ namespace Tests
         public static void NoErrors(int from = 0)
         {
             Xunit.Assert.True(Engine.Errors.Count == from, string.Join("\n", System.Linq.Enumerable.Skip(Engine.Errors, from)));
-        }
-
-        /// <summary>A POST to the server stand-in through its own routes, as another player's game would send it.</summary>
-        public static void Post(string path, string json)
-        {
-            using (var http = new System.Net.Http.HttpClient())
-                http.PostAsync(GameServerStub.BaseUrl + path, new System.Net.Http.StringContent(json)).Result.EnsureSuccessStatusCode();
         }
 
         /// <summary>The content of the server stand-in's ResponseObj reply to a GET.</summary>

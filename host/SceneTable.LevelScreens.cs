@@ -1,5 +1,6 @@
 // Area 2, the level screens beside the map: the weapon challenge page, the tutorial overlay of the
 // "UI" scene (GuideUI with its click overlay and tip) and the elevator run's map scenes.
+using System;
 using System.Linq;
 using UnityEngine;
 
@@ -35,19 +36,22 @@ namespace Host
             }
         }
 
-        /// <summary>The elevator run: the "Elevator" scene holds the manager and the objects it keeps across the maps;
-        /// each elevator map (level settings of map mode Elevator) is a scene of its own, named as the settings.</summary>
+        /// <summary>The elevator run: the "Elevator" scene holds the manager and the objects it keeps across the maps.
+        /// An endless level (level settings of map mode Elevator below level 10, as the map's endless mode starts it) is
+        /// such a scene too; the maps the run picks (map mode Elevator, level 10 on) are level scenes, named as the settings.</summary>
         static void ElevatorScenes()
         {
-            Add("Elevator", () =>
+            Action elevator = () =>
             {
                 var manager = Script(Make("ElevatorLevelManager", null), "ElevatorLevelManager");
                 Wire(manager, "MainElevatorSceneGameObjects", new[] { Make("ElevatorCar", null), Make("ElevatorCamera", null, "Camera") });
                 Wire(manager, "levelLength", new[] { 2 });
-            });
+            };
+            Add("Elevator", elevator);
             foreach (var file in System.IO.Directory.GetFiles(System.IO.Path.Combine(Resources.Root, "Levels/_Settings"), "*.json"))
-                if (System.Text.Json.JsonDocument.Parse(System.IO.File.ReadAllText(file)).RootElement.GetProperty("_MapMode").GetInt32() == (int)MapMode.Elevator)
-                    Engine.Scenes[System.IO.Path.GetFileNameWithoutExtension(file)] = () => Make("Floor", null);
+                if (System.Text.Json.JsonDocument.Parse(System.IO.File.ReadAllText(file)).RootElement.GetProperty("_MapMode").GetInt32() == (int)MapMode.Elevator
+                    && int.Parse(System.IO.Path.GetFileNameWithoutExtension(file).Split('.')[2]) < 10)
+                    Engine.Scenes[System.IO.Path.GetFileNameWithoutExtension(file)] = elevator;
         }
     }
 }

@@ -136,35 +136,44 @@ namespace Tests
         }
 
         [Fact]
-        public void ElevatorRunLoadsItsMapsInTurnAndRaisesTheFloorEventOncePerChange()
+        public void EndlessModeStartsTheElevatorRunWhichLoadsItsMapsInTurnAndRaisesTheFloorEventOncePerChange()
         {
             if (TestGame.Isolated()) return;
-            TestGame.Booted();
+            var shell = TestGame.Booted();
             var floors = new System.Collections.Generic.List<int>();
             ElevatorLevelManager.OnElevatorFloorChange += floors.Add;
-            Engine.LoadNow("Elevator", false);
+            // The main page's fourth button: the map lists the endless levels (type 3), Go picks 1-1.
+            shell.Tap("UIManager/MainPage", "MainPage.OnFourthBtnClick");
+            Engine.Seconds(1f);
+            Assert.Equal("1-1    Outskirts", UIManager.Instance.MapViewPage.LevelName.text);
+            shell.Tap("UIManager/MapViewPage", "MapViewPage.OnBtnGoOnClick");
+            Engine.Seconds(1f);
+            Assert.Equal("ZLevel.1.1.3", GlobalSettingManager.Instance.storeLoadSceneName);
+            shell.Tap("UIManager/PrepareViewPage", "PrepareViewPage.OnBtnStartClick");
+            // The endless level's scene (no "Elevator" name) is floor 1; the first of the run's maps is floor 2.
+            Assert.True(Engine.Until(() => floors.Count == 2 && LevelManager.IsSceneDoneLoaded, 3000));
             var elevator = ElevatorLevelManager.Instance;
-            Assert.True(Engine.Until(() => floors.Count == 1, 600));
-            // Two of the chapter's three elevator maps (levels 10-12), each loaded once.
+            // Two of the chapter's three elevator maps (levels 10-12), each loaded once; the level plays in the first.
             var first = elevator.CurrentMap.Scene;
             Assert.Equal(first, Application.loadedLevelName);
             Assert.Matches(@"^ZLevel\.1\.1[0-2]\.0$", first);
+            Assert.Equal("ZLevel.1.1.3", LevelManager.Instance.LevelSettings.Name);
             Assert.Equal(1, elevator.Maps.Count);
             Assert.NotNull(GameObject.Find("ElevatorCar"));
             Engine.Frames(10);
-            Assert.Equal(new[] { 1 }, floors);
+            Assert.Equal(new[] { 1, 2 }, floors);
 
             Assert.True(elevator.StartNextGameMap());
-            Assert.True(Engine.Until(() => floors.Count == 2, 600));
+            Assert.True(Engine.Until(() => floors.Count == 3, 600));
             Assert.NotEqual(first, Application.loadedLevelName);
             Assert.Equal(elevator.CurrentMap.Scene, Application.loadedLevelName);
-            Assert.Equal(2, elevator.CurrentFloor);
+            Assert.Equal(3, elevator.CurrentFloor);
             Assert.False(elevator.StartNextGameMap());
 
             // Back in the UI the run ends: the manager and the objects it kept are gone.
             Engine.LoadNow("UI", false);
             Engine.Frames(5);
-            Assert.Equal(new[] { 1, 2 }, floors);
+            Assert.Equal(new[] { 1, 2, 3 }, floors);
             Assert.Null(GameObject.Find("ElevatorCar"));
             Assert.True(elevator == null);
             TestGame.NoErrors();

@@ -60,6 +60,25 @@ namespace Tests
     
 
         [Fact]
+        public void PagingTheAllySliderShowsEachAllysModelAndName()
+        {
+            if (TestGame.Isolated()) return;
+            var shell = TestGame.Booted();
+            OpenWarehouse(shell);
+            Tab(shell, "Ally");
+            const string grid = Ui + "/ModelsSlider/Scroll/Grid";
+            var allies = ItemsDataBase.Instance.GetAllItemsByShowcase(ItemTypes.Ally);
+            for (int i = 1; i < allies.Length; i++)
+            {
+                shell.Tap(grid, "UICenterOnChild.CenterOn", grid + "/" + i.ToString("D2") + "-" + allies[i].PName + "|" + allies[i].EName);
+                Engine.Seconds(2f);
+                Assert.Equal(allies[i].LocalizedName, UIModelState.Instance.LblName.text);
+                Assert.Equal(allies[i].PName + "_UI", UIModelState.Instance.CurrentModel.name);
+            }
+            Assert.Empty(Engine.Errors);
+        }
+
+        [Fact]
         public void BuyingWithCoinsTakesThePriceAndOwnsOrStocksTheItem()
         {
             if (TestGame.Isolated()) return;

@@ -159,6 +159,8 @@ namespace Host
             Wire(slider.GetComponent("ModelsSlider"), "Grid", grid.GetComponent<UIGrid>());
             Wire(slider.GetComponent("ModelsSlider"), "Slider", panel.GetComponent<UIScrollView>());
             Wire(state, "ModelsSlider", slider.GetComponent("ModelsSlider"));
+            // The swipe area over the model view: a release past 50 units left or right shows the next or previous model.
+            Wire(Script(Make("ModelSwipe", ui.transform, "UIWidget"), "ModelUISwipe"), "Model", model);
             Wire(state, "PrimaryButtons", Widgets<UISprite>("PrimaryButton", ui.transform, 4).Select(b => b.transform).ToArray());
             Wire(state, "ArmorButtons", Widgets<UISprite>("ArmorButton", ui.transform, 4).Select(b => b.transform).ToArray());
             Wire(state, "AdvancedStars", Widgets<UISprite>("AdvancedStar", ui.transform, 5));

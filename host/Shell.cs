@@ -89,10 +89,12 @@ namespace Host
             if (t == typeof(GameObject)) return Find(s);
             // An object argument of a wired button (NGUI's event parameters): the script at that path, shown or hidden.
             if (typeof(Component).IsAssignableFrom(t)) return Find(s, true).GetComponent(t);
-            // A touch: "dx,dy", the finger's move since the last frame.
-            if (t == typeof(UnityEngine.EventSystems.PointerEventData))
+            // A touch: "dx,dy", the finger's move since the last frame; for a press handler (NGUI's OnPress),
+            // the move since the press, set as NGUI's current touch, and the release (false).
+            if (t == typeof(UnityEngine.EventSystems.PointerEventData) || (t == typeof(bool) && s.Contains(",")))
             {
                 var d = s.Split(',').Select(v => float.Parse(v, System.Globalization.CultureInfo.InvariantCulture)).ToArray();
+                if (t == typeof(bool)) { UICamera.currentTouch = new UICamera.MouseOrTouch { totalDelta = new Vector2(d[0], d[1]) }; return false; }
                 return new UnityEngine.EventSystems.PointerEventData { pointerId = 1, delta = new Vector2(d[0], d[1]) };
             }
             return System.Convert.ChangeType(s, t, System.Globalization.CultureInfo.InvariantCulture);

@@ -60,6 +60,24 @@ namespace Tests
     
 
         [Fact]
+        public void SwipingTheModelViewPastFiftyUnitsShowsTheNextOrPreviousModel()
+        {
+            if (TestGame.Isolated()) return;
+            var shell = TestGame.Booted();
+            OpenWarehouse(shell);
+            var ui = UIModelState.Instance;
+            var guns = ItemsDataBase.Instance.GetAllGunsByTypeAndShowcase(ItemTypes.PrimaryWeapon);
+            foreach (var swipe in new[] { "-80,0", "-30,0", "80,0" })
+            {
+                shell.Tap(Ui + "/ModelSwipe", "ModelUISwipe.OnPress", swipe);
+                Engine.Seconds(2f);
+                Assert.Equal(Localization.Get(guns[swipe == "80,0" ? 0 : 1].PName), ui.LblName.text);
+            }
+            Assert.Equal(guns[0].PName, ui.CurrentModel.name);
+            Assert.Empty(Engine.Errors);
+        }
+
+        [Fact]
         public void PagingTheAllySliderShowsEachAllysModelAndName()
         {
             if (TestGame.Isolated()) return;

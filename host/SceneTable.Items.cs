@@ -29,6 +29,17 @@ namespace Host
             {
                 var entry = Make(name + "-" + i, go.transform, "UIWidget", "CompoDetailInfo");
                 Wire(entry.GetComponent("CompoDetailInfo"), "AdvancedStars", Widgets<UISprite>("Star", entry.transform, 5));
+                // The value sizes to its text; the upgrade value ("+N") sits 8 px right of it, re-anchored by UIManualAnchor.
+                var value = Widget<UILabel>("ValueLbl", entry.transform);
+                value.overflowMethod = UILabel.Overflow.ResizeFreely;
+                var upgrade = Widget<UILabel>("UpgradeValueLbl", entry.transform);
+                upgrade.overflowMethod = UILabel.Overflow.ResizeFreely;
+                upgrade.leftAnchor.target = value.transform;
+                upgrade.leftAnchor.relative = 1f;
+                upgrade.leftAnchor.absolute = 8;
+                Script(upgrade.gameObject, "UIManualAnchor");
+                Wire(entry.GetComponent("CompoDetailInfo"), "ValueLbl", value);
+                Wire(entry.GetComponent("CompoDetailInfo"), "UpgradeValueLbl", upgrade);
                 entries.Add(entry.transform);
             }
             Wire(compo, "Transform", entries);
@@ -48,7 +59,7 @@ namespace Host
         static void NameRow(System.Array compos, int compo, ItemTypes tab)
         {
             var row = ((List<Transform>)((Component)compos.GetValue(compo)).GetType().GetField("Transform").GetValue(compos.GetValue(compo)))[(int)tab];
-            var none = Widget<UILabel>("None", row);
+            var none = row.Find("UpgradeValueLbl").GetComponent<UILabel>();
             Object.DestroyImmediate(none.gameObject);
             Wire(row.GetComponent("CompoDetailInfo"), "UpgradeValueLbl", none);
         }
@@ -146,6 +157,8 @@ namespace Host
         {
             ShopContent(root);
             // The warehouse preview: its widgets, the model holder and the state machine over them.
+            // NGUI's root over the pages, through which the model states broadcast OnManualTrigger.
+            Script(root, "UIRoot");
             var ui = Make("UIModelState", root.transform, "UIPanel");
             var state = Script(ui, "UIModelState");
             var holder = Make("ModelController", root.transform, "ModelController");

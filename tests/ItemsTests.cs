@@ -97,6 +97,22 @@ namespace Tests
         }
 
         [Fact]
+        public void UpgradeValuesStayBesideTheirValuesAsTheModelsChange()
+        {
+            if (TestGame.Isolated()) return;
+            var shell = TestGame.Booted();
+            OpenWarehouse(shell);
+            foreach (var tab in new[] { "Armor", "Ally" })
+            {
+                Tab(shell, tab);
+                var detail = UIModelState.Instance.ThirdDetail;
+                float right = detail.ValueLbl.transform.localPosition.x + detail.ValueLbl.text.Length * 8 / 2;
+                Assert.Equal(right + 8 + detail.UpgradeValueLbl.width / 2f, detail.UpgradeValueLbl.transform.localPosition.x);
+            }
+            Assert.Empty(Engine.Errors);
+        }
+
+        [Fact]
         public void BuyingWithCoinsTakesThePriceAndOwnsOrStocksTheItem()
         {
             if (TestGame.Isolated()) return;

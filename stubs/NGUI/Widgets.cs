@@ -1,5 +1,6 @@
 // Stand-in for the NGUI asset's widgets (own code, not NGUI's): UIRect, UIWidget, UILabel, UISprite, UITexture.
-// Widgets only keep their values (text, color, alpha, sprite name, size); nothing is drawn.
+// Widgets only keep their values (text, color, alpha, sprite name, size); nothing is drawn. A left
+// anchor and a label that sizes to its text are the only layout.
 using UnityEngine;
 
 /// <summary>Base of everything NGUI lays out: cached object/transform, alpha, parent rect.</summary>
@@ -30,8 +31,27 @@ public abstract class UIRect : MonoBehaviour
         }
     }
 
-    /// <summary>Anchors are not modelled: nothing to update.</summary>
-    public virtual void ResetAndUpdateAnchors() { }
+    /// <summary>A side's anchor as the inspector sets it: a point of the target (0 its left .. 1 its right) plus pixels.</summary>
+    public class AnchorPoint
+    {
+        public Transform target;
+        public float relative;
+        public int absolute;
+    }
+
+    /// <summary>Only the left side is modelled, for a widget beside the target under the same parent.</summary>
+    public AnchorPoint leftAnchor = new AnchorPoint();
+
+    /// <summary>Moves the widget's left edge to its left anchor's point.</summary>
+    public virtual void ResetAndUpdateAnchors()
+    {
+        UIWidget self = this as UIWidget;
+        UIWidget target = leftAnchor.target != null ? leftAnchor.target.GetComponent<UIWidget>() : null;
+        if (self == null || target == null) return;
+        Vector3 p = cachedTransform.localPosition;
+        p.x = target.cachedTransform.localPosition.x + (leftAnchor.relative - 0.5f) * target.width + leftAnchor.absolute + self.width * 0.5f;
+        cachedTransform.localPosition = p;
+    }
 
     protected void Start() { mStarted = true; OnStart(); }
     protected void Update() { OnUpdate(); }
@@ -91,7 +111,16 @@ public class UILabel : UIWidget
     public Color gradientTop = Color.white;
     public Color gradientBottom = new Color(0.7f, 0.7f, 0.7f, 1f);
 
-    public string text { get { return mText; } set { mText = value ?? ""; } }
+    public enum Overflow { ShrinkContent, ClampContent, ResizeFreely, ResizeHeight }
+
+    /// <summary>ResizeFreely: the width follows the text, half the font size per character (no font exists here).</summary>
+    public Overflow overflowMethod = Overflow.ShrinkContent;
+
+    public string text
+    {
+        get { return mText; }
+        set { mText = value ?? ""; if (overflowMethod == Overflow.ResizeFreely) width = mText.Length * fontSize / 2; }
+    }
 }
 
 /// <summary>Atlas sprite widget: keeps the sprite name and fill amount.</summary>

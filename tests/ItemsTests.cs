@@ -60,6 +60,59 @@ namespace Tests
     
 
         [Fact]
+        public void SwipingTheModelViewPastFiftyUnitsShowsTheNextOrPreviousModel()
+        {
+            if (TestGame.Isolated()) return;
+            var shell = TestGame.Booted();
+            OpenWarehouse(shell);
+            var ui = UIModelState.Instance;
+            var guns = ItemsDataBase.Instance.GetAllGunsByTypeAndShowcase(ItemTypes.PrimaryWeapon);
+            foreach (var swipe in new[] { "-80,0", "-30,0", "80,0" })
+            {
+                shell.Tap(Ui + "/ModelSwipe", "ModelUISwipe.OnPress", swipe);
+                Engine.Seconds(2f);
+                Assert.Equal(Localization.Get(guns[swipe == "80,0" ? 0 : 1].PName), ui.LblName.text);
+            }
+            Assert.Equal(guns[0].PName, ui.CurrentModel.name);
+            Assert.Empty(Engine.Errors);
+        }
+
+        [Fact]
+        public void PagingTheAllySliderShowsEachAllysModelAndName()
+        {
+            if (TestGame.Isolated()) return;
+            var shell = TestGame.Booted();
+            OpenWarehouse(shell);
+            Tab(shell, "Ally");
+            const string grid = Ui + "/ModelsSlider/Scroll/Grid";
+            var allies = ItemsDataBase.Instance.GetAllItemsByShowcase(ItemTypes.Ally);
+            for (int i = 1; i < allies.Length; i++)
+            {
+                shell.Tap(grid, "UICenterOnChild.CenterOn", grid + "/" + i.ToString("D2") + "-" + allies[i].PName + "|" + allies[i].EName);
+                Engine.Seconds(2f);
+                Assert.Equal(allies[i].LocalizedName, UIModelState.Instance.LblName.text);
+                Assert.Equal(allies[i].PName + "_UI", UIModelState.Instance.CurrentModel.name);
+            }
+            Assert.Empty(Engine.Errors);
+        }
+
+        [Fact]
+        public void UpgradeValuesStayBesideTheirValuesAsTheModelsChange()
+        {
+            if (TestGame.Isolated()) return;
+            var shell = TestGame.Booted();
+            OpenWarehouse(shell);
+            foreach (var tab in new[] { "Armor", "Ally" })
+            {
+                Tab(shell, tab);
+                var detail = UIModelState.Instance.ThirdDetail;
+                float right = detail.ValueLbl.transform.localPosition.x + detail.ValueLbl.text.Length * 8 / 2;
+                Assert.Equal(right + 8 + detail.UpgradeValueLbl.width / 2f, detail.UpgradeValueLbl.transform.localPosition.x);
+            }
+            Assert.Empty(Engine.Errors);
+        }
+
+        [Fact]
         public void BuyingWithCoinsTakesThePriceAndOwnsOrStocksTheItem()
         {
             if (TestGame.Isolated()) return;

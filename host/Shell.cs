@@ -111,7 +111,7 @@ namespace Host
             return null;
         }
 
-        /// <summary>Prints the active objects, their scripts and the texts of their labels.</summary>
+        /// <summary>Prints the active objects, their scripts, the texts of their labels and what the screen shows of them.</summary>
         public void Tree()
         {
             _out.WriteLine("scene " + Application.loadedLevelName + ", frame " + Time.frameCount);
@@ -132,8 +132,29 @@ namespace Host
                 var text = p.GetValue(c) as string;
                 if (!string.IsNullOrEmpty(text)) line += " \"" + text + "\"";
             }
+            foreach (var c in go.GetComponents<Component>()) line += Shows(c);
             _out.WriteLine(line);
             foreach (Transform child in t) Print(child, depth + 1);
+        }
+
+        /// <summary>What the screen would show of a component: a camera's rotation and field of view, a graphic's
+        /// colour where not white, a slider's or progress bar's value, "off" for a disabled widget or renderer.</summary>
+        static string Shows(Component c)
+        {
+            var inv = System.Globalization.CultureInfo.InvariantCulture;
+            var cam = c as Camera;
+            if (cam != null) return " rot=" + cam.transform.eulerAngles.ToString("F0") + " fov=" + cam.fieldOfView.ToString("0.#", inv);
+            var slider = c as UnityEngine.UI.Slider;
+            if (slider != null) return " value=" + slider.value.ToString("0.##", inv);
+            var bar = c as UIProgressBar;
+            if (bar != null) return " value=" + bar.value.ToString("0.##", inv);
+            var renderer = c as Renderer;
+            if (renderer != null) return renderer.enabled ? "" : " off";
+            var graphic = c as UnityEngine.UI.Graphic;
+            var widget = c as UIWidget;
+            if (graphic == null && widget == null) return "";
+            var color = graphic != null ? graphic.color : widget.color;
+            return (color != Color.white ? " color=" + color : "") + (((Behaviour)c).enabled ? "" : " off");
         }
     }
 }

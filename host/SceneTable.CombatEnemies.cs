@@ -1,9 +1,8 @@
-// Area 1, the level's other fighters: the ally manager, which spawns the equipped allies at the
-// ally points when the level starts, with the two ally icons of the gaming HUD; the melee control
-// point a melee soldier runs to, two metres in front of the start cover ("Player.0.0" -> "Melee.0.0");
-// the barricade registry, which a zombie level's barricades (Fortification/*) join by row; the safe
-// house survivors end their walk at, at the enemy control point named like it; a point for ranged
-// zombies, within their spit's reach of the start cover.
+// Area 1, the level's other fighters: the melee control point a melee soldier runs to, two metres
+// in front of the start cover ("Player.0.0" -> "Melee.0.0"); the barricade registry, which a zombie
+// level's barricades (Fortification/*) join by row; the safe house survivors end their walk at, at
+// the enemy control point named like it; a point for ranged zombies, within their spit's reach of
+// the start cover.
 using UnityEngine;
 
 namespace Host
@@ -19,16 +18,6 @@ namespace Host
             if (points != null && Existing(levelRoot, "SafeHouse") == null)
                 Make("SafeHouse", Point(points, "Enemy.SafeHouse", new Vector3(8, 0, 12)).transform, "SafeHouse");
             if (Existing(levelRoot, "FortificationManager") == null) Make("Fortifications", levelRoot.transform, "FortificationManager");
-            if (Existing(levelRoot, "AllyManager") != null) return;
-            var gaming = Existing(levelRoot, "GamingUIManager");
-            var hud = gaming != null ? gaming.transform : levelRoot.transform;
-            var allies = Script(Make("AllyManager", levelRoot.transform), "AllyManager");
-            foreach (var slot in new[] { "UI_Ally1", "UI_Ally2" })
-            {
-                var icon = Make(slot, hud);
-                Make("Icon", icon.transform, "Image");
-                Wire(allies, slot, icon);
-            }
         }
     }
 }

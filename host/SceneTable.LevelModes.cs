@@ -89,11 +89,8 @@ namespace Host
         /// <summary>A mode's GamingManager with its mode manager, the gaming HUD and the result screen the mode manager reports to.</summary>
         static void ModeResult(GameObject root, string manager, string name, string controller)
         {
-            var gaming = Make("GamingManager", root.transform, "GamingManager", manager);
-            var ui = Script(Make("GamingUI", gaming.transform, "Canvas"), "GamingUIManager");
-            Wire(gaming.GetComponent<GamingManager>(), "UIManager", ui);
-            foreach (var group in new[] { "Gaming", "Pause", "Result" }) Wire(ui, group, Make(group, ui.transform, "CanvasGroup").GetComponent<CanvasGroup>());
-            var result = Script(Make(name, ((GamingUIManager)ui).Result.transform), controller);
+            var gaming = Gaming(root, manager);
+            var result = Script(Make(name, gaming.UIManager.Result.transform), controller);
             var panel = Make("Panel", result.transform, "CanvasGroup");
             Make("MenuButton", panel.transform, "MenuButton");
             Wire(result, "Victory", Make("Victory", panel.transform));

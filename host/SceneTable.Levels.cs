@@ -112,11 +112,9 @@ namespace Host
             Point(points.transform, "Patrol.0", new Vector3(0, 0, 25));
             Point(points.transform, "Victory.0", new Vector3(0, 0, 5));
 
-            var gaming = Make("GamingManager", root.transform, "GamingManager");
-            var ui = Script(Make("GamingUI", gaming.transform, "Canvas"), "GamingUIManager");
-            Wire(gaming.GetComponent<GamingManager>(), "UIManager", ui);
-            foreach (var group in new[] { "Gaming", "Pause", "Result" }) Wire(ui, group, Make(group, ui.transform, "CanvasGroup").GetComponent<CanvasGroup>());
-            var gamingGroup = ((GamingUIManager)ui).Gaming.transform;
+            var gaming = Gaming(root);
+            var ui = gaming.UIManager;
+            var gamingGroup = ui.Gaming.transform;
             Make("MissionInGame", ui.transform, "MissionInGame");
             foreach (var show in new[] { "Crouch:Crouch:Fire,Reload,ChangeWeapon", "Stand:StandUp:Fire,Crouch,Reload" })
             {
@@ -127,20 +125,30 @@ namespace Host
                 foreach (var button in show.Split(':')[2].Split(','))
                     Wire(Script(Make(button, g.transform), "ButtonHandler"), "Name", button);
             }
-            var result = ((GamingUIManager)ui).Result.transform;
+            var result = ui.Result.transform;
             var victory = Make("VictoryResult", result, "CanvasGroup", "VictoryResultController");
             var v = victory.GetComponent<VictoryResultController>();
             Parts(v, "stars", "StarResultController", 3);
             Parts(v, "missions", "MissionResultController", 3);
             var loose = Make("LooseResult", result, "CanvasGroup", "LooseResultController");
             // The way back to the hub, on the pause panel and on each result screen.
-            foreach (var r in new[] { ((GamingUIManager)ui).Pause.gameObject, victory, loose }) Make("MenuButton", r.transform, "MenuButton");
+            foreach (var r in new[] { ui.Pause.gameObject, victory, loose }) Make("MenuButton", r.transform, "MenuButton");
             foreach (var r in new[] { victory, loose }) r.SetActive(false);
-            Wire(gaming.GetComponent<GamingManager>(), "VictoryResult", victory);
-            Wire(gaming.GetComponent<GamingManager>(), "LooseResult", loose);
+            Wire(gaming, "VictoryResult", victory);
+            Wire(gaming, "LooseResult", loose);
             CombatContent(root);
             CombatEnemiesContent(root);
             LevelPlayContent(root);
+        }
+
+        /// <summary>A level's GamingManager (with a mode's manager beside it) and its gaming HUD with the Gaming, Pause and Result groups.</summary>
+        static GamingManager Gaming(GameObject root, params string[] managers)
+        {
+            var gaming = Make("GamingManager", root.transform, new[] { "GamingManager" }.Concat(managers).ToArray()).GetComponent<GamingManager>();
+            var ui = Script(Make("GamingUI", gaming.transform, "Canvas"), "GamingUIManager");
+            Wire(gaming, "UIManager", ui);
+            foreach (var group in new[] { "Gaming", "Pause", "Result" }) Wire(ui, group, Make(group, ui.transform, "CanvasGroup").GetComponent<CanvasGroup>());
+            return gaming;
         }
 
         /// <summary>Levels-3a: the level's opening animation and its own UI, whose start button shows the missions.</summary>

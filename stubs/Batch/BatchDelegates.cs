@@ -1,3 +1,4 @@
+// The Batch SDK's own file (its callback delegates), moved from src/ to stand beside the BatchPlugin stand-in.
 using System.Collections.Generic;
 
 namespace Batch {

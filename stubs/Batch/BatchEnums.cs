@@ -1,3 +1,4 @@
+// The Batch SDK's own file (its enums), moved from src/ to stand beside the BatchPlugin stand-in.
 namespace Batch {
     /// <summary>
     /// Both this and FailReason start with NETWORK_ERROR at 0.

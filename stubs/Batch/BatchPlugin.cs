@@ -1,7 +1,7 @@
 // Stand-in for the Batch SDK's Unity plugin (Batch), own code written from BatchManager: the plugin component,
 // its Unlock module and the offer types. Nothing is redeemed or restored unless a test sets it through the
 // static hooks BatchPlugin.TestOffers / TestRestoredFeatures / TestAutomaticOffer.
-// The delegates and enums are the game's own copy in src/Batch.
+// The delegates and enums are the SDK's own files beside this one (BatchDelegates.cs, BatchEnums.cs).
 using System.Collections.Generic;
 using UnityEngine;
 

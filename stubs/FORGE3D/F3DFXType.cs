@@ -1,3 +1,4 @@
+// The FORGE3D asset's own file (its effect types), moved from src/ to stand beside the F3DBeam stand-in.
 using UnityEngine;
 
 /// <summary>

@@ -1,3 +1,4 @@
+// The HUD Text asset's own file (its text directions), moved from src/ to stand beside the bl_HUDText stand-in.
 public enum bl_Guidance
 {
     /// <summary>

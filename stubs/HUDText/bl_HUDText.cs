@@ -2,7 +2,7 @@
 // (HUDText, TagText, DialogText, TagBarManager, tag_Text): a list of floating texts spawned from TextPrefab
 // (through the "POOL_WILL_DESTROY" pool when it exists) that follow their target on screen, drift in their
 // direction, fade by FadeSpeed and are despawned when faded or when the target is gone.
-// bl_Guidance is the game's own enum (src/bl_Guidance.cs).
+// bl_Guidance is the asset's own enum beside this one (bl_Guidance.cs).
 using System.Collections.Generic;
 using PathologicalGames;
 using UnityEngine;

@@ -32,7 +32,7 @@ namespace Host
             {
                 var rig = Make("CameraRig", playerCtrl.transform, "CameraController");
                 var pivot = Make("Pivot", rig.transform);
-                Make("FPSCamera", pivot.transform, "Camera", "FPSCamera");
+                Make("FPSCamera", pivot.transform, "Camera", "FPSCamera").tag = "MainCamera";
             }
             // The camera shake keeps itself across levels, so it stands at the scene's top.
             Make("CameraMotion", null, "CameraMotion");

@@ -76,7 +76,7 @@ namespace Host
             Make("CameraMotion", null, "CameraMotion");
             var playerCtrl = Make("PVPPlayerController", root.transform);
             var rig = Make("CameraRig", playerCtrl.transform, "CameraController");
-            Make("FPSCamera", Make("Pivot", rig.transform).transform, "Camera", "FPSCamera");
+            Make("FPSCamera", Make("Pivot", rig.transform).transform, "Camera", "FPSCamera").tag = "MainCamera";
             Script(playerCtrl, "PVPPlayerController");
 
             var other = Object.Instantiate(Resources.Load<GameObject>("PVP/OtherPlayer"));

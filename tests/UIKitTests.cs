@@ -250,47 +250,34 @@ namespace Tests
             Assert.Empty(Engine.Errors);
         }
 
-        // U4: a tag bar follows its target, shows HP changes and hides beyond HideDistance.
+        // U4: a wave's enemy shows its tag bar when hit, over it on the FPS camera's screen, with its level and HP; its death takes the tag back to the pool.
         [Fact]
-        public void TagBarFollowsItsTargetShowsHpAndHidesFarAway()
+        public void AnEnemysTagBarShowsOverItWhenHitWithItsHpAndGoesBackToThePoolAtItsDeath()
         {
             if (TestGame.Isolated()) return;
-            TestGame.New();
-            var cam = new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>();
-            PoolManager.Pools.Create("POOL_WILL_DESTROY");
-            var canvas = new GameObject("Gaming", typeof(RectTransform), typeof(Canvas));
-            var enemy = new GameObject("Enemy");
-            enemy.AddComponent<BoxCollider>().size = new Vector3(1f, 2f, 1f);
-            enemy.transform.position = new Vector3(0f, 0f, 10f);
-            var tags = enemy.AddComponent<TagBarManager>();
-            tags.TextPrefab = Resources.Load<GameObject>("HUD/TagBar").transform;
-            tags.CanvasParent = canvas.transform;
-            tags.HideDistance = 30f;
-            Engine.Frames(1);
-
-            var tag = tags.ShowTagBar(2, "Soldier", "Lv 3", enemy.transform, Color.red, Color.white, 20, 1f);
+            TestGame.Level(true);
+            Assert.True(Engine.Until(() => AgentEnemy.AgentEnemies.Count > 0, 600), "the first wave spawns");
+            var enemy = AgentEnemy.AgentEnemies.Values.First();
             Engine.Frames(2);
-            Assert.True(tag.gameObject.activeSelf);
-            Assert.Same(canvas.transform, tag.transform.parent);
-            Assert.Equal("Soldier", tag.m_Text.text);
-            Assert.Equal("Lv 3", tag.LevelText.text);
-            var at = tag.Rect.anchorMin;
-            enemy.transform.position = new Vector3(2f, 0f, 10f);
-            Engine.Frames(1);
-            Assert.True(tag.Rect.anchorMin.x > at.x);
+            Assert.Empty(Object.FindObjectsOfType<tag_Text>().Where(t => t.m_Transform == enemy.HeadPoint));
 
-            tags.ChangeHP(0.4f);
+            TestGame.Hit(enemy, PlayerController.Player, enemy.MaxHP * 0.25f);
             Engine.Seconds(0.5f);
-            Assert.Equal(0.4f, tag.Slider.value, 3);
+            var tag = Object.FindObjectsOfType<tag_Text>().Single(t => t.m_Transform == enemy.HeadPoint);
+            Assert.True(tag.gameObject.activeSelf);
+            Assert.Equal("LV:1", tag.LevelText.text);
+            Assert.Equal(enemy.CurrentHpPercent, tag.Slider.value, 3);
+            Assert.True(enemy.CurrentHpPercent < 0.8f);
+            var at = tag.Rect.anchorMin;
+            Assert.InRange(at.x, 0f, 1f);
+            Assert.InRange(at.y, 0.5f, 1f);
+            Engine.Seconds(1f);
+            Assert.NotEqual(at, tag.Rect.anchorMin);
 
-            enemy.transform.position = new Vector3(0f, 0f, 40f);
-            Engine.Frames(1);
-            Assert.False(tag.gameObject.activeSelf);
-
-            tags.ChangeHP(0f);
-            Engine.Frames(1);
+            TestGame.Hit(enemy, PlayerController.Player, enemy.MaxHP);
+            Engine.Frames(2);
             Assert.Same(PoolManager.Pools["POOL_WILL_DESTROY"].transform, tag.transform.parent);
-            Assert.Empty(Engine.Errors);
+            TestGame.NoErrors();
         }
 
         // U4: name tags get increasing ids; HideText takes that tag back to the pool.

@@ -312,7 +312,7 @@ namespace UnityEngine
     /// <summary>
     /// Prefab descriptions: {"name", "active", "layer", "tag", "components": ["Type", ...] or
     /// [{"type": "Type", "fields": {...}}], "children": [...]} built as assets outside any scene;
-    /// a field that references an asset holds its Resources path.
+    /// a field that references an asset holds its Resources path; a field written null stays empty.
     /// </summary>
     public class ResourceRequest : AsyncOperation
     {
@@ -385,6 +385,8 @@ namespace UnityEngine
                         p.Remove();
                     }
                     JsonConvert.PopulateObject(fields.ToString(), comp, Resources.Settings);
+                    // A field written null stays empty (a scene object, which a prefab cannot reference): no placeholder.
+                    foreach (var p in fields.Properties().Where(p => p.Value.Type == JTokenType.Null)) Engine.Serialized.LeaveEmpty(comp, p.Name);
                 }
             }
             foreach (JObject child in d["children"] ?? new JArray()) Node(child, null, go.transform, links);

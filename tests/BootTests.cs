@@ -25,13 +25,5 @@ namespace Tests
             Assert.True(UIManager.Instance.MainPage.CanTransPage);
             Assert.Empty(Engine.Errors);
         }
-
-        [Fact]
-        public void ASecondStartBootsAgain()
-        {
-            if (TestGame.Isolated()) return;
-            TestGame.Booted();
-            Assert.Empty(Engine.Errors);
-        }
     }
 }

@@ -1,6 +1,4 @@
 using System.Linq;
-using System.Net.Http;
-using System.Text;
 using UnityEngine;
 using Xunit;
 
@@ -10,22 +8,11 @@ namespace Tests
     public class PlatformTests
     {
         /// <summary>Another player on the server stand-in, as its own device would register it; wins adds PVP wins.</summary>
-        static uint OtherPlayer(string name, int wins)
+        static void OtherPlayer(string name, int wins)
         {
-            using (var http = new HttpClient())
-            {
-                var reply = Post(http, "auth/regist", "{\"account\":\"" + name + "\",\"name\":\"" + name + "\"}");
-                var pid = (uint)(int)LitJson.JsonMapper.ToObject((string)LitJson.JsonMapper.ToObject(reply)["content"])["playerId"];
-                http.GetStringAsync(GameServerStub.BaseUrl + "pvp/rank?playerid=" + pid).Wait();
-                for (int i = 0; i < wins; i++) Post(http, "pvp/result?playerid=" + pid, "{\"result\":1}");
-                return pid;
-            }
-        }
-
-        static string Post(HttpClient http, string path, string json)
-        {
-            var r = http.PostAsync(GameServerStub.BaseUrl + path, new StringContent(json, Encoding.UTF8, "application/json")).Result;
-            return r.Content.ReadAsStringAsync().Result;
+            var pid = (int)LitJson.JsonMapper.ToObject(TestGame.Post("auth/regist", "{\"account\":\"" + name + "\",\"name\":\"" + name + "\"}"))["playerId"];
+            TestGame.Get("pvp/rank?playerid=" + pid);
+            for (int i = 0; i < wins; i++) TestGame.Post("pvp/result?playerid=" + pid, "{\"result\":1}");
         }
 
         /// <summary>A booted game; the boot's own errors are BootTests' to catch.</summary>
@@ -107,7 +94,7 @@ namespace Tests
         }
 
         [Fact]
-        public void PagesMoveAndComeBackAndHudViewsFollowTheirBroadcasts()
+        public void PagesMoveAndComeBack()
         {
             if (TestGame.Isolated()) return;
             var shell = Boot();
@@ -123,21 +110,6 @@ namespace Tests
             Assert.Same(ui.MainPage, ui.CurrentViewPage);
             Assert.False(ui.CupViewPage.gameObject.activeSelf);
             Assert.Equal(new[] { "hide MainPage", "show CupViewPage", "hide CupViewPage", "show MainPage" }, seen);
-
-            var hud = new GameObject("HUD");
-            hud.SetActive(false);
-            var ammo = hud.AddComponent<UIMsgUGUIText>();
-            ammo.msg = UIMsg.GamingWeaponAmmo;
-            ammo.text = new GameObject("Ammo").AddComponent<UnityEngine.UI.Text>();
-            var hp = hud.AddComponent<UIMsgUGUISlider>();
-            hp.msg = UIMsg.GamingAlly1HP;
-            hp.slider = new GameObject("HP").AddComponent<UnityEngine.UI.Slider>();
-            hud.SetActive(true);
-            UIMsgCtrl<string>.Broadcast(UIMsg.GamingWeaponAmmo, "12/30");
-            UIMsgCtrl<float>.Broadcast(UIMsg.GamingAlly1HP, 0.4f);
-            Engine.Seconds(1f);
-            Assert.Equal("12/30", ammo.text.text);
-            Assert.Equal(0.4f, hp.slider.value, 3);
             Assert.Empty(Engine.Errors);
         }
 

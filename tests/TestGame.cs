@@ -260,11 +260,14 @@ namespace Tests
             Xunit.Assert.True(Engine.Errors.Count == from, string.Join("\n", System.Linq.Enumerable.Skip(Engine.Errors, from)));
         }
 
-        /// <summary>A POST to the server stand-in through its own routes, as another player's game would send it.</summary>
-        public static void Post(string path, string json)
+        /// <summary>A POST to the server stand-in through its own routes, as another player's game would send it; the content of its ResponseObj reply.</summary>
+        public static string Post(string path, string json)
         {
             using (var http = new System.Net.Http.HttpClient())
-                http.PostAsync(GameServerStub.BaseUrl + path, new System.Net.Http.StringContent(json)).Result.EnsureSuccessStatusCode();
+            {
+                var reply = http.PostAsync(GameServerStub.BaseUrl + path, new System.Net.Http.StringContent(json)).Result.EnsureSuccessStatusCode();
+                return LitJson.JsonMapper.ToObject<ResponseObj>(reply.Content.ReadAsStringAsync().Result).content;
+            }
         }
 
         /// <summary>The content of the server stand-in's ResponseObj reply to a GET.</summary>

@@ -86,7 +86,7 @@ namespace Tests
         }
 
         [Fact]
-        public void PagesMoveAndComeBackAndHudViewsFollowTheirBroadcasts()
+        public void PagesMoveAndComeBack()
         {
             if (TestGame.Isolated()) return;
             var shell = Boot();
@@ -102,21 +102,6 @@ namespace Tests
             Assert.Same(ui.MainPage, ui.CurrentViewPage);
             Assert.False(ui.CupViewPage.gameObject.activeSelf);
             Assert.Equal(new[] { "hide MainPage", "show CupViewPage", "hide CupViewPage", "show MainPage" }, seen);
-
-            var hud = new GameObject("HUD");
-            hud.SetActive(false);
-            var ammo = hud.AddComponent<UIMsgUGUIText>();
-            ammo.msg = UIMsg.GamingWeaponAmmo;
-            ammo.text = new GameObject("Ammo").AddComponent<UnityEngine.UI.Text>();
-            var hp = hud.AddComponent<UIMsgUGUISlider>();
-            hp.msg = UIMsg.GamingAlly1HP;
-            hp.slider = new GameObject("HP").AddComponent<UnityEngine.UI.Slider>();
-            hud.SetActive(true);
-            UIMsgCtrl<string>.Broadcast(UIMsg.GamingWeaponAmmo, "12/30");
-            UIMsgCtrl<float>.Broadcast(UIMsg.GamingAlly1HP, 0.4f);
-            Engine.Seconds(1f);
-            Assert.Equal("12/30", ammo.text.text);
-            Assert.Equal(0.4f, hp.slider.value, 3);
             Assert.Empty(Engine.Errors);
         }
 

@@ -33,6 +33,19 @@ namespace Tests
         }
 
         [Fact]
+        public void TheTopBarLevelLabelStepsUpToTheLevelReachedAndStaysThere()
+        {
+            if (TestGame.Isolated()) return;
+            var shell = TestGame.Booted();
+            shell.Tap("UIManager/TopBarItem", "ShopBarItem.TestAdd1000Exp");
+            Engine.Seconds(14f);
+            Assert.Equal(5u, GameManager.PlayerLevel);
+            Assert.Equal("Lv.5", UIManager.Instance.TopBarItem.LevelLabel.text);
+            Assert.Equal("0/500", UIManager.Instance.TopBarItem.ExpLabel.GetComponent<UILabel>().text);
+            TestGame.NoErrors();
+        }
+
+        [Fact]
         public void PurchasesThePlayerCannotAffordRunNothing()
         {
             if (TestGame.Isolated()) return;

@@ -57,8 +57,8 @@ public abstract class UITweener : MonoBehaviour
     }
 
     /// <summary>
-    /// Runs onFinished with current set. Callbacks see a fresh list (they may Begin or re-add); entries
-    /// that are not oneShot are put back afterwards.
+    /// Runs the entries onFinished holds now, with current set. What callbacks do to onFinished stands:
+    /// an entry they add runs at the next finish, one they remove or clear does not run again.
     /// </summary>
     void Finish()
     {
@@ -67,11 +67,12 @@ public abstract class UITweener : MonoBehaviour
         current = this;
         try
         {
-            List<EventDelegate> ran = onFinished;
-            onFinished = new List<EventDelegate>();
-            EventDelegate.Execute(ran);
-            foreach (EventDelegate ed in ran)
-                if (ed != null && !ed.oneShot) EventDelegate.Add(onFinished, ed);
+            foreach (EventDelegate ed in new List<EventDelegate>(onFinished))
+            {
+                if (ed == null || !onFinished.Contains(ed)) continue;
+                ed.Execute();
+                if (ed.oneShot) onFinished.Remove(ed);
+            }
         }
         finally { current = before; }
     }

@@ -1,4 +1,5 @@
-// Stand-in for the Google Play Games plugin (GooglePlayGames), own code: activation only; nobody is signed in.
+// Stand-in for the Google Play Games plugin (GooglePlayGames), own code: activation only; the sign-in itself is
+// the Social stand-in's.
 namespace GooglePlayGames
 {
     public class PlayGamesPlatform
@@ -7,7 +8,7 @@ namespace GooglePlayGames
 
         public static bool DebugLogEnabled { get; set; }
 
-        /// <summary>Makes (once) and returns the platform; Social is left as it is, with nobody signed in.</summary>
+        /// <summary>Makes (once) and returns the platform; Social is left as it is.</summary>
         public static PlayGamesPlatform Activate() { return _instance ?? (_instance = new PlayGamesPlatform()); }
     }
 }

@@ -1,6 +1,7 @@
-// Stand-in for Unity's UnityEngine.Social (own code, not the engine's): no game service. Nobody is
-// signed in and sign-in fails unless a test says so (SetSignedInForTest, SetSignInAnswerForTest);
-// reports answer false while signed out and are recorded while signed in; the service UIs show nothing.
+// Stand-in for Unity's UnityEngine.Social (own code, not the engine's): a sign-in service that signs the
+// local player in (a test may refuse it: RefuseSignInForTest). It records what it is given, scores and
+// achievements, and each service UI it is asked to show, signed in or not, and logs each; reports answer
+// whether the player is signed in.
 using System;
 using System.Collections.Generic;
 using UnityEngine.SocialPlatforms;
@@ -22,42 +23,43 @@ namespace UnityEngine
         {
             public bool authenticated { get; set; }
 
-            // Answers at once with the outcome a test chose (false by default).
+            // Answers at once: signed in, unless a test refuses it.
             public void Authenticate(Action<bool> callback)
             {
-                authenticated = _signInAnswer;
+                authenticated = !RefuseSignInForTest;
                 if (callback != null) callback(authenticated);
             }
         }
 
         static readonly LocalUser _user = new LocalUser();
-        static bool _signInAnswer;
         static readonly List<string> _reports = new List<string>();
 
         public static ILocalUser localUser { get { return _user; } }
 
+        static void Record(string entry)
+        {
+            _reports.Add(entry);
+            Debug.Log("[Social service] " + entry + (_user.authenticated ? "" : " (signed out)"));
+        }
+
         public static void ReportScore(long score, string board, Action<bool> callback)
         {
-            if (_user.authenticated) _reports.Add("score " + board + " " + score);
+            Record("score " + board + " " + score);
             if (callback != null) callback(_user.authenticated);
         }
 
         public static void ReportProgress(string achievementID, double progress, Action<bool> callback)
         {
-            if (_user.authenticated) _reports.Add("progress " + achievementID + " " + progress.ToString(System.Globalization.CultureInfo.InvariantCulture));
+            Record("progress " + achievementID + " " + progress.ToString(System.Globalization.CultureInfo.InvariantCulture));
             if (callback != null) callback(_user.authenticated);
         }
 
-        public static void ShowLeaderboardUI() { }
-        public static void ShowAchievementsUI() { }
+        public static void ShowLeaderboardUI() { Record("leaderboard UI"); }
+        public static void ShowAchievementsUI() { Record("achievements UI"); }
 
-        // Test API: signs the local user in or out now.
-        public static void SetSignedInForTest(bool signedIn) { _user.authenticated = signedIn; }
-        // Test API: what the next Authenticate answers (and the sign-in state it leaves).
-        public static void SetSignInAnswerForTest(bool succeeds) { _signInAnswer = succeeds; }
-        // Test API: reports accepted while signed in, e.g. "score board-id 120" or "progress ach-id 100".
+        // Test API: while true, a sign-in fails.
+        public static bool RefuseSignInForTest;
+        // Test API: what the service was given, e.g. "score board-id 120", "progress ach-id 100", "leaderboard UI".
         public static IList<string> ReportsForTest { get { return _reports.AsReadOnly(); } }
-        // Test API: back to signed out, failing sign-in, no reports.
-        public static void ResetForTest() { _user.authenticated = false; _signInAnswer = false; _reports.Clear(); }
     }
 }

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using Batch;
 using com.lanbenex;
 using UnityEngine;
 using Xunit;
@@ -58,7 +57,8 @@ namespace Tests
         {
             if (TestGame.Isolated()) return;
             var shell = TestGame.New();
-            BatchPlugin.TestRestoredFeatures = new List<Feature> { new Feature { Reference = "REMOVEADS" } };
+            // The Batch service's record: an earlier install of this player redeemed the code.
+            System.IO.File.WriteAllText(System.IO.Path.Combine(Application.DataDir, "Batch-redeemed.txt"), "NOADS\n");
             Assert.True(shell.Boot());
             Engine.Seconds(2f);
             Assert.True(GameManager.RemoveAds);

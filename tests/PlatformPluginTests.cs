@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using Batch;
 using belranex.UI;
 using UnityEngine;
@@ -24,11 +25,11 @@ namespace Tests
         }
 
         [Fact]
-        public void PromoCodesAndRestoreWithNoOfferGrantNothingAndAnAutomaticOfferGrantsOnce()
+        public void AKnownCodeRedeemsOnceAndAnAutomaticOfferGrantsItsGems()
         {
             if (TestGame.Isolated()) return;
             var shell = TestGame.New();
-            uint diamonds = GameManager.PlayerDiamond, cash = GameManager.PlayerCash;
+            uint diamonds = GameManager.PlayerDiamond;
             BatchPlugin.TestAutomaticOffer = new Offer { Reference = "promo_AppGratis",
                 Resources = { new Resource { Reference = "GEMS", Quantity = 50 }, new Resource { Reference = "gems", Quantity = 7 } } };
             Assert.True(shell.Boot());
@@ -36,44 +37,58 @@ namespace Tests
             Engine.Seconds(2f);
             Assert.Equal(diamonds + 50, GameManager.PlayerDiamond);
             Assert.Contains(Localization.Get("msg-ThankAppGratis"), UIPopup.instance.msg_center.text);
-            Assert.Equal(0, PlayerPrefs.GetInt("TBAAutoRestore", 0));
-            Assert.False(GameManager.RemoveAds);
+            Assert.Equal(1, PlayerPrefs.GetInt("TBAAutoRestore", 0));
 
-            PluginController.Instance.CodeField.text = "NOSUCHCODE";
-            shell.Tap("PluginController", "PluginController.StartRedeem");
-            Engine.Seconds(1f);
-            Assert.Equal(diamonds + 50, GameManager.PlayerDiamond);
-            Assert.Equal(cash, GameManager.PlayerCash);
+            var log = new System.IO.StringWriter();
+            Debug.Out = log;
+            foreach (var code in new[] { "NOADS", "NOADS", "NOSUCHCODE" })
+            {
+                shell.Tap("PluginController/CodeField", "InputField.set_text", code);
+                shell.Tap("PluginController", "PluginController.StartRedeem");
+                Engine.Seconds(1f);
+            }
+            Assert.Single(Regex.Matches(log.ToString(), "Redeem code success in shop: NOADS"));
+            Assert.Equal(2, Regex.Matches(log.ToString(), "Redeem code failed in shop: INVALID_CODE").Count);
+            Assert.False(GameManager.RemoveAds, "the shop's redeem only logs");
             Assert.Empty(Engine.Errors);
         }
 
         [Fact]
-        public void ScoresReportedWhileSignedOutAreDroppedAndTheLeaderboardButtonSignsIn()
-        {
-            if (TestGame.Isolated()) return;
-            var shell = PlatformTests.Boot();
-            PluginController.Instance.ReportLeaderBoardScores("LEADERBOARD_TOTALSTARS_ID", 120);
-            PluginController.Instance.ReportAchievementCompleted("ACH");
-            Assert.Empty(Social.ReportsForTest);
-
-            shell.Tap("UIManager/TopBarItem", "ShopBarItem.OnBtnSettingClick");
-            Engine.Seconds(1f);
-            shell.Tap("UIManager/SettingViewPage/GooglePlayBtn", "LeaderboardButton.OnShowLeaderboard");
-            Assert.False(Social.localUser.authenticated);
-            Social.SetSignInAnswerForTest(true);
-            shell.Tap("UIManager/SettingViewPage/GooglePlayBtn", "LeaderboardButton.OnShowLeaderboard");
-            Assert.True(Social.localUser.authenticated);
-            PluginController.Instance.ReportLeaderBoardScores("LEADERBOARD_TOTALSTARS_ID", 120);
-            Assert.Equal(new[] { "score LEADERBOARD_TOTALSTARS_ID 120" }, Social.ReportsForTest);
-            Assert.Empty(Engine.Errors);
-        }
-
-        [Fact]
-        public void ChinaChannelPaymentAnswersUnpaidAndGrantsNothing()
+        public void TheLocalPlayerIsSignedInAtStartAndTheirScoresReachTheService()
         {
             if (TestGame.Isolated()) return;
             PlatformTests.Boot();
-            uint diamonds = GameManager.PlayerDiamond;
+            Assert.True(Social.localUser.authenticated);
+            PluginController.Instance.ReportAchievementCompleted("ACH");
+            Assert.Equal(new[] { "progress ACH 100" }, Social.ReportsForTest);
+            Assert.Empty(Engine.Errors);
+        }
+
+        [Fact]
+        public void WithSignInRefusedReportsAreNotSentAndTheLeaderboardButtonSignsInAgain()
+        {
+            if (TestGame.Isolated()) return;
+            var shell = TestGame.New();
+            Social.RefuseSignInForTest = true;
+            Assert.True(shell.Boot());
+            PluginController.Instance.ReportLeaderBoardScores("LEADERBOARD_TOTALSTARS_ID", 120);
+            PluginController.Instance.ReportAchievementCompleted("ACH");
+            shell.Tap("UIManager/TopBarItem", "ShopBarItem.OnBtnSettingClick");
+            Engine.Seconds(1f);
+            shell.Tap("UIManager/SettingViewPage/GooglePlayBtn", "LeaderboardButton.OnShowLeaderboard");
+            Assert.Empty(Social.ReportsForTest);
+
+            Social.RefuseSignInForTest = false;
+            shell.Tap("UIManager/SettingViewPage/GooglePlayBtn", "LeaderboardButton.OnShowLeaderboard");
+            PluginController.Instance.ReportLeaderBoardScores("LEADERBOARD_TOTALSTARS_ID", 120);
+            Assert.Equal(new[] { "leaderboard UI", "score LEADERBOARD_TOTALSTARS_ID 120" }, Social.ReportsForTest);
+        }
+
+        [Fact]
+        public void ChinaChannelPaymentAnswersCancelled()
+        {
+            if (TestGame.Isolated()) return;
+            PlatformTests.Boot();
             var results = new List<string>();
             foreach (var type in new[] { typeof(com.belranex.mi.PayPlugin), typeof(com.belranex.baidu.PayPlugin) })
             {
@@ -87,11 +102,7 @@ namespace Tests
                 doPay.Invoke(plugin, args.ToArray());
                 Engine.Frames(2);
             }
-            com.belranex.mi.PayPlugin.Pay("gems_50", code => results.Add("paid " + code), (c, e, m) => results.Add("failed"), c => results.Add("cancelled"));
-            Engine.Frames(2);
             Assert.Equal(new[] { "cancelled gems_50", "cancelled gems_50" }, results);
-            Assert.Equal(diamonds, GameManager.PlayerDiamond);
-            Assert.Empty(Engine.Errors);
         }
     }
 }

@@ -1,8 +1,12 @@
 // Stand-in for the Batch SDK's Unity plugin (Batch), own code written from BatchManager: the plugin component,
-// its Unlock module and the offer types. Nothing is redeemed or restored unless a test sets it through the
-// static hooks BatchPlugin.TestOffers / TestRestoredFeatures / TestAutomaticOffer.
-// The delegates and enums are the game's own copy in src/Batch.
+// its Unlock module and the offer types. It stands for the Batch service with codes set up: the codes and their
+// offers are read from offers.json beside this file (built in); a known code redeems once per player, and a
+// restore answers the features of the offers redeemed. The service's record of what was redeemed is the file
+// Batch-redeemed.txt in the data folder (GAME_DATA_DIR), one code a line. An automatic offer comes only from a
+// test (TestAutomaticOffer). The delegates and enums are the game's own copy in src/Batch.
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
 using UnityEngine;
 
 namespace Batch
@@ -51,24 +55,42 @@ namespace Batch
         public event RestoreSuccessHandler RestoreSuccess;
         public event RestoreFailedHandler RestoreFailed;
 
-        /// <summary>Succeeds only for a code in BatchPlugin.TestOffers; otherwise fails with INVALID_CODE / UNKNOWN_CODE.</summary>
+        static Dictionary<string, Offer> _offers;
+
+        static Dictionary<string, Offer> Offers
+        {
+            get
+            {
+                if (_offers != null) return _offers;
+                using (var reader = new StreamReader(typeof(UnlockModule).Assembly.GetManifestResourceStream("Batch.offers.json")))
+                    return _offers = Newtonsoft.Json.JsonConvert.DeserializeObject<Dictionary<string, Offer>>(reader.ReadToEnd());
+            }
+        }
+
+        static string RecordFile { get { return Path.Combine(Application.DataDir, "Batch-redeemed.txt"); } }
+
+        static List<string> Redeemed { get { return File.Exists(RecordFile) ? File.ReadAllLines(RecordFile).ToList() : new List<string>(); } }
+
+        /// <summary>A known code not yet redeemed succeeds with its offer, once; otherwise INVALID_CODE.</summary>
         public void RedeemCode(string code)
         {
             Offer offer;
-            if (code != null && BatchPlugin.TestOffers.TryGetValue(code, out offer))
-                Pending.Enqueue(() => { if (RedeemCodeSuccess != null) RedeemCodeSuccess(code, offer); });
-            else
+            if (code == null || !Offers.TryGetValue(code, out offer))
                 Pending.Enqueue(() => { if (RedeemCodeFailed != null) RedeemCodeFailed(code, FailReason.INVALID_CODE, new CodeErrorInfo { Type = CodeErrorInfoType.UNKNOWN_CODE }); });
+            else if (Redeemed.Contains(code))
+                Pending.Enqueue(() => { if (RedeemCodeFailed != null) RedeemCodeFailed(code, FailReason.INVALID_CODE, new CodeErrorInfo { Type = CodeErrorInfoType.ALREADY_CONSUMED }); });
+            else
+            {
+                File.AppendAllLines(RecordFile, new[] { code });
+                Pending.Enqueue(() => { if (RedeemCodeSuccess != null) RedeemCodeSuccess(code, offer); });
+            }
         }
 
-        /// <summary>Succeeds with BatchPlugin.TestRestoredFeatures when a test set it; otherwise fails with NETWORK_ERROR.</summary>
+        /// <summary>Succeeds with the features of the offers redeemed so far.</summary>
         public void Restore()
         {
-            var features = BatchPlugin.TestRestoredFeatures;
-            if (features != null)
-                Pending.Enqueue(() => { if (RestoreSuccess != null) RestoreSuccess(new List<Feature>(features)); });
-            else
-                Pending.Enqueue(() => { if (RestoreFailed != null) RestoreFailed(FailReason.NETWORK_ERROR); });
+            var features = Redeemed.SelectMany(code => Offers[code].Features).ToList();
+            Pending.Enqueue(() => { if (RestoreSuccess != null) RestoreSuccess(features); });
         }
 
         internal void OfferAutomatically(Offer offer)
@@ -79,10 +101,6 @@ namespace Batch
 
     public class BatchPlugin : MonoBehaviour
     {
-        /// <summary>Test hook: codes that redeem, with their offers.</summary>
-        public static readonly Dictionary<string, Offer> TestOffers = new Dictionary<string, Offer>();
-        /// <summary>Test hook: when not null, Restore succeeds with these features.</summary>
-        public static List<Feature> TestRestoredFeatures;
         /// <summary>Test hook: when not null, this offer is redeemed automatically after StartPlugin.</summary>
         public static Offer TestAutomaticOffer;
 

@@ -1,5 +1,6 @@
 // Area 3's shop part of the "UI" scene: the VIP info page and the sale popups (a promo gun on its
-// own and the sale package), each with the model holder and labels their Draw fills.
+// own, the normal and special sales, the sale package and its items), each with the model holder and
+// the labels their Draw fills.
 using UnityEngine;
 
 namespace Host
@@ -17,14 +18,26 @@ namespace Host
             foreach (var f in new[] { "PreVIPSprite", "NextVIPSprite", "SelectVIPSprite" }) Wire(view, f, Widget<UISprite>(f, panel.transform));
         }
 
+        /// <summary>
+        /// The sale popups, each opened by a button whose event parameter is a promotion gun's PName (SaleManager):
+        /// e.g. `tap UIManager/UINormalSale UINormalSale.Draw zhuqiang_gold`.
+        /// </summary>
         static void ShopContent(GameObject root)
         {
-            var weapon = Script(Make("UISaleWeapon", root.transform, "UIPanel"), "UISaleWeapon");
-            Wire(weapon, "goModel", Make("goModel", weapon.transform));
-            var package = Script(Make("UISalePackage", root.transform, "UIPanel"), "UISalePackage");
-            Wire(package, "goModel", Make("goModel", package.transform));
-            var variable = Widget<UILabel>("lbVariableName", package.transform);
-            Wire(package, "lcVariable", Script(variable.gameObject, "UILocalize"));
+            foreach (var type in new[] { "UISaleWeapon", "UINormalSale", "UISalePackage", "UISaleItems", "UISpecialSale" })
+            {
+                var sale = Script(Make(type, root.transform, "UIPanel"), type);
+                Wire(sale, "goModel", Make("goModel", sale.transform));
+                if (type == "UISalePackage" || type == "UISaleItems")
+                    Wire(sale, "lcVariable", Script(Widget<UILabel>("lbVariableName", sale.transform).gameObject, "UILocalize"));
+                if (type == "UISpecialSale")
+                    foreach (var f in new[] { "gunDPS", "gunMaxAmmo", "gunReloadDuration", "gunRange" })
+                    {
+                        var slider = Make(f, sale.transform, "UISlider").GetComponent<UISlider>();
+                        slider.backgroundWidget = Widget<UIWidget>("Background", slider.transform);
+                        Wire(sale, f, Script(slider.gameObject, "FPSGunSlider"));
+                    }
+            }
         }
     }
 }

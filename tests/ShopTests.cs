@@ -59,32 +59,37 @@ namespace Tests
         }
 
         [Fact]
-        public void SalePopupsShowThePromoGunWithItsStorePriceAndThePackContents()
+        public void SalePopupsOpenedWithAPromoGunShowItsModelNameAndPrice()
         {
             if (TestGame.Isolated()) return;
             var shell = TestGame.Booted();
             var weapon = Object.FindObjectOfType<UISaleWeapon>();
             var pname = SaleManager.GetPName(SaleManager.Promotion.GoldAK47);
-            weapon.Draw(pname, true);
+            shell.Tap("UIManager/UISaleWeapon", "UISaleWeapon.Draw", pname, "True");
             var gun = ItemsDataBase.Instance.GetGunByPName(pname);
             Assert.Equal(gun.LocalizedName, weapon.lbGunName.text);
             // The store stand-in lists the products without prices, so the store price is blank.
             Assert.Equal(IAP.IAPInitialize.GetIAPInfo(IAPSKU.GoldAK47).Details.Price ?? "", weapon.lbGunPrice.text ?? "");
             Assert.False(weapon.sprite.enabled);
             Assert.Equal(1, weapon.goModel.transform.childCount);
-            weapon.Purge();
-            weapon.Draw(pname);
+            shell.Tap("UIManager/UISaleWeapon", "UISaleWeapon.Purge");
+            shell.Tap("UIManager/UISaleWeapon", "UISaleWeapon.Draw", pname, "False");
             Assert.Equal(gun.DiscountDiamondPrice.ToString(), weapon.lbGunPrice.text);
             Assert.True(weapon.sprite.enabled);
 
+            var awp = SaleManager.GetPName(SaleManager.Promotion.GoldAWP);
+            shell.Tap("UIManager/UISalePackage", "UISalePackage.Draw", awp);
             var package = Object.FindObjectOfType<UISalePackage>();
-            Assert.True(package.Draw(SaleManager.GetPName(SaleManager.Promotion.GoldAWP)));
             var sp = SaleManager.GetInfo();
             Assert.Equal(sp.Diamond.ToString("N0"), package.lbDiamond.text);
             Assert.Equal(sp.Coin.ToString("N0"), package.lbCoin.text);
             Assert.Equal(sp.Revive.ToString("N0"), package.lbRevive.text);
             Assert.Equal(sp.Decelerate.ToString("N0"), package.lbDecelerate.text);
             Assert.Equal("sp_" + GameManager.Variable.ToLower(), package.spVariable.spriteName);
+            shell.Tap("UIManager/UISpecialSale", "UISpecialSale.Draw", awp);
+            var special = Object.FindObjectOfType<UISpecialSale>();
+            Assert.Equal(ItemsDataBase.Instance.GetGunByPName(awp).Range.ToString("N0"), special.gunRange.label.text);
+            Assert.Equal(1, special.goModel.transform.childCount);
             TestGame.NoErrors();
         }
 

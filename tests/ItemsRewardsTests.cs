@@ -64,14 +64,14 @@ namespace Tests
             ItemsDataBase.Instance.Equip(ally, false, AllySlot.Null);
             int stamina = ActionManager.Instance.Stamina;
             shell.Tap(Prepare, "PrepareViewPage.OnBtnStartClick");
-            Assert.Equal("msg-need-ally", TestGame.PopupText());
+            Assert.Equal(Localization.Get("msg-need-ally"), TestGame.PopupText());
             Assert.Equal(stamina, ActionManager.Instance.Stamina);
             belranex.UI.UIPopup.instance.onOK();
 
             ItemsDataBase.Instance.Equip(ally, true, AllySlot.Left);
             ActionManager.Instance.Add(5 - stamina);
             shell.Tap(Prepare, "PrepareViewPage.OnBtnStartClick");
-            Assert.Equal("msg-stamina-not-enouth", TestGame.PopupText());
+            Assert.Equal(Localization.Get("msg-stamina-not-enouth"), TestGame.PopupText());
             Assert.Equal(5, ActionManager.Instance.Stamina);
             Engine.Seconds(2f);
             Assert.Equal("UI", Application.loadedLevelName);
@@ -134,7 +134,7 @@ namespace Tests
             Assert.False(daily.btnReceive.activeSelf);
             shell.Tap(Calendar, "DailyRewards.OnReceive");
             Assert.Equal(cash + 500, GameManager.PlayerCash);
-            Assert.Equal("lb-daily-remain-time", daily.labRemainTime.text);
+            Assert.Equal(Localization.Format("lb-daily-remain-time", DailyRewards.RemainTime), daily.labRemainTime.text);
 
             now = now.AddDays(1);
             PauseAndResume();
@@ -162,7 +162,7 @@ namespace Tests
             Assert.True(Engine.Until(() => NetworkTime.UtcNow.HasValue, 600));
             uint cash = GameManager.PlayerCash;
             shell.Tap(Calendar, "DailyRewards.VIP");
-            Assert.Equal("msg-not-vip", TestGame.PopupText());
+            Assert.Equal(Localization.Format("msg-not-vip", IAP.IAPInitialize.GetIAPInfo(IAPSKU.VIP).Details.Price), TestGame.PopupText());
             Ok();
             Assert.Equal("VIP", OnePF.OpenIAB.PendingSku);
             Engine.Seconds(OnePF.OpenIAB.PendingSeconds + 1f);
@@ -177,9 +177,9 @@ namespace Tests
             Engine.Seconds(1f);
             Ok();
             Engine.Seconds(0.3f);
-            Assert.Equal("msg-purchasing", belranex.UI.UIPopup.instance.msg_ActivityIndicator.text);
+            Assert.Equal(Localization.Get("msg-purchasing"), belranex.UI.UIPopup.instance.msg_ActivityIndicator.text);
             Assert.True(OnePF.OpenIAB.AnswerPending(true));
-            Assert.Equal("msg-purchase-succeed", TestGame.PopupText());
+            Assert.Equal(Localization.Get("msg-purchase-succeed"), TestGame.PopupText());
             Assert.True(IAP.IAPInitialize.GetIAPInfo(IAPSKU.VIP).IsOwned);
             Assert.Equal(1, PlayerPrefs.GetInt("IAP_VIP", 0));
             Ok();

@@ -111,7 +111,7 @@ namespace Tests
             shell.Tap(Ui, "UIModelState.FirstCompoUpgrade");
             Assert.Equal(3, gun.CurrentDamageLevel);
             Assert.Equal(cash, GameManager.PlayerCash);
-            Assert.Equal("msg-highestLevel", TestGame.PopupText());
+            Assert.Equal(Localization.Get("msg-highestLevel"), TestGame.PopupText());
             Assert.Empty(Engine.Errors);
         }
 
@@ -133,7 +133,7 @@ namespace Tests
             shell.Tap(Ui, "UIModelState.SpecialCompoUpgrade");
             Assert.Equal(level, gun.CurrentAdvancedLevel);
             Assert.Equal(need - 1, gun.CurrentFragments);
-            Assert.Equal("msg-notEnoughFragment", TestGame.PopupText());
+            Assert.Equal(Localization.Get("msg-notEnoughFragment"), TestGame.PopupText());
             belranex.UI.UIPopup.instance.onOK();
             gun.CurrentFragments = need + 2;
             shell.Tap(Ui, "UIModelState.SpecialCompoUpgrade");

@@ -104,7 +104,7 @@ namespace Tests
             Assert.True(stamina >= 6 && stamina < 60, "stamina " + stamina);
             shell.Tap("UIManager/MapViewPage", "MapViewPage.OnSweep10ButtonClick");
             Engine.Seconds(1f);
-            Assert.Equal("msg-stamina-not-enouth", UIPopup.instance.msg_center.text);
+            Assert.Equal(Localization.Get("msg-stamina-not-enouth"), UIPopup.instance.msg_center.text);
             Assert.Equal(diamonds, GameManager.PlayerDiamond);
             Assert.Equal(stamina, ActionManager.Instance.Stamina);
             shell.Tap("Popup/UIPopup", "UIPopup.onOK");

@@ -105,7 +105,7 @@ namespace Tests
             Engine.Seconds(1f);
             var board = UIManager.Instance.MissionViewPage;
             Assert.Same(board, UIManager.Instance.CurrentViewPage);
-            var row = board.DailyMissionGrid.GetComponentsInChildren<MissionItem>().First(m => m.MissionNameLabel.text == "mission-daily-PlayGame-title");
+            var row = board.DailyMissionGrid.GetComponentsInChildren<MissionItem>().First(m => m.MissionNameLabel.text == Localization.Get("mission-daily-PlayGame-title"));
             Assert.Equal("3/3", row.ProgressLabel.text);
             Assert.True(row.ReceiveButton.activeSelf);
 

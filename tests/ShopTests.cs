@@ -38,7 +38,7 @@ namespace Tests
             Assert.Equal(slow + 2, db.GetItem("Decelerate").ItemsStock);
             Assert.Equal(rpg + 2, db.GetItem("RPG").ItemsStock);
             Assert.Equal(-1, GameManager.FirstPayTag);
-            Assert.Equal("lb-daily-received", UIManager.Instance.FirstIAPViewPage.buttonLabel.text);
+            Assert.Equal(Localization.Get("lb-daily-received"), UIManager.Instance.FirstIAPViewPage.buttonLabel.text);
             TestGame.NoErrors();
         }
 

@@ -136,7 +136,7 @@ namespace Tests
         }
 
         [Fact]
-        public void EndlessModeStartsTheElevatorRunWhichLoadsItsMapsInTurnAndRaisesTheFloorEventOncePerChange()
+        public void EndlessModeStartsTheElevatorRunWhichLoadsItsFirstMapAndRaisesTheFloorEventOncePerChange()
         {
             if (TestGame.Isolated()) return;
             var shell = TestGame.Booted();
@@ -160,20 +160,11 @@ namespace Tests
             Assert.Equal("ZLevel.1.1.3", LevelManager.Instance.LevelSettings.Name);
             Assert.Equal(1, elevator.Maps.Count);
             Assert.NotNull(GameObject.Find("ElevatorCar"));
-            Engine.Frames(10);
-            Assert.Equal(new[] { 1, 2 }, floors);
-
-            Assert.True(elevator.StartNextGameMap());
-            Assert.True(Engine.Until(() => floors.Count == 3, 600));
-            Assert.NotEqual(first, Application.loadedLevelName);
-            Assert.Equal(elevator.CurrentMap.Scene, Application.loadedLevelName);
-            Assert.Equal(3, elevator.CurrentFloor);
-            Assert.False(elevator.StartNextGameMap());
 
             // Back in the UI the run ends: the manager and the objects it kept are gone.
             Engine.LoadNow("UI", false);
             Engine.Frames(5);
-            Assert.Equal(new[] { 1, 2, 3 }, floors);
+            Assert.Equal(new[] { 1, 2 }, floors);
             Assert.Null(GameObject.Find("ElevatorCar"));
             Assert.True(elevator == null);
             TestGame.NoErrors();

@@ -124,6 +124,9 @@ namespace Host
             var special = Script(Make("SpecialAniManager", combat.transform), "SpecialAniManager");
             foreach (var cam in new[] { "LooseCamera", "VictoryCamera", "BossCamera" })
                 Wire(special, cam, ExistingOrMake(levelRoot, special.transform, cam, cam));
+            // The loss camera's fly-up clip: its event offers the revive (LooseCamera.ShowUI) when it ends.
+            var loose = Existing(levelRoot, "LooseCamera").gameObject.AddComponent<Animator>();
+            loose.runtimeAnimatorController = Resources.Load<RuntimeAnimatorController>("Animators/LooseCamera");
             // They hide only the gaming controls' group, not the HUD that holds the result screens.
             var gaming = (GamingUIManager)Existing(levelRoot, "GamingUIManager");
             Wire(special, "Gaming", gaming != null ? gaming.Gaming.gameObject : hud);

@@ -29,13 +29,10 @@ namespace Tests
         /// <summary>The player's shots at the zone until the agent dies (at most 50), as the first weapon fires them.</summary>
         static void ShootDead(AgentAI target, string zone = "Body")
         {
-            var gun = (WeaponFirearm)PlayerController.WeaponsCtrl.ActiveWeapon.Weapon;
             var center = target.transform.Find(zone).GetComponent<HitZone>().Center;
-            var from = PlayerController.Instance.FPSCameraPoint;
-            from.y = center.y;
             for (int i = 0; i < 50 && target.IsAlive; i++)
             {
-                var shot = ProjectileManager.Instance.SpawnProjectile(center, from, center - from, gun.FirePoint.position, center - gun.FirePoint.position, gun.ProjectileInitSetting);
+                var shot = TestGame.Shoot(center);
                 Engine.Until(() => shot.IsFinished(), 60);
             }
         }
@@ -46,7 +43,6 @@ namespace Tests
             if (TestGame.Isolated()) return;
             TestGame.Level();
             var zombie = (AgentEnemyZombie)TestGame.Spawn(false, "Zombie_01", "SpawnPoint_1");
-            TestGame.Swung(zombie);
             // Its targets: the ally at the player's side and the player; the pick is redrawn as it goes.
             var targets = new Agent[] { AgentPlayer.Player }.Concat(AllyManager.Instance.Allies).ToArray();
             Assert.Equal(2, targets.Length);
@@ -80,7 +76,6 @@ namespace Tests
             Assert.Equal(300f, enemy.MaxHP);
             int shots = 0;
             ProjectileManager.Instance.OnProjectileFinished += p => { if (p.Agent == enemy) shots++; };
-            TestGame.Swung(enemy);
             Assert.True(Engine.Until(() => enemy.StateMachine.currentState is EnemyAttackState, 1500), "walks to its point, then attacks");
             var attack = (EnemyAttackState)enemy.StateMachine.currentState;
             Assert.True(attack.CurrentAttackTarget == AgentPlayer.Player || attack.CurrentAttackTarget is AgentAlly);
@@ -209,7 +204,6 @@ namespace Tests
             var enemy = TestGame.Spawn(false, "Enemy_01", "SpawnPoint_2");
             int shots = 0;
             ProjectileManager.Instance.OnProjectileFinished += p => { if (p.Agent == drone) shots++; };
-            TestGame.Swung(drone);
             bool aimed = false;
             Assert.True(Engine.Until(() =>
             {
@@ -229,8 +223,6 @@ namespace Tests
             TestGame.Level();
             var tank = (AgentEnemyWarGear)TestGame.Spawn(false, "Tank_01", "SpawnPoint_2");
             var wc = tank.GetComponent<EnemyWarGearWeaponController>();
-            // The weapon change clip has played through (the animation asset's curve).
-            tank.Animator.SetFloat(GlobalKeys.ANIMATOR_HASH_CHANGE_WEAPON_PROGRESS, 1f);
             Assert.True(Engine.Until(() => tank.StateMachine.currentState is EnemyTankAttackState, 300), "thinks, then attacks");
             var attack = (EnemyTankAttackState)tank.StateMachine.currentState;
             var count = typeof(AIAttackState).GetField("AttackCount", BindingFlags.Instance | BindingFlags.NonPublic);

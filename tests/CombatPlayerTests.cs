@@ -17,11 +17,7 @@ namespace Tests
             return enemy;
         }
 
-        /// <summary>The player's animator curves (the asset's part): the raise, change or takedown clip has played through.</summary>
-        static void AnimationDone(string progress)
-        {
-            PlayerController.Player.Animator.SetFloat(Animator.StringToHash(progress), 1f);
-        }
+        const string crouched = "Level/GamingManager/GamingUI/Gaming/CrouchControls/", standing = "Level/GamingManager/GamingUI/Gaming/StandControls/";
 
         [Fact]
         public void PlayerLosesHpSlowsOnceAtLowHpDiesWithItsMessageAndRevives()
@@ -65,7 +61,6 @@ namespace Tests
         {
             if (TestGame.Isolated()) return;
             var shell = TestGame.Level();
-            const string crouched = "Level/GamingManager/GamingUI/Gaming/CrouchControls/", standing = "Level/GamingManager/GamingUI/Gaming/StandControls/";
             var wc = PlayerController.WeaponsCtrl;
             Assert.Equal(new[] { "PrimaryWeapon", "SecondaryWeapon", "Gatling", "RPG" }, wc.Weapons.Select(w => w.name).ToArray());
             Assert.Equal(0, wc.CurrentWeaponIndex);
@@ -75,7 +70,6 @@ namespace Tests
 
             shell.Tap(crouched + "Fire", "ButtonHandler.SetDownState");
             Assert.True(Engine.Until(() => PlayerController.PlayerState == PlayerState.StandUp, 30), "fire stands the player up");
-            AnimationDone("AttackProgress");
             // The angle of each player shot off the line from the camera to the aim point.
             var aims = new List<float>();
             ProjectileManager.Instance.OnProjectileFinished += p =>
@@ -105,13 +99,17 @@ namespace Tests
             Assert.False(gun.Reloading);
             Assert.Equal(30, gun.WeaponAmmo);
 
+            var changes = new List<bool>();
+            Messenger.AddListener<bool>("OnChangeWeapon", b => changes.Add(b));
             shell.Tap(crouched + "ChangeWeapon", "ButtonHandler.SetDownState");
             shell.Tap(crouched + "ChangeWeapon", "ButtonHandler.SetUpState");
             Engine.Frames(2);
             Assert.True(wc.ChangingWeapon);
-            AnimationDone("ChangeWeaponProgress");
-            Engine.Frames(2);
+            // The change clip's curve ends the change; its end is broadcast once the clip is over.
+            Assert.True(Engine.Until(() => !wc.ChangingWeapon, 60), "the change clip plays through");
             Assert.Equal(1, wc.CurrentWeaponIndex);
+            Assert.True(Engine.Until(() => changes.Count == 2, 30), "the end of the change is broadcast");
+            Assert.Equal(new[] { false, true }, changes);
             Assert.Equal("13", wc.ActiveWeapon.FirearmSetting.ID);
             TestGame.NoErrors();
         }
@@ -126,16 +124,21 @@ namespace Tests
             var item = ItemsDataBase.Instance.GetItem("Gatling");
             int stock = item.ItemsStock;
             Assert.Equal(stock.ToString(), button.stockLabel.text);
-            AnimationDone("ChangeWeaponProgress");
+            Assert.True(Engine.Until(() => PlayerController.PlayerState == PlayerState.Crouch, 900), "at cover");
 
             shell.Tap(TestGame.PathOf(button), "ItemButtonGatling.OnClick");
             Assert.Equal(stock - 1, item.ItemsStock);
             Assert.Equal(1, DataCollector.Query(DataType.UseItem, "Gatling").Value);
             Assert.True(button.spCooldown.fillAmount > 0.95f, "cooldown starts full");
-            Engine.Frames(2);
-            Assert.Equal(2, wc.CurrentWeaponIndex);
+            Assert.True(Engine.Until(() => wc.CurrentWeaponIndex == 2, 60), "the change clip arms the Gatling");
             Assert.Equal("Gatling", wc.ActiveWeapon.FirearmSetting.CName);
             Assert.Equal((stock - 1).ToString(), button.stockLabel.text);
+            // Held fire spends the Gatling's ammo.
+            var gatling = wc.ActiveWeapon;
+            int ammo = gatling.WeaponAmmo;
+            shell.Tap(crouched + "Fire", "ButtonHandler.SetDownState");
+            Assert.True(Engine.Until(() => gatling.WeaponAmmo < ammo - 3, 90), "the Gatling fires");
+            shell.Tap(standing + "Fire", "ButtonHandler.SetUpState");
 
             shell.Tap(TestGame.PathOf(button), "ItemButtonGatling.OnClick");
             Assert.Equal(stock - 1, item.ItemsStock);
@@ -143,7 +146,7 @@ namespace Tests
             Assert.InRange(button.spCooldown.fillAmount, 0.05f, 0.95f);
             Engine.Seconds(5.5f);
             Assert.Equal(0f, button.spCooldown.fillAmount);
-            Assert.Equal(0, wc.CurrentWeaponIndex);
+            Assert.True(Engine.Until(() => wc.CurrentWeaponIndex == 0, 60), "back to the first gun");
             TestGame.NoErrors();
         }
 
@@ -165,9 +168,8 @@ namespace Tests
             slider.value = 1f;
             Engine.Frames(2);
             Assert.False(slider.gameObject.activeSelf);
-            AnimationDone("CloseCombatProgress");
+            Assert.True(Engine.Until(() => !enemy.IsAlive, 60), "the takedown clip deals its damage");
             Engine.Frames(2);
-            Assert.False(enemy.IsAlive);
             Assert.Equal(1, ComboManager.Instance.Combo);
             Assert.Equal("1", ComboManager.Instance.ComboText.text);
             Assert.Equal(System.Math.Max(best, 1), DataCollector.Query(DataType.HighestCombo).Value);
@@ -196,11 +198,9 @@ namespace Tests
             float hp = enemy.CurrentHP, armor = enemy.CurrentArmor;
             // Level with the top of the head, above the body zone.
             var to = head.Center + Vector3.up * 0.15f;
-            var from = PlayerController.Instance.FPSCameraPoint;
-            from.y = to.y;
             int before = Object.FindObjectsOfType<Projectile>().Count(p => p.gameObject.activeInHierarchy);
 
-            System.Func<Projectile> fire = () => ProjectileManager.Instance.SpawnProjectile(to, from, to - from, gun.FirePoint.position, to - gun.FirePoint.position, gun.ProjectileInitSetting);
+            System.Func<Projectile> fire = () => TestGame.Shoot(to);
             var shot = fire();
             Assert.Equal(before + 2, Object.FindObjectsOfType<Projectile>().Count(p => p.gameObject.activeInHierarchy));
             Assert.True(Engine.Until(() => shot.IsFinished(), 60));

@@ -41,7 +41,6 @@ namespace Tests
             var targets = Targets();
             var hp = Health(targets);
             var zombie = (AgentEnemyZombie)TestGame.Spawn(true, "Zombie_01", "SpawnPoint_1");
-            TestGame.Swung(zombie);
             Assert.True(Engine.Until(() => barricade.CurrentHP < barricade.MaxHP, 3000), "the zombie reaches the barricade and hits it");
             Assert.Same(barricade, zombie.CurrentFortification);
             // Claw 103 deals 10 at level 1: the barricade takes it, the player and the ally nothing.
@@ -64,7 +63,6 @@ namespace Tests
             var ranger = (AgentEnemyZombie)TestGame.Spawn(true, "Zombie_02", "Ranged_1");
             int shots = 0;
             ProjectileManager.Instance.OnProjectileFinished += p => { if (p.Agent == ranger) shots++; };
-            TestGame.Swung(ranger);
             var point = LevelManager.Instance.GetEnemyControlPoint("Ranged_1").transform.position;
             Assert.True(Engine.Until(() => !Health(targets).SequenceEqual(hp), 3000), "its shots reach a target");
             Assert.True(shots > 0);
@@ -105,7 +103,6 @@ namespace Tests
             int shots = 0;
             Agent aimed = null;
             ProjectileManager.Instance.OnProjectileFinished += p => { if (p.Agent == rival) shots++; };
-            TestGame.Swung(rival);
             Assert.True(Engine.Until(() =>
             {
                 var attack = rival.StateMachine.currentState as EnemyAttackState;
@@ -124,7 +121,6 @@ namespace Tests
             var enemy = TestGame.Spawn(true, "EnemyMoveAttack_01", "SpawnPoint_1", "SpawnPoint_4");
             int shotsOnTheMove = 0;
             ProjectileManager.Instance.OnProjectileFinished += p => { if (p.Agent == enemy && enemy.StateMachine.currentState is AIMoveAndAttackState) shotsOnTheMove++; };
-            TestGame.Swung(enemy);
             var start = enemy.transform.position;
             Assert.True(Engine.Until(() => shotsOnTheMove > 0, 1500), "shoots while moving");
             Assert.IsType<AIMoveAndAttackState>(enemy.StateMachine.currentState);
@@ -140,18 +136,13 @@ namespace Tests
             var enemy = TestGame.Spawn(true, "EnemySoloTime_01", "SpawnPoint_1", "SpawnPoint_2");
             int shots = 0;
             ProjectileManager.Instance.OnProjectileFinished += p => { if (p.Agent == enemy) shots++; };
-            TestGame.Swung(enemy);
             Engine.Seconds(5f);
             Assert.Equal(0, shots);
             Assert.False(enemy.StateMachine.currentState is AIAttackState);
             // (Any earlier hit, the ally's too, slows time for 6 s.)
             Assert.True(Engine.Until(() => TimeManager.TimeScale == 1f, 900), "time at its normal pace");
             // One shot of the player's first gun at its body.
-            var gun = (WeaponFirearm)PlayerController.WeaponsCtrl.ActiveWeapon.Weapon;
-            var center = enemy.transform.Find("Body").GetComponent<HitZone>().Center;
-            var from = PlayerController.Instance.FPSCameraPoint;
-            from.y = center.y;
-            var shot = ProjectileManager.Instance.SpawnProjectile(center, from, center - from, gun.FirePoint.position, center - gun.FirePoint.position, gun.ProjectileInitSetting);
+            var shot = TestGame.Shoot(enemy.transform.Find("Body").GetComponent<HitZone>().Center);
             Assert.True(Engine.Until(() => shot.IsFinished(), 60), "the shot lands");
             Assert.True(shot.hitProcessed, "on the soldier");
             Assert.Equal(0.1f, TimeManager.TimeScale, 3);

@@ -277,8 +277,7 @@ namespace Tests
             var open = Host.Shell.Find("UIManager/TreasureBox/Model/goModel").transform.GetChild(0);
             Assert.Equal("baoxiang_dakai_gold", open.name);
             // The opening clip's curve drives BoxOpen below zero at its end.
-            open.GetComponent<Animator>().SetFloat("BoxOpen", -1f);
-            Engine.Seconds(1f);
+            Engine.Seconds(2.5f);
             Assert.Equal(0, Host.Shell.Find("UIManager/TreasureBox/Model/goModel").transform.childCount);
             Assert.True(reward.buttonsGroup.activeSelf);
             Assert.True(reward.btnOK.activeSelf);
@@ -298,8 +297,7 @@ namespace Tests
             belranex.UI.UITreasureBox.Show(TreasureBoxType.Golden, "msg");
             Engine.Seconds(2f);
             shell.Tap("UIManager/TreasureBox/Model", "TreasureBoxModel.ClickBox");
-            Host.Shell.Find("UIManager/TreasureBox/Model/goModel").GetComponentInChildren<Animator>().SetFloat("BoxOpen", -1f);
-            Engine.Seconds(1f);
+            Engine.Seconds(2.5f);
             // Exactly one entry of the free-reward table is paid: 1000 coins, 10 diamonds or one item.
             Assert.Equal(1, (GameManager.PlayerCash - cash) / 1000 + (GameManager.PlayerDiamond - diamond) / 10
                 + ItemsDataBase.Instance.GetAllItems().Sum(i => i.ItemsStock) - stocks);

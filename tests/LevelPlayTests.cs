@@ -80,8 +80,7 @@ namespace Tests
             Assert.False(loose.Source.gameObject.activeSelf);
             Assert.False(loose.Revive.activeSelf);
             // The end of the camera's fly-up (its clip's event) offers the revive.
-            loose.ShowUI();
-            Assert.True(loose.Revive.activeSelf);
+            Assert.True(Engine.Until(() => loose.Revive.activeSelf, 90), "the fly-up's end offers the revive");
 
             shell.Tap(TestGame.PathOf(loose), "LooseCamera.OnReviveClick");
             Assert.Equal(1, item.ItemsStock);
@@ -108,11 +107,11 @@ namespace Tests
             var missions = MissionManager.Instance.CurrentLevelMission;
             PlayerKilled();
             var loose = Object.FindObjectOfType<SpecialAniManager>().LooseCamera;
-            loose.ShowUI();
-            Assert.False(loose.Revive.activeSelf);
             var gaming = GamingManager.Instance;
             var result = gaming.LooseResult.GetComponent<LooseResultController>();
-            Assert.True(gaming.LooseResult.activeInHierarchy, "no stock confirms the loss at once");
+            // No stock: the end of the fly-up confirms the loss at once.
+            Assert.True(Engine.Until(() => gaming.LooseResult.activeInHierarchy, 90), "the fly-up's end confirms the loss");
+            Assert.False(loose.Revive.activeSelf);
             Assert.False(loose.gameObject.activeSelf);
             Engine.Seconds(1f);
             Assert.Equal(1f, gaming.UIManager.Result.alpha);

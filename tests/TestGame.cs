@@ -169,10 +169,13 @@ namespace Tests
             target.transform.Find(zone).GetComponent<HitZone>().OnMeleeDamage(new DamageData { Attacker = attacker, Damage = damage, WeaponType = type });
         }
 
-        /// <summary>The agent's attack clip has played through (the animation asset's curve, which the stand-in lacks).</summary>
-        public static void Swung(AgentAI agent)
+        /// <summary>A shot of the player's active gun at the point, from the FPS camera level with it.</summary>
+        public static Projectile Shoot(Vector3 to)
         {
-            agent.Animator.SetFloat(GlobalKeys.ANIMATOR_HASH_ATTACK_PROGRESS, 1f);
+            var gun = (WeaponFirearm)PlayerController.WeaponsCtrl.ActiveWeapon.Weapon;
+            var from = PlayerController.Instance.FPSCameraPoint;
+            from.y = to.y;
+            return ProjectileManager.Instance.SpawnProjectile(to, from, to - from, gun.FirePoint.position, to - gun.FirePoint.position, gun.ProjectileInitSetting);
         }
 
         /// <summary>The path of the component's object in the scene, as Shell.Tap takes it.</summary>

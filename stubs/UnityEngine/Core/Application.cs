@@ -238,6 +238,14 @@ namespace UnityEngine
                 if (type == typeof(GameObject) || type == typeof(Object)) return go;
                 return go.GetComponent(type) ?? go.AddComponent(type);
             }
+            if (type == typeof(RuntimeAnimatorController))
+            {
+                var f = FindFile(path, ".controller.json");
+                if (f == null) return null;
+                var controller = RuntimeAnimatorController.Read(JObject.Parse(File.ReadAllText(f)));
+                controller.name = Path.GetFileName(path);
+                return controller;
+            }
             if (type.IsAbstract) return null;
             var asset = (Object)Activator.CreateInstance(type, true);
             asset.name = Path.GetFileName(path);

@@ -1,10 +1,15 @@
-// Stand-in for Unity's Mecanim animator and animation assets (own code, not the engine's): no state
-// graph; the animator keeps its parameters and one current state per layer whose normalized time
-// advances with game time * speed while enabled, over the state's clip length (a nominal 1 second).
-// Time is caught up whenever it is read, so the animator needs no Update call.
+// Stand-in for Unity's Mecanim animator and animation assets (own code, not the engine's). A
+// controller asset is data in Resources/ (`<path>.controller.json`): its states in order, each with
+// the parameter values that play it (none: the default state) and its clip (length, loop, curves
+// that write float parameters over normalized time, events that call a method of the object).
+// Each frame the animator leaves a state whose clip has ended (or, looping, whose values no longer
+// hold) for the first state whose values hold; entering a state consumes the triggers it names.
+// No blending, one layer.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Text;
+using Newtonsoft.Json.Linq;
 
 namespace UnityEngine
 {
@@ -12,11 +17,47 @@ namespace UnityEngine
     {
         public float length = 1f;
         public bool isLooping;
+        // Float parameters the clip writes (by name), and its events (normalized time, method).
+        internal Dictionary<string, AnimationCurve> curves = new Dictionary<string, AnimationCurve>();
+        internal List<KeyValuePair<float, string>> events = new List<KeyValuePair<float, string>>();
+    }
+
+    // A state of a controller: the parameter values that play it and the name of its clip.
+    internal class AnimatorState
+    {
+        public string name;
+        public Dictionary<string, bool> when = new Dictionary<string, bool>();
     }
 
     public class RuntimeAnimatorController : Object
     {
         AnimationClip[] m_Clips = new AnimationClip[0];
+        List<AnimatorState> m_States = new List<AnimatorState>();
+
+        // The states in order (an override keeps its base's).
+        internal virtual List<AnimatorState> States() { return m_States; }
+
+        // A controller asset: {"states": [{"name", "when": {"Param": true}, "length", "loop",
+        // "curves": {"Param": [[time, value], ...]}, "events": {"Method": time}}]}, times normalized.
+        internal static RuntimeAnimatorController Read(JObject d)
+        {
+            var c = new RuntimeAnimatorController();
+            var clips = new List<AnimationClip>();
+            foreach (JObject st in d["states"])
+            {
+                var state = new AnimatorState { name = (string)st["name"] };
+                foreach (var p in (JObject)st["when"] ?? new JObject()) state.when[p.Key] = (bool)p.Value;
+                var clip = new AnimationClip { name = state.name, length = (float?)st["length"] ?? 1f, isLooping = (bool?)st["loop"] ?? false };
+                foreach (var p in (JObject)st["curves"] ?? new JObject())
+                    clip.curves[p.Key] = new AnimationCurve(p.Value.Select(k => new Keyframe((float)k[0], (float)k[1])).ToArray());
+                foreach (var p in (JObject)st["events"] ?? new JObject())
+                    clip.events.Add(new KeyValuePair<float, string>((float)p.Value, p.Key));
+                c.m_States.Add(state);
+                clips.Add(clip);
+            }
+            c.m_Clips = clips.ToArray();
+            return c;
+        }
 
         public virtual AnimationClip[] animationClips
         {
@@ -77,6 +118,11 @@ namespace UnityEngine
             return runtimeAnimatorController != null ? runtimeAnimatorController.SlotNames() : new List<string>();
         }
 
+        internal override List<AnimatorState> States()
+        {
+            return runtimeAnimatorController != null ? runtimeAnimatorController.States() : new List<AnimatorState>();
+        }
+
         internal override AnimationClip FindClip(string slot) { return this[slot]; }
 
         public override AnimationClip[] animationClips
@@ -131,6 +177,7 @@ namespace UnityEngine
             public readonly Dictionary<int, float> floats = new Dictionary<int, float>();
             public readonly Dictionary<int, int> ints = new Dictionary<int, int>();
             public readonly Dictionary<int, bool> bools = new Dictionary<int, bool>();
+            public readonly HashSet<int> triggers = new HashSet<int>();
             public readonly Dictionary<int, State> layers = new Dictionary<int, State>();
         }
 
@@ -139,14 +186,15 @@ namespace UnityEngine
             public string name = "";
             public int full, shortHash;
             public float time;
+            public bool fresh;
             public AnimationClip clip;
+            public AnimatorState data;
         }
 
         [NonSerialized] Runtime m_Runtime;
-        [NonSerialized] float m_Stamp = Time.time;
         float m_Speed = 1f;
         public bool applyRootMotion;
-        RuntimeAnimatorController m_Controller;
+        [SerializeField] RuntimeAnimatorController m_Controller;
 
         public RuntimeAnimatorController runtimeAnimatorController
         {
@@ -161,18 +209,7 @@ namespace UnityEngine
         public float speed
         {
             get { return m_Speed; }
-            set { CatchUp(); m_Speed = value; }
-        }
-
-        // Adds the game time since the last look to every layer's state (nothing while disabled;
-        // force counts the time up to a disable that is happening now).
-        void CatchUp(bool force = false)
-        {
-            float now = Time.time, dt = Mathf.Max(0f, now - m_Stamp);
-            m_Stamp = now;
-            if (dt <= 0f || !(force || isActiveAndEnabled)) return;
-            Layer(0);
-            foreach (State s in R.layers.Values) s.time += dt * m_Speed;
+            set { m_Speed = value; }
         }
 
         Runtime R { get { return m_Runtime ?? (m_Runtime = new Runtime()); } }
@@ -211,9 +248,9 @@ namespace UnityEngine
         public bool GetBool(string name) { return GetBool(StringToHash(name)); }
         public bool GetBool(int id) { bool v; return R.bools.TryGetValue(id, out v) && v; }
 
-        // No transitions consume a trigger here: it stays set until ResetTrigger.
-        public void SetTrigger(string name) { SetBool(name, true); }
-        public void SetTrigger(int id) { SetBool(id, true); }
+        // A trigger stays set until a state that names it is entered, or ResetTrigger.
+        public void SetTrigger(string name) { SetTrigger(StringToHash(name)); }
+        public void SetTrigger(int id) { SetBool(id, true); R.triggers.Add(id); }
         public void ResetTrigger(string name) { SetBool(name, false); }
         public void ResetTrigger(int id) { SetBool(id, false); }
 
@@ -221,23 +258,25 @@ namespace UnityEngine
         public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity)
         {
             string shortName = stateName != null && stateName.StartsWith(BaseLayer) ? stateName.Substring(BaseLayer.Length) : stateName ?? "";
-            CatchUp();
             State s = Layer(layer < 0 ? 0 : layer);
             s.name = shortName;
             s.shortHash = StringToHash(shortName);
             s.full = StringToHash(BaseLayer + shortName);
             s.clip = null;
+            s.data = m_Controller != null ? m_Controller.States().Find(st => st.name == shortName) : null;
+            s.fresh = true;
             s.time = float.IsNegativeInfinity(normalizedTime) ? 0f : normalizedTime * Length(s);
         }
 
         // A state known only by hash: both hashes take that value.
         public void Play(int stateNameHash, int layer = -1, float normalizedTime = float.NegativeInfinity)
         {
-            CatchUp();
             State s = Layer(layer < 0 ? 0 : layer);
             s.name = null;
             s.full = s.shortHash = stateNameHash;
             s.clip = null;
+            s.data = null;
+            s.fresh = true;
             s.time = float.IsNegativeInfinity(normalizedTime) ? 0f : normalizedTime * Length(s);
         }
 
@@ -277,12 +316,57 @@ namespace UnityEngine
             return l > 0f ? l : 1f;
         }
 
-        void OnEnable() { m_Stamp = Time.time; }
-        void OnDisable() { CatchUp(true); }
+        bool Holds(AnimatorState st)
+        {
+            foreach (var p in st.when)
+                if (GetBool(p.Key) != p.Value) return false;
+            return true;
+        }
+
+        // Unity starts an animator afresh (its default state) each time it is enabled.
+        void OnEnable() { R.layers.Clear(); }
+
+        // The frame's step: a state whose clip has ended (or loops) gives way to the first state whose
+        // values hold; then its time runs, its curves write their parameters (0 where the clip has
+        // no curve for a parameter another clip writes) and the events it passes are sent.
+        void Update()
+        {
+            State s = Layer(0);
+            List<AnimatorState> states = m_Controller != null ? m_Controller.States() : null;
+            if (states == null || states.Count == 0)
+            {
+                s.time += Time.deltaTime * m_Speed;
+                return;
+            }
+            if (s.data == null && s.name == "" || s.data != null && (Clip(s).isLooping || s.time >= Length(s)))
+            {
+                AnimatorState next = states.Find(Holds);
+                if (next != null && next != s.data)
+                {
+                    Play(next.name, 0);
+                    foreach (string p in next.when.Keys)
+                        if (R.triggers.Remove(StringToHash(p))) SetBool(p, false);
+                }
+            }
+            float len = Length(s), from = s.fresh ? -1e-4f : s.time / len;
+            s.fresh = false;
+            s.time += Time.deltaTime * m_Speed;
+            if (s.data == null) return;
+            AnimationClip clip = Clip(s);
+            float to = s.time / len, at = clip.isLooping ? to - Mathf.Floor(to) : Mathf.Min(to, 1f);
+            foreach (AnimatorState st in states)
+            {
+                AnimationClip c = m_Controller.FindClip(st.name);
+                if (c == null) continue;
+                foreach (string p in c.curves.Keys) SetFloat(p, clip.curves.ContainsKey(p) ? clip.curves[p].Evaluate(at) : 0f);
+            }
+            foreach (var e in clip.events)
+                for (float k = Mathf.Max(0f, Mathf.Floor(from)); k <= to && (k == 0f || clip.isLooping); k++)
+                    if (k + e.Key > from && k + e.Key <= to) gameObject.SendMessage(e.Value);
+        }
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
-            CatchUp();
             State s = Layer(layerIndex);
             float len = Length(s);
             return new AnimatorStateInfo

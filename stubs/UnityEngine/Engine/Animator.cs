@@ -2,9 +2,9 @@
 // controller asset is data in Resources/ (`<path>.controller.json`): its states in order, each with
 // the parameter values that play it (none: the default state) and its clip (length, loop, curves
 // that write float parameters over normalized time, events that call a method of the object).
-// Each frame the animator leaves a state whose clip has ended (or, looping, whose values no longer
-// hold) for the first state whose values hold; entering a state consumes the triggers it names.
-// No blending, one layer.
+// Each frame, once the current clip has ended (a looping one at any time), the animator goes to the
+// first state whose values hold; entering a state consumes the triggers it names. No blending, one
+// layer.
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -23,14 +23,6 @@ namespace UnityStandardAssets.CrossPlatformInput
             return Axes.TryGetValue(name, out axis) ? axis.GetValue : 0f;
         }
 
-        /// <summary>Sets (registering if needed) a virtual axis.</summary>
-        public static void SetAxis(string name, float value)
-        {
-            VirtualAxis axis;
-            if (!Axes.TryGetValue(name, out axis)) RegisterVirtualAxis(axis = new VirtualAxis(name));
-            axis.Update(value);
-        }
-
         public static bool GetButton(string name) { return Button(name).held; }
 
         /// <summary>True on the frame after SetButtonDown.</summary>

@@ -65,13 +65,8 @@ namespace DG.Tweening.Plugins
     }
 }
 
+// PVPPlayerPositionController.cs only imports this namespace; its one type makes it exist.
 namespace DG.Tweening.Plugins.Options
 {
-    /// <summary>How a shake tween moves: vibrato per second, direction randomness in degrees, whole-unit snapping.</summary>
-    public struct ShakeOptions
-    {
-        public int vibrato;
-        public float randomness;
-        public bool snapping;
-    }
+    internal static class NamespaceMarker { }
 }

@@ -26,7 +26,6 @@ namespace FullSerializer
         fsResult(string error) { _error = error; }
         public static readonly fsResult Success = new fsResult(null);
         public static fsResult Fail(string message) { return new fsResult(message ?? "failed"); }
-        public bool Succeeded { get { return _error == null; } }
         public bool Failed { get { return _error != null; } }
 
         /// <summary>Throws with the reason when it failed.</summary>

@@ -14,8 +14,6 @@ public class EventDelegate
     public EventDelegate() { }
     public EventDelegate(Callback call) { mCallback = call; }
 
-    public bool isValid { get { return mCallback != null; } }
-
     /// <summary>Runs the callback; false when there is none.</summary>
     public bool Execute()
     {
@@ -53,14 +51,5 @@ public class EventDelegate
         EventDelegate ed = new EventDelegate(callback) { oneShot = oneShot };
         list.Add(ed);
         return ed;
-    }
-
-    /// <summary>Adds ev itself unless an entry with the same callback is already listed.</summary>
-    internal static void Add(List<EventDelegate> list, EventDelegate ev)
-    {
-        if (list == null || ev == null) return;
-        foreach (EventDelegate d in list)
-            if (d == ev || (d != null && d.mCallback != null && d.mCallback == ev.mCallback)) return;
-        list.Add(ev);
     }
 }

@@ -84,23 +84,6 @@ public abstract class UITweener : MonoBehaviour
 
     protected abstract void OnUpdate(float factor, bool isFinished);
 
-    public void Play(bool forward)
-    {
-        mDirection = forward ? 1 : -1;
-        if (!enabled) { enabled = true; mStarted = false; }
-    }
-
-    public void PlayForward() { Play(true); }
-    public void PlayReverse() { Play(false); }
-
-    /// <summary>Back to the start of the current direction, with the delay to wait again.</summary>
-    public void ResetToBeginning()
-    {
-        mStarted = false;
-        mFactor = mDirection < 0 ? 1f : 0f;
-        Sample(mFactor, false);
-    }
-
     public virtual void SetStartToCurrentValue() { }
     public virtual void SetEndToCurrentValue() { }
 

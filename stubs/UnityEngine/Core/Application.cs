@@ -14,11 +14,8 @@ namespace UnityEngine
     public static class Time
     {
         public static float timeScale = 1f;
-        public static float fixedDeltaTime = 0.02f;
-        public static float maximumDeltaTime = 0.3333f;
         public static float deltaTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
-        public static float smoothDeltaTime { get { return deltaTime; } }
         public static float time { get; private set; }
         public static float unscaledTime { get; private set; }
         public static float realtimeSinceStartup { get; private set; }
@@ -35,15 +32,7 @@ namespace UnityEngine
             realtimeSinceStartup += step;
             frameCount++;
         }
-
-        internal static void Reset()
-        {
-            timeScale = 1f; deltaTime = unscaledDeltaTime = time = unscaledTime = realtimeSinceStartup = levelLoadTime = 0f;
-            frameCount = 0;
-        }
     }
-
-    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
 
     public enum NetworkReachability { NotReachable = 0, ReachableViaCarrierDataNetwork = 1, ReachableViaLocalAreaNetwork = 2 }
 
@@ -51,9 +40,7 @@ namespace UnityEngine
     {
         public static bool isPlaying { get { return true; } }
         public static bool isEditor { get { return false; } }
-        public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
         public static int targetFrameRate = -1;
-        public static bool runInBackground;
         public static ThreadPriority backgroundLoadingPriority = ThreadPriority.Normal;
         public static NetworkReachability internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
         /// <summary>Set once Quit has been called; the host stops its loop on it.</summary>
@@ -74,7 +61,6 @@ namespace UnityEngine
         public static string dataPath { get { return Path.Combine(DataDir, "Data"); } }
 
         public static string loadedLevelName { get { return Engine.loadedScene; } }
-        public static int loadedLevel { get { return Engine.loadedIndex; } }
 
         static string Name(int index)
         {
@@ -85,9 +71,6 @@ namespace UnityEngine
 
         public static void LoadLevel(int index) { LoadLevel(Name(index)); }
         public static void LoadLevel(string name) { Engine.QueueLoad(name, false).framesLeft = 0; }
-        public static void LoadLevelAdditive(int index) { LoadLevelAdditive(Name(index)); }
-        public static void LoadLevelAdditive(string name) { Engine.QueueLoad(name, true).framesLeft = 0; }
-        public static AsyncOperation LoadLevelAsync(int index) { return LoadLevelAsync(Name(index)); }
         public static AsyncOperation LoadLevelAsync(string name) { return Engine.QueueLoad(name, false); }
         public static AsyncOperation LoadLevelAdditiveAsync(int index) { return LoadLevelAdditiveAsync(Name(index)); }
         public static AsyncOperation LoadLevelAdditiveAsync(string name) { return Engine.QueueLoad(name, true); }
@@ -98,11 +81,7 @@ namespace UnityEngine
             quitRequested = true;
             Engine.SendToAll("OnApplicationQuit", null);
         }
-
-        public static void OpenURL(string url) { Debug.Log("OpenURL " + url); }
     }
-
-    public enum LogType { Error = 0, Assert = 1, Warning = 2, Log = 3, Exception = 4 }
 
     public static class Debug
     {
@@ -113,19 +92,12 @@ namespace UnityEngine
 
         public static void Log(object message) { Write("", message); }
         public static void Log(object message, Object context) { Write("", message); }
-        public static void LogFormat(string format, params object[] args) { Write("", string.Format(format, args)); }
         public static void LogWarning(object message) { Write("warning: ", message); }
         public static void LogWarning(object message, Object context) { Write("warning: ", message); }
         public static void LogError(object message) { Write("error: ", message); }
         public static void LogError(object message, Object context) { Write("error: ", message); }
-        public static void LogErrorFormat(string format, params object[] args) { Write("error: ", string.Format(format, args)); }
         public static void LogException(Exception exception) { Write("exception: ", exception); }
-        public static void DrawLine(Vector3 start, Vector3 end) { }
         public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
-        public static void DrawRay(Vector3 start, Vector3 dir) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration) { }
     }
 
     public static class PlayerPrefs
@@ -153,19 +125,11 @@ namespace UnityEngine
         static T Get<T>(string key, T def) { JToken v; return Values.TryGetValue(key, out v) ? v.ToObject<T>() : def; }
 
         public static void SetInt(string key, int value) { Set(key, value); }
-        public static void SetFloat(string key, float value) { Set(key, value); }
         public static void SetString(string key, string value) { Set(key, value); }
-        public static int GetInt(string key) { return Get(key, 0); }
         public static int GetInt(string key, int defaultValue) { return Get(key, defaultValue); }
-        public static float GetFloat(string key) { return Get(key, 0f); }
-        public static float GetFloat(string key, float defaultValue) { return Get(key, defaultValue); }
         public static string GetString(string key) { return Get(key, ""); }
         public static string GetString(string key, string defaultValue) { return Get(key, defaultValue); }
-        public static bool HasKey(string key) { return Values.ContainsKey(key); }
-        public static void DeleteKey(string key) { Values.Remove(key); Save(); }
-        public static void DeleteAll() { Values.Clear(); Save(); }
         public static void Save() { File.WriteAllText(_file ?? Path.Combine(Application.DataDir, "PlayerPrefs.json"), JsonConvert.SerializeObject(Values)); }
-        internal static void Forget() { _values = null; }
     }
 
     public static class Resources
@@ -270,9 +234,6 @@ namespace UnityEngine
         }
 
         public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation { isDone = true, progress = 1f }; }
-        public static void UnloadAsset(Object assetToUnload) { }
-
-        internal static void Forget() { Cache.Clear(); }
 
         /// <summary>Settings assets: fields only, public or [SerializeField], as Unity serializes them.</summary>
         internal static readonly JsonSerializerSettings Settings = new JsonSerializerSettings

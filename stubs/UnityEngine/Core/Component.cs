@@ -21,29 +21,17 @@ namespace UnityEngine
         public T GetComponent<T>() { return _go.GetComponent<T>(); }
         public Component GetComponent(Type type) { return _go.GetComponent(type); }
         public Component GetComponent(string type) { return _go.GetComponent(type); }
-        public T[] GetComponents<T>() { return _go.GetComponents<T>(); }
-        public Component[] GetComponents(Type type) { return _go.GetComponents(type); }
         public T GetComponentInChildren<T>() { return _go.GetComponentInChildren<T>(); }
         public T GetComponentInChildren<T>(bool includeInactive) { return _go.GetComponentInChildren<T>(includeInactive); }
-        public Component GetComponentInChildren(Type type) { return _go.GetComponentInChildren(type); }
         public T[] GetComponentsInChildren<T>() { return _go.GetComponentsInChildren<T>(); }
         public T[] GetComponentsInChildren<T>(bool includeInactive) { return _go.GetComponentsInChildren<T>(includeInactive); }
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) { return _go.GetComponentsInChildren(type, includeInactive); }
         public T GetComponentInParent<T>() { return _go.GetComponentInParent<T>(); }
-        public T[] GetComponentsInParent<T>(bool includeInactive = false) { return _go.GetComponentsInParent<T>(includeInactive); }
 
         public void SendMessage(string methodName) { _go.SendMessage(methodName); }
         public void SendMessage(string methodName, object value) { _go.SendMessage(methodName, value); }
         public void SendMessage(string methodName, SendMessageOptions options) { _go.SendMessage(methodName, options); }
-        public void SendMessage(string methodName, object value, SendMessageOptions options) { _go.SendMessage(methodName, value, options); }
-        public void BroadcastMessage(string methodName) { _go.BroadcastMessage(methodName); }
-        public void BroadcastMessage(string methodName, object parameter) { _go.BroadcastMessage(methodName, parameter); }
         public void BroadcastMessage(string methodName, SendMessageOptions options) { _go.BroadcastMessage(methodName, options); }
-        public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options) { _go.BroadcastMessage(methodName, parameter, options); }
-        public void SendMessageUpwards(string methodName) { _go.SendMessageUpwards(methodName); }
-        public void SendMessageUpwards(string methodName, object value) { _go.SendMessageUpwards(methodName, value); }
         public void SendMessageUpwards(string methodName, SendMessageOptions options) { _go.SendMessageUpwards(methodName, options); }
-        public void SendMessageUpwards(string methodName, object value, SendMessageOptions options) { _go.SendMessageUpwards(methodName, value, options); }
     }
 
     public class Behaviour : Component
@@ -66,42 +54,22 @@ namespace UnityEngine
 
     public class MonoBehaviour : Behaviour
     {
-        public bool useGUILayout = true;
-
-        public static void print(object message) { Debug.Log(message); }
-
         public Coroutine StartCoroutine(IEnumerator routine) { return Engine.Coroutines.Start(this, routine, null); }
-        public Coroutine StartCoroutine_Auto(IEnumerator routine) { return StartCoroutine(routine); }
         public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
         public Coroutine StartCoroutine(string methodName, object value)
         {
             var routine = Engine.Messages.Call(this, methodName, value) as IEnumerator;
             return routine == null ? null : Engine.Coroutines.Start(this, routine, methodName);
         }
-        public void StopCoroutine(IEnumerator routine) { Engine.Coroutines.Stop(this, routine); }
-        public void StopCoroutine(Coroutine routine) { Engine.Coroutines.Stop(this, routine); }
-        public void StopCoroutine(string methodName) { Engine.Coroutines.Stop(this, methodName); }
         public void StopAllCoroutines() { Engine.Coroutines.StopAll(this); }
 
         public void Invoke(string methodName, float time) { Engine.Invokes.Add(this, methodName, time, -1f); }
         public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.Invokes.Add(this, methodName, time, repeatRate); }
-        public void CancelInvoke() { Engine.Invokes.Cancel(this, null); }
         public void CancelInvoke(string methodName) { Engine.Invokes.Cancel(this, methodName); }
-        public bool IsInvoking() { return Engine.Invokes.Has(this, null); }
-        public bool IsInvoking(string methodName) { return Engine.Invokes.Has(this, methodName); }
     }
 
     public class ScriptableObject : Object
     {
-        public static T CreateInstance<T>() where T : ScriptableObject { return (T)CreateInstance(typeof(T)); }
-        public static ScriptableObject CreateInstance(Type type)
-        {
-            var so = (ScriptableObject)Activator.CreateInstance(type, true);
-            Engine.Serialized.InitFields(so, false);
-            Engine.Messages.Send(so, "Awake", null, false);
-            Engine.Messages.Send(so, "OnEnable", null, false);
-            return so;
-        }
     }
 
     public class TextAsset : Object

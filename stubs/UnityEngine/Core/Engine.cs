@@ -38,19 +38,6 @@ namespace UnityEngine
 
         public static IEnumerable<GameObject> AllObjects { get { return Objects.Where(g => !g.destroyed); } }
         public static IEnumerable<GameObject> Roots { get { return AllObjects.Where(g => g.transform.parent == null && !g.asset); } }
-        public static string SceneOf(GameObject go) { return go.sceneName; }
-
-        /// <summary>Destroys everything and sets clocks and queues back to their start.</summary>
-        public static void Reset()
-        {
-            foreach (var go in Objects.ToArray()) if (!go.destroyed) DestroyNow(go);
-            Objects.Clear(); _behaviours.Clear(); _pendingAwake.Clear(); _pendingDestroy.Clear(); _loads.Clear();
-            Coroutines.All.Clear(); Invokes.All.Clear(); Errors.Clear();
-            loadedScene = ""; loadedIndex = -1; BuildingScene = null; _deferAwake = 0;
-            Time.Reset();
-            Resources.Forget(); PlayerPrefs.Forget(); Localization.Forget();
-            Application.quitRequested = false;
-        }
 
         /// <summary>A type by name from the game's or the stand-ins' assemblies.</summary>
         public static Type FindType(string name)
@@ -527,11 +514,6 @@ namespace UnityEngine
             internal static void Cancel(MonoBehaviour mb, string method)
             {
                 All.RemoveAll(e => ReferenceEquals(e.target, mb) && (method == null || e.method == method));
-            }
-
-            internal static bool Has(MonoBehaviour mb, string method)
-            {
-                return All.Any(e => ReferenceEquals(e.target, mb) && (method == null || e.method == method));
             }
 
             internal static void Run()

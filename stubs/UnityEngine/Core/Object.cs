@@ -6,8 +6,6 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSave = 52, HideAndDontSave = 61 }
-
     public enum SendMessageOptions { RequireReceiver = 0, DontRequireReceiver = 1 }
 
     public class Object
@@ -16,8 +14,6 @@ namespace UnityEngine
         readonly int _id = ++_nextId;
         string _name;
         internal bool destroyed;
-
-        public HideFlags hideFlags;
 
         public virtual string name { get { return _name ?? ""; } set { _name = value; } }
 
@@ -48,11 +44,8 @@ namespace UnityEngine
         public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
         public static void Destroy(Object obj) { Engine.Destroy(obj, 0f); }
-        public static void Destroy(Object obj, float t) { Engine.Destroy(obj, t); }
         public static void DestroyObject(Object obj) { Engine.Destroy(obj, 0f); }
-        public static void DestroyObject(Object obj, float t) { Engine.Destroy(obj, t); }
         public static void DestroyImmediate(Object obj) { Engine.DestroyNow(obj); }
-        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) { Engine.DestroyNow(obj); }
 
         public static void DontDestroyOnLoad(Object target)
         {
@@ -61,21 +54,9 @@ namespace UnityEngine
             go.transform.root.gameObject.sceneName = Engine.DontDestroyScene;
         }
 
-        public static Object Instantiate(Object original) { return Engine.Clone(original, null, null, null, true); }
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-        { return Engine.Clone(original, position, rotation, null, true); }
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent)
-        { return Engine.Clone(original, position, rotation, parent, true); }
-        public static Object Instantiate(Object original, Transform parent) { return Engine.Clone(original, null, null, parent, false); }
-        public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace)
-        { return Engine.Clone(original, null, null, parent, instantiateInWorldSpace); }
         public static T Instantiate<T>(T original) where T : Object { return (T)Engine.Clone(original, null, null, null, true); }
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         { return (T)Engine.Clone(original, position, rotation, null, true); }
-        public static T Instantiate<T>(T original, Transform parent) where T : Object
-        { return (T)Engine.Clone(original, null, null, parent, false); }
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
-        { return (T)Engine.Clone(original, null, null, parent, worldPositionStays); }
 
         public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
         public static Object FindObjectOfType(Type type) { return FindObjectsOfType(type).FirstOrDefault(); }

@@ -22,30 +22,9 @@ namespace UnityEngine
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
 
-    public class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        readonly float _until;
-        public WaitForSecondsRealtime(float time) { _until = Time.realtimeSinceStartup + time; }
-        public override bool keepWaiting { get { return Time.realtimeSinceStartup < _until; } }
-    }
-
     public sealed class WaitForEndOfFrame : YieldInstruction { }
 
     public sealed class WaitForFixedUpdate : YieldInstruction { }
-
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        readonly System.Func<bool> _predicate;
-        public WaitUntil(System.Func<bool> predicate) { _predicate = predicate; }
-        public override bool keepWaiting { get { return !_predicate(); } }
-    }
-
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly System.Func<bool> _predicate;
-        public WaitWhile(System.Func<bool> predicate) { _predicate = predicate; }
-        public override bool keepWaiting { get { return _predicate(); } }
-    }
 
     /// <summary>A coroutine waits on it while keepWaiting is true.</summary>
     public abstract class CustomYieldInstruction : IEnumerator
@@ -65,7 +44,6 @@ namespace UnityEngine
         internal bool additive;
         internal int framesLeft = 1;
         public bool allowSceneActivation = true;
-        public int priority;
         public bool isDone { get; internal set; }
         public float progress { get; internal set; }
     }

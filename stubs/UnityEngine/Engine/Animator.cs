@@ -59,12 +59,6 @@ namespace UnityEngine
             return c;
         }
 
-        public virtual AnimationClip[] animationClips
-        {
-            get { return m_Clips; }
-            set { m_Clips = value ?? new AnimationClip[0]; }
-        }
-
         // The names of the clips the controller's states play (an override keeps its base's names).
         internal virtual List<string> SlotNames()
         {
@@ -107,12 +101,6 @@ namespace UnityEngine
             set { Overrides[name] = value; }
         }
 
-        public AnimationClip this[AnimationClip clip]
-        {
-            get { return clip == null ? null : this[clip.name]; }
-            set { if (clip != null) this[clip.name] = value; }
-        }
-
         internal override List<string> SlotNames()
         {
             return runtimeAnimatorController != null ? runtimeAnimatorController.SlotNames() : new List<string>();
@@ -124,27 +112,13 @@ namespace UnityEngine
         }
 
         internal override AnimationClip FindClip(string slot) { return this[slot]; }
-
-        public override AnimationClip[] animationClips
-        {
-            get { return SlotNames().ConvertAll(n => this[n]).ToArray(); }
-            set { }
-        }
     }
 
     public struct AnimatorStateInfo
     {
         internal int m_Full, m_Short;
-        internal float m_Time, m_Length, m_Speed;
-        internal bool m_Loop;
 
         public int fullPathHash { get { return m_Full; } }
-        public int shortNameHash { get { return m_Short; } }
-        public int nameHash { get { return m_Full; } }
-        public float normalizedTime { get { return m_Time; } }
-        public float length { get { return m_Length; } }
-        public float speed { get { return m_Speed; } }
-        public bool loop { get { return m_Loop; } }
 
         // True for the state's short name or its "Base Layer." path.
         public bool IsName(string name)
@@ -157,9 +131,7 @@ namespace UnityEngine
     public struct AnimatorClipInfo
     {
         internal AnimationClip m_Clip;
-        internal float m_Weight;
         public AnimationClip clip { get { return m_Clip; } }
-        public float weight { get { return m_Weight; } }
     }
 
     public abstract class StateMachineBehaviour : ScriptableObject
@@ -175,7 +147,6 @@ namespace UnityEngine
         sealed class Runtime
         {
             public readonly Dictionary<int, float> floats = new Dictionary<int, float>();
-            public readonly Dictionary<int, int> ints = new Dictionary<int, int>();
             public readonly Dictionary<int, bool> bools = new Dictionary<int, bool>();
             public readonly HashSet<int> triggers = new HashSet<int>();
             public readonly Dictionary<int, State> layers = new Dictionary<int, State>();
@@ -193,7 +164,6 @@ namespace UnityEngine
 
         [NonSerialized] Runtime m_Runtime;
         float m_Speed = 1f;
-        public bool applyRootMotion;
         [SerializeField] RuntimeAnimatorController m_Controller;
 
         public RuntimeAnimatorController runtimeAnimatorController
@@ -238,21 +208,13 @@ namespace UnityEngine
         public float GetFloat(string name) { return GetFloat(StringToHash(name)); }
         public float GetFloat(int id) { float v; return R.floats.TryGetValue(id, out v) ? v : 0f; }
 
-        public void SetInteger(string name, int value) { SetInteger(StringToHash(name), value); }
-        public void SetInteger(int id, int value) { R.ints[id] = value; }
-        public int GetInteger(string name) { return GetInteger(StringToHash(name)); }
-        public int GetInteger(int id) { int v; return R.ints.TryGetValue(id, out v) ? v : 0; }
-
         public void SetBool(string name, bool value) { SetBool(StringToHash(name), value); }
         public void SetBool(int id, bool value) { R.bools[id] = value; }
         public bool GetBool(string name) { return GetBool(StringToHash(name)); }
         public bool GetBool(int id) { bool v; return R.bools.TryGetValue(id, out v) && v; }
 
-        // A trigger stays set until a state that names it is entered, or ResetTrigger.
-        public void SetTrigger(string name) { SetTrigger(StringToHash(name)); }
+        // A trigger stays set until a state that names it is entered.
         public void SetTrigger(int id) { SetBool(id, true); R.triggers.Add(id); }
-        public void ResetTrigger(string name) { SetBool(name, false); }
-        public void ResetTrigger(int id) { SetBool(id, false); }
 
         // Enters the state (by short name or "Base Layer." path) at once, from normalized time 0.
         public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity)
@@ -266,28 +228,6 @@ namespace UnityEngine
             s.data = m_Controller != null ? m_Controller.States().Find(st => st.name == shortName) : null;
             s.fresh = true;
             s.time = float.IsNegativeInfinity(normalizedTime) ? 0f : normalizedTime * Length(s);
-        }
-
-        // A state known only by hash: both hashes take that value.
-        public void Play(int stateNameHash, int layer = -1, float normalizedTime = float.NegativeInfinity)
-        {
-            State s = Layer(layer < 0 ? 0 : layer);
-            s.name = null;
-            s.full = s.shortHash = stateNameHash;
-            s.clip = null;
-            s.data = null;
-            s.fresh = true;
-            s.time = float.IsNegativeInfinity(normalizedTime) ? 0f : normalizedTime * Length(s);
-        }
-
-        public void CrossFade(string stateName, float transitionDuration, int layer = -1, float normalizedTime = float.NegativeInfinity)
-        {
-            Play(stateName, layer, normalizedTime);
-        }
-
-        public void CrossFade(int stateNameHash, float transitionDuration, int layer = -1, float normalizedTime = float.NegativeInfinity)
-        {
-            Play(stateNameHash, layer, normalizedTime);
         }
 
         // A state exists when it is the current one or the controller has a clip of that name.
@@ -368,18 +308,16 @@ namespace UnityEngine
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
             State s = Layer(layerIndex);
-            float len = Length(s);
             return new AnimatorStateInfo
             {
-                m_Full = s.full, m_Short = s.shortHash, m_Time = s.time / len,
-                m_Length = len, m_Speed = speed, m_Loop = Clip(s).isLooping
+                m_Full = s.full, m_Short = s.shortHash
             };
         }
 
         // The current state's clip: the controller's clip named after the state, else a nominal 1 s one.
         public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layerIndex)
         {
-            return new[] { new AnimatorClipInfo { m_Clip = Clip(Layer(layerIndex)), m_Weight = 1f } };
+            return new[] { new AnimatorClipInfo { m_Clip = Clip(Layer(layerIndex)) } };
         }
     }
 }

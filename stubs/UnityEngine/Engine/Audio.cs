@@ -10,7 +10,6 @@ namespace UnityEngine
 
     public class AudioListener : Behaviour
     {
-        public static float volume = 1f;
         public static bool pause;
     }
 
@@ -19,16 +18,11 @@ namespace UnityEngine
         public AudioClip clip;
         public float volume = 1f;
         public bool loop;
-        public bool mute;
         public bool playOnAwake = true;
         float m_Pitch = 1f;
 
         [System.NonSerialized] bool m_Playing, m_Paused;
         [System.NonSerialized] float m_Time, m_Delay, m_Stamp;
-
-        // The last clip given to PlayOneShot and how many one-shots were asked for.
-        [System.NonSerialized] public AudioClip lastOneShot;
-        [System.NonSerialized] public int oneShotCount;
 
         void CatchUp()
         {
@@ -58,12 +52,6 @@ namespace UnityEngine
 
         public bool isPlaying { get { CatchUp(); return m_Playing && !m_Paused; } }
 
-        public float time
-        {
-            get { CatchUp(); return m_Time; }
-            set { CatchUp(); m_Time = Mathf.Max(0f, value); }
-        }
-
         public void Play() { PlayDelayed(0f); }
 
         public void PlayDelayed(float delay)
@@ -76,13 +64,6 @@ namespace UnityEngine
         }
 
         public void Stop() { CatchUp(); m_Playing = false; m_Paused = false; m_Time = 0f; }
-        public void Pause() { CatchUp(); if (m_Playing) m_Paused = true; }
-
-        public void PlayOneShot(AudioClip clip, float volumeScale = 1f)
-        {
-            lastOneShot = clip;
-            oneShotCount++;
-        }
 
         void OnEnable()
         {

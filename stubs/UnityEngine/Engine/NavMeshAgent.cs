@@ -8,37 +8,21 @@ namespace UnityEngine
 
     public class NavMeshAgent : Behaviour
     {
-        public float acceleration = 8f;
         public float angularSpeed = 120f;
         public int avoidancePriority = 50;
         public bool updateRotation = true;
         float m_Speed = 3.5f, m_StoppingDistance;
 
         [System.NonSerialized] Vector3 m_Destination;
-        [System.NonSerialized] Vector3 m_Velocity;
         [System.NonSerialized] bool m_HasPath, m_Stopped, m_EverSet;
         [System.NonSerialized] float m_Stamp;
 
         public float speed { get { return m_Speed; } set { CatchUp(); m_Speed = value; } }
         public float stoppingDistance { get { return m_StoppingDistance; } set { CatchUp(); m_StoppingDistance = value; } }
 
-        public Vector3 destination
-        {
-            get { return m_Destination; }
-            set { SetDestination(value); }
-        }
-
-        public Vector3 velocity { get { CatchUp(); return m_Velocity; } set { m_Velocity = value; } }
         public bool hasPath { get { CatchUp(); return m_HasPath; } }
         public bool pathPending { get { return false; } }
-        public bool isOnNavMesh { get { return true; } }
         public NavMeshPathStatus pathStatus { get { return NavMeshPathStatus.PathComplete; } }
-
-        public bool isStopped
-        {
-            get { return m_Stopped; }
-            set { if (value) Stop(); else Resume(); }
-        }
 
         // Straight-line distance left to the destination; 0 before any destination was set.
         public float remainingDistance
@@ -59,22 +43,11 @@ namespace UnityEngine
             return true;
         }
 
-        public void Stop() { CatchUp(); m_Stopped = true; m_Velocity = Vector3.zero; }
+        public void Stop() { CatchUp(); m_Stopped = true; }
         public void Resume() { CatchUp(); m_Stopped = false; }
 
-        public void ResetPath() { CatchUp(); m_HasPath = false; m_Velocity = Vector3.zero; }
-
-        public bool Warp(Vector3 newPosition)
-        {
-            CatchUp();
-            transform.position = newPosition;
-            m_HasPath = false;
-            m_Velocity = Vector3.zero;
-            return true;
-        }
-
         void OnEnable() { m_Stamp = Time.time; }
-        void OnDisable() { CatchUp(true); m_HasPath = false; m_Velocity = Vector3.zero; }
+        void OnDisable() { CatchUp(true); m_HasPath = false; }
         void Update() { CatchUp(); }
 
         // Walks for the game time since the last move (nothing while disabled, stopped or pathless;
@@ -90,13 +63,11 @@ namespace UnityEngine
             if (dist <= m_StoppingDistance || dist < 1e-4f)
             {
                 m_HasPath = false;
-                m_Velocity = Vector3.zero;
                 return;
             }
             if (m_Stopped || dt <= 0f) return;
             Vector3 dir = to / dist;
             float step = Mathf.Min(m_Speed * dt, dist);
-            m_Velocity = dir * m_Speed;
             transform.position = pos + dir * step;
             Vector3 flat = new Vector3(dir.x, 0f, dir.z);
             if (updateRotation && flat.sqrMagnitude > 1e-8f)
@@ -104,7 +75,6 @@ namespace UnityEngine
             if (dist - step <= m_StoppingDistance || dist - step < 1e-4f)
             {
                 m_HasPath = false;
-                m_Velocity = Vector3.zero;
             }
         }
     }

@@ -12,8 +12,6 @@ namespace UnityEngine
         public bool playOnAwake = true;
         public float duration = 1f;
         public float startLifetime = 1f;
-        public float startSize = 1f;
-        public Color startColor = Color.white;
 
         [System.NonSerialized] Run m_Run;
         [System.NonSerialized] float m_Clock;           // playback seconds since Play
@@ -49,9 +47,6 @@ namespace UnityEngine
             set { CatchUp(); m_Clock = Mathf.Max(0f, value); }
         }
 
-        public bool isPlaying { get { CatchUp(); return m_Run == Run.Playing; } }
-        public bool isStopped { get { CatchUp(); return m_Run == Run.Stopped; } }
-
         ParticleSystem[] Family(bool withChildren)
         {
             return withChildren ? GetComponentsInChildren<ParticleSystem>() : new[] { this };
@@ -81,41 +76,6 @@ namespace UnityEngine
                 if (ps.m_Run == Run.Stopped) continue;
                 ps.m_AliveUntil = Mathf.Min(ps.m_AliveUntil, ps.m_Clock + ps.startLifetime);
                 ps.m_Run = Run.Stopped;
-            }
-        }
-
-        public void Pause(bool withChildren = true)
-        {
-            foreach (ParticleSystem ps in Family(withChildren))
-            {
-                ps.CatchUp();
-                if (ps.m_Run == Run.Playing) ps.m_Run = Run.Paused;
-            }
-        }
-
-        // Removes the particles out now; a playing system goes on emitting.
-        public void Clear(bool withChildren = true)
-        {
-            foreach (ParticleSystem ps in Family(withChildren))
-            {
-                ps.CatchUp();
-                if (ps.m_Run != Run.Playing) ps.m_AliveUntil = ps.m_Clock;
-            }
-        }
-
-        // Jumps the clock (from the start when restart) and leaves the system paused there.
-        public void Simulate(float t, bool withChildren = true, bool restart = true)
-        {
-            foreach (ParticleSystem ps in Family(withChildren))
-            {
-                ps.CatchUp();
-                if (restart || ps.m_Run == Run.Stopped)
-                {
-                    ps.m_Clock = 0f;
-                    ps.m_AliveUntil = ps.loop ? float.PositiveInfinity : ps.duration + ps.startLifetime;
-                }
-                ps.m_Clock += Mathf.Max(0f, t);
-                ps.m_Run = Run.Paused;
             }
         }
 

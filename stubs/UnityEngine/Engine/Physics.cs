@@ -163,11 +163,6 @@ namespace UnityEngine
             get { return this != null && m_Enabled && gameObject != null && gameObject.activeInHierarchy; }
         }
 
-        public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
-        {
-            return Physics.RayAgainst(this, ray.origin, ray.direction, maxDistance, out hitInfo);
-        }
-
         internal static PhysShape Box(Transform t, Vector3 center, Vector3 size)
         {
             Vector3 s = t.lossyScale;
@@ -254,7 +249,6 @@ namespace UnityEngine
         public float distance { get { return m_Distance; } set { m_Distance = value; } }
         public Collider collider { get { return m_Collider; } }
         public Vector2 textureCoord { get { return m_UV; } }
-        public Rigidbody rigidbody { get { return m_Collider != null ? m_Collider.attachedRigidbody : null; } }
 
         // The rigidbody's transform when the collider has one, else the collider's own.
         public Transform transform
@@ -274,8 +268,6 @@ namespace UnityEngine
         public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
         public const int AllLayers = ~0;
         const float Inf = float.PositiveInfinity;
-
-        public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
 
         // Enabled colliders of active objects in the layer mask, in creation order.
         static List<Collider> Candidates(int layerMask)
@@ -405,16 +397,6 @@ namespace UnityEngine
             return First(All(origin, direction, 0f, maxDistance, layerMask, false), out hitInfo);
         }
 
-        public static bool Raycast(Ray ray, float maxDistance = Inf, int layerMask = DefaultRaycastLayers)
-        {
-            return Raycast(ray.origin, ray.direction, maxDistance, layerMask);
-        }
-
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = Inf, int layerMask = DefaultRaycastLayers)
-        {
-            return Raycast(ray.origin, ray.direction, out hitInfo, maxDistance, layerMask);
-        }
-
         public static RaycastHit[] RaycastAll(Ray ray, float maxDistance = Inf, int layerMask = DefaultRaycastLayers)
         {
             return All(ray.origin, ray.direction, 0f, maxDistance, layerMask, false);
@@ -464,19 +446,9 @@ namespace UnityEngine
             return SphereCast(ray.origin, radius, ray.direction, out h, maxDistance, layerMask);
         }
 
-        public static bool SphereCast(Ray ray, float radius, out RaycastHit hitInfo, float maxDistance = Inf, int layerMask = DefaultRaycastLayers)
-        {
-            return SphereCast(ray.origin, radius, ray.direction, out hitInfo, maxDistance, layerMask);
-        }
-
         public static RaycastHit[] SphereCastAll(Vector3 origin, float radius, Vector3 direction, float maxDistance = Inf, int layerMask = DefaultRaycastLayers)
         {
             return All(origin, direction, radius, maxDistance, layerMask, true);
-        }
-
-        public static RaycastHit[] SphereCastAll(Ray ray, float radius, float maxDistance = Inf, int layerMask = DefaultRaycastLayers)
-        {
-            return All(ray.origin, ray.direction, radius, maxDistance, layerMask, true);
         }
 
         // Colliders touching or inside the sphere, triggers included.

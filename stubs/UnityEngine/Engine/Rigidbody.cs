@@ -16,7 +16,6 @@ namespace UnityEngine
         public float mass = 1f;
         public float drag;
         public float angularDrag = 0.05f;
-        public bool useGravity = true;
         public bool isKinematic;
         public RigidbodyInterpolation interpolation;
         public CollisionDetectionMode collisionDetectionMode;
@@ -33,12 +32,7 @@ namespace UnityEngine
             }
         }
 
-        public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
-        {
-            if (!isKinematic) velocity += Change(force, mode);
-        }
-
-        // The linear part as AddForce, plus a spin about the body's position (inertia taken as the mass).
+        // A push at the velocity, plus a spin about the body's position (inertia taken as the mass).
         public void AddForceAtPosition(Vector3 force, Vector3 position, ForceMode mode = ForceMode.Force)
         {
             if (isKinematic) return;

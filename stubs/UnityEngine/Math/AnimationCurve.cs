@@ -20,8 +20,6 @@ namespace UnityEngine
                 Array.Sort(m_Keys, (p, q) => p.time.CompareTo(q.time));
             }
         }
-        public int length { get { return m_Keys.Length; } }
-        public Keyframe this[int index] { get { return m_Keys[index]; } }
 
         public float Evaluate(float time)
         {

@@ -25,7 +25,6 @@ namespace UnityEngine
         float _alpha = 1f;
 
         public void SetAlpha(float alpha) { _alpha = alpha; }
-        public float GetAlpha() { return _alpha; }
     }
 
     // A transform with UI layout values. anchoredPosition is the local position's x and y.

@@ -24,14 +24,6 @@ namespace UnityEngine
             Screen.width = width;
             Screen.height = height;
         }
-
-        // Host and test API: the device's display size; the game screen takes it too.
-        public static void SetDisplayForTest(int width, int height)
-        {
-            _display = new Resolution { width = width, height = height };
-            Screen.width = width;
-            Screen.height = height;
-        }
     }
 
     public static class QualitySettings

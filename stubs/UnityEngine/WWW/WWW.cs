@@ -33,7 +33,6 @@ namespace UnityEngine
             _task = Task.Run(() => Send(Redirect(url), postData, headers));
         }
 
-        public bool isDone { get { return _done; } }
         public string error { get { return _done ? _error : null; } }
         public string text { get { return _done ? Encoding.UTF8.GetString(_bytes) : ""; } }
 

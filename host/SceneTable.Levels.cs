@@ -79,10 +79,18 @@ namespace Host
                 var name = System.IO.Path.GetFileNameWithoutExtension(file);
                 var art = System.Text.Json.JsonDocument.Parse(System.IO.File.ReadAllText(file)).RootElement.GetProperty("_Scene").GetString();
                 Add(name, () => Level(name));
-                if (!string.IsNullOrEmpty(art) && !Engine.Scenes.ContainsKey(art)) Add(art, () => Make(art, null, "OpeningAnimation"));
+                if (!string.IsNullOrEmpty(art) && !Engine.Scenes.ContainsKey(art)) Add(art, () => Scenery(art));
             }
             LevelModeScenes();
             ElevatorScenes();
+        }
+
+        /// <summary>A level's scenery: its opening animation; level 1-2's holds a barricade before the start cover.</summary>
+        static void Scenery(string art)
+        {
+            Make(art, null, "OpeningAnimation");
+            if (art == "ZLevel.1.2.0_Art")
+                UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Fortification/Barricade01"), new Vector3(0, 0, 1.5f), Quaternion.identity);
         }
 
         /// <summary>A control point: tagged "ControlPoints", named as LevelManager parses it.</summary>

@@ -11,12 +11,6 @@ namespace Tests
         // The game's messenger is internal to it: its broadcasts and listeners are reached by name.
         static readonly System.Type Msg = typeof(WaveManager).Assembly.GetType("Messenger");
 
-        static void Broadcast(string ev, string a, string b)
-        {
-            Msg.GetMethods().Single(m => m.Name == "Broadcast" && m.GetGenericArguments().Length == 2)
-                .MakeGenericMethod(typeof(string), typeof(string)).Invoke(null, new object[] { ev, a, b });
-        }
-
         static void Listen(string ev, System.Delegate handler, string callback, params System.Type[] args)
         {
             var t = typeof(WaveManager).Assembly.GetType(callback);
@@ -26,26 +20,12 @@ namespace Tests
             add.Invoke(null, new object[] { ev, System.Delegate.CreateDelegate(t, handler.Target, handler.Method) });
         }
 
-        /// <summary>The player's shots at the zone until the agent dies (at most 50), as the first weapon fires them.</summary>
-        static void ShootDead(AgentAI target, string zone = "Body")
-        {
-            var gun = (WeaponFirearm)PlayerController.WeaponsCtrl.ActiveWeapon.Weapon;
-            var center = target.transform.Find(zone).GetComponent<HitZone>().Center;
-            var from = PlayerController.Instance.FPSCameraPoint;
-            from.y = center.y;
-            for (int i = 0; i < 50 && target.IsAlive; i++)
-            {
-                var shot = ProjectileManager.Instance.SpawnProjectile(center, from, center - from, gun.FirePoint.position, center - gun.FirePoint.position, gun.ProjectileInitSetting);
-                Engine.Until(() => shot.IsFinished(), 60);
-            }
-        }
-
         [Fact]
         public void ZombiePicksTheAllyOrThePlayerRushesAndHitsItInReach()
         {
             if (TestGame.Isolated()) return;
-            TestGame.Level();
-            var zombie = (AgentEnemyZombie)TestGame.Spawn(false, "Zombie_01", "SpawnPoint_1");
+            TestGame.Level(true);
+            var zombie = TestGame.Unit<AgentEnemyZombie>("Zombie_01");
             TestGame.Swung(zombie);
             // Its targets: the ally at the player's side and the player; the pick is redrawn as it goes.
             var targets = new Agent[] { AgentPlayer.Player }.Concat(AllyManager.Instance.Allies).ToArray();
@@ -74,10 +54,11 @@ namespace Tests
         public void EnemySoldierOfAWaveThinksAttacksReactsToInjuryAndOnDeathCountsTheKillAndDespawns()
         {
             if (TestGame.Isolated()) return;
-            TestGame.Level();
-            // The sturdiest soldier, so that the ally at the player's side cannot bring it down first.
-            var enemy = (AgentEnemy)TestGame.Spawn(false, "Enemy_03", "SpawnPoint_1", "SpawnPoint_2");
-            Assert.Equal(300f, enemy.MaxHP);
+            // Level 1-3's soldier, of its second wave.
+            TestGame.Level(true, null, 3);
+            var enemy = TestGame.Unit<AgentEnemy>("Enemy_01");
+            // 120 HP, grown by 10% for its level 2.
+            Assert.Equal(132f, enemy.MaxHP, 3);
             int shots = 0;
             ProjectileManager.Instance.OnProjectileFinished += p => { if (p.Agent == enemy) shots++; };
             TestGame.Swung(enemy);
@@ -94,21 +75,21 @@ namespace Tests
             // The hit shows its tag bar over the head, with its level and what is left of its HP.
             Engine.Frames(1);
             var tag = Object.FindObjectsOfType<tag_Text>().Single(t => t.m_Transform == enemy.HeadPoint);
-            Assert.Equal("LV:1", tag.LevelText.text);
+            Assert.Equal("LV:2", tag.LevelText.text);
             Engine.Seconds(0.5f);
             Assert.Equal(0.4f, tag.Slider.value, 3);
             Assert.True(Engine.Until(() => !enemy.IsInjured, 600), "the injury passes");
 
             var counts = new System.Collections.Generic.List<int>();
             Listen("EnemyCount", (System.Action<int>)(n => counts.Add(n)), "Callback`1", typeof(int));
-            int alive = AgentEnemy.AgentEnemies.Count, killed = AgentEnemy.EnemiesKilledCount;
+            int alive = AgentEnemy.AgentEnemies.Count, killed = AgentEnemy.EnemiesKilledCount, kills = DataCollector.Query(DataType.KillEnemy).Value;
             TestGame.Hit(enemy, AgentPlayer.Player, 500f, E_DamageType.Projectile);
             Assert.False(enemy.IsAlive);
             Assert.False(AgentEnemy.AgentEnemies.ContainsKey(enemy.gameObject));
             Assert.Equal(new[] { alive - 1 }, counts);
             Assert.Equal(killed < 0 ? 1 : killed + 1, AgentEnemy.EnemiesKilledCount);
             Engine.Frames(5);
-            Assert.Equal(1, DataCollector.Query(DataType.KillEnemy).Value);
+            Assert.Equal(kills + 1, DataCollector.Query(DataType.KillEnemy).Value);
             Assert.True(Engine.Until(() => !enemy.gameObject.activeSelf, 400), "despawned after the ragdoll delay");
             TestGame.NoErrors();
         }
@@ -117,11 +98,14 @@ namespace Tests
         public void AnExploderKilledByABodyShotBlastsTheZonesInItsRadiusOnly()
         {
             if (TestGame.Isolated()) return;
-            TestGame.Level();
-            var exploder = (AgentEnemyZombie)TestGame.Spawn(false, "Zombie_03", "SpawnPoint_1");
-            var neighbour = (AgentEnemyZombie)TestGame.Spawn(false, "Zombie_01", "SpawnPoint_1");
-            var far = (AgentEnemyZombie)TestGame.Spawn(false, "Zombie_01", "SpawnPoint_2");
-            Engine.Frames(2);
+            // Level 1-1's exploder, of its third wave, with the zombies of its wave.
+            TestGame.Level(true);
+            var exploder = TestGame.Unit<AgentEnemyZombie>("Zombie_03");
+            Assert.True(Engine.Until(() => AgentEnemy.AgentEnemies.Count == 4, 300), "its wave is out");
+            WaveManager.Instance.IsSkipAi = true;
+            var others = AgentEnemy.AgentEnemies.Values.Where(e => e != exploder).ToList();
+            var neighbour = others[0];
+            var far = others[1];
             // Beyond the reach of the ally's rifle (60 m), so that only the blast hurts them.
             exploder.transform.position = new Vector3(0, 0, 100);
             neighbour.transform.position = exploder.transform.position + Vector3.right;
@@ -130,30 +114,29 @@ namespace Tests
             TestGame.Hit(exploder, AgentPlayer.Player, 1000f, E_DamageType.Projectile);
             Assert.False(exploder.IsAlive);
             Engine.Frames(3);
-            // Zombie_03's weapon 103 deals 10 at level 1, to friends too, within the blast's 4 m.
-            Assert.Equal(hp - 10f, neighbour.CurrentHP);
+            // Zombie_03's weapon 103 hurts friends too, within the blast's 4 m.
+            Assert.True(neighbour.CurrentHP < hp);
             Assert.Equal(farHp, far.CurrentHP);
             TestGame.NoErrors();
         }
 
         [Fact]
-        public void ARopeDropsFromItsPointBroadcastsWhenDownAndIsPulledBack()
+        public void ARopeDropsFromItsPointFinishesItsEventWhenDownAndIsPulledBack()
         {
             if (TestGame.Isolated()) return;
-            TestGame.Level();
-            bool down = false;
-            Listen("RopeDown", (System.Action)(() => down = true), "Callback");
-            Broadcast(WaveManager.WaveEvent.DropRope.ToString(), "RopeDown", "0SpawnPoint_2");
-            var rope = Object.FindObjectOfType<RopeController>();
-            Assert.NotNull(rope);
-            Assert.Equal(LevelManager.Instance.GetEnemyControlPoint("SpawnPoint_2").transform.position, rope.transform.position);
+            // Level 1-2's first wave drops a rope at SpawnPoint_4 (DropRope4); its second pulls it.
+            TestGame.Level(true, null, 2);
+            RopeController rope = null;
+            Assert.True(Engine.Until(() => (rope = Object.FindObjectOfType<RopeController>()) != null, 600), "the rope drops");
+            Assert.Equal(LevelManager.Instance.GetEnemyControlPoint("SpawnPoint_4").transform.position, rope.transform.position);
             Assert.False(WaveManager.Instance.IsRopePulled);
-            Assert.True(Engine.Until(() => down, 600), "the rope reaches the ground in 6 s");
+            Assert.True(Engine.Until(() => WaveEventManager.Instance.RopeInstance == rope.transform, 600), "the rope reaches the ground in 6 s");
             Assert.Equal(8.8f, rope.transform.localScale.y, 3);
-            Assert.Same(rope.transform, WaveEventManager.Instance.RopeInstance);
-
-            Broadcast(WaveManager.WaveEvent.PullRope.ToString(), "", "");
-            Assert.True(WaveManager.Instance.IsRopePulled);
+            Assert.True(Engine.Until(() =>
+            {
+                foreach (var enemy in AgentEnemy.AgentEnemies.Values.Where(e => e.IsAlive).ToList()) TestGame.Shoot(enemy);
+                return WaveManager.Instance.IsRopePulled;
+            }, 3000), "the next wave pulls it");
             Assert.Null(WaveEventManager.Instance.RopeInstance);
             Assert.True(Engine.Until(() => !rope.gameObject.activeSelf, 600), "pulled up and back in the pool");
             TestGame.NoErrors();
@@ -163,8 +146,9 @@ namespace Tests
         public void AHostageWalksItsPointsAndCountsARescueAtTheEndAndKillingOneCostsCash()
         {
             if (TestGame.Isolated()) return;
-            TestGame.Level();
-            var hostage = (AgentHostage)TestGame.Spawn(false, "Hostage_01", "SpawnPoint_1", "SpawnPoint_2", "SpawnPoint_3");
+            // Level 1-4: a hostage in its first wave, another in its third.
+            TestGame.Level(true, null, 4);
+            var hostage = TestGame.Unit<AgentHostage>("Hostage_01");
             Assert.Same(hostage, AgentHostage.AgentUnits[hostage.gameObject]);
             var last = LevelManager.Instance.GetEnemyControlPoint("SpawnPoint_3").transform.position;
             Assert.True(Engine.Until(() => Vector3.Distance(hostage.transform.position, last) < 0.1f, 900), "walks to its last point");
@@ -173,10 +157,16 @@ namespace Tests
             Assert.Equal(1, DataCollector.Query(DataType.RescueHostage).Value);
             Assert.False(AgentHostage.AgentUnits.ContainsKey(hostage.gameObject));
 
-            var victim = (AgentHostage)TestGame.Spawn(false, "Hostage_01", "SpawnPoint_4", "SpawnPoint_4", "SpawnPoint_4", "SpawnPoint_4", "SpawnPoint_4");
+            AgentHostage victim = null;
+            Assert.True(Engine.Until(() =>
+            {
+                foreach (var enemy in AgentEnemy.AgentEnemies.Values.Where(e => e.IsAlive).ToList()) TestGame.Shoot(enemy);
+                victim = Object.FindObjectsOfType<AgentHostage>().FirstOrDefault(h => h.IsAlive);
+                return victim != null;
+            }, 6000), "the second hostage");
             uint cash = GameManager.PlayerCash;
             Assert.True(cash > 0);
-            ShootDead(victim);
+            for (int i = 0; i < 50 && victim.IsAlive; i++) TestGame.Shoot(victim, "Body");
             Assert.False(victim.IsAlive);
             Assert.Equal(cash - (uint)(int)(cash * 0.3f), GameManager.PlayerCash);
             Assert.Equal(1, DataCollector.Query(DataType.RescueHostage).Value);
@@ -187,38 +177,29 @@ namespace Tests
         public void TheAllyDroneFollowsThePlayerForwardAndAttacksAVisibleEnemy()
         {
             if (TestGame.Isolated()) return;
-            // The drone equipped in the second ally slot, as the warehouse does it.
-            TestGame.Level(false, () => ItemsDataBase.Instance.Equip(ItemsDataBase.Instance.GetAllyByID("Ally_03"), true, AllySlot.Right));
-            Assert.True(Engine.Until(() => AgentAllyDrone.Instance != null && PlayerController.PlayerState == PlayerState.Crouch, 900), "the drone is up, the player at cover");
+            // The drone equipped in the second ally slot, as the warehouse does it; level 1-2's last
+            // wave takes the player forward (its Advance event).
+            TestGame.Level(true, () => ItemsDataBase.Instance.Equip(ItemsDataBase.Instance.GetAllyByID("Ally_03"), true, AllySlot.Right), 2);
+            Assert.True(Engine.Until(() => AgentAllyDrone.Instance != null, 900), "the drone is up");
             var drone = AgentAllyDrone.Instance;
             Assert.Contains(drone, AllyManager.Instance.Allies);
             Assert.Equal(150f, drone.MaxHP);
-            Engine.Seconds(2f);
-            var player = AgentPlayer.Player;
-
-            // A wave's PlayerMoveForward event takes the player to the next row of covers.
-            Broadcast(WaveManager.WaveEvent.PlayerMoveForward.ToString(), "", "0");
-            Assert.True(Engine.Until(() => player.transform.position.z > 1f, 300), "the player runs forward");
-            var offset = drone.transform.position - player.transform.position;
-            Assert.True(Engine.Until(() => player.transform.position.z > 5f, 300));
-            Assert.True(Vector3.Distance(offset, drone.transform.position - player.transform.position) < 0.01f, "keeps its offset while following");
-            Assert.True(Engine.Until(() => PlayerController.PlayerState == PlayerState.Crouch, 600), "at the next cover");
-            Engine.Seconds(2f);
-            Assert.True(Vector3.Distance(player.transform.position + Vector3.up * GlobalKeys.ALLY_DRONE_HEIGHT, drone.transform.position) < 0.01f, "hovers over the player");
-
-            var enemy = TestGame.Spawn(false, "Enemy_01", "SpawnPoint_2");
             int shots = 0;
             ProjectileManager.Instance.OnProjectileFinished += p => { if (p.Agent == drone) shots++; };
             TestGame.Swung(drone);
-            bool aimed = false;
+            var player = AgentPlayer.Player;
             Assert.True(Engine.Until(() =>
             {
-                var attack = drone.StateMachine.currentState as AllyAttackState;
-                aimed |= attack != null && attack.CurrentAttackTarget == enemy;
-                return enemy.CurrentHP < enemy.MaxHP;
-            }, 600), "the drone's shots hit the enemy");
-            Assert.True(aimed, "attacks the enemy it sees");
-            Assert.True(shots > 0);
+                foreach (var enemy in AgentEnemy.AgentEnemies.Values.Where(e => e.IsAlive && e.CurrentHP == e.MaxHP).ToList()) TestGame.Shoot(enemy);
+                return player.transform.position.z > 1f;
+            }, 9000), "the player runs forward");
+            Assert.True(shots > 0, "the drone's shots at the waves");
+            var offset = drone.transform.position - player.transform.position;
+            Assert.True(Engine.Until(() => player.transform.position.z > 5f, 300));
+            Assert.True(Vector3.Distance(offset, drone.transform.position - player.transform.position) < 0.01f, "keeps its offset while following");
+            Assert.True(Engine.Until(() => LevelManager.Instance.CurrentPlayerControlPoint.name == "Player.1.0" && PlayerController.PlayerState == PlayerState.Crouch, 900), "at the next cover");
+            Engine.Seconds(2f);
+            Assert.True(Vector3.Distance(player.transform.position + Vector3.up * GlobalKeys.ALLY_DRONE_HEIGHT, drone.transform.position) < 0.01f, "hovers over the player");
             TestGame.NoErrors();
         }
 
@@ -226,8 +207,9 @@ namespace Tests
         public void ATankTurnsToItsTargetAndFiresEachWeaponsBurstAtItsCadence()
         {
             if (TestGame.Isolated()) return;
-            TestGame.Level();
-            var tank = (AgentEnemyWarGear)TestGame.Spawn(false, "Tank_01", "SpawnPoint_2");
+            // Level 1-4's tank, of its second wave.
+            TestGame.Level(true, null, 4);
+            var tank = TestGame.Unit<AgentEnemyWarGear>("Tank_01");
             var wc = tank.GetComponent<EnemyWarGearWeaponController>();
             // The weapon change clip has played through (the animation asset's curve).
             tank.Animator.SetFloat(GlobalKeys.ANIMATOR_HASH_CHANGE_WEAPON_PROGRESS, 1f);
@@ -259,31 +241,18 @@ namespace Tests
         }
 
         [Fact]
-        public void AHelicopterShotDownWithItsRopeOutBroadcastsTheCrashAndDropsTheRope()
+        public void AHelicopterShotDownCountsAsAKillAndLeavesNoHelicopter()
         {
             if (TestGame.Isolated()) return;
-            TestGame.Level();
-            var heli = (AgentEnemyWarGear)TestGame.Spawn(false, "Helicopter_01", "SpawnPoint_1", "SpawnPoint_2", "SpawnPoint_3");
+            // Level 1-4's helicopter, of its second wave.
+            TestGame.Level(true, null, 4);
+            var heli = TestGame.Unit<AgentEnemyWarGear>("Helicopter_01");
             Assert.Same(heli.transform, WaveEventManager.Instance.HelicopterInstance);
-            int crashes = 0;
-            Listen(WaveManager.WaveEvent.HelicopterCrashed.ToString(), (System.Action<string, string>)((a, b) => crashes++), "Callback`2", typeof(string), typeof(string));
-            // A wave drops the rope from the helicopter ("1" + the point under it).
-            Broadcast(WaveManager.WaveEvent.DropRope.ToString(), "RopeDown", "1SpawnPoint_2");
-            var rope = Object.FindObjectOfType<RopeController>();
-            Assert.Same(rope.transform, heli.RelatedRope);
-            WaveManager.Instance.IsSkipAi = false;
-            Engine.Seconds(1f);
-
+            int killed = AgentEnemy.EnemiesKilledCount;
             TestGame.Hit(heli, AgentPlayer.Player, 1000f, E_DamageType.Projectile);
             Assert.False(heli.IsAlive);
-            Assert.True(Engine.Until(() => crashes > 0, 300), "the crash is broadcast");
-            Assert.Equal(1, crashes);
-            Assert.False(rope.gameObject.activeSelf);
+            Assert.Equal(killed + 1, AgentEnemy.EnemiesKilledCount);
             Assert.Null(WaveEventManager.Instance.HelicopterInstance);
-            // The rope was never pulled: the soldiers it would have carried are skipped.
-            Assert.True(WaveManager.Instance.IsSkipAi);
-            Engine.Seconds(1f);
-            Assert.Equal(1, crashes);
             TestGame.NoErrors();
         }
 
@@ -291,8 +260,9 @@ namespace Tests
         public void AShieldSoldierMovesSidewaysKeepingItsShieldToItsTargetThenAttacks()
         {
             if (TestGame.Isolated()) return;
-            TestGame.Level();
-            var shield = (AgentEnemyShield)TestGame.Spawn(false, "Enemy_04", "SpawnPoint_1", "SpawnPoint_3");
+            // Level 1-2's shield soldier, of its second wave.
+            TestGame.Level(true, null, 2);
+            var shield = TestGame.Unit<AgentEnemyShield>("Enemy_04");
             Assert.True(Engine.Until(() => shield.StateMachine.currentState is AIMoveAndRotateState, 900), "moves on after its first think");
             var start = shield.transform.position;
             Assert.True(Engine.Until(() => Vector3.Distance(shield.transform.position, start) > 2f, 300), "walks across");

@@ -11,8 +11,9 @@ namespace Tests
         public void AMeleeSoldierRunsToTheMeleePointBeforeThePlayerAndOffersTheTakedown()
         {
             if (TestGame.Isolated()) return;
-            TestGame.Level();
-            var melee = (AgentEnemyMelee)TestGame.Spawn(true, "Enemy_05", "SpawnPoint_1");
+            // Level 1-2's melee soldier, of its first wave.
+            TestGame.Level(true, null, 2);
+            var melee = TestGame.Unit<AgentEnemyMelee>("Enemy_05");
             var point = LevelManager.Instance.GetTargetMeleeControlPoint();
             Assert.Equal("Melee.0.0", point.name);
             Assert.True(Engine.Until(() => melee.StateMachine.currentState is EnemyMeleeAttackState, 1500), "runs to the melee point, then attacks");
@@ -32,15 +33,13 @@ namespace Tests
         public void AZombieHitsTheBarricadeBeforeThePlayerUntilItBreaksThenGoesThrough()
         {
             if (TestGame.Isolated()) return;
-            TestGame.Level();
-            // The level's barricade of the first row, just before the start cover.
-            var barricade = ((GameObject)Object.Instantiate(Resources.Load<GameObject>("Fortification/Barricade01"), new Vector3(0, 0, 1.5f), Quaternion.identity))
-                .GetComponent<FortificationController>();
-            Engine.Frames(2);
+            // Level 1-2's scenery: a barricade of the first row, just before the start cover.
+            TestGame.Level(true, null, 2);
+            var barricade = Object.FindObjectOfType<FortificationController>();
             Assert.Contains(barricade, FortificationManager.Instance.Fortifications["1"]);
             var targets = Targets();
             var hp = Health(targets);
-            var zombie = (AgentEnemyZombie)TestGame.Spawn(true, "Zombie_01", "SpawnPoint_1");
+            var zombie = TestGame.Unit<AgentEnemyZombie>("Zombie_01");
             TestGame.Swung(zombie);
             Assert.True(Engine.Until(() => barricade.CurrentHP < barricade.MaxHP, 3000), "the zombie reaches the barricade and hits it");
             Assert.Same(barricade, zombie.CurrentFortification);
@@ -58,10 +57,10 @@ namespace Tests
         public void ARangedZombieShootsItsTargetFromItsPoint()
         {
             if (TestGame.Isolated()) return;
-            TestGame.Level();
+            TestGame.Level(true);
             var targets = Targets();
             var hp = Health(targets);
-            var ranger = (AgentEnemyZombie)TestGame.Spawn(true, "Zombie_02", "Ranged_1");
+            var ranger = TestGame.Unit<AgentEnemyZombie>("Zombie_02");
             int shots = 0;
             ProjectileManager.Instance.OnProjectileFinished += p => { if (p.Agent == ranger) shots++; };
             TestGame.Swung(ranger);
@@ -78,8 +77,9 @@ namespace Tests
         public void ASurvivorWalksToTheSafeHouseSpeaksThereAndCountsARescueAfterItsLine()
         {
             if (TestGame.Isolated()) return;
-            TestGame.Level();
-            var survivor = (AgentSurvivor)TestGame.Spawn(true, "Survivor_01", "SpawnPoint_1", "SpawnPoint_2");
+            // Level 1-2's survivor, of its second wave.
+            TestGame.Level(true, null, 2);
+            var survivor = TestGame.Unit<AgentSurvivor>("Survivor_01");
             var safe = SafeHouse.Instance.transform.position;
             Assert.Equal("SafeHouse", survivor.EnemyComponet.AttackPoints.Last());
             Assert.True(Engine.Until(() => Vector3.Distance(survivor.transform.position, safe) < 0.1f, 1500), "walks its points, then to the safe house");
@@ -93,8 +93,9 @@ namespace Tests
         public void TheEnemyPlayerStandsWithArmourAndHpOf2000TakesArmourFirstAndAttacksThePlayerSide()
         {
             if (TestGame.Isolated()) return;
-            TestGame.Level();
-            var rival = (AgentEnemyPlayer)TestGame.Spawn(false, "EnemyPlayer_01", "SpawnPoint_1", "SpawnPoint_2");
+            // The rival player guards the matched base with its defenders (the raid's waves).
+            TestGame.Raid(TestGame.Booted());
+            var rival = TestGame.Unit<AgentEnemyPlayer>("EnemyPlayer_01");
             Assert.Equal(2000f, rival.MaxHP);
             Assert.Equal(2000f, rival.MaxArmor);
             // A hit goes to its armour first (the ally's fire may already have taken some).
@@ -120,8 +121,9 @@ namespace Tests
         public void AMoveAttackSoldierFiresWhileItWalksBetweenItsPoints()
         {
             if (TestGame.Isolated()) return;
-            TestGame.Level();
-            var enemy = TestGame.Spawn(true, "EnemyMoveAttack_01", "SpawnPoint_1", "SpawnPoint_4");
+            // Level 1-3's move-attack soldier, of its first wave.
+            TestGame.Level(true, null, 3);
+            var enemy = TestGame.Unit<AgentEnemy>("EnemyMoveAttack_01");
             int shotsOnTheMove = 0;
             ProjectileManager.Instance.OnProjectileFinished += p => { if (p.Agent == enemy && enemy.StateMachine.currentState is AIMoveAndAttackState) shotsOnTheMove++; };
             TestGame.Swung(enemy);
@@ -136,8 +138,9 @@ namespace Tests
         public void ASoloTimeSoldierSlowsTimeOnEveryHitAndNeverAttacks()
         {
             if (TestGame.Isolated()) return;
-            TestGame.Level();
-            var enemy = TestGame.Spawn(true, "EnemySoloTime_01", "SpawnPoint_1", "SpawnPoint_2");
+            // Level 1-3's solo-time soldier, of its third wave.
+            TestGame.Level(true, null, 3);
+            var enemy = TestGame.Unit<AgentEnemy>("EnemySoloTime_01");
             int shots = 0;
             ProjectileManager.Instance.OnProjectileFinished += p => { if (p.Agent == enemy) shots++; };
             TestGame.Swung(enemy);
@@ -147,12 +150,8 @@ namespace Tests
             // (Any earlier hit, the ally's too, slows time for 6 s.)
             Assert.True(Engine.Until(() => TimeManager.TimeScale == 1f, 900), "time at its normal pace");
             // One shot of the player's first gun at its body.
-            var gun = (WeaponFirearm)PlayerController.WeaponsCtrl.ActiveWeapon.Weapon;
-            var center = enemy.transform.Find("Body").GetComponent<HitZone>().Center;
-            var from = PlayerController.Instance.FPSCameraPoint;
-            from.y = center.y;
-            var shot = ProjectileManager.Instance.SpawnProjectile(center, from, center - from, gun.FirePoint.position, center - gun.FirePoint.position, gun.ProjectileInitSetting);
-            Assert.True(Engine.Until(() => shot.IsFinished(), 60), "the shot lands");
+            var shot = TestGame.Shoot(enemy, "Body");
+            Assert.True(shot.IsFinished(), "the shot lands");
             Assert.True(shot.hitProcessed, "on the soldier");
             Assert.Equal(0.1f, TimeManager.TimeScale, 3);
             TestGame.NoErrors();
@@ -162,8 +161,9 @@ namespace Tests
         public void AnEnemyAllyKilledCountsTheKillWithoutTheEnemyCountBroadcastAndDespawns()
         {
             if (TestGame.Isolated()) return;
-            TestGame.Level();
-            var enemy = (AgentEnemyAlly)TestGame.Spawn(true, "EnemyAlly_01", "SpawnPoint_1", "SpawnPoint_2");
+            // Level 1-3's enemy ally, of its second wave.
+            TestGame.Level(true, null, 3);
+            var enemy = TestGame.Unit<AgentEnemyAlly>("EnemyAlly_01");
             Assert.True(AgentEnemy.AgentEnemies.ContainsKey(enemy.gameObject));
             int killed = AgentEnemy.EnemiesKilledCount, counts = 0;
             var msg = typeof(WaveManager).Assembly.GetType("Messenger");
@@ -186,8 +186,9 @@ namespace Tests
         public void AnAirJetSoldiersThrustGoesOutWithItsDeath()
         {
             if (TestGame.Isolated()) return;
-            TestGame.Level();
-            var jet = (AgentEnemyAirJet)TestGame.Spawn(false, "EnemyAirJet_01", "SpawnPoint_1", "SpawnPoint_2");
+            // Level 1-3's air-jet soldier, of its second wave.
+            TestGame.Level(true, null, 3);
+            var jet = TestGame.Unit<AgentEnemyAirJet>("EnemyAirJet_01");
             // Its flight clip shows the thrust (an animation event of the asset).
             jet.ShowAirJetFx();
             Assert.True(jet.AirJetFx.activeSelf);

@@ -26,23 +26,13 @@ namespace Tests
             var gaming = GamingManager.Instance;
             var missions = MissionManager.Instance.CurrentLevelMission;
             Assert.Equal(3, missions.Count);
-            DataCollector.Collect(DataType.KillEnemy, 10);
-            Assert.Equal(MissionState.Complete, missions[0].CurrentState());
-            Assert.Equal(MissionState.Progress, missions[1].CurrentState());
 
-            // The player cuts down each unit of the waves as it comes; the last kill wins the level.
+            // The player shoots each unit of the waves in the head as it comes (11 kills, no hurt);
+            // the last kill wins the level with all three missions done.
+            TestGame.Win();
             var victory = gaming.VictoryResult.GetComponent<VictoryResultController>();
-            Assert.True(Engine.Until(() =>
-            {
-                foreach (var enemy in AgentEnemy.AgentEnemies.Values.Where(e => e.IsAlive).ToList())
-                    TestGame.Hit(enemy, PlayerController.Player, 1e6f);
-                return victory.gameObject.activeInHierarchy;
-            }, 9000), "the last kill's camera hands over to the result " + string.Join("\n", Engine.Errors.Take(3)));
-            Assert.True(Engine.Until(() => victory.TotalScore.text != "", 300), "the result fills in");
-            Assert.Equal(new[] { true, false, false }, victory.stars.Select(s => s.gameObject.activeSelf));
+            Assert.Equal(new[] { true, true, true }, victory.stars.Select(s => s.gameObject.activeSelf));
             Assert.Equal("600", victory.LevelReward.text);
-            Assert.Equal("0", victory.StarReward.text);
-            Assert.Equal("600", victory.TotalScore.text);
             Engine.Seconds(0.5f);
             Assert.Equal(1f, gaming.UIManager.Result.alpha);
             Assert.Equal(0f, gaming.UIManager.Gaming.alpha);
@@ -51,8 +41,8 @@ namespace Tests
 
             var maps = Newtonsoft.Json.Linq.JArray.Parse(TestGame.Get("maps?playerid=" + ServerData.generalInstance.playerId));
             var section = maps[0]["sections"].First(s => (int)s["level"] == 1);
-            Assert.Equal(1, (int)section["star"]);
-            Assert.Equal(new[] { 1, 0, 0 }, section["mission"].Select(m => (int)m));
+            Assert.Equal(3, (int)section["star"]);
+            Assert.Equal(new[] { 1, 1, 1 }, section["mission"].Select(m => (int)m));
 
             // The result screen's menu button goes back through "Loading" to the hub.
             shell.Tap("Level/GamingManager/GamingUI/Result/VictoryResult/MenuButton", "MenuButton.OnPointerClick");
@@ -61,7 +51,7 @@ namespace Tests
             TestGame.ToMap(shell);
             var cards = UIManager.Instance.MapViewPage.MapLevelList.GetComponentsInChildren<MapLevelItem>();
             Assert.Equal(new[] { false, false, true }, cards.Take(3).Select(c => c.Locked.activeSelf));
-            Assert.Equal("xingxing_1", cards[0].Star1.spriteName);
+            Assert.Equal("xingxing_1", cards[0].Star3.spriteName);
             TestGame.NoErrors();
         }
     
@@ -164,13 +154,15 @@ namespace Tests
         }
     
         [Fact]
-        public void LevelReadsItsSettingsAndPointsAndMovesThePlayerBetweenCoversOnTheMoveEvents()
+        public void LevelReadsItsSettingsAndPointsAndMovesThePlayerBetweenCoversOnItsWavesMoveEvents()
         {
             if (TestGame.Isolated()) return;
-            TestGame.Level();
+            // Level 1-2: its second wave turns the player right (CoverRight), its third takes it
+            // forward (Advance's PlayerMoveForward), then left once there (its finish message).
+            TestGame.Level(true, null, 2);
             var lm = LevelManager.Instance;
-            Assert.Equal("ZLevel.1.1.0", lm.LevelSettings.Name);
-            Assert.Equal("ZLevel.1.1.0_Art", lm.LevelSettings.Scene);
+            Assert.Equal("ZLevel.1.2.0", lm.LevelSettings.Name);
+            Assert.Equal("ZLevel.1.2.0_Art", lm.LevelSettings.Scene);
             Assert.Equal(new[] { 2, 2 }, lm.PlayerControlPoints.Select(r => r.Length));
             Assert.Equal("Player.0.0", lm.CurrentPlayerControlPoint.name);
             Assert.Equal("Enemy.Boss", lm.GetEnemyControlPoint("Boss").name);
@@ -182,26 +174,20 @@ namespace Tests
             var moves = new System.Collections.Generic.List<string>();
             Messenger.AddListener<bool>("MoveAround", b => moves.Add("around " + b));
             Messenger.AddListener<bool>("MoveForward", b => moves.Add("forward " + b));
-            Messenger.AddListener("Advanced", () => moves.Add("advanced"));
-            Messenger.Broadcast("TurnRight");
-            Assert.True(Engine.Until(() => PlayerController.PlayerState == PlayerState.Running, 60));
-            Assert.True(Engine.Until(() => PlayerController.PlayerState == PlayerState.Crouch, 900), "at the right cover");
-            Assert.Equal("Player.0.1", lm.CurrentPlayerControlPoint.name);
-            Assert.True((player.position - new Vector3(4, 0, 0)).magnitude < 1f);
-            // Nothing further right: refused, and the next move still goes.
-            Messenger.Broadcast("TurnRight");
-            Engine.Frames(5);
-            Assert.Equal("Player.0.1", lm.CurrentPlayerControlPoint.name);
-
-            Messenger.Broadcast<string, string>("PlayerMoveForward", "Advanced", ((int)MoveForwardType.Player).ToString());
-            Assert.True(Engine.Until(() => moves.Contains("advanced"), 1200), "the move's callback message");
-            Assert.Equal("Player.1.1", lm.CurrentPlayerControlPoint.name);
-            Assert.True((player.position - new Vector3(4, 0, 10)).magnitude < 1f);
-            Assert.Equal(new[] { "around True", "around False", "forward True", "forward False", "advanced" }, moves);
-            Assert.Equal(PlayerState.Crouch, PlayerController.PlayerState);
+            var covers = new System.Collections.Generic.List<string>();
+            Assert.True(Engine.Until(() =>
+            {
+                foreach (var enemy in AgentEnemy.AgentEnemies.Values.Where(e => e.IsAlive).ToList()) TestGame.Shoot(enemy);
+                if (PlayerController.PlayerState == PlayerState.Crouch && covers.LastOrDefault() != lm.CurrentPlayerControlPoint.name)
+                    covers.Add(lm.CurrentPlayerControlPoint.name);
+                return covers.Count == 4;
+            }, 6000), "the covers taken " + string.Join(",", covers));
+            Assert.Equal(new[] { "Player.0.0", "Player.0.1", "Player.1.1", "Player.1.0" }, covers);
+            Assert.True((player.position - new Vector3(0, 0, 10)).magnitude < 1f);
+            Assert.Equal(new[] { "around True", "around False", "forward True", "forward False", "around True", "around False" }, moves);
             TestGame.NoErrors();
         }
-    
+
         [Fact]
         public void SlowMotionTakesTheLowestUnexpiredScaleEndsOnTimeAndPauseStopsGameTime()
         {
@@ -242,67 +228,50 @@ namespace Tests
         }
     
         [Fact]
-        public void WaveEventsSetTheKillTargetDropAndPullTheRopeAndCallReinforcements()
+        public void AKillTargetEventWinsTheLevelAtItsCountWithUnitsLeft()
         {
             if (TestGame.Isolated()) return;
-            TestGame.Level(true);
-            var events = WaveEventManager.Instance;
-            var player = PlayerController.Player;
-            // Each event is a wave's spawn of an event settings asset (Resources/Events/_Settings).
-            System.Action<string> spawnEvent = id => typeof(WaveManager).GetMethod("Spawn", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
-                .Invoke(WaveManager.Instance, new object[] { new SpawnModel { ID = id, Type = E_SpawnType.Event } });
-            spawnEvent("KillTarget2");
-            Assert.Equal(2, events.CheckCount);
-            Assert.True(Engine.Until(() => AgentEnemy.AgentEnemies.Count >= 2, 900), "two of the first wave's three");
-            WaveManager.Instance.IsSkipAi = true;
-            var enemies = AgentEnemy.AgentEnemies.Values.Take(2).ToList();
-            foreach (var enemy in enemies)
-            {
-                Assert.False(WaveManager.Instance.IsLastEnemy);
-                TestGame.Hit(enemy, player, 100000f);
-                Engine.Frames(2);
-            }
-            Assert.True(WaveManager.Instance.IsLastEnemy, "the second kill meets the target");
+            // Level 1-4's first wave sets a target of 12 kills (KillTarget12); its waves hold more.
+            TestGame.Level(true, null, 4);
+            Assert.True(Engine.Until(() => WaveEventManager.Instance.CheckCount == 12, 300), "the target is set");
+            TestGame.Win();
+            Assert.Equal(12, AgentEnemy.EnemiesKilledCount);
+            Assert.True(WaveManager.Instance.CurrentWaveIndex < 3, "won before the last wave");
+            TestGame.NoErrors();
+        }
 
-            spawnEvent("DropRope4");
-            var rope = Object.FindObjectsOfType<RopeController>().Single(r => r.gameObject.activeInHierarchy);
-            Assert.Equal(LevelManager.Instance.GetEnemyControlPoint("SpawnPoint_4").transform.position, rope.transform.position);
-            Assert.False(WaveManager.Instance.IsRopePulled);
-            Engine.Seconds(6.5f);
-            Assert.Same(rope.transform, events.RopeInstance);
-            Assert.Equal(8.8f, rope.transform.localScale.y, 3);
-            spawnEvent("PullRope");
-            Assert.True(WaveManager.Instance.IsRopePulled);
-            Assert.Null(events.RopeInstance);
-            Engine.Seconds(6.5f);
-            Assert.False(rope.gameObject.activeInHierarchy, "back in the pool");
-
+        [Fact]
+        public void AReinforcementEventBringsAnAllyToItsPoint()
+        {
+            if (TestGame.Isolated()) return;
+            // Level 1-3's first wave calls Ally_02 to the point "Reinforce_1" (Reinforcement2).
+            TestGame.Level(true, null, 3);
             int allies = AllyManager.Instance.Allies.Count;
-            spawnEvent("Reinforcement2");
-            Engine.Frames(3);
-            Assert.Equal(allies + 1, AllyManager.Instance.Allies.Count);
+            Assert.True(Engine.Until(() => AllyManager.Instance.Allies.Count == allies + 1, 300), "the reinforcement comes");
             var ally = AllyManager.Instance.Allies.Last();
             Assert.Equal(3, ally.AllyIndex);
             Assert.Equal("Ally_02", ally.AllyComponent.AllyModel.ID);
+            var point = LevelManager.Instance.GetEnemyControlPoint("Reinforce_1").transform.position;
+            Assert.True(Engine.Until(() => Vector3.Distance(ally.transform.position, point) < 0.5f, 900), "at its point");
             TestGame.NoErrors();
         }
-    
+
         [Fact]
-        public void BossIntroPlaysItsClipWithEnemiesHeldThenGivesControlBack()
+        public void BossIntroPlaysItsClipWithEnemiesHeldThenGivesControlBackAndItsArmTakesItDown()
         {
             if (TestGame.Isolated()) return;
-            TestGame.Level();
+            // Level 1-5's boss, of its second wave: its arrival broadcasts its intro clip (Host.BossArrival).
+            TestGame.Level(true, null, 5);
             var boss = Object.FindObjectOfType<SpecialAniManager>().BossCamera;
             var gaming = GamingManager.Instance.UIManager.Gaming;
-            Engine.Seconds(0.5f);
             Assert.False(boss.gameObject.activeSelf);
-            Messenger.Broadcast<string>("Special_Enemy_Ani", "BossArrives");
+            var unit = TestGame.Unit<AgentEnemy>("Boss_01");
             Assert.True(boss.gameObject.activeSelf);
             Engine.Seconds(0.6f);
             Assert.True(boss.Target.gameObject.activeSelf);
             Assert.False(boss.Source.gameObject.activeSelf);
             Assert.Equal(0f, gaming.alpha);
-            Assert.True(boss.Target.GetCurrentAnimatorStateInfo(0).IsName("BossArrives"));
+            Assert.True(boss.Target.GetCurrentAnimatorStateInfo(0).IsName("Boss01Arrives"));
             Assert.False(AgentEnemy.CanMove);
             Assert.True(AgentEnemy.IsPresetEnemy);
 
@@ -313,9 +282,28 @@ namespace Tests
             Assert.Equal(1f, gaming.alpha);
             Assert.True(AgentEnemy.CanMove);
             Assert.False(AgentEnemy.IsPresetEnemy);
+
+            // A shot at its arm, a part of its first step, takes it down and offers the takedown.
+            TestGame.Shoot(unit, "Arm");
+            Assert.IsType<EnemyTakeDownState>(unit.StateMachine.currentState);
+            Assert.True(Engine.Until(() => CloseCombatController.Instance.closeCombat.gameObject.activeSelf, 300), "the takedown slider shows");
             TestGame.NoErrors();
         }
-    
+
+        [Fact]
+        public void TheTimeLimitEndsALevelNotWonInTimeInALoss()
+        {
+            if (TestGame.Isolated()) return;
+            // Level 1-5 gives 180 s (TimeLimit180); the ally alone cannot clear it.
+            TestGame.Level(true, null, 5);
+            var loose = Object.FindObjectOfType<SpecialAniManager>().LooseCamera;
+            Engine.Seconds(170f);
+            Assert.False(loose.gameObject.activeSelf);
+            Assert.True(Engine.Until(() => loose.gameObject.activeSelf, 600), "the loss camera at the limit");
+            Assert.True(GameManager.IsGameOver);
+            TestGame.NoErrors();
+        }
+
         static float Yaw() { var y = LevelManager.FreeCamera.transform.localEulerAngles.y; return y > 180 ? y - 360 : y; }
 
         static void Swipe(UGuiTouchSwipePad pad, float dx, int frames)

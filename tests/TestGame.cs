@@ -122,45 +122,90 @@ namespace Tests
         /// </summary>
         public static Shell FirstLevel(Action before = null)
         {
-            var shell = Booted();
-            if (before != null) before();
-            ToPrepare(shell);
-            shell.Tap("UIManager/PrepareViewPage", "PrepareViewPage.OnBtnStartClick");
-            Xunit.Assert.True(Engine.Until(() => Application.loadedLevelName == "ZLevel.1.1.0" && WaveManager.Instance != null
-                && LevelManager.IsSceneDoneLoaded && AgentPlayer.Player != null && PlayerController.WeaponsCtrl != null
-                && PlayerController.WeaponsCtrl.IsReady, 3000), "level up");
-            UnityEngine.Random.seed = 7;
-            return shell;
+            return Play(1, before);
         }
 
         /// <summary>
-        /// FirstLevel with the errors of the screens before it cleared (from here on, errors are the
-        /// level's) and, unless waves, no AI sent.
+        /// Level 1-number, entered as a player does: each level before it won in turn (the player
+        /// shoots down each enemy as it comes), its card tapped on the map, Go, Prepare, Start.
         /// </summary>
-        public static Shell Level(bool waves = false, Action before = null)
+        public static Shell Play(int number, Action before = null)
         {
-            var shell = FirstLevel(before);
+            var shell = Booted();
+            if (before != null) before();
+            for (int n = 1; ; n++)
+            {
+                ToMap(shell);
+                var cards = UIManager.Instance.MapViewPage.MapLevelList.GetComponentsInChildren<MapLevelItem>();
+                shell.Tap(PathOf(cards[n - 1]), "MapLevelItem.OnLevelClick");
+                shell.Tap("UIManager/MapViewPage", "MapViewPage.OnBtnGoOnClick");
+                Engine.Seconds(1f);
+                shell.Tap("UIManager/PrepareViewPage", "PrepareViewPage.OnBtnStartClick");
+                Xunit.Assert.True(Engine.Until(() => Application.loadedLevelName == "ZLevel.1." + n + ".0" && WaveManager.Instance != null
+                    && LevelManager.IsSceneDoneLoaded && AgentPlayer.Player != null && PlayerController.WeaponsCtrl != null
+                    && PlayerController.WeaponsCtrl.IsReady, 3000), "level up");
+                UnityEngine.Random.seed = 7;
+                if (n == number) return shell;
+                Win();
+                shell.Tap("Level/GamingManager/GamingUI/Result/VictoryResult/MenuButton", "MenuButton.OnPointerClick");
+                Xunit.Assert.True(Engine.Until(() => Application.loadedLevelName == "UI" && UIManager.Instance != null
+                    && UIManager.Instance.CurrentViewPage == UIManager.Instance.MainPage, 3000), "back at the main page");
+            }
+        }
+
+        /// <summary>The player shoots each enemy of the waves as it comes, until the victory screen shows.</summary>
+        public static void Win()
+        {
+            var victory = GamingManager.Instance.VictoryResult;
+            Xunit.Assert.True(Engine.Until(() =>
+            {
+                foreach (var enemy in AgentEnemy.AgentEnemies.Values.Where(e => e.IsAlive).ToList()) Shoot(enemy);
+                return victory.activeInHierarchy;
+            }, 30000), "won " + Application.loadedLevelName + " " + string.Join("\n", Engine.Errors.Take(3)));
+            Xunit.Assert.True(Engine.Until(() => victory.GetComponent<VictoryResultController>().TotalScore.text != "", 300), "the result fills in");
+        }
+
+        /// <summary>
+        /// FirstLevel (or level 1-number) with the errors of the screens before it cleared (from here
+        /// on, errors are the level's) and, unless waves, no AI sent.
+        /// </summary>
+        public static Shell Level(bool waves = false, Action before = null, int number = 1)
+        {
+            var shell = Play(number, before);
             Engine.Errors.Clear();
             WaveManager.Instance.IsSkipAi = !waves;
             return shell;
         }
 
-        /// <summary>
-        /// A wave's spawn of one unit at the named enemy control points, as WaveManager runs it. A sturdy one
-        /// (MaxHP 100000) outlives the fire of the ally at the player's side, which lands at random.
-        /// </summary>
-        public static AgentAI Spawn(bool sturdy, string id, params string[] points)
+        /// <summary>The first unit of the waves with that id, once spawned; meanwhile the player shoots down the others.</summary>
+        public static T Unit<T>(string id) where T : AgentAI
         {
-            var spawn = new SpawnModel { ID = id, Points = points, Level = 1 };
-            bool skip = WaveManager.Instance.IsSkipAi;
-            WaveManager.Instance.IsSkipAi = false;
-            typeof(WaveManager).GetMethod("Spawn", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(WaveManager.Instance, new object[] { spawn });
-            WaveManager.Instance.IsSkipAi = skip;
-            Engine.Frames(3);
-            var unit = UnityEngine.Object.FindObjectsOfType<AgentAI>().Where(a => a.AiComponet != null && a.AiComponet.AISetting != null && a.AiComponet.AISetting.Key == id)
-                .OrderByDescending(a => a.GetInstanceID()).First();
-            if (sturdy) typeof(Agent).GetProperty("MaxHP").SetValue(unit, 100000f);
+            T unit = null;
+            Xunit.Assert.True(Engine.Until(() =>
+            {
+                unit = UnityEngine.Object.FindObjectsOfType<T>().FirstOrDefault(a => a.AiComponet != null && a.AiComponet.AISetting != null && a.AiComponet.AISetting.Key == id);
+                if (unit == null)
+                    foreach (var enemy in AgentEnemy.AgentEnemies.Values.Where(e => e.IsAlive).ToList()) Shoot(enemy);
+                return unit != null;
+            }, 6000), id + " spawns");
             return unit;
+        }
+
+        /// <summary>
+        /// The player's shot at the target's zone (its most vulnerable one unless named), as the
+        /// first weapon fires it: the projectile from the gun's fire point, run until it lands.
+        /// </summary>
+        public static Projectile Shoot(Agent target, string zone = null)
+        {
+            var gun = (WeaponFirearm)PlayerController.WeaponsCtrl.ActiveWeapon.Weapon;
+            var hit = zone != null ? target.transform.Find(zone).GetComponent<HitZone>()
+                : target.GetComponentsInChildren<HitZone>().OrderByDescending(z => z.DamageModifier).FirstOrDefault();
+            var center = hit.Center;
+            var from = PlayerController.Instance.FPSCameraPoint;
+            from.y = center.y;
+            var shot = ProjectileManager.Instance.SpawnProjectile(center, from, center - from, gun.FirePoint.position, center - gun.FirePoint.position, gun.ProjectileInitSetting);
+            Engine.Until(() => shot.IsFinished(), 60);
+            return shot;
         }
 
         /// <summary>A hit of the attacker's on the target's zone.</summary>

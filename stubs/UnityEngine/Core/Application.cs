@@ -331,7 +331,7 @@ namespace UnityEngine
         internal static GameObject Build(JObject desc, string name)
         {
             GameObject go = null;
-            var links = new List<KeyValuePair<Component, JProperty>>();
+            var links = new List<KeyValuePair<object, JProperty>>();
             Engine.Construct(() =>
             {
                 go = Node(desc, name, null, links);
@@ -362,7 +362,7 @@ namespace UnityEngine
             return go;
         }
 
-        static GameObject Node(JObject d, string name, Transform parent, List<KeyValuePair<Component, JProperty>> links)
+        static GameObject Node(JObject d, string name, Transform parent, List<KeyValuePair<object, JProperty>> links)
         {
             var go = new GameObject((string)d["name"] ?? name) { asset = true };
             if (parent != null) go.transform.SetParent(parent, false);
@@ -381,10 +381,24 @@ namespace UnityEngine
                     foreach (var p in fields.Properties().Where(p => p.Value.Type == JTokenType.String && ((string)p.Value).StartsWith("./")
                         || p.Value.Type == JTokenType.Array && p.Value.HasValues && p.Value.All(v => v.Type == JTokenType.String && ((string)v).StartsWith("./"))).ToList())
                     {
-                        links.Add(new KeyValuePair<Component, JProperty>(comp, p));
+                        links.Add(new KeyValuePair<object, JProperty>(comp, p));
                         p.Remove();
                     }
+                    // "./Child/Path" entries inside an array of serialized classes (a boss's steps and their parts).
+                    var nested = new List<Tuple<string, int, JProperty>>();
+                    foreach (var p in fields.Properties().Where(p => p.Value.Type == JTokenType.Array).ToList())
+                        for (int i = 0; i < ((JArray)p.Value).Count; i++)
+                            foreach (var q in (p.Value[i] as JObject ?? new JObject()).Properties().Where(q => q.Value.Type == JTokenType.Array && q.Value.HasValues
+                                && q.Value.All(v => v.Type == JTokenType.String && ((string)v).StartsWith("./"))).ToList())
+                            {
+                                nested.Add(Tuple.Create(p.Name, i, q));
+                                q.Remove();
+                            }
                     JsonConvert.PopulateObject(fields.ToString(), comp, Resources.Settings);
+                    foreach (var n in nested)
+                    {
+                        links.Add(new KeyValuePair<object, JProperty>(((Array)type.GetField(n.Item1).GetValue(comp)).GetValue(n.Item2), n.Item3));
+                    }
                 }
             }
             foreach (JObject child in d["children"] ?? new JArray()) Node(child, null, go.transform, links);

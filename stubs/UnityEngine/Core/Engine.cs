@@ -653,6 +653,21 @@ namespace UnityEngine
                     for (int i = 0; i < copy.Length; i++) copy.SetValue(Remap(copy.GetValue(i), map), i);
                     return copy;
                 }
+                // An array of serialized classes (a boss's steps): each element copied, its references remapped.
+                var type = arr != null ? arr.GetType().GetElementType() : null;
+                if (type != null && type.IsClass && type != typeof(string) && type.IsSerializable)
+                {
+                    var copy = Array.CreateInstance(type, arr.Length);
+                    for (int i = 0; i < copy.Length; i++)
+                    {
+                        var e = arr.GetValue(i);
+                        if (e == null) continue;
+                        var c = Activator.CreateInstance(e.GetType(), true);
+                        Copy(e, c, map);
+                        copy.SetValue(c, i);
+                    }
+                    return copy;
+                }
                 var list = v as IList;
                 if (list != null && v.GetType().IsGenericType && v.GetType().GetGenericTypeDefinition() == typeof(List<>))
                 {

@@ -20,11 +20,11 @@ namespace Host
             if (points != null && Existing(levelRoot, "SafeHouse") == null)
                 Make("SafeHouse", Point(points, "Enemy.SafeHouse", new Vector3(8, 0, 12)).transform, "SafeHouse");
             if (Existing(levelRoot, "FortificationManager") == null) Make("Fortifications", levelRoot.transform, "FortificationManager");
+            Wire(Existing(levelRoot, "AllyManager"), "ReinforcementPoints", new System.Collections.Generic.List<string> { "Reinforce_1" });
             if (Existing(levelRoot, "AllyManager") != null) return;
             var gaming = Existing(levelRoot, "GamingUIManager");
             var hud = gaming != null ? gaming.transform : levelRoot.transform;
             var allies = Script(Make("AllyManager", levelRoot.transform), "AllyManager");
-            Wire(allies, "ReinforcementPoints", new System.Collections.Generic.List<string> { "Reinforce_1" });
             foreach (var slot in new[] { "UI_Ally1", "UI_Ally2" })
             {
                 var icon = Make(slot, hud);

@@ -79,18 +79,10 @@ namespace Host
                 var name = System.IO.Path.GetFileNameWithoutExtension(file);
                 var art = System.Text.Json.JsonDocument.Parse(System.IO.File.ReadAllText(file)).RootElement.GetProperty("_Scene").GetString();
                 Add(name, () => Level(name));
-                if (!string.IsNullOrEmpty(art) && !Engine.Scenes.ContainsKey(art)) Add(art, () => Scenery(art));
+                if (!string.IsNullOrEmpty(art) && !Engine.Scenes.ContainsKey(art)) Add(art, () => Make(art, null, "OpeningAnimation"));
             }
             LevelModeScenes();
             ElevatorScenes();
-        }
-
-        /// <summary>A level's scenery: its opening animation; level 1-2's holds a barricade before the start cover.</summary>
-        static void Scenery(string art)
-        {
-            Make(art, null, "OpeningAnimation");
-            if (art == "ZLevel.1.2.0_Art")
-                UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Fortification/Barricade01"), new Vector3(0, 0, 1.5f), Quaternion.identity);
         }
 
         /// <summary>A control point: tagged "ControlPoints", named as LevelManager parses it.</summary>
@@ -149,6 +141,9 @@ namespace Host
             CombatContent(root);
             CombatEnemiesContent(root);
             LevelPlayContent(root);
+            // Level 1-2 has a barricade before the start cover.
+            if (name == "ZLevel.1.2.0")
+                UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Fortification/Barricade01"), new Vector3(0, 0, 1.5f), Quaternion.identity);
         }
 
         /// <summary>Levels-3a: the level's opening animation and its own UI, whose start button shows the missions.</summary>

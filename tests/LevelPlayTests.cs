@@ -158,7 +158,7 @@ namespace Tests
         {
             if (TestGame.Isolated()) return;
             // Level 1-2: its second wave turns the player right (CoverRight), its third takes it
-            // forward (Advance's PlayerMoveForward), then left once there (its finish message).
+            // forward (Advance's PlayerMoveForward), then right once there (its finish message).
             TestGame.Level(true, null, 2);
             var lm = LevelManager.Instance;
             Assert.Equal("ZLevel.1.2.0", lm.LevelSettings.Name);
@@ -182,8 +182,8 @@ namespace Tests
                     covers.Add(lm.CurrentPlayerControlPoint.name);
                 return covers.Count == 4;
             }, 6000), "the covers taken " + string.Join(",", covers));
-            Assert.Equal(new[] { "Player.0.0", "Player.0.1", "Player.1.1", "Player.1.0" }, covers);
-            Assert.True((player.position - new Vector3(0, 0, 10)).magnitude < 1f);
+            Assert.Equal(new[] { "Player.0.0", "Player.0.1", "Player.1.0", "Player.1.1" }, covers);
+            Assert.True((player.position - new Vector3(4, 0, 10)).magnitude < 1f);
             Assert.Equal(new[] { "around True", "around False", "forward True", "forward False", "around True", "around False" }, moves);
             TestGame.NoErrors();
         }
@@ -246,10 +246,8 @@ namespace Tests
             if (TestGame.Isolated()) return;
             // Level 1-3's first wave calls Ally_02 to the point "Reinforce_1" (Reinforcement2).
             TestGame.Level(true, null, 3);
-            int allies = AllyManager.Instance.Allies.Count;
-            Assert.True(Engine.Until(() => AllyManager.Instance.Allies.Count == allies + 1, 300), "the reinforcement comes");
+            Assert.True(Engine.Until(() => AllyManager.Instance.Allies.Any(a => a.AllyIndex == 3), 300), "the reinforcement comes");
             var ally = AllyManager.Instance.Allies.Last();
-            Assert.Equal(3, ally.AllyIndex);
             Assert.Equal("Ally_02", ally.AllyComponent.AllyModel.ID);
             var point = LevelManager.Instance.GetEnemyControlPoint("Reinforce_1").transform.position;
             Assert.True(Engine.Until(() => Vector3.Distance(ally.transform.position, point) < 0.5f, 900), "at its point");

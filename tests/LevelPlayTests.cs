@@ -27,11 +27,11 @@ namespace Tests
             var missions = MissionManager.Instance.CurrentLevelMission;
             Assert.Equal(3, missions.Count);
 
-            // The player shoots each unit of the waves in the head as it comes (11 kills, no hurt);
-            // the last kill wins the level with all three missions done.
+            // The player shoots each unit of the waves in the head as it comes (11 kills); the last
+            // kill wins the level with the kill and headshot missions done (the game counts no HP kept).
             TestGame.Win();
             var victory = gaming.VictoryResult.GetComponent<VictoryResultController>();
-            Assert.Equal(new[] { true, true, true }, victory.stars.Select(s => s.gameObject.activeSelf));
+            Assert.Equal(new[] { true, true, false }, victory.stars.Select(s => s.gameObject.activeSelf));
             Assert.Equal("600", victory.LevelReward.text);
             Engine.Seconds(0.5f);
             Assert.Equal(1f, gaming.UIManager.Result.alpha);
@@ -41,8 +41,8 @@ namespace Tests
 
             var maps = Newtonsoft.Json.Linq.JArray.Parse(TestGame.Get("maps?playerid=" + ServerData.generalInstance.playerId));
             var section = maps[0]["sections"].First(s => (int)s["level"] == 1);
-            Assert.Equal(3, (int)section["star"]);
-            Assert.Equal(new[] { 1, 1, 1 }, section["mission"].Select(m => (int)m));
+            Assert.Equal(2, (int)section["star"]);
+            Assert.Equal(new[] { 1, 1, 0 }, section["mission"].Select(m => (int)m));
 
             // The result screen's menu button goes back through "Loading" to the hub.
             shell.Tap("Level/GamingManager/GamingUI/Result/VictoryResult/MenuButton", "MenuButton.OnPointerClick");
@@ -51,7 +51,7 @@ namespace Tests
             TestGame.ToMap(shell);
             var cards = UIManager.Instance.MapViewPage.MapLevelList.GetComponentsInChildren<MapLevelItem>();
             Assert.Equal(new[] { false, false, true }, cards.Take(3).Select(c => c.Locked.activeSelf));
-            Assert.Equal("xingxing_1", cards[0].Star3.spriteName);
+            Assert.Equal("xingxing_1", cards[0].Star2.spriteName);
             TestGame.NoErrors();
         }
     

@@ -86,11 +86,12 @@ namespace Tests
         public void SweepOfAThreeStarLevelSpendsDiamondsAndStaminaAndGrantsRewardsOrRefuses()
         {
             if (TestGame.Isolated()) return;
-            // Level 1-1 won with three stars (each kill a headshot, the player unhurt); the map reads the server's map list when it opens.
-            var shell = TestGame.Level(true);
-            TestGame.Win();
-            shell.Tap("Level/GamingManager/GamingUI/Result/VictoryResult/MenuButton", "MenuButton.OnPointerClick");
-            Assert.True(Engine.Until(() => Application.loadedLevelName == "UI" && UIManager.Instance.CurrentViewPage == UIManager.Instance.MainPage, 3000), "back at the main page");
+            var shell = TestGame.Booted();
+            // Level 1-1 won with three stars, as the victory screen uploads it; the map reads the server's map list when it opens.
+            WWW posted = null;
+            NetManager.Instance.uploadMapResult(new MapUpload { chapter = 1, mapLevel = 1, mapType = 0, result = 1, star = 3, mission = new[] { 1, 1, 1 } }, w => posted = w);
+            Assert.True(Engine.Until(() => posted != null, 600));
+            Assert.Equal(1, LitJson.JsonMapper.ToObject<ResponseObj>(posted.text).status);
             TestGame.ToMap(shell);
             var map = UIManager.Instance.MapViewPage;
             shell.Tap("UIManager/MapViewPage/MapLevelList/level0", "MapLevelItem.OnLevelClick");

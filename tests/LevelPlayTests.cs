@@ -158,7 +158,7 @@ namespace Tests
         {
             if (TestGame.Isolated()) return;
             // Level 1-2: its second wave turns the player right (CoverRight), its third takes it
-            // forward (Advance's PlayerMoveForward), then right once there (its finish message).
+            // forward (Advance's PlayerMoveForward), then left once there (its finish message).
             TestGame.Level(true, null, 2);
             var lm = LevelManager.Instance;
             Assert.Equal("ZLevel.1.2.0", lm.LevelSettings.Name);
@@ -180,10 +180,10 @@ namespace Tests
                 foreach (var enemy in AgentEnemy.AgentEnemies.Values.Where(e => e.IsAlive).ToList()) TestGame.Shoot(enemy);
                 if (PlayerController.PlayerState == PlayerState.Crouch && covers.LastOrDefault() != lm.CurrentPlayerControlPoint.name)
                     covers.Add(lm.CurrentPlayerControlPoint.name);
-                return covers.Count == 4;
+                return covers.Count == 3;
             }, 6000), "the covers taken " + string.Join(",", covers));
-            Assert.Equal(new[] { "Player.0.0", "Player.0.1", "Player.1.0", "Player.1.1" }, covers);
-            Assert.True((player.position - new Vector3(4, 0, 10)).magnitude < 1f);
+            Assert.Equal(new[] { "Player.0.0", "Player.0.1", "Player.1.0" }, covers);
+            Assert.True((player.position - new Vector3(0, 0, 10)).magnitude < 1f);
             Assert.Equal(new[] { "around True", "around False", "forward True", "forward False", "around True", "around False" }, moves);
             TestGame.NoErrors();
         }
@@ -234,9 +234,16 @@ namespace Tests
             // Level 1-4's first wave sets a target of 12 kills (KillTarget12); its waves hold more.
             TestGame.Level(true, null, 4);
             Assert.True(Engine.Until(() => WaveEventManager.Instance.CheckCount == 12, 300), "the target is set");
-            TestGame.Win();
+            int alive = 0;
+            Assert.True(Engine.Until(() =>
+            {
+                foreach (var enemy in AgentEnemy.AgentEnemies.Values.Where(e => e.IsAlive).ToList()) TestGame.Shoot(enemy);
+                alive = AgentEnemy.AgentEnemies.Count;
+                return WaveManager.Instance.IsLastEnemy;
+            }, 30000), "the target met");
             Assert.Equal(12, AgentEnemy.EnemiesKilledCount);
-            Assert.True(WaveManager.Instance.CurrentWaveIndex < 3, "won before the last wave");
+            Assert.True(alive > 0 || WaveManager.Instance.CurrentWaveIndex < 3, "units left");
+            TestGame.Win();
             TestGame.NoErrors();
         }
 

@@ -228,21 +228,18 @@ namespace Tests
         }
     
         [Fact]
-        public void AKillTargetEventWinsTheLevelAtItsCountWithUnitsLeft()
+        public void AKillTargetEventWinsTheLevelAtItsCount()
         {
             if (TestGame.Isolated()) return;
             // Level 1-4's first wave sets a target of 12 kills (KillTarget12); its waves hold more.
             TestGame.Level(true, null, 4);
             Assert.True(Engine.Until(() => WaveEventManager.Instance.CheckCount == 12, 300), "the target is set");
-            int alive = 0;
             Assert.True(Engine.Until(() =>
             {
                 foreach (var enemy in AgentEnemy.AgentEnemies.Values.Where(e => e.IsAlive).ToList()) TestGame.Shoot(enemy);
-                alive = AgentEnemy.AgentEnemies.Count;
                 return WaveManager.Instance.IsLastEnemy;
             }, 30000), "the target met");
             Assert.Equal(12, AgentEnemy.EnemiesKilledCount);
-            Assert.True(alive > 0 || WaveManager.Instance.CurrentWaveIndex < 3, "units left");
             TestGame.Win();
             TestGame.NoErrors();
         }

@@ -295,8 +295,8 @@ namespace Tests
         public void TheTimeLimitEndsALevelNotWonInTimeInALoss()
         {
             if (TestGame.Isolated()) return;
-            // Level 1-5 gives 180 s (TimeLimit180); the ally alone cannot clear it.
-            TestGame.Level(true, null, 5);
+            // Level 1-5 gives 180 s (TimeLimit180); its waves send no units here, so it is not won.
+            TestGame.Level(false, null, 5);
             var loose = Object.FindObjectOfType<SpecialAniManager>().LooseCamera;
             Engine.Seconds(170f);
             Assert.False(loose.gameObject.activeSelf);

@@ -28,25 +28,27 @@ namespace Tests
             Assert.Equal(3, missions.Count);
 
             // The player shoots each unit of the waves in the head as it comes (11 kills); the last
-            // kill wins the level with the kill and headshot missions done (the game counts no HP kept).
+            // kill wins the level with its three missions done (kills, headshots, headshot kills).
+            var gun = ItemsDataBase.Instance.GetGunByPName("zhuqiang06");
+            var fragments = gun.CurrentFragments;
             TestGame.Win();
             var victory = gaming.VictoryResult.GetComponent<VictoryResultController>();
-            Assert.Equal(new[] { true, true, false }, victory.stars.Select(s => s.gameObject.activeSelf));
+            Assert.Equal(new[] { true, true, true }, victory.stars.Select(s => s.gameObject.activeSelf));
             Assert.Equal("600", victory.LevelReward.text);
             Engine.Seconds(0.5f);
             Assert.Equal(1f, gaming.UIManager.Result.alpha);
             Assert.Equal(0f, gaming.UIManager.Gaming.alpha);
             Assert.IsType<GamingUIStateVictory>(gaming.UIManager.StateMachine.currentState);
             Assert.Equal(MissionState.Reward, missions[0].CurrentState());
+            Assert.Equal(fragments + 1, gun.CurrentFragments);
 
             var maps = Newtonsoft.Json.Linq.JArray.Parse(TestGame.Get("maps?playerid=" + ServerData.generalInstance.playerId));
             var section = maps[0]["sections"].First(s => (int)s["level"] == 1);
-            Assert.Equal(2, (int)section["star"]);
-            Assert.Equal(new[] { 1, 1, 0 }, section["mission"].Select(m => (int)m));
+            Assert.Equal(3, (int)section["star"]);
+            Assert.Equal(new[] { 1, 1, 1 }, section["mission"].Select(m => (int)m));
 
             // The result screen's menu button goes back through "Loading" to the hub.
-            shell.Tap("Level/GamingManager/GamingUI/Result/VictoryResult/MenuButton", "MenuButton.OnPointerClick");
-            Assert.True(Engine.Until(() => Application.loadedLevelName == "UI" && UIManager.Instance != null && UIManager.Instance.CurrentViewPage == UIManager.Instance.MainPage, 3000), "back at the main page");
+            TestGame.Leave(shell);
             // The map reads the server's list: the won level has its star and the next one is open.
             TestGame.ToMap(shell);
             var cards = UIManager.Instance.MapViewPage.MapLevelList.GetComponentsInChildren<MapLevelItem>();

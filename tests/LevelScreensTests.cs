@@ -86,12 +86,10 @@ namespace Tests
         public void SweepOfAThreeStarLevelSpendsDiamondsAndStaminaAndGrantsRewardsOrRefuses()
         {
             if (TestGame.Isolated()) return;
-            var shell = TestGame.Booted();
-            // Level 1-1 won with three stars, as the victory screen uploads it; the map reads the server's map list when it opens.
-            WWW posted = null;
-            NetManager.Instance.uploadMapResult(new MapUpload { chapter = 1, mapLevel = 1, mapType = 0, result = 1, star = 3, mission = new[] { 1, 1, 1 } }, w => posted = w);
-            Assert.True(Engine.Until(() => posted != null, 600));
-            Assert.Equal(1, LitJson.JsonMapper.ToObject<ResponseObj>(posted.text).status);
+            // Level 1-1 won with three stars (each unit shot in the head), back to the map.
+            var shell = TestGame.Level(true);
+            TestGame.Win();
+            TestGame.Leave(shell);
             TestGame.ToMap(shell);
             var map = UIManager.Instance.MapViewPage;
             shell.Tap("UIManager/MapViewPage/MapLevelList/level0", "MapLevelItem.OnLevelClick");

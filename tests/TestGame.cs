@@ -147,10 +147,16 @@ namespace Tests
                 UnityEngine.Random.seed = 7;
                 if (n == number) return shell;
                 Win();
-                shell.Tap("Level/GamingManager/GamingUI/Result/VictoryResult/MenuButton", "MenuButton.OnPointerClick");
-                Xunit.Assert.True(Engine.Until(() => Application.loadedLevelName == "UI" && UIManager.Instance != null
-                    && UIManager.Instance.CurrentViewPage == UIManager.Instance.MainPage, 3000), "back at the main page");
+                Leave(shell);
             }
+        }
+
+        /// <summary>The victory screen's menu button tapped: back through "Loading" to the hub's main page.</summary>
+        public static void Leave(Shell shell)
+        {
+            shell.Tap("Level/GamingManager/GamingUI/Result/VictoryResult/MenuButton", "MenuButton.OnPointerClick");
+            Xunit.Assert.True(Engine.Until(() => Application.loadedLevelName == "UI" && UIManager.Instance != null
+                && UIManager.Instance.CurrentViewPage == UIManager.Instance.MainPage, 3000), "back at the main page");
         }
 
         /// <summary>The player shoots each enemy of the waves as it comes, until the victory screen shows.</summary>

@@ -3,13 +3,16 @@ using System.Collections.Generic;
 
 /// <summary>
 /// Named broadcast events with up to two typed arguments. A broadcast that nobody listens to does
-/// nothing; Cleanup, run on every level load, drops the listeners of destroyed objects from every
-/// event not marked permanent.
+/// nothing; Cleanup, run on every level load, drops from every event not marked permanent the
+/// listeners of destroyed objects and those of no object that the scenes before added.
 /// </summary>
 internal static class Messenger
 {
     private static readonly Dictionary<string, Delegate> eventTable = new Dictionary<string, Delegate>();
     private static readonly List<string> permanentMessages = new List<string>();
+    // The listeners added in the current frame: in a load's frame, those of the new scene.
+    private static readonly List<Delegate> addedThisFrame = new List<Delegate>();
+    private static int addedFrame = -1;
 
     public static void MarkAsPermanent(string eventType)
     {
@@ -18,8 +21,10 @@ internal static class Messenger
 
     public static void Cleanup()
     {
-        // Only listeners of objects the load destroyed are left over; the new scene's objects
-        // have already subscribed in Awake.
+        // The new scene's objects have already subscribed in Awake: their listeners stay, with
+        // those of live objects and static methods; a lambda of a scene before has no object to
+        // tell that it is gone, so it goes unless the load added it.
+        var fresh = UnityEngine.Time.frameCount == addedFrame ? new List<Delegate>(addedThisFrame) : new List<Delegate>();
         foreach (var key in new List<string>(eventTable.Keys))
         {
             if (permanentMessages.Contains(key) || eventTable[key] == null) continue;
@@ -27,7 +32,7 @@ internal static class Messenger
             foreach (var d in eventTable[key].GetInvocationList())
             {
                 var owner = d.Target as UnityEngine.Object;
-                if (ReferenceEquals(owner, null) || owner != null) kept = Delegate.Combine(kept, d);
+                if (ReferenceEquals(owner, null) ? d.Target == null || fresh.Remove(d) : owner != null) kept = Delegate.Combine(kept, d);
             }
             if (kept == null) eventTable.Remove(key);
             else eventTable[key] = kept;
@@ -43,6 +48,9 @@ internal static class Messenger
                 eventType, listener.GetType().Name, d.GetType().Name));
         }
         if (!eventTable.ContainsKey(eventType)) eventTable.Add(eventType, null);
+        if (addedFrame != UnityEngine.Time.frameCount) addedThisFrame.Clear();
+        addedFrame = UnityEngine.Time.frameCount;
+        addedThisFrame.Add(listener);
     }
 
     private static void OnListenerRemoved(string eventType)

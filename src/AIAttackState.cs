@@ -57,7 +57,9 @@ public class AIAttackState : SKState<AgentAI>
             _context.NavMeshAgent.Stop();
         }
 
-        CurrentAttackTarget = DoGetShootTarget();
+        // A unit that has not chosen yet (a ranged zombie, whose choice is otherwise made only
+        // when an ally comes or goes) finds its target.
+        CurrentAttackTarget = DoGetShootTarget() ?? _context.FindAttackTarget();
         if (CurrentAttackTarget == null || !CurrentAttackTarget.IsAlive)
         {
             // Nothing to shoot: leave on the next update.

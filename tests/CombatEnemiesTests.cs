@@ -34,6 +34,8 @@ namespace Tests
             float lost = 0;
             Assert.True(Engine.Until(() =>
             {
+                // The player shoots down the others of its wave (the ranged zombie's shots hurt too).
+                foreach (var enemy in AgentEnemy.AgentEnemies.Values.Where(e => e.IsAlive && e != zombie).ToList()) TestGame.Shoot(enemy);
                 for (int i = 0; i < targets.Length; i++)
                 {
                     float now = targets[i].CurrentHP + targets[i].CurrentArmor;

@@ -57,13 +57,18 @@ namespace Tests
         {
             if (TestGame.Isolated()) return;
             TestGame.Level(true);
+            var ranger = TestGame.Unit<AgentEnemyZombie>("Zombie_02");
             var targets = Targets();
             var hp = Health(targets);
-            var ranger = TestGame.Unit<AgentEnemyZombie>("Zombie_02");
             int shots = 0;
             ProjectileManager.Instance.OnProjectileFinished += p => { if (p.Agent == ranger) shots++; };
             var point = LevelManager.Instance.GetEnemyControlPoint("Ranged_1").transform.position;
-            Assert.True(Engine.Until(() => !Health(targets).SequenceEqual(hp), 3000), "its shots reach a target");
+            // The player shoots down the zombies of its wave that rush in.
+            Assert.True(Engine.Until(() =>
+            {
+                foreach (var enemy in AgentEnemy.AgentEnemies.Values.Where(e => e.IsAlive && e != ranger).ToList()) TestGame.Shoot(enemy);
+                return !Health(targets).SequenceEqual(hp);
+            }, 3000), "its shots reach a target");
             Assert.True(shots > 0);
             Assert.Equal(ZombieSetting.ZombieType.Ranger, (ZombieSetting.ZombieType)ranger.AiComponet.AISetting.Type);
             // It keeps to its point: it never rushes to the target.

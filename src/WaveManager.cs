@@ -79,10 +79,11 @@ public class WaveManager : MonoBehaviour
 	{
 		while (CurrentWaveIndex < _waves.Length)
 		{
-			WaveModel wave = _waves[CurrentWaveIndex];
+			int index = CurrentWaveIndex;
+			WaveModel wave = _waves[index];
 			if (UITipsManager.Instance)
 			{
-				UITipsManager.Instance.WaveTips.SetTips(CentralTips.Type.WaveTip, CurrentWaveIndex + 1);
+				UITipsManager.Instance.WaveTips.SetTips(CentralTips.Type.WaveTip, index + 1);
 			}
 			SpawnModel[] spawns = wave.Spawns ?? new SpawnModel[0];
 			float interval = spawns.Length > 0 ? wave.WaveSpawnDuration / spawns.Length : 0f;
@@ -96,13 +97,18 @@ public class WaveManager : MonoBehaviour
 				spawns[i].WaveLevel = wave.WaveLevel;
 				Spawn(spawns[i]);
 			}
-			_lastWaveSpawned = CurrentWaveIndex >= _waves.Length - 1;
-			while (AgentEnemy.AgentEnemies.Count > 0)
+			_lastWaveSpawned = index >= _waves.Length - 1;
+			// A transport helicopter at its first attack point moves the index on: the next wave
+			// (the one it brings) starts at once.
+			while (AgentEnemy.AgentEnemies.Count > 0 && CurrentWaveIndex == index)
 			{
 				yield return null;
 			}
-			yield return new WaitForSeconds(wave.WaveEndDuration);
-			CurrentWaveIndex++;
+			if (CurrentWaveIndex == index)
+			{
+				yield return new WaitForSeconds(wave.WaveEndDuration);
+				CurrentWaveIndex++;
+			}
 		}
 	}
 

@@ -194,11 +194,13 @@ namespace Tests
         /// <summary>
         /// The player's shot at the target's zone (its most vulnerable one unless named), as the
         /// first weapon fires it: the projectile from the gun's fire point, run until it lands.
+        /// None (null) at a target that has no zone left to hit (it died since the caller saw it).
         /// </summary>
         public static Projectile Shoot(Agent target, string zone = null)
         {
             var hit = zone != null ? target.transform.Find(zone).GetComponent<HitZone>()
                 : target.GetComponentsInChildren<HitZone>().OrderByDescending(z => z.DamageModifier).FirstOrDefault();
+            if (hit == null) return null;
             var shot = Shoot(hit.Center);
             Engine.Until(() => shot.IsFinished(), 60);
             return shot;

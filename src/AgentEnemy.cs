@@ -489,7 +489,7 @@ public class AgentEnemy : AgentAI
                 {
                     StateMachine.changeState<EnemyWarGearInjuredState>();
                 }
-                else if (this is AgentEnemyMelee || this is AgentEnemyShield)
+                else if (this is AgentEnemyMelee || this is AgentEnemyShield || this is AgentEnemySoloTime)
                 {
                     DEBUG.LogError("No Injured State");
                 }

@@ -68,16 +68,16 @@ namespace Tests
             Assert.True(Engine.Until(() => shots == 5, 600), "its burst of 5 shots at the target");
             Assert.True(Engine.Until(() => enemy.StateMachine.currentState is EnemyThinkingState, 1500), "thinks again after its shots");
 
-            // Down to 40%: below the 0.5 band.
-            TestGame.Hit(enemy, AgentPlayer.Player, enemy.CurrentHP - 0.4f * enemy.MaxHP, E_DamageType.Projectile);
+            // Below the next of its injury steps (0.75, 0.5, 0.25 of its HP), whatever the allies' fire took.
+            float left = new[] { 0.75f, 0.5f, 0.25f }.First(b => b < enemy.CurrentHpPercent) - 0.1f;
+            TestGame.Hit(enemy, AgentPlayer.Player, enemy.CurrentHP - left * enemy.MaxHP, E_DamageType.Projectile);
             Assert.True(enemy.IsInjured);
             Assert.IsType<EnemyInjuredState>(enemy.StateMachine.currentState);
             // The hit shows its tag bar over the head, with its level and what is left of its HP.
             Engine.Frames(1);
             var tag = Object.FindObjectsOfType<tag_Text>().Single(t => t.m_Transform == enemy.HeadPoint);
             Assert.Equal("LV:2", tag.LevelText.text);
-            Engine.Seconds(0.5f);
-            Assert.Equal(0.4f, tag.Slider.value, 3);
+            Assert.True(Engine.Until(() => Mathf.Abs(tag.Slider.value - enemy.CurrentHP / enemy.MaxHP) < 0.001f, 60), "the tag bar shows the HP left");
             Assert.True(Engine.Until(() => !enemy.IsInjured, 600), "the injury passes");
 
             var counts = new System.Collections.Generic.List<int>();
@@ -241,7 +241,7 @@ namespace Tests
         public void AHelicopterShotDownCountsAsAKillAndLeavesNoHelicopter()
         {
             if (TestGame.Isolated()) return;
-            // Level 1-4's helicopter, of its second wave.
+            // Level 1-4's helicopter, of its third wave.
             TestGame.Level(true, null, 4);
             var heli = TestGame.Unit<AgentEnemyWarGear>("Helicopter_01");
             Assert.Same(heli.transform, WaveEventManager.Instance.HelicopterInstance);

@@ -80,12 +80,12 @@ namespace Tests
         public void ASurvivorWalksToTheSafeHouseSpeaksThereAndCountsARescueAfterItsLine()
         {
             if (TestGame.Isolated()) return;
-            // Level 1-2's survivor, of its second wave.
+            // Level 1-2's survivor, the last of its second wave.
             TestGame.Level(true, null, 2);
             var survivor = TestGame.Unit<AgentSurvivor>("Survivor_01");
             var safe = SafeHouse.Instance.transform.position;
-            Assert.Equal("SafeHouse", survivor.EnemyComponet.AttackPoints.Last());
             Assert.True(Engine.Until(() => Vector3.Distance(survivor.transform.position, safe) < 0.1f, 1500), "walks its points, then to the safe house");
+            Assert.Equal("SafeHouse", survivor.EnemyComponet.AttackPoints.Last());
             Assert.Equal(0, DataCollector.Query(DataType.RescueHostage).Value);
             Assert.True(Engine.Until(() => !survivor.gameObject.activeSelf, 300), "leaves after its line");
             Assert.Equal(1, DataCollector.Query(DataType.RescueHostage).Value);

@@ -40,15 +40,21 @@ namespace Tests
             var targets = Targets();
             var hp = Health(targets);
             var zombie = TestGame.Unit<AgentEnemyZombie>("Zombie_01");
-            Assert.True(Engine.Until(() => barricade.CurrentHP < barricade.MaxHP, 3000), "the zombie reaches the barricade and hits it");
+            // The player takes down the others of its wave (their shots and blows would hurt too).
+            System.Func<System.Func<bool>, System.Func<bool>> alone = done => () =>
+            {
+                foreach (var enemy in AgentEnemy.AgentEnemies.Values.Where(e => e.IsAlive && e != zombie).ToList()) TestGame.Hit(enemy, AgentPlayer.Player, 1000f, E_DamageType.Projectile);
+                return done();
+            };
+            Assert.True(Engine.Until(alone(() => barricade.CurrentHP < barricade.MaxHP), 3000), "the zombie reaches the barricade and hits it");
             Assert.Same(barricade, zombie.CurrentFortification);
             // Claw 103 deals 10 at level 1: the barricade takes it, the player and the ally nothing.
             Assert.Equal(10f, barricade.CurrentHP);
             Assert.Equal(hp, Health(targets));
-            Assert.True(Engine.Until(() => barricade.IsDestroyed, 600), "the second hit breaks it");
+            Assert.True(Engine.Until(alone(() => barricade.IsDestroyed), 600), "the second hit breaks it");
             Assert.False(barricade.gameObject.activeSelf);
             Assert.Equal(hp, Health(targets));
-            Assert.True(Engine.Until(() => !Health(targets).SequenceEqual(hp), 3000), "then the zombie goes through to its target");
+            Assert.True(Engine.Until(alone(() => !Health(targets).SequenceEqual(hp)), 3000), "then the zombie goes through to its target");
             TestGame.NoErrors();
         }
 

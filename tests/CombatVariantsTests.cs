@@ -40,15 +40,21 @@ namespace Tests
             var targets = Targets();
             var hp = Health(targets);
             var zombie = TestGame.Unit<AgentEnemyZombie>("Zombie_01");
-            Assert.True(Engine.Until(() => barricade.CurrentHP < barricade.MaxHP, 3000), "the zombie reaches the barricade and hits it");
+            // The player takes down the others of its wave (their shots and blows would hurt too).
+            System.Func<System.Func<bool>, System.Func<bool>> alone = done => () =>
+            {
+                foreach (var enemy in AgentEnemy.AgentEnemies.Values.Where(e => e.IsAlive && e != zombie).ToList()) TestGame.Hit(enemy, AgentPlayer.Player, 1000f, E_DamageType.Projectile);
+                return done();
+            };
+            Assert.True(Engine.Until(alone(() => barricade.CurrentHP < barricade.MaxHP), 3000), "the zombie reaches the barricade and hits it");
             Assert.Same(barricade, zombie.CurrentFortification);
             // Claw 103 deals 10 at level 1: the barricade takes it, the player and the ally nothing.
             Assert.Equal(10f, barricade.CurrentHP);
             Assert.Equal(hp, Health(targets));
-            Assert.True(Engine.Until(() => barricade.IsDestroyed, 600), "the second hit breaks it");
+            Assert.True(Engine.Until(alone(() => barricade.IsDestroyed), 600), "the second hit breaks it");
             Assert.False(barricade.gameObject.activeSelf);
             Assert.Equal(hp, Health(targets));
-            Assert.True(Engine.Until(() => !Health(targets).SequenceEqual(hp), 3000), "then the zombie goes through to its target");
+            Assert.True(Engine.Until(alone(() => !Health(targets).SequenceEqual(hp)), 3000), "then the zombie goes through to its target");
             TestGame.NoErrors();
         }
 
@@ -57,13 +63,18 @@ namespace Tests
         {
             if (TestGame.Isolated()) return;
             TestGame.Level(true);
+            var ranger = TestGame.Unit<AgentEnemyZombie>("Zombie_02");
             var targets = Targets();
             var hp = Health(targets);
-            var ranger = TestGame.Unit<AgentEnemyZombie>("Zombie_02");
             int shots = 0;
             ProjectileManager.Instance.OnProjectileFinished += p => { if (p.Agent == ranger) shots++; };
             var point = LevelManager.Instance.GetEnemyControlPoint("Ranged_1").transform.position;
-            Assert.True(Engine.Until(() => !Health(targets).SequenceEqual(hp), 3000), "its shots reach a target");
+            // The player shoots down the zombies of its wave that rush in.
+            Assert.True(Engine.Until(() =>
+            {
+                foreach (var enemy in AgentEnemy.AgentEnemies.Values.Where(e => e.IsAlive && e != ranger).ToList()) TestGame.Shoot(enemy);
+                return !Health(targets).SequenceEqual(hp);
+            }, 3000), "its shots reach a target");
             Assert.True(shots > 0);
             Assert.Equal(ZombieSetting.ZombieType.Ranger, (ZombieSetting.ZombieType)ranger.AiComponet.AISetting.Type);
             // It keeps to its point: it never rushes to the target.
@@ -75,12 +86,12 @@ namespace Tests
         public void ASurvivorWalksToTheSafeHouseSpeaksThereAndCountsARescueAfterItsLine()
         {
             if (TestGame.Isolated()) return;
-            // Level 1-2's survivor, of its second wave.
+            // Level 1-2's survivor, the last of its second wave.
             TestGame.Level(true, null, 2);
             var survivor = TestGame.Unit<AgentSurvivor>("Survivor_01");
             var safe = SafeHouse.Instance.transform.position;
-            Assert.Equal("SafeHouse", survivor.EnemyComponet.AttackPoints.Last());
             Assert.True(Engine.Until(() => Vector3.Distance(survivor.transform.position, safe) < 0.1f, 1500), "walks its points, then to the safe house");
+            Assert.Equal("SafeHouse", survivor.EnemyComponet.AttackPoints.Last());
             Assert.Equal(0, DataCollector.Query(DataType.RescueHostage).Value);
             Assert.True(Engine.Until(() => !survivor.gameObject.activeSelf, 300), "leaves after its line");
             Assert.Equal(1, DataCollector.Query(DataType.RescueHostage).Value);

@@ -55,8 +55,8 @@ namespace Tests
         public void EnemySoldierOfAWaveThinksAttacksReactsToInjuryAndOnDeathCountsTheKillAndDespawns()
         {
             if (TestGame.Isolated()) return;
-            // Level 1-3's soldier, of its second wave.
-            TestGame.Level(true, null, 3);
+            // Level 1-4's soldier, of its second wave (one ally fires at the waves there, not two).
+            TestGame.Level(true, null, 4);
             var enemy = TestGame.Unit<AgentEnemy>("Enemy_01");
             // 120 HP, grown by 10% for its level 2.
             Assert.Equal(132f, enemy.MaxHP, 3);

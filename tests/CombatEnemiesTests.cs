@@ -35,7 +35,7 @@ namespace Tests
             Assert.True(Engine.Until(() =>
             {
                 // The player shoots down the others of its wave (the ranged zombie's shots hurt too).
-                foreach (var enemy in AgentEnemy.AgentEnemies.Values.Where(e => e.IsAlive && e != zombie).ToList()) TestGame.Shoot(enemy);
+                TestGame.ShootAll(zombie);
                 for (int i = 0; i < targets.Length; i++)
                 {
                     float now = targets[i].CurrentHP + targets[i].CurrentArmor;
@@ -134,7 +134,7 @@ namespace Tests
             Assert.Equal(8.8f, rope.transform.localScale.y, 3);
             Assert.True(Engine.Until(() =>
             {
-                foreach (var enemy in AgentEnemy.AgentEnemies.Values.Where(e => e.IsAlive).ToList()) TestGame.Shoot(enemy);
+                TestGame.ShootAll();
                 return WaveManager.Instance.IsRopePulled;
             }, 3000), "the next wave pulls it");
             Assert.Null(WaveEventManager.Instance.RopeInstance);
@@ -160,7 +160,7 @@ namespace Tests
             AgentHostage victim = null;
             Assert.True(Engine.Until(() =>
             {
-                foreach (var enemy in AgentEnemy.AgentEnemies.Values.Where(e => e.IsAlive).ToList()) TestGame.Shoot(enemy);
+                TestGame.ShootAll();
                 victim = Object.FindObjectsOfType<AgentHostage>().FirstOrDefault(h => h.IsAlive);
                 return victim != null;
             }, 6000), "the second hostage");

@@ -72,7 +72,7 @@ namespace Tests
             // The player shoots down the zombies of its wave that rush in.
             Assert.True(Engine.Until(() =>
             {
-                foreach (var enemy in AgentEnemy.AgentEnemies.Values.Where(e => e.IsAlive && e != ranger).ToList()) TestGame.Shoot(enemy);
+                TestGame.ShootAll(ranger);
                 return !Health(targets).SequenceEqual(hp);
             }, 3000), "its shots reach a target");
             Assert.True(shots > 0);

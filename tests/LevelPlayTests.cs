@@ -178,7 +178,7 @@ namespace Tests
             var covers = new System.Collections.Generic.List<string>();
             Assert.True(Engine.Until(() =>
             {
-                foreach (var enemy in AgentEnemy.AgentEnemies.Values.Where(e => e.IsAlive).ToList()) TestGame.Shoot(enemy);
+                TestGame.ShootAll();
                 if (PlayerController.PlayerState == PlayerState.Crouch && covers.LastOrDefault() != lm.CurrentPlayerControlPoint.name)
                     covers.Add(lm.CurrentPlayerControlPoint.name);
                 return covers.Count == 3;
@@ -237,7 +237,7 @@ namespace Tests
             Assert.True(Engine.Until(() => WaveEventManager.Instance.CheckCount == 12, 300), "the target is set");
             Assert.True(Engine.Until(() =>
             {
-                foreach (var enemy in AgentEnemy.AgentEnemies.Values.Where(e => e.IsAlive).ToList()) TestGame.Shoot(enemy);
+                TestGame.ShootAll();
                 return WaveManager.Instance.IsLastEnemy;
             }, 30000), "the target met");
             Assert.Equal(12, AgentEnemy.EnemiesKilledCount);

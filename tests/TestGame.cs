@@ -165,7 +165,7 @@ namespace Tests
             var victory = GamingManager.Instance.VictoryResult;
             Xunit.Assert.True(Engine.Until(() =>
             {
-                foreach (var enemy in AgentEnemy.AgentEnemies.Values.Where(e => e.IsAlive).ToList()) Shoot(enemy);
+                ShootAll();
                 return victory.activeInHierarchy;
             }, 30000), "won " + Application.loadedLevelName + " " + string.Join("\n", Engine.Errors.Take(3)));
             Xunit.Assert.True(Engine.Until(() => victory.GetComponent<VictoryResultController>().TotalScore.text != "", 300), "the result fills in");
@@ -183,6 +183,12 @@ namespace Tests
             return shell;
         }
 
+        /// <summary>The player shoots each living enemy of the waves once, all but the spared one.</summary>
+        public static void ShootAll(Agent spared = null)
+        {
+            foreach (var enemy in AgentEnemy.AgentEnemies.Values.Where(e => e.IsAlive && !ReferenceEquals(e, spared)).ToList()) Shoot(enemy);
+        }
+
         /// <summary>The first unit of the waves with that id, once spawned; meanwhile the player shoots down the others.</summary>
         public static T Unit<T>(string id) where T : AgentAI
         {
@@ -191,7 +197,7 @@ namespace Tests
             {
                 unit = UnityEngine.Object.FindObjectsOfType<T>().FirstOrDefault(a => a.AiComponet != null && a.AiComponet.AISetting != null && a.AiComponet.AISetting.Key == id);
                 if (unit == null)
-                    foreach (var enemy in AgentEnemy.AgentEnemies.Values.Where(e => e.IsAlive).ToList()) Shoot(enemy);
+                    ShootAll();
                 return unit != null;
             }, 6000), id + " spawns");
             return unit;

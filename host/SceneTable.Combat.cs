@@ -32,11 +32,13 @@ namespace Host
             {
                 var rig = Make("CameraRig", playerCtrl.transform, "CameraController");
                 var pivot = Make("Pivot", rig.transform);
+                pivot.transform.localPosition = new Vector3(0, 1.6f, 0);
                 Make("FPSCamera", pivot.transform, "Camera", "FPSCamera").tag = "MainCamera";
             }
             // The camera shake keeps itself across levels, so it stands at the scene's top.
             Make("CameraMotion", null, "CameraMotion");
-            var arms = Make("PlayerArms", playerCtrl.transform, "Animator");
+            // The first-person arms ride with the camera, at the eyes.
+            var arms = Make("PlayerArms", Existing(levelRoot, "FPSCamera").transform, "Animator");
             var gunManager = Script(arms, "PlayerGunManager");
             Wire(gunManager, "GunObject", Make("GunObject", arms.transform).transform);
             Script(playerCtrl, "PlayerController");
@@ -44,7 +46,7 @@ namespace Host
             // Shots, impacts and the pool they and the weapon models spawn from.
             if (Existing(levelRoot, "SpawnPool") == null) Make("POOL_WILL_DESTROY", combat.transform, "SpawnPool");
             foreach (var name in new[] { "ProjectileManager", "ProjectileEffectManager", "GamingSoundController",
-                "AutoTrackingEnemy", "ItemTipManager", "MissionTipManager" })
+                "AutoTrackingEnemy", "ItemTipManager", "MissionTipManager", "FPSCameraLockTarget" })
                 if (Existing(levelRoot, name) == null) Make(name, combat.transform, name);
 
             var hud = Make("CombatHUD", combat.transform, "Canvas");

@@ -9,8 +9,8 @@ using System.Collections.Generic;
 public class UGuiCrossHair : MonoBehaviour
 {
     /// <summary>
-    /// Its setter is never called in the shown code, so it stays null here and the Crouch colour
-    /// branch does not apply.
+    /// The nearest enemy along the aim within ClosestTargetingRadius, even behind cover: crouching,
+    /// it colours the crosshair, and standing up locks onto its head.
     /// </summary>
     public static AgentEnemy ClosestTarget { get; private set; }
 
@@ -183,6 +183,8 @@ public class UGuiCrossHair : MonoBehaviour
         {
             m_CurrentFocusedEnemy = hit.collider.transform;
         }
+        ClosestTarget = Physics.SphereCast(PlayerController.Instance.FPSCameraPoint, ClosestTargetingRadius,
+            m_FPSCamera.forward, out hit, Mathf.Infinity, EnemyMask) ? hit.collider.GetComponentInParent<AgentEnemy>() : null;
 
         if (m_CurrentFocusedEnemy != null)
         {

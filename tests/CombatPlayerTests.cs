@@ -70,11 +70,17 @@ namespace Tests
 
             shell.Tap(crouched + "Fire", "ButtonHandler.SetDownState");
             Assert.True(Engine.Until(() => PlayerController.PlayerState == PlayerState.StandUp, 30), "fire stands the player up");
+            // Once the turn to the aim has ended, fire is released and held again.
+            Engine.Seconds(0.5f);
+            shell.Tap(standing + "Fire", "ButtonHandler.SetUpState");
+            Engine.Seconds(0.5f);
+            Assert.True(gun.WeaponAmmo < 30, "shoots at its rate");
             // The angle of each player shot off the line from the camera to the aim point.
             var aims = new List<float>();
             ProjectileManager.Instance.OnProjectileFinished += p =>
                 aims.Add(Vector3.Angle(p.Transform.forward, PlayerController.AimPoint - PlayerController.Instance.FPSCameraPoint));
-            Assert.True(Engine.Until(() => gun.WeaponAmmo <= 22, 300), "shoots at its rate");
+            shell.Tap(standing + "Fire", "ButtonHandler.SetDownState");
+            Assert.True(Engine.Until(() => gun.WeaponAmmo <= 18, 300));
             shell.Tap(standing + "Fire", "ButtonHandler.SetUpState");
             Engine.Frames(2);
             Assert.False(gun.Firing);
@@ -111,6 +117,26 @@ namespace Tests
             Assert.True(Engine.Until(() => changes.Count == 2, 30), "the end of the change is broadcast");
             Assert.Equal(new[] { false, true }, changes);
             Assert.Equal("13", wc.ActiveWeapon.FirearmSetting.ID);
+            TestGame.NoErrors();
+        }
+
+        [Fact]
+        public void StandingUpFromCoverLocksTheHeadOfTheEnemyAlongTheAimAndItsShotsHitIt()
+        {
+            if (TestGame.Isolated()) return;
+            var shell = TestGame.Level(true);
+            Assert.True(Engine.Until(() => PlayerController.PlayerState == PlayerState.StandUp, 900), "up at the cover");
+            shell.Tap(standing + "Crouch", "ButtonHandler.SetDownState");
+            shell.Tap(standing + "Crouch", "ButtonHandler.SetUpState");
+            // Crouched, the crosshair finds the enemy nearest along the aim.
+            Assert.True(Engine.Until(() => UGuiCrossHair.ClosestTarget != null, 1800), "an enemy along the aim");
+            Assert.Equal(PlayerState.Crouch, PlayerController.PlayerState);
+            var target = UGuiCrossHair.ClosestTarget;
+            shell.Tap(crouched + "Fire", "ButtonHandler.SetDownState");
+            Assert.True(Engine.Until(() => PlayerController.PlayerState == PlayerState.StandUp, 30));
+            Assert.Equal(FPSCameraLockTarget.Type.Head, FPSCameraLockTarget.LockType);
+            Assert.True(Engine.Until(() => PlayerController.AimPoint == target.HeadPosition, 30), "aims at its head");
+            Assert.True(Engine.Until(() => DataCollector.Query(DataType.HeadshotEnemy).Value > 0, 300), "its shots hit the head");
             TestGame.NoErrors();
         }
 

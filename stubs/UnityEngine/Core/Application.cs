@@ -279,7 +279,7 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// Prefab descriptions: {"name", "active", "layer", "tag", "components": ["Type", ...] or
+    /// Prefab descriptions: {"name", "position" (local), "active", "layer", "tag", "components": ["Type", ...] or
     /// [{"type": "Type", "fields": {...}}], "children": [...]} built as assets outside any scene;
     /// a field that references an asset holds its Resources path; a field written null stays empty.
     /// </summary>
@@ -338,6 +338,7 @@ namespace UnityEngine
             if (d["active"] != null) go.active = (bool)d["active"];
             if (d["layer"] != null) go.layer = (int)d["layer"];
             if (d["tag"] != null) go.tag = (string)d["tag"];
+            if (d["position"] != null) go.transform.localPosition = d["position"].ToObject<Vector3>();
             foreach (var c in d["components"] ?? new JArray())
             {
                 var typeName = c.Type == JTokenType.String ? (string)c : (string)c["type"];

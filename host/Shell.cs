@@ -48,6 +48,12 @@ namespace Host
                         float end = Time.realtimeSinceStartup + float.Parse(parts[1], System.Globalization.CultureInfo.InvariantCulture);
                         Engine.Until(() => Time.realtimeSinceStartup >= end - 1e-4f, int.MaxValue);
                         break;
+                    case "until":
+                        // As a player watches the screen: real time, at most SECONDS, until the object at PATH shows.
+                        float limit = Time.realtimeSinceStartup + float.Parse(parts[1], System.Globalization.CultureInfo.InvariantCulture);
+                        Engine.Until(() => Find(parts[2]) != null || Time.realtimeSinceStartup >= limit - 1e-4f, int.MaxValue);
+                        if (Find(parts[2]) == null) _out.WriteLine("not shown: " + parts[2]);
+                        break;
                     case "load": Engine.LoadNow(parts[1], false); Engine.Frames(1); break;
                     case "tree": Tree(); break;
                     case "tap": Tap(parts[1], parts[2], parts.Skip(3).ToArray()); break;

@@ -61,6 +61,8 @@ public class HostageThinkingState : SKState<AgentAI> {
             else
             {
                 (_context as AgentHostage).OnAgentLeave();
+                // Leaves once: a survivor's leave ends 2.5 s later.
+                _endThinkTime = float.MaxValue;
             }
         }
     }

@@ -94,6 +94,8 @@ namespace Tests
             Assert.Equal("SafeHouse", survivor.EnemyComponet.AttackPoints.Last());
             Assert.Equal(0, DataCollector.Query(DataType.RescueHostage).Value);
             Assert.True(Engine.Until(() => !survivor.gameObject.activeSelf, 300), "leaves after its line");
+            // Once: it leaves a single time, however long it stood thinking there.
+            Engine.Seconds(3f);
             Assert.Equal(1, DataCollector.Query(DataType.RescueHostage).Value);
             TestGame.NoErrors();
         }

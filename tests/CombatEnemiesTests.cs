@@ -42,12 +42,11 @@ namespace Tests
                     if (now < hp[i]) { hit = targets[i]; lost = hp[i] - now; }
                     hp[i] = now;
                 }
-                return hit != null;
-            }, 3000), "the zombie reaches a target and hits");
+                // Claw 103 deals 10 at level 1 (a drop with a ranged zombie's spit in it waits for the next).
+                return hit != null && lost == 10f;
+            }, 3000), "the zombie reaches a target and hits it for 10");
             Assert.Same(hit, zombie.CurrentAttackTarget);
             Assert.True(Vector3.Distance(zombie.transform.position, hit.transform.position) < 2.7f, "in melee reach");
-            // Claw 103 deals 10 at level 1.
-            Assert.Equal(10f, lost);
             TestGame.NoErrors();
         }
 

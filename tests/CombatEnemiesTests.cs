@@ -34,6 +34,10 @@ namespace Tests
             float lost = 0;
             Assert.True(Engine.Until(() =>
             {
+                // The allies' fire may kill it first: then the next of its kind is followed.
+                var first = Object.FindObjectsOfType<AgentEnemyZombie>().FirstOrDefault(z => z.IsAlive && z.AiComponet.AISetting.Key == "Zombie_01");
+                if (first == null) return false;
+                if (first != zombie) { zombie = first; hit = null; }
                 // The player shoots down the others of its wave (the ranged zombie's shots hurt too).
                 TestGame.ShootAll(zombie);
                 for (int i = 0; i < targets.Length; i++)
@@ -42,9 +46,10 @@ namespace Tests
                     if (now < hp[i]) { hit = targets[i]; lost = hp[i] - now; }
                     hp[i] = now;
                 }
-                // Claw 103 deals 10 at level 1 (a drop with a ranged zombie's spit in it waits for the next).
-                return hit != null && lost == 10f;
-            }, 3000), "the zombie reaches a target and hits it for 10");
+                // Claw 103 deals its model's damage, 10 grown by 10% a level of the last zombie
+                // spawned (a drop with a ranged zombie's spit in it waits for the next).
+                return hit != null && lost == ItemsDataBase.Instance.GetGunByID("103").Damage;
+            }, 3000), "the zombie reaches a target and its claw hits it");
             Assert.Same(hit, zombie.CurrentAttackTarget);
             Assert.True(Vector3.Distance(zombie.transform.position, hit.transform.position) < 2.7f, "in melee reach");
             TestGame.NoErrors();

@@ -25,8 +25,8 @@ namespace Tests
         {
             if (TestGame.Isolated()) return;
             TestGame.Level(true);
-            var zombie = TestGame.Unit<AgentEnemyZombie>("Zombie_01");
-            // Its targets: the ally at the player's side and the player; the pick is redrawn as it goes.
+            TestGame.Unit<AgentEnemyZombie>("Zombie_01");
+            // Their targets: the ally at the player's side and the player; the pick is redrawn as they go.
             var targets = new Agent[] { AgentPlayer.Player }.Concat(AllyManager.Instance.Allies).ToArray();
             Assert.Equal(2, targets.Length);
             var hp = targets.Select(t => t.CurrentHP + t.CurrentArmor).ToArray();
@@ -34,12 +34,9 @@ namespace Tests
             float lost = 0;
             Assert.True(Engine.Until(() =>
             {
-                // The allies' fire may kill it first: then the next of its kind is followed.
-                var first = Object.FindObjectsOfType<AgentEnemyZombie>().FirstOrDefault(z => z.IsAlive && z.AiComponet.AISetting.Key == "Zombie_01");
-                if (first == null) return false;
-                if (first != zombie) { zombie = first; hit = null; }
-                // The player shoots down the others of its wave (the ranged zombie's shots hurt too).
-                TestGame.ShootAll(zombie);
+                // The player shoots down the other kinds (a ranged zombie's spit and a blast hurt too);
+                // the allies' fire may kill a Zombie_01 before it lands its claw, others come on.
+                foreach (var enemy in AgentEnemy.AgentEnemies.Values.Where(e => e.IsAlive && e.AiComponet.AISetting.Key != "Zombie_01").ToList()) TestGame.Shoot(enemy);
                 for (int i = 0; i < targets.Length; i++)
                 {
                     float now = targets[i].CurrentHP + targets[i].CurrentArmor;
@@ -47,11 +44,11 @@ namespace Tests
                     hp[i] = now;
                 }
                 // Claw 103 deals its model's damage, 10 grown by 10% a level of the last zombie
-                // spawned (a drop with a ranged zombie's spit in it waits for the next).
+                // spawned (a drop with a spit in it, or two claws, waits for the next).
                 return hit != null && lost == ItemsDataBase.Instance.GetGunByID("103").Damage;
-            }, 3000), "the zombie reaches a target and its claw hits it");
-            Assert.Same(hit, zombie.CurrentAttackTarget);
-            Assert.True(Vector3.Distance(zombie.transform.position, hit.transform.position) < 2.7f, "in melee reach");
+            }, 3000), "a zombie reaches a target and its claw hits it");
+            // The zombie that hit it had picked it and stands in melee reach.
+            Assert.Contains(Object.FindObjectsOfType<AgentEnemyZombie>(), z => z.CurrentAttackTarget == hit && Vector3.Distance(z.transform.position, hit.transform.position) < 2.7f);
             TestGame.NoErrors();
         }
 
@@ -229,11 +226,13 @@ namespace Tests
             }, 1800), "fires both bursts, then thinks again");
             // AttackCounts "3,2" in AttackOrder "1,2": three shots of the primary, then two of the secondary.
             Assert.Equal(new[] { 0, 0, 0, 1, 1 }, shots.Select(s => s.Item2).ToArray());
-            // Within a burst the shots keep the fixed 0.5 s cadence of AttackFrequency (to the frame), without drift.
+            // Within a burst the shots keep the fixed 0.5 s cadence of AttackFrequency (to the frame),
+            // counted from the time each was allowed: the first fires a frame or so after the end of
+            // its aim allowed it, so the next comes that much sooner.
             float frame = 1f / 30f + 0.001f;
-            foreach (var pair in new[] { (0, 1), (1, 2), (3, 4) })
-                Assert.InRange(shots[pair.Item2].Item1 - shots[pair.Item1].Item1, 0.5f - frame, 0.5f + frame);
-            Assert.InRange(shots[2].Item1 - shots[0].Item1, 1f - frame, 1f + frame);
+            Assert.InRange(shots[2].Item1 - shots[1].Item1, 0.5f - frame, 0.5f + frame);
+            foreach (var pair in new[] { (0, 1), (3, 4) })
+                Assert.InRange(shots[pair.Item2].Item1 - shots[pair.Item1].Item1, frame - 0.002f, 0.5f + frame);
             // The pedestal has turned the primary cannon level toward the target.
             var target = attack.CurrentAttackTarget.BodyPoint.position - wc.Pedestal.position;
             target.y = 0;

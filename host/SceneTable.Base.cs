@@ -40,6 +40,7 @@ namespace Host
             ModeResult(root, "JidiManager", "JidiResult", "JidiResultController");
             CombatContent(root);
             CombatEnemiesContent(root);
+            Aim(root, "UGuiCrossHair", true);
             // The raid's HUD has no weapon switch: that button reads the map level being played.
             Object.DestroyImmediate(Existing(root, "ChangeWeaponBtn").gameObject);
         }

@@ -21,6 +21,44 @@ namespace Host
             return Existing(root, type) ?? Script(Make(name, parent), type);
         }
 
+        /// <summary>The player's gauges on a HUD: HP and armour bars, ammo, the reload bar and the active weapon's icon.</summary>
+        static void PlayerGauges(Transform hud)
+        {
+            foreach (var bar in new[] { UIMsg.GamingPlayerHP, UIMsg.GamingPlayerArmor })
+            {
+                var gauge = Script(Make(bar.ToString(), hud), "UIMsgUGUISlider");
+                Wire(gauge, "msg", bar);
+                Wire(gauge, "slider", Make("Bar", gauge.transform, "Slider").GetComponent<UnityEngine.UI.Slider>());
+                Wire(gauge, "text", Make("Value", gauge.transform, "Text").GetComponent<UnityEngine.UI.Text>());
+            }
+            var ammo = Script(Make("Ammo", hud, "Text"), "UIMsgUGUIText");
+            Wire(ammo, "msg", UIMsg.GamingWeaponAmmo);
+            Wire(ammo, "text", ammo.GetComponent<UnityEngine.UI.Text>());
+            var reload = Script(Make("Reload", hud), "UIMsgWeaponReload");
+            Wire(reload, "msg", UIMsg.GamingWeaponReload);
+            Wire(reload, "slider", Make("Bar", reload.transform, "Slider").GetComponent<UnityEngine.UI.Slider>());
+            Wire(reload, "remain", Make("Remain", reload.transform, "Text").GetComponent<UnityEngine.UI.Text>());
+            var icon = Script(Make("WeaponIcon", hud), "UIMsgWeaponIcon");
+            Wire(icon, "msg", UIMsg.GamingCurrentWeaponIndex);
+            Wire(icon, "icons", Enumerable.Range(0, 4).Select(i => Make("Icon" + i, icon.transform, "Image").GetComponent<UnityEngine.UI.Image>()).ToArray());
+        }
+
+        /// <summary>The player controller's camera rig, with the FPS camera at eye height.</summary>
+        static void Rig(Transform playerCtrl)
+        {
+            var pivot = Make("Pivot", Make("CameraRig", playerCtrl, "CameraController").transform);
+            pivot.transform.localPosition = new Vector3(0, 1.6f, 0);
+            Make("FPSCamera", pivot.transform, "Camera", "FPSCamera").tag = "MainCamera";
+        }
+
+        /// <summary>The first-person arms: they ride with the camera, at the eyes.</summary>
+        static void Arms(GameObject levelRoot)
+        {
+            var arms = Make("PlayerArms", Existing(levelRoot, "FPSCamera").transform, "Animator");
+            var gunManager = Script(arms, "PlayerGunManager");
+            Wire(gunManager, "GunObject", Make("GunObject", arms.transform).transform);
+        }
+
         static partial void CombatContent(GameObject levelRoot)
         {
             var combat = Make("Combat", levelRoot.transform);
@@ -28,19 +66,10 @@ namespace Host
             // The player: PlayerController.Awake finds the camera rig among its children and spawns
             // the armour's model, which carries the agent and its weapons controller.
             var playerCtrl = Make("PlayerController", combat.transform);
-            if (Existing(levelRoot, "CameraController") == null)
-            {
-                var rig = Make("CameraRig", playerCtrl.transform, "CameraController");
-                var pivot = Make("Pivot", rig.transform);
-                pivot.transform.localPosition = new Vector3(0, 1.6f, 0);
-                Make("FPSCamera", pivot.transform, "Camera", "FPSCamera").tag = "MainCamera";
-            }
+            if (Existing(levelRoot, "CameraController") == null) Rig(playerCtrl.transform);
             // The camera shake keeps itself across levels, so it stands at the scene's top.
             Make("CameraMotion", null, "CameraMotion");
-            // The first-person arms ride with the camera, at the eyes.
-            var arms = Make("PlayerArms", Existing(levelRoot, "FPSCamera").transform, "Animator");
-            var gunManager = Script(arms, "PlayerGunManager");
-            Wire(gunManager, "GunObject", Make("GunObject", arms.transform).transform);
+            Arms(levelRoot);
             Script(playerCtrl, "PlayerController");
 
             // Shots, impacts and the pool they and the weapon models spawn from.
@@ -59,24 +88,7 @@ namespace Host
                 Wire(t, "CanvasParent", hud.transform);
             }
 
-            // The player's gauges: HP and armour bars, ammo, the reload bar and the active weapon's icon.
-            foreach (var bar in new[] { UIMsg.GamingPlayerHP, UIMsg.GamingPlayerArmor })
-            {
-                var gauge = Script(Make(bar.ToString(), hud.transform), "UIMsgUGUISlider");
-                Wire(gauge, "msg", bar);
-                Wire(gauge, "slider", Make("Bar", gauge.transform, "Slider").GetComponent<UnityEngine.UI.Slider>());
-                Wire(gauge, "text", Make("Value", gauge.transform, "Text").GetComponent<UnityEngine.UI.Text>());
-            }
-            var ammo = Script(Make("Ammo", hud.transform, "Text"), "UIMsgUGUIText");
-            Wire(ammo, "msg", UIMsg.GamingWeaponAmmo);
-            Wire(ammo, "text", ammo.GetComponent<UnityEngine.UI.Text>());
-            var reload = Script(Make("Reload", hud.transform), "UIMsgWeaponReload");
-            Wire(reload, "msg", UIMsg.GamingWeaponReload);
-            Wire(reload, "slider", Make("Bar", reload.transform, "Slider").GetComponent<UnityEngine.UI.Slider>());
-            Wire(reload, "remain", Make("Remain", reload.transform, "Text").GetComponent<UnityEngine.UI.Text>());
-            var icon = Script(Make("WeaponIcon", hud.transform), "UIMsgWeaponIcon");
-            Wire(icon, "msg", UIMsg.GamingCurrentWeaponIndex);
-            Wire(icon, "icons", Enumerable.Range(0, 4).Select(i => Make("Icon" + i, icon.transform, "Image").GetComponent<UnityEngine.UI.Image>()).ToArray());
+            PlayerGauges(hud.transform);
 
             // Area 3 (items-3): the battle allies, spawned from the equipped allies, with their HUD icons.
             var allies = Script(Make("AllyManager", combat.transform), "AllyManager");

@@ -75,9 +75,15 @@ namespace Host
 
             Make("CameraMotion", null, "CameraMotion");
             var playerCtrl = Make("PVPPlayerController", root.transform);
-            var rig = Make("CameraRig", playerCtrl.transform, "CameraController");
-            Make("FPSCamera", Make("Pivot", rig.transform).transform, "Camera", "FPSCamera").tag = "MainCamera";
+            Rig(playerCtrl.transform);
             Script(playerCtrl, "PVPPlayerController");
+            Arms(root);
+            // The player's HUD, as a level's combat part holds it: the gauges, the swipe pad and the PVP crosshair, which
+            // neither zooms nor scales on fire (both read the map level's weapons).
+            var hud = Make("CombatHUD", root.transform, "Canvas");
+            PlayerGauges(hud.transform);
+            Make("TouchSwipePad", hud.transform, "UGuiTouchSwipePad");
+            Wire(Aim(root, "PVPUGuiCrossHair", false), "ScaleOnFire", false);
 
             var other = Object.Instantiate(Resources.Load<GameObject>("PVP/OtherPlayer"));
             other.name = "OtherPlayer";

@@ -114,17 +114,7 @@ namespace Host
 
             var gaming = Gaming(root);
             var ui = gaming.UIManager;
-            var gamingGroup = ui.Gaming.transform;
             Make("MissionInGame", ui.transform, "MissionInGame");
-            foreach (var show in new[] { "Crouch:Crouch:Fire,Reload,ChangeWeapon", "Stand:StandUp:Fire,Crouch,Reload" })
-            {
-                var g = Script(Make(show.Split(':')[0] + "Controls", gamingGroup, "CanvasGroup"), "GamingUIShow");
-                Wire(g, "PlayerState", Enum.Parse(typeof(PlayerState), show.Split(':')[1]));
-                Wire(g, "Show", true);
-                // The virtual buttons the player's controller reads (CrossPlatformInput).
-                foreach (var button in show.Split(':')[2].Split(','))
-                    Wire(Script(Make(button, g.transform), "ButtonHandler"), "Name", button);
-            }
             var result = ui.Result.transform;
             var victory = Make("VictoryResult", result, "CanvasGroup", "VictoryResultController");
             var v = victory.GetComponent<VictoryResultController>();
@@ -145,13 +135,23 @@ namespace Host
                 UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Fortification/Barricade01"), new Vector3(0, 0, 8f), Quaternion.identity);
         }
 
-        /// <summary>A level's GamingManager (with a mode's manager beside it) and its gaming HUD with the Gaming, Pause and Result groups.</summary>
+        /// <summary>A level's GamingManager (with a mode's manager beside it) and its gaming HUD with the Gaming, Pause and Result groups, the player's controls in Gaming.</summary>
         static GamingManager Gaming(GameObject root, params string[] managers)
         {
             var gaming = Make("GamingManager", root.transform, new[] { "GamingManager" }.Concat(managers).ToArray()).GetComponent<GamingManager>();
             var ui = Script(Make("GamingUI", gaming.transform, "Canvas"), "GamingUIManager");
             Wire(gaming, "UIManager", ui);
             foreach (var group in new[] { "Gaming", "Pause", "Result" }) Wire(ui, group, Make(group, ui.transform, "CanvasGroup").GetComponent<CanvasGroup>());
+            // The player's controls, shown by player state, in the Gaming group.
+            foreach (var show in new[] { "Crouch:Crouch:Fire,Reload,ChangeWeapon", "Stand:StandUp:Fire,Crouch,Reload" })
+            {
+                var g = Script(Make(show.Split(':')[0] + "Controls", ui.transform.Find("Gaming"), "CanvasGroup"), "GamingUIShow");
+                Wire(g, "PlayerState", Enum.Parse(typeof(PlayerState), show.Split(':')[1]));
+                Wire(g, "Show", true);
+                // The virtual buttons the player's controller reads (CrossPlatformInput).
+                foreach (var button in show.Split(':')[2].Split(','))
+                    Wire(Script(Make(button, g.transform), "ButtonHandler"), "Name", button);
+            }
             return gaming;
         }
 
@@ -175,30 +175,35 @@ namespace Host
                 var fps = Existing(root, "FPSCamera");
                 if (fps != null) Wire(boss, "Source", fps.GetComponent<Camera>());
             }
-            // The swipe pad feeds the aim camera's axes; the crosshair over it looks along the FPS camera.
-            var pad = Existing(root, "UGuiTouchSwipePad");
-            if (pad != null)
-            {
-                Wire(pad, "horizontalAxisName", "Mouse X");
-                Wire(pad, "verticalAxisName", "Mouse Y");
-                Wire(Existing(root, "CameraController"), "m_TurnSmoothing", 10f);
-                var cross = Script(Make("CrossHair", pad.transform.parent, "Image"), "UGuiCrossHair");
-                var fpsCam = Existing(root, "FPSCamera");
-                if (fpsCam != null) Wire(cross, "fpsCamera", fpsCam.GetComponent<Camera>());
-                // The zoom of the FPS camera by player state, which also scales the swipe (1 unless scoped).
-                if (fpsCam != null) Wire(Script(fpsCam.gameObject, "FOVController"), "CrossHair", cross.gameObject);
-                // The Tracking item's aim assist stays off until that item is in use; free aiming meanwhile.
-                var tracking = Existing(root, "AutoTrackingEnemy");
-                if (tracking != null) Disable(tracking);
-                Wire(cross, "LockImage", Make("Lock", cross.transform, "Image").GetComponent<UnityEngine.UI.Image>());
-                Wire(cross, "CrossHairImages", new[] { "Up", "Down", "Left", "Right" }.Select(n => Make(n, cross.transform, "Image").GetComponent<UnityEngine.UI.Image>()).ToArray());
-            }
+            Aim(root, "UGuiCrossHair", true);
             // The victory screen's drops: one slot per item the server may grant.
             var victory = Existing(root, "VictoryResultController");
             if (victory == null) return;
             var drops = Script(Make("DropResult", victory.transform, "CanvasRenderer"), "DropResultController");
             Wire(victory, "DropResultController", drops);
             for (int i = 0; i < 3; i++) Part(drops, "Items", "DropItem" + i, "DropResultItem");
+        }
+
+        /// <summary>The aim: the swipe pad feeds the aim camera's axes; the crosshair (of the given script) over it looks along
+        /// the FPS camera, which zooms by player state where the map level's weapons are (zoom).</summary>
+        static Component Aim(GameObject root, string crossHair, bool zoom)
+        {
+            var pad = Existing(root, "UGuiTouchSwipePad");
+            if (pad == null) return null;
+            Wire(pad, "horizontalAxisName", "Mouse X");
+            Wire(pad, "verticalAxisName", "Mouse Y");
+            Wire(Existing(root, "CameraController"), "m_TurnSmoothing", 10f);
+            var cross = Script(Make("CrossHair", pad.transform.parent, "Image"), crossHair);
+            var fpsCam = Existing(root, "FPSCamera");
+            if (fpsCam != null) Wire(cross, "fpsCamera", fpsCam.GetComponent<Camera>());
+            // The zoom of the FPS camera by player state, which also scales the swipe (1 unless scoped).
+            if (fpsCam != null && zoom) Wire(Script(fpsCam.gameObject, "FOVController"), "CrossHair", cross.gameObject);
+            // The Tracking item's aim assist stays off until that item is in use; free aiming meanwhile.
+            var tracking = Existing(root, "AutoTrackingEnemy");
+            if (tracking != null) Disable(tracking);
+            Wire(cross, "LockImage", Make("Lock", cross.transform, "Image").GetComponent<UnityEngine.UI.Image>());
+            Wire(cross, "CrossHairImages", new[] { "Up", "Down", "Left", "Right" }.Select(n => Make(n, cross.transform, "Image").GetComponent<UnityEngine.UI.Image>()).ToArray());
+            return cross;
         }
     }
 }

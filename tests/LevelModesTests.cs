@@ -7,14 +7,15 @@ namespace Tests
     public class LevelModesTests
     {
         [Fact]
-        public void PvpResultComputesTheScoreAndUploadsIt()
+        public void PvpWonByThePlayersFireComputesTheScoreAndUploadsIt()
         {
             if (TestGame.Isolated()) return;
-            TestGame.Pvp();
+            var shell = TestGame.Pvp();
             TestGame.NoErrors();
             var before = GlobalSettingManager.Instance.PvpRank.score;
             var rival = GlobalSettingManager.Instance.PvpPlayer.pvpRank;
-            TestGame.Hit(PVPNPCManager.Instance.OtherAgent, PlayerController.Player, 100000f);
+            // The player holds fire: at the first cover it stands up and shoots the opponent down.
+            shell.Tap("PVP/GamingManager/GamingUI/Gaming/CrouchControls/Fire", "ButtonHandler.SetDownState");
             var result = Object.FindObjectOfType<PVPResultController>();
             var panel = result.transform.GetChild(0).GetComponent<CanvasGroup>();
             Assert.True(Engine.Until(() => panel.alpha == 1f, 300), "the server's reply shows the result");
@@ -49,15 +50,11 @@ namespace Tests
             Assert.IsType<PVPAIStayState>(other.StateMachine.currentState);
             Assert.True(Engine.Until(() => other.StateMachine.currentState is PVPAIAttackState, 60), "attacks again after the stay");
 
+            // Meanwhile the match's opening advance (its waves' event) walked the player from the start to the next row's cover.
             var level = LevelManager.Instance;
-            var player = PlayerController.Player.transform;
-            Assert.Equal(0, level.CurrentRow);
-            Assert.Equal(PVPPointManager.Instance.GetMinePlayer(0).PGameObject.transform.position, player.position);
-            Messenger.Broadcast<string, string>(WaveManager.WaveEvent.PlayerMoveForward.ToString(), "", "");
             Assert.Equal(1, level.CurrentRow);
-            Assert.True(Engine.Until(() => PlayerController.PlayerState == PlayerState.Running, 30));
-            Assert.True(Engine.Until(() => PlayerController.PlayerState == PlayerState.Crouch, 900), "arrives and takes cover");
-            Assert.True(Vector3.Distance(level.CurrentPlayerControlPoint.transform.position, player.position) < 0.5f);
+            Assert.Equal(PlayerState.Crouch, PlayerController.PlayerState);
+            Assert.True(Vector3.Distance(level.CurrentPlayerControlPoint.transform.position, PlayerController.Player.transform.position) < 0.5f);
             TestGame.NoErrors();
         }
 

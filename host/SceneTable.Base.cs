@@ -1,6 +1,6 @@
 // Area 2, the base ("Jidi") raid and defence: the defence page's map holder, defender list and ally
 // description, and the "jidimoshi1" raid scene: the base level manager with its player point and the
-// defenders' "JidiEnemy" points (its waves asset puts the defenders there), the player, and the raid
+// defenders' and the rival's "JidiEnemy" points (its waves asset puts them there), the player, and the raid
 // manager with its result screen.
 using System.Linq;
 using UnityEngine;
@@ -35,6 +35,8 @@ namespace Host
             Wire(start.GetComponent<PlayerControlPoint>(), "RotationXLimit", new Vector2(-60, 60));
             Point(points.transform, "Allies.0.0", new Vector3(2, 0, 0));
             for (int i = 1; i <= 2; i++) Point(points.transform, "JidiEnemy.1.A." + i + ".1", new Vector3(i * 3 - 4, 0, 20));
+            // The rival player's own point ("player"), to the right of the defenders.
+            Point(points.transform, "JidiEnemy.1.A.3.1.player", new Vector3(4, 0, 24));
             Point(points.transform, "Spawn.A", new Vector3(0, 0, 30));
 
             ModeResult(root, "JidiManager", "JidiResult", "JidiResultController");

@@ -58,7 +58,7 @@ namespace Tests
         }
 
         [Fact]
-        public void RaidOnAMatchedBaseWinsItsCrystalAndUploadsTheResult()
+        public void RaidOnAMatchedBaseWonByThePlayersFireWinsItsCrystalAndUploadsTheResult()
         {
             if (TestGame.Isolated()) return;
             var shell = TestGame.Booted();
@@ -72,15 +72,17 @@ namespace Tests
             Assert.True(JidiManager.Instance.CanBeginJidi);
 
             Assert.True(Engine.Until(() => AgentEnemy.AgentEnemies.Count == 2, 600), "the defenders stand at their points");
-            var player = PlayerController.Player;
-            foreach (var enemy in AgentEnemy.AgentEnemies.Values.ToList())
-            {
-                TestGame.Hit(enemy, player, 100000f);
-                Engine.Frames(2);
-            }
+            // The player holds fire: the aim locks onto the defenders along it, then the player drags it toward the rival.
+            const string pad = "jidimoshi1/Combat/CombatHUD/TouchSwipePad";
+            shell.Tap("jidimoshi1/GamingManager/GamingUI/Gaming/CrouchControls/Fire", "ButtonHandler.SetDownState");
+            Assert.True(Engine.Until(() => AgentEnemy.AgentEnemies.Values.All(e => e is AgentEnemyPlayer), 6000), "the soldiers fall");
+            var defender = AgentEnemy.AgentEnemies.Values.Single();
+            shell.Tap(pad, "UGuiTouchSwipePad.OnPointerDown", "0,0");
+            for (int i = 0; i < 100 && UGuiCrossHair.ClosestTarget != defender; i++) shell.Tap(pad, "UGuiTouchSwipePad.OnDrag", "5,0");
+            shell.Tap(pad, "UGuiTouchSwipePad.OnPointerUp", "0,0");
             var result = Object.FindObjectOfType<JidiResultController>();
             // The base's crystalLose (2) is what a victory takes.
-            Assert.True(Engine.Until(() => result.Score.text == "2", 300), "the server's reply shows the crystals won");
+            Assert.True(Engine.Until(() => result.Score.text == "2", 12000), "the server's reply shows the crystals won");
             Assert.True(result.Victory.activeSelf);
             Assert.False(result.Defeat.activeSelf);
             Assert.Equal(2, GameManager.PlayerCrystal);

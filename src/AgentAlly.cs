@@ -75,11 +75,11 @@ public class AgentAlly : AgentAI
 	}
 
 	/// <summary>
-	/// The nearest living enemy; none while the preset enemies are not woken.
+	/// The nearest living enemy; none while the preset enemies are not woken or once this ally is dead.
 	/// </summary>
 	public override Agent FindAttackTarget()
 	{
-		if (AgentEnemy.IsPresetEnemy)
+		if (AgentEnemy.IsPresetEnemy || !IsAlive)
 		{
 			return null;
 		}

@@ -139,10 +139,10 @@ namespace Host
             CombatContent(root);
             CombatEnemiesContent(root);
             LevelPlayContent(root);
-            // Level 1-2 has a barricade before the start cover, where a zombie that rushes from its
-            // spawn point under the allies' fire can still reach it.
+            // Level 1-2 has a barricade before the covers of its first row, within a zombie's reach of
+            // each (a zombie claws it only while its target is that near it); the units' shots pass over it.
             if (name == "ZLevel.1.2.0")
-                UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Fortification/Barricade01"), new Vector3(0, 0, 8f), Quaternion.identity);
+                UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Fortification/Barricade01"), new Vector3(2, 0, 1.5f), Quaternion.identity);
         }
 
         /// <summary>A level's GamingManager (with a mode's manager beside it) and its gaming HUD with the Gaming, Pause and Result groups.</summary>

@@ -37,21 +37,22 @@ namespace Tests
             TestGame.Level(true, null, 2);
             var barricade = Object.FindObjectOfType<FortificationController>();
             Assert.Contains(barricade, FortificationManager.Instance.Fortifications["1"]);
+            var zombie = TestGame.Unit<AgentEnemyZombie>("Zombie_01");
+            // The ally falls first (to the zombie's blows): its shots, which pass over the barricade, would take
+            // the zombie down on its way.
+            foreach (var ally in AllyManager.Instance.Allies) TestGame.Hit(ally, zombie, 1000f);
             var targets = Targets();
             var hp = Health(targets);
-            var zombie = TestGame.Unit<AgentEnemyZombie>("Zombie_01");
             // The player takes down the others of its wave (their shots and blows would hurt too).
             System.Func<System.Func<bool>, System.Func<bool>> alone = done => () =>
             {
-                // The allies' fire may kill it first: then the next of its kind is followed.
-                zombie = Object.FindObjectsOfType<AgentEnemyZombie>().FirstOrDefault(z => z.IsAlive && z.AiComponet.AISetting.Key == "Zombie_01") ?? zombie;
                 foreach (var enemy in AgentEnemy.AgentEnemies.Values.Where(e => e.IsAlive && e != zombie).ToList()) TestGame.Hit(enemy, AgentPlayer.Player, 1000f, E_DamageType.Projectile);
                 return done();
             };
             Assert.True(Engine.Until(alone(() => barricade.CurrentHP < barricade.MaxHP), 3000), "the zombie reaches the barricade and hits it");
             Assert.Same(barricade, zombie.CurrentFortification);
             // The barricade takes the claw's damage (10 at level 1, see the zombie test), the player
-            // and the ally nothing.
+            // nothing.
             Assert.Equal(barricade.MaxHP - ItemsDataBase.Instance.GetGunByID("103").Damage, barricade.CurrentHP);
             Assert.Equal(hp, Health(targets));
             Assert.True(Engine.Until(alone(() => barricade.IsDestroyed), 600), "the second hit breaks it");

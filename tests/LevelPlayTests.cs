@@ -297,12 +297,12 @@ namespace Tests
         public void TheTimeLimitEndsALevelNotWonInTimeInALoss()
         {
             if (TestGame.Isolated()) return;
-            // Level 1-5 gives 180 s (TimeLimit180); its waves send no units here, so it is not won.
+            // Level 1-5's boss wave gives 180 s (TimeLimit180); its waves send no units here, so it is not won.
             TestGame.Level(false, null, 5);
             var loose = Object.FindObjectOfType<SpecialAniManager>().LooseCamera;
-            Engine.Seconds(170f);
+            Engine.Seconds(180f);
             Assert.False(loose.gameObject.activeSelf);
-            Assert.True(Engine.Until(() => loose.gameObject.activeSelf, 600), "the loss camera at the limit");
+            Assert.True(Engine.Until(() => loose.gameObject.activeSelf, 900), "the loss camera at the limit");
             Assert.True(GameManager.IsGameOver);
             TestGame.NoErrors();
         }

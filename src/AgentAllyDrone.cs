@@ -7,6 +7,7 @@ public class AgentAllyDrone : AgentAlly
 {
 	public static AgentAllyDrone Instance { get; private set; }
 	private AllyDroneFollow _followCompo;
+	private int _moveVersion;
 	
 	public override Vector3 GetCurrentMoveTarget()
 	{
@@ -53,6 +54,7 @@ public class AgentAllyDrone : AgentAlly
 			// Stops any tween still running from a MoveAround return, so it does not fight the
 			// follow component.
 			transform.DOKill();
+			_moveVersion++;
 			_followCompo.target = AgentPlayer.Player.Transform;
 			_followCompo.anchorPosition = transform.position;
 			_followCompo.enabled = true;
@@ -61,8 +63,10 @@ public class AgentAllyDrone : AgentAlly
 		{
 			// After 0.5 seconds, following stops and the drone tweens over one second to a point
 			// ALLY_DRONE_HEIGHT above the player.
+			var version = ++_moveVersion;
 			PersistentCoroutine.Timer(0.5f, () =>
             {
+				if (version != _moveVersion) return;
 				_followCompo.enabled = false;
 				var targetPos = AgentPlayer.Player.transform.position + new Vector3(0, (float)GlobalKeys.ALLY_DRONE_HEIGHT, 0);
 				transform.DOMove(targetPos, 1f);

@@ -37,6 +37,7 @@ public class AgentEnemy : AgentAI
     private Vector3 _exploPosition;
     private float _exploRadius;
     private float _beatenPercent = 0.75f;
+    private readonly Dictionary<Rigidbody, float> _baseMasses = new Dictionary<Rigidbody, float>();
 
     /// <summary>
     /// 存储关卡中所有存活的的敌人
@@ -141,7 +142,7 @@ public class AgentEnemy : AgentAI
             {
                 // Only enemies above 0.5 units in height die with the helicopter. CurrentHP is
                 // forced below zero before the death handler runs.
-                if (transform.position.y > 0.5f)
+                if (IsAlive && transform.position.y > 0.5f)
                 {
                     CurrentHP = -1;
                     OnAgentDead();
@@ -534,7 +535,15 @@ public class AgentEnemy : AgentAI
         {
             --i;
             if (!enable)
-                bodies[i].mass *= 1.35f;
+            {
+                float baseMass;
+                if (!_baseMasses.TryGetValue(bodies[i], out baseMass))
+                {
+                    baseMass = bodies[i].mass;
+                    _baseMasses[bodies[i]] = baseMass;
+                }
+                bodies[i].mass = baseMass * 1.35f;
+            }
             bodies[i].drag = 0.01f;
             bodies[i].angularDrag = 0.05f;
             // Bodies stay kinematic while the animator drives them. Enabling the ragdoll turns the
@@ -855,9 +864,10 @@ public class AgentEnemy : AgentAI
 
     private void Collect(Agent inAttacker, E_BodyPart bodyPart = E_BodyPart.Body)
     {
+        bool killed = !IsAlive;
         GameManager.StartThread(3, () =>
         {
-            // Runs deferred, so IsAlive is read when the callback runs. A headshot kill also
+            // Runs deferred, but whether this hit killed is read before the delay. A headshot kill also
             // counts toward the plain kill totals. Hits from other enemies are never counted.
             if (inAttacker.AgentType != E_AgentType.Enemy)
             {
@@ -866,14 +876,14 @@ public class AgentEnemy : AgentAI
                     DataCollector.Collect(DataType.HeadshotEnemy, 1, DataOperate.Add);
                     MissionTipManager.Instance.CheckLevelMission(MissionType.HeadshotEnemy, 1);
 
-                    if (!IsAlive)
+                    if (killed)
                     {
                         DataCollector.Collect(DataType.HeadshotKillEnemy, 1, DataOperate.Add);
                         MissionTipManager.Instance.CheckLevelMission(MissionType.HeadshotKillEnemy, 1);
                     }
                 }
 
-                if (!IsAlive)
+                if (killed)
                 {
                     DataCollector.Collect(DataType.KillEnemy, 1, DataOperate.Add);
                     MissionController.Instance.Collect(MissionController.MissionGroup.Main, MissionController.MissionName.KillEnemy, 1);

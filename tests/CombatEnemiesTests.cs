@@ -84,6 +84,8 @@ namespace Tests
             var counts = new System.Collections.Generic.List<int>();
             Listen("EnemyCount", (System.Action<int>)(n => counts.Add(n)), "Callback`1", typeof(int));
             int alive = AgentEnemy.AgentEnemies.Count, killed = AgentEnemy.EnemiesKilledCount, kills = DataCollector.Query(DataType.KillEnemy).Value;
+            // A hit just before the killing one counts no kill of its own.
+            TestGame.Hit(enemy, AgentPlayer.Player, 1f, E_DamageType.Projectile);
             TestGame.Hit(enemy, AgentPlayer.Player, 500f, E_DamageType.Projectile);
             Assert.False(enemy.IsAlive);
             Assert.False(AgentEnemy.AgentEnemies.ContainsKey(enemy.gameObject));

@@ -68,8 +68,9 @@ public class AgentEnemyMelee :  AgentEnemyAirJet {
 	
 	public bool CanAttack()
 	{
-		// Unlike the move target lookup, this assumes a melee control point exists.
-		_currentMoveTarget = LevelManager.Instance.GetTargetMeleeControlPoint().transform.position;
+		// Like the move target lookup, this stays put when there is no melee control point.
+		GameObject meleeTarget = LevelManager.Instance.GetTargetMeleeControlPoint();
+		_currentMoveTarget = meleeTarget != null ? meleeTarget.transform.position : transform.position;
 		// Attacking is allowed only within one world unit of the control point.
 		return Vector3.Distance(_currentMoveTarget, this.transform.position) < 1f;
 	}

@@ -304,7 +304,8 @@ public class AgentEnemyZombie : AgentEnemy {
 						} else {
 							_currentMoveTarget = FortificationManager.Instance.GetRandomPoint(index);
 							CurrentFortification = (_currentMoveTarget == null ? null : _currentMoveTarget.Fortification);
-							NavMeshAgent.stoppingDistance = 1f;
+							NavMeshAgent.stoppingDistance = (_currentMoveTarget == null ? _attackDistance : 1f);
+							if(_currentMoveTarget == null) _currentMoveTarget = new FortificationPoint(targetAgent.transform.position);
 						}
 					}
 				} else if(targetAgent is AgentSurvivor) {

@@ -337,6 +337,7 @@ public class AgentHostage : AgentAI {
 			.OnComplete(() => {
 				if (onCompleted != null)
 					onCompleted();
+				UnityEngine.Object.Destroy(cam.gameObject);
 			});
 	}
 

@@ -218,8 +218,7 @@ public class AllyModel : BaseItemModel
 	}
 
 	/// <summary>
-	/// Same as GetParam but one advanced level higher, for previewing an advance; the DPS case
-	/// still uses the current advanced level through GetParam.
+	/// Same as GetParam but one advanced level higher, for previewing an advance.
 	/// </summary>
 	private float GetNextAdvanceLevelParam(Attributes attr, int level)
 	{
@@ -253,7 +252,7 @@ public class AllyModel : BaseItemModel
 			string[] counts = allySetting.AttackCounts.Split(',');
 			float hideDuration = allySetting.AttackFrequency * (int.Parse(counts[0]) - 1);
 			float attackDuration = allySetting.AttackPreparation + allySetting.HideDuration;
-			value = GetParam(Attributes.Damage, level) * int.Parse(counts[0]) / (hideDuration + attackDuration + allySetting.AttackPreparation)
+			value = GetNextAdvanceLevelParam(Attributes.Damage, level) * int.Parse(counts[0]) / (hideDuration + attackDuration + allySetting.AttackPreparation)
 				* allySetting.HitRate;
 			break;
 		}

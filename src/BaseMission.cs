@@ -33,15 +33,13 @@ public abstract class BaseMission : System.IComparable{
     public int RewardAction { get; set; }
 
 	/// <summary>
-	/// Only the receiver's completion is checked, placing complete missions after incomplete ones
-	/// when sorted; obj is unused.
+	/// Completion of both missions is compared, placing complete missions after incomplete ones
+	/// when sorted.
 	/// </summary>
 	public int CompareTo(object obj) {
 		BaseMission m = obj as BaseMission;
 
-        if (IsComplete())
-            return 1;
-		return 0;
+        return IsComplete().CompareTo(m.IsComplete());
 	}
 
     public abstract string GetMissionTitle();

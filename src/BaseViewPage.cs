@@ -63,9 +63,13 @@ public class BaseViewPage : MonoBehaviour
     {
         yield return new WaitForSeconds(delay);
 
-        // With None no tween plays, so OnShow never runs and CanTransPage stays false.
+        // With None no tween plays, so the page is made visible at once and OnShow runs directly.
         switch (tweenType)
         {
+            case UITweenTypeDefine.None:
+                NGUIExtension._TweenAlpha(this.gameObject, true, 0, null);
+                OnShow();
+                break;
             case UITweenTypeDefine.Special:
                 NGUIExtension._TweenAlpha(this.gameObject, true, 0, null);
                 TweenSpecial.Play(true, OnShow);
@@ -100,6 +104,10 @@ public class BaseViewPage : MonoBehaviour
         OnHide();
         switch (tweenType)
         {
+            case UITweenTypeDefine.None:
+                NGUIExtension._TweenAlpha(this.gameObject, false, 0, null);
+                gameObject.SetActive(false);
+                break;
             case UITweenTypeDefine.Special:
                 // TweenSpecial is only set in Show, so this branch needs Show to have run first.
                 TweenSpecial.Play(false,

@@ -12,7 +12,6 @@ public class CameraEffects : MonoBehaviour
     private static CameraEffects instance;
     private Camera mCamera;
     private List<CameraEffectsCall> calls;
-    private int index;
     private void Awake()
     {
         instance = this;
@@ -50,11 +49,10 @@ public class CameraEffects : MonoBehaviour
     {
         if (calls.Contains(call))
         {
-            index = calls.IndexOf(call);
             calls.Remove(call);
-            // After a removal, the call just before the removed one sets the depth, or the first
-            // call if index 0 was removed; an empty list disables the camera.
-            doRender(calls.Count <= 0 ? disable : calls[Mathf.Max(index - 1, 0)].depth);
+            // After a removal, the most recently added remaining call sets the depth; an empty
+            // list disables the camera.
+            doRender(calls.Count <= 0 ? disable : calls[calls.Count - 1].depth);
         }
     }
     /// <summary>

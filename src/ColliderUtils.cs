@@ -32,7 +32,7 @@ public class ColliderUtils
         Vector3 pos = CapsuleTransform.worldToLocalMatrix.MultiplyPoint(Point);
         Vector3 top = Vector3.zero;
         // Capsule.direction gives the axis index (0 x, 1 y, 2 z) of the centre segment.
-        top[Capsule.direction] = Capsule.height / 2;
+        top[Capsule.direction] = Mathf.Max(0f, Capsule.height / 2 - Capsule.radius);
         Vector3 C = ClosestPoint.PointSegment(pos, Capsule.center - top, Capsule.center + top);
         Vector3 D = pos - C;
         // Inside when within radius of the segment, compared squared to avoid a square root.

@@ -39,6 +39,7 @@ public class FOVController : MonoBehaviour {
     }
 
     private void OnDestroy() {
+        PlayerStateMonitor.OnPlayerStateChanged -= OnPlayerStateChanged;
         Messenger.RemoveListener("OnLastKillBySniper", OnLastKillBySniper);
         Messenger.RemoveListener<bool>("OnChangeWeapon", OnChangeWeapon);
         Messenger.RemoveListener<bool>("OnLookAtSomeone", MSG_OnLookAtSomeone);

@@ -82,6 +82,12 @@ public class FPSCameraLockTarget : MonoBehaviour {
 		Unlock (true);
 	}
 
+	void OnDestroy()
+	{
+		PlayerStateMonitor.OnPlayerStateChanged -= OnPlayerStateChanged;
+		AgentEnemy.OnEnemyDead -= OnEnemyDead;
+	}
+
 	/// <summary>
 	/// 鎖定目標
 	/// </summary>

@@ -52,12 +52,13 @@ public class GameoverResultController : GameResultController
 
     void SetRewardData()
     {
-        // reward is still null here unless uploadResultCallback has already stored one.
+        // reward is null here only when the upload failed or the server sent none.
         this.DropResultController.SetValue(reward);
     }
 
     public void uploadResultData()
     {
+        uploadSucceed = false;
         MapUpload mapUpload = new MapUpload();
 
         mapUpload.groupId = ServerData.generalInstance.groupId;
@@ -122,10 +123,10 @@ public class GameoverResultController : GameResultController
                 {
                     reward = uploadResult.reward;
                 }
-
-                uploadSucceed = true;
             }
         }
+        // Any answer lets the screen fill in; reward stays null unless the server sent one.
+        uploadSucceed = true;
     }
 
     private float GetPercentOfLevelExp(float currentExp)

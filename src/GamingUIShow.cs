@@ -17,10 +17,15 @@ public class GamingUIShow : MonoBehaviour
 		PlayerStateMonitor.OnPlayerStateChanged += OnPlayerStateChanged;
 
         canvasGroup = GetComponent<CanvasGroup>();
-        // Applies the current state at start; the previous-state check also fires here since the
-        // field is passed as the previous state.
+        // Applies the current state at start; the field is passed as the previous state, so a
+        // panel whose state is not the current one takes !Show.
         OnPlayerStateChanged(PlayerState);
     }
+
+	private void OnDestroy()
+	{
+		PlayerStateMonitor.OnPlayerStateChanged -= OnPlayerStateChanged;
+	}
 
     protected virtual void OnBeginChange(bool b){ }
 	protected virtual void OnEndChange(bool b){ }
@@ -34,8 +39,8 @@ public class GamingUIShow : MonoBehaviour
 			value = Show;
 		}
 
-		// Leaving the watched state wins over entering it when both match.
-		if (previous == PlayerState)
+		// Leaving the watched state counts only while the player is not in it.
+		else if (previous == PlayerState)
 		{
 			value = !Show;
 		}

@@ -38,8 +38,8 @@ public class ItemModelState : AbstractModelState {
             // prefab sits at the parent's origin.
             CurrentModel.localPosition = prefab.name.StartsWith("Drone") ? new Vector3(0f, -120f, 0f) : Vector3.zero;
             CurrentModel.localRotation = Quaternion.Euler(Vector3.up * 180f);
+            CurrentModel.gameObject.SetActive(true);
         }
-        prefab.SetActive(true);
     }
     protected override void OnShow() {
         if (CurrentModel) {
@@ -65,7 +65,7 @@ public class ItemModelState : AbstractModelState {
     void RefreshItemDetails() {
         // A missing setting or a blank prefab name gives an empty description instead of a
         // localisation lookup; "Medkit" would look up "item-desc-Medkit".
-        var prefab = Item.Setting == null ? string.Empty : Item.Setting.PrefabName.Trim();
+        var prefab = Item.Setting == null ? string.Empty : (Item.Setting.PrefabName ?? string.Empty).Trim();
         Item.Description = string.IsNullOrEmpty(prefab) ? string.Empty : Localization.Get("item-desc-" + prefab);
         Ui.FirstDetail.SetSpecialDetail(string.Empty, Item.LocalizedName, string.Empty, string.Empty, string.Empty, 0, Item.Description);
         // The stock is shown with group separators, e.g. 12345 becomes "12,345" in an English

@@ -62,6 +62,7 @@ public class ItemsSlider : MonoBehaviour
             slider.numberOfSteps = length;
             // Maps the item index to 0..1; with 5 items, current 2 gives 0.5.
             slider.value = (float)current / (length - 1);
+            lastIndex = index;
             onChangeEvent = true;
         }
     }

@@ -129,6 +129,11 @@ public class JidiViewPage : BasePrimaryViewPage
         GlobalSettingManager.Instance.storeLoadSceneName = null;
         GlobalSettingManager.Instance.additional = null;
 
+        if (CurrentUserInfo == null)
+        {
+            DEBUG.Log("rank info not ready");
+            return;
+        }
         NetManager.Instance.getJidiAgainstPlayers(CurrentUserInfo.id, CurrentUserInfo.score, string.Empty, CurrentUserInfo.pvpGroup, GetJidiPlayerCallback);
     }
 
@@ -183,11 +188,10 @@ public class JidiViewPage : BasePrimaryViewPage
         {
             string str = responseObj.content;
             List<JidiServerData> jidiAgainsts = JsonMapper.ToObject<List<JidiServerData>>(str);
-            // With no opponent returned, the request is sent again, with no limit on retries.
+            // With no opponent returned, the request is not sent again; the player may press attack again.
             if (jidiAgainsts == null || jidiAgainsts.Count < 1)
             {
                 DEBUG.Log("no against!!!!!!!!!!!!!!!!!");
-                OnAttackButtonClick();
                 return;
             }
             GlobalSettingManager.Instance.JidiAgainst = jidiAgainsts[0];

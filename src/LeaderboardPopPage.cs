@@ -146,6 +146,11 @@ public class LeaderboardPopPage : BaseViewPage
 			{
 				rows.Add(num, component);
 			}
+			else
+			{
+				PoolManager.Pools["LeaderboardRankList"].Despawn(transform);
+				return;
+			}
 			// The player's row gets false only while another tier is shown.
 			component.SetRowValue(!b || CurrentSelectGroup == (RankGroup)currentUserInfo.pvpGroup, rankInfo);
 			// Padding to eight digits keeps text order equal to rank order; the player's row takes
@@ -164,6 +169,7 @@ public class LeaderboardPopPage : BaseViewPage
 		if (www.error != null)
 		{
 			DEBUG.Log("get rank info error is :" + www.error);
+			StartCoroutine(ResetPosition());
 			return;
 		}
 		ResponseObj responseObj = JsonMapper.ToObject<ResponseObj>(www.text);
@@ -172,6 +178,10 @@ public class LeaderboardPopPage : BaseViewPage
 			string content = responseObj.content;
 			List<PVPRank> rankList = JsonMapper.ToObject<List<PVPRank>>(content);
 			refreshView(rankList);
+		}
+		else
+		{
+			StartCoroutine(ResetPosition());
 		}
 	}
 

@@ -136,6 +136,8 @@ namespace Tests
                 .Select(r => r.name + " " + r.Rank.text + " " + r.Name.text + " " + r.Score.text).ToList();
             // The stored players of the three higher groups come first: the Bronze list starts at 4.
             Assert.Contains("Row_00000004 4 Dana 1,040", rows());
+            // The player's own entry of the list does not add a second row of the player.
+            Assert.Single(rows(), r => r.StartsWith("Row_00000000"));
             Assert.Contains("Row_00000000 5 Player 1,000", rows());
             Assert.Contains("Row_00000006 6 Eli 980", rows());
             shell.Tap("UIManager/LeaderboardPopPage/Diamond", "UIToggle.set_value", "True");

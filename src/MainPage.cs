@@ -309,6 +309,15 @@ public class MainPage : BasePrimaryViewPage
     {
         DEBUG.Log("ranking count:" + list.Count);
 
+        if (RankingGrid != null)
+        {
+            var gridTrans = RankingGrid.transform;
+            for (var c = gridTrans.childCount - 1; c >= 0; c--)
+            {
+                NGUITools.Destroy(gridTrans.GetChild(c).gameObject);
+            }
+        }
+
         var count = list.Count;
         for (var i = 0; i < count; i++)
         {

@@ -116,6 +116,8 @@ namespace Tests
                 .Select(r => string.Join(" ", new[] { "NameLabel", "LevelLabel", "RankLabel" }.Select(l => r.Find(l).GetComponent<UILabel>().text))).ToArray();
             Assert.True(Engine.Until(() => rows().Length > 0, 300));
             Assert.Equal(new[] { "Ace Lv.30 Rank 1", "Bea Lv.18 Rank 2", "Cole Lv.11 Rank 3", "Dana Lv.6 Rank 4", "Player Lv.1 Rank 5", "Eli Lv.4 Rank 6" }, rows());
+            // The blank rows shown until the ranking came are gone.
+            Assert.Equal(6, grid.childCount);
             Assert.Equal(5u, Ranking.Instance.rank);
             Assert.Empty(Engine.Errors);
         }

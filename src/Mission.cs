@@ -196,7 +196,8 @@ public class Mission
                 {
                     case MissionType.Headshot100:
                         // This is float division, so 30 headshots out of 60 shots gives 0.5.
-                        Current = (float)dataSources[DataType.HeadshotEnemy].data.Value / dataSources[DataType.ShotsFired].data.Value;
+                        var shots = dataSources[DataType.ShotsFired].data.Value;
+                        Current = shots == 0 ? 0f : (float)dataSources[DataType.HeadshotEnemy].data.Value / shots;
                         break;
                     case MissionType.LimitTime:
                         break;

@@ -58,7 +58,9 @@ public class NGUIAutoScrollLabel : UIPanel
         // the first frame, since text starts null.
         if (Label.text != text)
         {
-            uiScrollView = gameObject.GetComponent<UIScrollView>() ?? gameObject.AddComponent<UIScrollView>();
+            uiScrollView = gameObject.GetComponent<UIScrollView>();
+            if (!uiScrollView)
+                uiScrollView = gameObject.AddComponent<UIScrollView>();
             // Left pivot puts the start of long text at the edge; short text stays centred.
             uiScrollView.contentPivot = toScroll ? UIWidget.Pivot.Left : UIWidget.Pivot.Center;
             uiScrollView.movement = UIScrollView.Movement.Horizontal;

@@ -36,7 +36,7 @@ public class OpenFileDialog
         ofn.maxFileTitle = ofn.fileTitle.Length;
         ofn.initialDir = Application.dataPath;  //default path
         ofn.title = title;
-        ofn.flags = 0x00080000 | 0x00001000 | 0x00000800 | 0x00000200 | 0x00000008; //OFN_EXPLORER|OFN_FILEMUSTEXIST|OFN_PATHMUSTEXIST| OFN_ALLOWMULTISELECT|OFN_NOCHANGEDIR
+        ofn.flags = 0x00080000 | 0x00001000 | 0x00000800 | 0x00000008; //OFN_EXPLORER|OFN_FILEMUSTEXIST|OFN_PATHMUSTEXIST|OFN_NOCHANGEDIR
         if (GetOpenFileName(ofn))
         {
             return ofn.file;

@@ -70,6 +70,7 @@ public class PVPOtherPlayerWeaponController : WeaponController
             {
 
                 DEBUG.LogError("WeaponID Not Found: " + WeaponID[i]);
+                continue;
             }
             // Damage is scaled per slot index by the enemy setting.
             config.Damage = _enemySetting.CurrentDamage(i, config.Setting.Damage);
@@ -142,7 +143,7 @@ public class PVPOtherPlayerWeaponController : WeaponController
     {
         for (int i = 0; i < Weapons.Length; i++)
         {
-            if (!Weapons[i].Weapon.IsReady)
+            if (Weapons[i].Weapon != null && !Weapons[i].Weapon.IsReady)
             {
                 return true;
             }

@@ -60,9 +60,9 @@ public class PVPPointManager : MonoBehaviour
     void Awake()
     {
         Instance = this;
-        // DateTime.Today is midnight, so its millisecond is always 0 and the seed is the same
+        // Seed from the current time so the sequence differs
         // every run.
-        UnityEngine.Random.seed = DateTime.Today.Millisecond;
+        UnityEngine.Random.seed = (int)DateTime.Now.Ticks;
 
         GameObject[] controlPoints = GameObject.FindGameObjectsWithTag(CONTROL_POINTS);
         int index = controlPoints.Length;

@@ -22,7 +22,7 @@ public class PVPViewPage : BasePrimaryViewPage
     void Start()
     {
         // The rank data loads once, in Start. Until the reply arrives, CurrentUserInfo is null and
-        // OnMatchClick would throw.
+        // OnMatchClick and OnLeaderboardClick do nothing.
         NetManager.Instance.getUserPvpRank(RankInfoCallback);
     }
 
@@ -33,6 +33,10 @@ public class PVPViewPage : BasePrimaryViewPage
 
     public void OnLeaderboardClick()
     {
+        if (CurrentUserInfo == null)
+        {
+            return;
+        }
         UIManager.Instance.OpenPopPage(UIManager.Instance.LeaderboardPopPage);
     }
 
@@ -53,6 +57,10 @@ public class PVPViewPage : BasePrimaryViewPage
 
     public void OnMatchClick()
     {
+        if (CurrentUserInfo == null)
+        {
+            return;
+        }
         UIManager.Instance.WaitingBegin();
         NetManager.Instance.getPvpAgainstPlayers(CurrentUserInfo.id, CurrentUserInfo.score, string.Empty,
             CurrentUserInfo.pvpGroup,

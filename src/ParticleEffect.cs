@@ -90,11 +90,14 @@ public class ParticleEffect
     }
 
     /// <summary>
-    /// Drops every entry but does not reset each effect's index, so an effect attached before this
-    /// call still has an old index.
+    /// Drops every entry and resets the index of each effect that was attached.
     /// </summary>
     public static void ClearAttachments()
     {
+        for( int i = 0; i < m_Attachements.Count; ++i )
+        {
+            m_Attachements[i].m_Effect.m_AttachIndex = -1;
+        }
         m_Attachements.Clear();
     }
 

@@ -155,8 +155,9 @@ public class PlayerWeaponFirearm : PlayerWeapon
     {
         // The reload animation starts after a short delay and is skipped while the last enemy is
         // left.
-        PersistentCoroutine.Timer(0.2f, () =>
+        reload = PersistentCoroutine.Timer(0.2f, () =>
         {
+            reload = null;
             if (!WaveManager.Instance.IsLastEnemy)
             {
                 Animator.SetBool(GlobalKeys.ANIMATOR_HASH_RELOAD, true);
@@ -166,7 +167,8 @@ public class PlayerWeaponFirearm : PlayerWeapon
                     PlayerController.PlayerState = PlayerState.Crouch;
                 }
             }
-        }).Start();
+        });
+        reload.Start();
         this._reloadCompleteTime = Time.time + this.FirearmSetting.CurrentReloadDuration;
         UIMsgCtrl<float>.Broadcast(UIMsg.GamingWeaponReload, this.FirearmSetting.CurrentReloadDuration);
         PersistentCoroutine.Timer(0.5f, () =>

@@ -117,6 +117,20 @@ namespace Tests
             Assert.True(Engine.Until(() => changes.Count == 2, 30), "the end of the change is broadcast");
             Assert.Equal(new[] { false, true }, changes);
             Assert.Equal("13", wc.ActiveWeapon.FirearmSetting.ID);
+
+            // A reload cut short by a weapon change in its first 0.2 s does not crouch the player afterwards.
+            var second = wc.ActiveWeapon;
+            shell.Tap(crouched + "Fire", "ButtonHandler.SetDownState");
+            Assert.True(Engine.Until(() => second.WeaponAmmo < second.FirearmSetting.Ammo - 2, 300), "the second gun fires");
+            shell.Tap(standing + "Fire", "ButtonHandler.SetUpState");
+            Engine.Seconds(0.5f);
+            shell.Tap(standing + "Reload", "ButtonHandler.SetDownState");
+            shell.Tap(standing + "Reload", "ButtonHandler.SetUpState");
+            Assert.True(second.Reloading);
+            shell.Tap(crouched + "ChangeWeapon", "ButtonHandler.SetDownState");
+            shell.Tap(crouched + "ChangeWeapon", "ButtonHandler.SetUpState");
+            Assert.True(Engine.Until(() => !wc.ChangingWeapon, 60), "the change clip plays through");
+            Assert.Equal(PlayerState.StandUp, PlayerController.PlayerState);
             TestGame.NoErrors();
         }
 

@@ -43,7 +43,7 @@ public class ProgressGrid : MonoBehaviour {
         if (allTicks.ContainsKey(this))
         {
             ticks = allTicks[this];
-            if (step == ticks.Count)
+            if (step == mStep)
                 return;
         }
         else
@@ -59,7 +59,7 @@ public class ProgressGrid : MonoBehaviour {
         Quaternion tickRot = tickTemplate.transform.localRotation;
         Vector3 tickScale = tickTemplate.transform.localScale;
         // The main loop
-        for (int i = mStep; i < step; i++)
+        for (int i = ticks.Count; i < step; i++)
         {
             ProgressGridTick tick = Instantiate (tickTemplate);
             tick.name = (i + 1).ToString ();

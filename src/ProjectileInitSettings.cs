@@ -40,10 +40,11 @@ public class ProjectileInitSettings
         WeaponID = gun.ID;
         DamageType = gun.DamageType;
 
-        // Only player settings subscribe. The constructor does not call Init, so ally and armour
-        // bonuses apply only after the first event.
+        // Only player settings subscribe. The constructor calls Init so ally and armour bonuses
+        // apply from the start.
         if (isPlayer)
         {
+            Init();
             Messenger.AddListener("AllyLivingStateChange", Init);
         }
     }

@@ -122,8 +122,14 @@ private void Awake()
             Projectile p = m_Active[i];
             p.ProjectileDeinit();
             ReturnProjectile(p);
+            Projectile shadowProj;
+            if (m_Shadow.TryGetValue(p, out shadowProj))
+            {
+                ReturnProjectile(shadowProj);
+            }
         }
         m_Active.Clear();
+        m_Shadow.Clear();
     }
 
     public void ReturnProjectile(Projectile Proj)

@@ -30,7 +30,7 @@ public class RopeController : MonoBehaviour
         scaleTo = new Vector3(xzScale, yScale, xzScale);
     }
 
-    private void Start()
+    private void OnEnable()
     {
         base.transform.localScale = scaleFrom;
         // Applies the current time scale before subscribing, since the callback only fires on
@@ -58,6 +58,7 @@ public class RopeController : MonoBehaviour
             {
                 scaleTween = null;
             });
+        OnTimeScaleChange();
     }
 
     public void DoScaleFrom()
@@ -67,6 +68,7 @@ public class RopeController : MonoBehaviour
             {
                 scaleTween = null;
             });
+        OnTimeScaleChange();
     }
 
     private void OnScaleToFinish()
@@ -87,7 +89,7 @@ public class RopeController : MonoBehaviour
 
     private void OnTimeScaleChange()
     {
-        // Tweens created after a change are not rescaled here.
+        // Runs on every time scale change and when DoScaleTo or DoScaleFrom creates a tween.
         if (scaleTween != null && scaleTween.IsActive())
         {
             scaleTween.timeScale = TimeManager.TimeScale;

@@ -18,6 +18,10 @@ public class SignInItemInfo : MonoBehaviour {
         Messenger.AddListener("FPSUILocalization", OnLocalize);
 	}
 
+    void OnDestroy () {
+        Messenger.RemoveListener("FPSUILocalization", OnLocalize);
+    }
+
     public void onItemClick()
     {
     }

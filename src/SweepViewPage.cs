@@ -65,6 +65,7 @@ public class SweepViewPage : BaseViewPage
         ResponseObj resp = JsonMapper.ToObject<ResponseObj>(www.text);
         if (resp.status != 1)
         {
+            UIManager.Instance.WaitingEnd();
             return;
         }
         string jsonData = resp.content;
@@ -137,6 +138,7 @@ public class SweepViewPage : BaseViewPage
         ResponseObj resp = JsonMapper.ToObject<ResponseObj>(www.text);
         if (resp.status != 1)
         {
+            UIManager.Instance.WaitingEnd();
             return;
         }
         string jsonData = resp.content;

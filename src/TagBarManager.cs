@@ -169,6 +169,7 @@ public class TagBarManager : bl_HUDText
         // targets behind the camera stay hidden.
         if ((vector - fpsCamera.transform.position).magnitude <= HideDistance && Vector3.Angle(fpsCamera.transform.forward, vector - fpsCamera.transform.position) <= MaxViewAngle)
         {
+            _isShowTag = true;
             Vector2 vector2 = fpsCamera.WorldToViewportPoint(vector);
             highLightUI.m_Text.text = highLightUI.m_text;
             Vector2 size = highLightUI.Size;

@@ -115,7 +115,7 @@ public class TimeManager : MonoBehaviour
 
 	public static float TimeSinceLevelLoad(bool notAffectedBySlomo)
 	{
-		if (notAffectedBySlomo && Instance != null)
+		if (!notAffectedBySlomo && Instance != null)
 		{
 			return Instance.timeSinceLevelLoad;
 		}

@@ -15,6 +15,8 @@ public class TimeManagerTimedGameObject: MonoBehaviour
 	private Vector2 		vecSavedSpeed2D;
 	private Vector3			vecSavedSpin;
 	private float 			vecSavedSpin2D;
+	private bool			bSavedSpeedValid;
+	private bool			bSavedSpeed2DValid;
 
 	
 	private void Awake()
@@ -61,25 +63,36 @@ public class TimeManagerTimedGameObject: MonoBehaviour
 			// Timescale is zero; Store velocity and deactivate gravity
 			if (_timeScale == 0)
 			{
-				// Speeds are saved only when the scale is zero and restored at any non-zero scale,
-				// so a body restores the stale saved speed each time the scale is set again.
-				vecSavedSpeed				=	rbRigidbody.velocity;
-				vecSavedSpin				=	rbRigidbody.angularVelocity;
+				// Speeds are saved only when the scale is zero and restored once when leaving it.
+				if (!bSavedSpeedValid)
+				{
+					vecSavedSpeed			=	rbRigidbody.velocity;
+					vecSavedSpin			=	rbRigidbody.angularVelocity;
+					bSavedSpeedValid		=	true;
+				}
 				rbRigidbody.isKinematic		=	true;
 			}
 			// Timescale is slowed; Restore velocity and activate gravity
 			else if (_timeScale != 1)
 			{
 				rbRigidbody.isKinematic		=	false;
-				rbRigidbody.velocity		=	vecSavedSpeed;
-				rbRigidbody.angularVelocity	=	vecSavedSpin;
+				if (bSavedSpeedValid)
+				{
+					rbRigidbody.velocity		=	vecSavedSpeed;
+					rbRigidbody.angularVelocity	=	vecSavedSpin;
+					bSavedSpeedValid			=	false;
+				}
 			}
 			// Timescale is unused; Restore velocity and activate gravity
 			else
 			{
 				rbRigidbody.isKinematic		=	false;
-				rbRigidbody.velocity		=	vecSavedSpeed;
-				rbRigidbody.angularVelocity	=	vecSavedSpin;
+				if (bSavedSpeedValid)
+				{
+					rbRigidbody.velocity		=	vecSavedSpeed;
+					rbRigidbody.angularVelocity	=	vecSavedSpin;
+					bSavedSpeedValid			=	false;
+				}
 			}
 		}
 
@@ -89,23 +102,35 @@ public class TimeManagerTimedGameObject: MonoBehaviour
 			// Timescale is zero; Store velocity and deactivate gravity
 			if (_timeScale == 0)
 			{
-				vecSavedSpeed2D				=	rbRigidbody2D.velocity;
-				vecSavedSpin2D				=	rbRigidbody2D.angularVelocity;
+				if (!bSavedSpeed2DValid)
+				{
+					vecSavedSpeed2D			=	rbRigidbody2D.velocity;
+					vecSavedSpin2D			=	rbRigidbody2D.angularVelocity;
+					bSavedSpeed2DValid		=	true;
+				}
 				rbRigidbody2D.isKinematic	=	true;
 			}
 			// Timescale is slowed; Restore velocity and activate gravity
 			else if (_timeScale != 1)
 			{
 				rbRigidbody2D.isKinematic		=	false;
-				rbRigidbody2D.velocity			=	vecSavedSpeed2D;
-				rbRigidbody2D.angularVelocity	=	vecSavedSpin2D;
+				if (bSavedSpeed2DValid)
+				{
+					rbRigidbody2D.velocity			=	vecSavedSpeed2D;
+					rbRigidbody2D.angularVelocity	=	vecSavedSpin2D;
+					bSavedSpeed2DValid				=	false;
+				}
 			}
 			// Timescale is unused; Restore velocity and activate gravity
 			else
 			{
 				rbRigidbody2D.isKinematic		=	false;
-				rbRigidbody2D.velocity			=	vecSavedSpeed2D;
-				rbRigidbody2D.angularVelocity	=	vecSavedSpin2D;
+				if (bSavedSpeed2DValid)
+				{
+					rbRigidbody2D.velocity			=	vecSavedSpeed2D;
+					rbRigidbody2D.angularVelocity	=	vecSavedSpin2D;
+					bSavedSpeed2DValid				=	false;
+				}
 			}
 		}
 

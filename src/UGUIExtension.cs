@@ -14,8 +14,9 @@ public static class UGUIExtension
     {
         // Reuses the object's EventTrigger or adds one. Every call appends a new entry, so adding
         // the same action twice fires it twice.
-        var trigger = ui.gameObject.GetComponent<EventTrigger>() ??
-            ui.gameObject.AddComponent<EventTrigger>();
+        var trigger = ui.gameObject.GetComponent<EventTrigger>();
+        if (trigger == null)
+            trigger = ui.gameObject.AddComponent<EventTrigger>();
 
         var entry = new EventTrigger.Entry
         {
@@ -33,8 +34,9 @@ public static class UGUIExtension
     {
         // Pass the entry AddEvent returned, since removal matches that instance. Without a
         // trigger, one is added and false is returned.
-        var trigger = ui.gameObject.GetComponent<EventTrigger>() ??
-            ui.gameObject.AddComponent<EventTrigger>();
+        var trigger = ui.gameObject.GetComponent<EventTrigger>();
+        if (trigger == null)
+            trigger = ui.gameObject.AddComponent<EventTrigger>();
 
         return trigger.triggers.Remove(entry);
     }

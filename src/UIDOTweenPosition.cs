@@ -56,7 +56,10 @@ public class UIDOTweenPosition : UIDOTweener
                 case XYZ.YZ:
                     ret = new Vector3(transform.localPosition.x, from.y, from.z);
                     break;
-                // Z has no case, so it behaves like XYZ and uses every component of from.
+                case XYZ.Z:
+                    ret = new Vector3(transform.localPosition.x, transform.localPosition.y, from.z);
+                    break;
+                // XYZ uses every component of from.
                 case XYZ.XYZ:
                     break;
             }
@@ -85,6 +88,9 @@ public class UIDOTweenPosition : UIDOTweener
                     break;
                 case XYZ.YZ:
                     ret = new Vector3(transform.localPosition.x, to.y, to.z);
+                    break;
+                case XYZ.Z:
+                    ret = new Vector3(transform.localPosition.x, transform.localPosition.y, to.z);
                     break;
                 case XYZ.XYZ:
                     break;

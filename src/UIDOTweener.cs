@@ -21,6 +21,8 @@ public abstract class UIDOTweener : MonoBehaviour
 
     protected Tweener tweener;
 
+    private Tween delayTween;
+
     /// <summary>
     /// Forward回调
     /// </summary>
@@ -60,6 +62,13 @@ public abstract class UIDOTweener : MonoBehaviour
 
     private void ClearTweener()
     {
+        if (delayTween != null)
+        {
+            delayTween.Kill(false);
+
+            delayTween = null;
+        }
+
         if (tweener != null)
         {
             tweener.Kill(false);
@@ -120,8 +129,9 @@ public abstract class UIDOTweener : MonoBehaviour
                 tweener.Goto(duration, false);
 
                 // 加一个dummy weener 处理 delay
-                DOTween.To(() => 0, (x) => { }, 1, tweener.Delay()).OnComplete(() =>
+                delayTween = DOTween.To(() => 0, (x) => { }, 1, tweener.Delay()).SetUpdate(true).OnComplete(() =>
                 {
+                    delayTween = null;
                     status = Status.Backward;
                     tweener.Play();
                 });

@@ -75,7 +75,7 @@ public class UIPrefabPool
     {
         var pop = go.GetComponent<UIPoolObject>();
         // Objects from another pool, or without the component, are left untouched.
-        if (pop == null || pop.PrefabName != Prefab.PrefabName)
+        if (pop == null || pop.PrefabName != Prefab.PrefabName || Pool.Contains(go))
         {
             return;//Native InstanceObject will not implement UIPoolObject
         }

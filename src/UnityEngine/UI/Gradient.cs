@@ -24,7 +24,7 @@ namespace UnityEngine.UI
         /// </summary>
         public override void ModifyVertices(List<UIVertex> verts)
         {
-            if (!IsActive())
+            if (!IsActive() || verts.Count == 0)
                 return;
 
             var count = verts.Count;

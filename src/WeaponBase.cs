@@ -69,7 +69,7 @@ public abstract class WeaponBase : MonoBehaviour, IWeaponHandler
                         WeaponSetting.PrefabFPPath,
                         out request);
 
-                if (prefab == null)
+                if (prefab == null && request == null)
                 {
                     prefab =
                       ResourceManager.LoadAsync<Transform>(

@@ -102,9 +102,8 @@ public class ZombieAnimationOverrider : MonoBehaviour
         int runningAction;
         if ((bool)_overrideController["run"])
         {
-            // Always picks the second running clip here, so RunningAnimations needs two entries
-            // when a "run" slot exists.
-            _overrideController["run"] = RunningAnimations[1];
+            // Picks the second running clip when there are two or more, else the first.
+            _overrideController["run"] = RunningAnimations[((RunningAnimations.Count > 1) ? 1 : 0)];
         }
         else
         {

@@ -18,6 +18,12 @@ public class ZombiePointDaijiState : SKState<AgentAI>
         Messenger.AddListener("PointDaijiEnd", OnPointDaijiEnd);
     }
 
+    public override void end()
+    {
+        Messenger.RemoveListener("PointDaijiEnd", OnPointDaijiEnd);
+        base.end();
+    }
+
     public override void update(float deltaTime)
     {
     }

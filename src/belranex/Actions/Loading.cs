@@ -23,7 +23,6 @@ namespace belranex.Actions
 		
 		public void Awake() {
 			loadSceneName = null;
-			progress = null;
 		}
 		
 		public void Start() {

@@ -20,7 +20,8 @@ namespace belranex.UI
         Task task;
         void Awake()
         {
-            tween = Board.GetComponent<UITweenSpecial>() ?? Board.AddComponent<UITweenSpecial>();
+            tween = Board.GetComponent<UITweenSpecial>();
+            if (tween == null) tween = Board.AddComponent<UITweenSpecial>();
             tween.Initialize();
         }
         void Start()

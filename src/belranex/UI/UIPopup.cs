@@ -191,9 +191,11 @@ namespace belranex.UI
                 Handheld.SetActivityIndicatorStyle(AndroidActivityIndicatorStyle.Large);
             }
             // Reuses an existing tween component or adds one. Initialize runs before any Play.
-            tweenAI = AI.GetComponent<UITweenSpecial>() ?? AI.AddComponent<UITweenSpecial>();
+            tweenAI = AI.GetComponent<UITweenSpecial>();
+            if (tweenAI == null) tweenAI = AI.AddComponent<UITweenSpecial>();
             tweenAI.Initialize();
-            tweenMA = MA.GetComponent<UITweenSpecial>() ?? MA.AddComponent<UITweenSpecial>();
+            tweenMA = MA.GetComponent<UITweenSpecial>();
+            if (tweenMA == null) tweenMA = MA.AddComponent<UITweenSpecial>();
             tweenMA.Initialize();
         }
 
@@ -544,13 +546,31 @@ namespace belranex.UI
 
         public static void StopActivityIndicator(Action action = null)
         {
-            // Acts at once instead of through the queue. A StartActivityIndicator still waiting in
-            // the queue is not removed by it.
+            // Acts at once instead of through the queue. When no indicator is shown, the first
+            // StartActivityIndicator still waiting in the queue is removed instead.
             instance.stopActivityIndicator(action);
         }
 
         void stopActivityIndicator(Action action = null)
         {
+            if (task == null || task.type != Type.ActivityIndicator)
+            {
+                var remaining = new Queue<Task>();
+                bool removed = false;
+                while (taskQueue.Count > 0)
+                {
+                    var t = taskQueue.Dequeue();
+                    if (!removed && t.type == Type.ActivityIndicator)
+                    {
+                        removed = true;
+                        continue;
+                    }
+                    remaining.Enqueue(t);
+                }
+                taskQueue = remaining;
+                if (action != null) action();
+                return;
+            }
             instance.tweenAI.Play(false, () =>
             {
                 if (action != null) action();

@@ -43,6 +43,7 @@ namespace belranex.UI
                 // Show, fires the timer with no extra wait.
                 PersistentCoroutine.Timer(!(task.duration >= 0) ? defaultDuration : task.duration, () =>
                 {
+                    if (!string.IsNullOrEmpty(task.msg)) msg.text = task.msg;
                     msg.gameObject.SetActive(false);
                     model.Draw(this, task.type);
                     tween.Play(true, null);

@@ -199,7 +199,7 @@ public class xDataFactory
             object obj = xObject.values[xObject.keys.IndexOf(key)];
 			// Only an exact type match is returned. A subclass, or an int read as long, returns
 			// def.
-			return obj.GetType() == typeof(T) ? (T)obj : def;
+			return obj != null && obj.GetType() == typeof(T) ? (T)obj : def;
         }
         else
         {
@@ -270,7 +270,7 @@ public class xDataFactory
 	{
 		if (IsClassInstance)
 		{
-			return xInstance.GetType() == typeof(T) ? (T)xInstance : def;
+			return xInstance != null && xInstance.GetType() == typeof(T) ? (T)xInstance : def;
 		}
 		else
 		{

@@ -21,7 +21,8 @@ namespace belranex.UI
         void Awake()
         {
             Instance = this;
-            tween = Board.GetComponent<UITweenSpecial>() ?? Board.AddComponent<UITweenSpecial>();
+            tween = Board.GetComponent<UITweenSpecial>();
+            if (tween == null) tween = Board.AddComponent<UITweenSpecial>();
             tween.Initialize();
         }
 

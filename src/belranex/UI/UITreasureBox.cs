@@ -28,7 +28,8 @@ namespace belranex.UI
 
         void Awake()
         {
-            tween = Board.GetComponent<UITweenSpecial>() ?? Board.AddComponent<UITweenSpecial>();
+            tween = Board.GetComponent<UITweenSpecial>();
+            if (tween == null) tween = Board.AddComponent<UITweenSpecial>();
             tween.Initialize();
         }
 

@@ -81,6 +81,10 @@ public class JidiMatchConfirmViewPage : BasePrimaryViewPage
             {
                 string dataHex = responseObj.content;
                 List<JidiServerData> tmp = JsonMapper.ToObject<List<JidiServerData>>(dataHex);
+                if (tmp == null || tmp.Count == 0)
+                {
+                    return;
+                }
                 GlobalSettingManager.Instance.JidiAgainst = tmp[0];
                 ShowPlayerInfo(currentUserInfo, tmp[0].playerInfo);
             }

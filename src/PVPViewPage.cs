@@ -91,6 +91,10 @@ public class PVPViewPage : BasePrimaryViewPage
             {
                 string playerInfo = result.content;
                 List<PVPPlayer> _players = JsonMapper.ToObject<List<PVPPlayer>>(playerInfo);
+                if (_players == null || _players.Count == 0)
+                {
+                    return;
+                }
 
                 // Both the player's own rank and the opponent are stored globally for the PVP
                 // scene.

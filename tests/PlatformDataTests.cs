@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>Scene loading, the save store, counters, network time, timers and server calls (B2-B7).</summary>
+    /// <summary>Scene loading, the save store, counters, network time, timers and server calls.</summary>
     public class PlatformDataTests
     {
         static string StoreFile(string store)

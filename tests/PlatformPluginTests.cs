@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>Ads, promo codes and restore, Google Play social, China channel payment (B8-B11).</summary>
+    /// <summary>Ads, promo codes and restore, Google Play social, China channel payment.</summary>
     public class PlatformPluginTests
     {
         [Fact]

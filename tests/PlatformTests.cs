@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>The hub pages: main page, settings, page stack, PVP leaderboard (B12-B15).</summary>
+    /// <summary>The hub pages: main page, settings, page stack, PVP leaderboard.</summary>
     public class PlatformTests
     {
         /// <summary>A booted game; the boot's own errors are BootTests' to catch.</summary>

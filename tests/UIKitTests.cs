@@ -10,7 +10,7 @@ namespace Tests
 {
     public class UIKitTests
     {
-        // U1: popups queue, show one at a time and answer their callers.
+        // Popups queue, show one at a time and answer their callers.
         [Fact]
         public void QueuedPopupsShowOneAtATimeAndAnswerTheirCallers()
         {
@@ -40,7 +40,7 @@ namespace Tests
             Assert.Empty(Engine.Errors);
         }
 
-        // U1: the indicator and the gift bag hold the queue: a message waits until the indicator
+        // The indicator and the gift bag hold the queue: a message waits until the indicator
         // is stopped and until the gift bag is closed.
         [Fact]
         public void IndicatorAndGiftBagHoldTheQueueUntilClosed()
@@ -76,7 +76,7 @@ namespace Tests
             Assert.Empty(Engine.Errors);
         }
 
-        // U1: the styled types fill their own parts: level up with the stamina caps, a free reward
+        // The styled types fill their own parts: level up with the stamina caps, a free reward
         // with its amounts, stamina short with the recovery countdown; Alert is refused by ShowCustomized.
         [Fact]
         public void StyledPopupsFillTheirParts()
@@ -116,7 +116,7 @@ namespace Tests
             Assert.Empty(Engine.Errors);
         }
 
-        // U1: KillAll cancels the popup on show and drops the queued ones.
+        // KillAll cancels the popup on show and drops the queued ones.
         [Fact]
         public void KillAllCancelsTheShownPopupAndEmptiesTheQueue()
         {
@@ -134,7 +134,7 @@ namespace Tests
             Assert.Empty(Engine.Errors);
         }
 
-        // U1: a toast shows its text for its duration, then goes, and the next one follows.
+        // A toast shows its text for its duration, then goes, and the next one follows.
         [Fact]
         public void AToastShowsForItsDurationAndGoes()
         {
@@ -157,7 +157,7 @@ namespace Tests
             Assert.Empty(Engine.Errors);
         }
 
-        // U1: centre tips queue; each shows for 2 s, fades over 2 s, then the next shows.
+        // Centre tips queue; each shows for 2 s, fades over 2 s, then the next shows.
         [Fact]
         public void CentreTipsQueueAndFade()
         {
@@ -179,7 +179,7 @@ namespace Tests
             Assert.Empty(Engine.Errors);
         }
 
-        // U2: the popup board's tweeners play forward and back; the group reports the longest
+        // The popup board's tweeners play forward and back; the group reports the longest
         // delay+duration and calls back once each way.
         [Fact]
         public void PanelTweensPlayForwardAndBackAndCallBackOnce()
@@ -209,7 +209,7 @@ namespace Tests
             Assert.Empty(Engine.Errors);
         }
 
-        // U2: the top bar's coin label rolls up to the new amount (10 coins a second, at most 2 s).
+        // The top bar's coin label rolls up to the new amount (10 coins a second, at most 2 s).
         [Fact]
         public void CoinLabelRollsToTheNewAmount()
         {
@@ -226,7 +226,7 @@ namespace Tests
             Assert.Empty(Engine.Errors);
         }
 
-        // U3: a pooled prefab comes back from the pool; an object without a pool is copied and destroyed.
+        // A pooled prefab comes back from the pool; an object without a pool is copied and destroyed.
         [Fact]
         public void PoolsReuseDespawnedObjectsAndLeaveOthersUnpooled()
         {
@@ -250,7 +250,7 @@ namespace Tests
             Assert.Empty(Engine.Errors);
         }
 
-        // U4: a wave's enemy shows its tag bar when hit, over it on the FPS camera's screen, with its level and HP; its death takes the tag back to the pool.
+        // A wave's enemy shows its tag bar when hit, over it on the FPS camera's screen, with its level and HP; its death takes the tag back to the pool.
         [Fact]
         public void AnEnemysTagBarShowsOverItWhenHitWithItsHpAndGoesBackToThePoolAtItsDeath()
         {
@@ -280,7 +280,7 @@ namespace Tests
             TestGame.NoErrors();
         }
 
-        // U4: name tags get increasing ids; HideText takes that tag back to the pool.
+        // Name tags get increasing ids; HideText takes that tag back to the pool.
         [Fact]
         public void NameTagsGetIdsThatHideTextRemoves()
         {
@@ -313,7 +313,7 @@ namespace Tests
             Assert.Empty(Engine.Errors);
         }
 
-        // U5: switching the language on the settings page switches the uGUI title, the language
+        // Switching the language on the settings page switches the uGUI title, the language
         // mark and the main page's logo.
         [Fact]
         public void LanguageSwitchRelocalisesTextsObjectsAndLogo()
@@ -344,7 +344,7 @@ namespace Tests
             Assert.Empty(Engine.Errors);
         }
 
-        // U6: the warehouse's upgrade rows (CompoDetailInfo) show the shown gun's levels, prices and values.
+        // The warehouse's upgrade rows (CompoDetailInfo) show the shown gun's levels, prices and values.
         [Fact]
         public void UpgradeRowsShowTheGunsStats()
         {
@@ -362,7 +362,7 @@ namespace Tests
             Assert.Empty(Engine.Errors);
         }
 
-        // U6: the level catalogue groups the level settings into chapters, each with an unlock record.
+        // The level catalogue groups the level settings into chapters, each with an unlock record.
         [Fact]
         public void LevelCatalogueGroupsTheLevelsIntoChapters()
         {

@@ -84,13 +84,14 @@ public class PVPMatchConfirmViewPage : BasePrimaryViewPage
             {
                 string playerInfo = result.content;
                 List<PVPPlayer> _players = JsonMapper.ToObject<List<PVPPlayer>>(playerInfo);
-                if (_players != null && _players.Count > 0)
+                if (_players == null || _players.Count == 0)
                 {
-                    // This stores the new opponent for the match but leaves PvpRank unchanged.
-                    GlobalSettingManager.Instance.PvpPlayer = _players[0];
-
-                    ShowPlayerInfo(currentUserInfo, _players[0]);
+                    return;
                 }
+                // This stores the new opponent for the match but leaves PvpRank unchanged.
+                GlobalSettingManager.Instance.PvpPlayer = _players[0];
+
+                ShowPlayerInfo(currentUserInfo, _players[0]);
             }
         }
     }

@@ -3,7 +3,7 @@ using LitJson;
 using UnityEngine.UI;
 
 /// <summary>
-/// PvP match result screen; it stays hidden until the server confirms the upload.
+/// PvP match result screen; it stays hidden until the server answers the upload.
 /// </summary>
 public class PVPResultController : MonoBehaviour
 {
@@ -67,22 +67,22 @@ public class PVPResultController : MonoBehaviour
 			if(responseObj.status==1){
 				PVPRank result = JsonMapper.ToObject<PVPRank>(responseObj.content);
 
-				Victory.SetActive(IsVictory);
-				Defeat.SetActive(!IsVictory);
-				
-				Result.text = Localization.Format(!IsVictory ? "pvp-result-Defeat" : "pvp-result-Victory", againstPlayer.name);
-				Result.color = !IsVictory ? Color.red : new Color(1, 178 * coefficient, 0);
-
 				// Shows the score change as the new server score minus the score held before the
 				// match.
 				Score.text = (result.score - currentUserInfo.score).ToString("N0");
-
-				// Only a successful reply shows the panel; on any failure it stays hidden and
-				// blocks no clicks.
-				canvasGroup.alpha = 1;
-				canvasGroup.blocksRaycasts = true;
 			}
 		}
+
+		Victory.SetActive(IsVictory);
+		Defeat.SetActive(!IsVictory);
+		
+		Result.text = Localization.Format(!IsVictory ? "pvp-result-Defeat" : "pvp-result-Victory", againstPlayer.name);
+		Result.color = !IsVictory ? Color.red : new Color(1, 178 * coefficient, 0);
+
+		// Any answer shows the panel and its buttons; the score change only comes with a
+		// successful reply.
+		canvasGroup.alpha = 1;
+		canvasGroup.blocksRaycasts = true;
 	}
 
 	/// <summary>

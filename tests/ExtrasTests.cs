@@ -33,6 +33,21 @@ namespace Tests
         }
 
         [Fact]
+        public void PvpResultWhoseUploadGetsNoAnswerStillShowsTheOutcomeAndItsButtons()
+        {
+            if (TestGame.Isolated()) return;
+            TestGame.Pvp();
+            GameServerStub.Stop();
+            TestGame.Hit(PlayerController.Player, PVPNPCManager.Instance.OtherAgent, 100000f);
+            var result = Object.FindObjectOfType<PVPResultController>();
+            var panel = result.transform.GetChild(0).GetComponent<CanvasGroup>();
+            Assert.True(Engine.Until(() => panel.alpha == 1f, 300), "the failed upload shows the result");
+            Assert.True(panel.blocksRaycasts);
+            Assert.True(result.Defeat.activeSelf);
+            Assert.Equal(Color.red, result.Result.color);
+        }
+
+        [Fact]
         public void RaidLostByThePlayersDeathWinsNoCrystalAndLeavesTheRivalsBase()
         {
             if (TestGame.Isolated()) return;

@@ -159,8 +159,8 @@ public class VictoryResultController : GameResultController
     //upload result callback
     public void UploadResultCallback(WWW www)
     {
-        // On a network error nothing is set, so _uploadSucceed stays false and the result details
-        // are never filled in.
+        // On a network error nothing is set from the server; the result details are still filled
+        // in.
         if (www.error != null)
         { //网络错误  
             DEBUG.Log("get code error is :" + www.error);
@@ -198,11 +198,10 @@ public class VictoryResultController : GameResultController
                 {
                     _reward = result.reward;
                 }
-                // Set even when no reward came back, in which case the drop display receives a
-                // null _reward.
-                _uploadSucceed = true;
             }
         }
+        // Set on any answer; when no reward came back, the drop display receives a null _reward.
+        _uploadSucceed = true;
     }
     #endregion
     private float GetPercentOfLevelExp(float currentExp)

@@ -58,6 +58,19 @@ namespace Tests
         }
     
         [Fact]
+        public void AVictoryWhoseUploadGetsNoAnswerStillShowsItsStarsMissionsAndScores()
+        {
+            if (TestGame.Isolated()) return;
+            TestGame.Level(true);
+            GameServerStub.Stop();
+            TestGame.Win();
+            var victory = GamingManager.Instance.VictoryResult.GetComponent<VictoryResultController>();
+            Assert.Equal(new[] { true, true, true }, victory.stars.Select(s => s.gameObject.activeSelf));
+            Assert.All(victory.missions, m => Assert.True(m.gameObject.activeSelf));
+            Assert.Equal("600", victory.LevelReward.text);
+        }
+
+        [Fact]
         public void LossOffersARevivePaidWithARevivalItemThatPutsThePlayerBack()
         {
             if (TestGame.Isolated()) return;

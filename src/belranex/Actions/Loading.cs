@@ -22,7 +22,7 @@ namespace belranex.Actions
 		public static Func<bool> Additional;
 		
 		public void Awake() {
-			loadSceneName = null;
+			loadSceneName = GlobalSettingManager.Instance.storeLoadSceneName;
 		}
 		
 		public void Start() {

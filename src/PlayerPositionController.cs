@@ -361,7 +361,8 @@ public class PlayerPositionController : MonoBehaviour
         }
 
         // Placed on the current control point, facing its forward direction, and taken from the
-        // pool so DeleteObstacle can return it.
+        // pool so DeleteObstacle can return it; one left on an earlier point goes back first.
+        this.DeleteObstacle();
         this._obstacleObject = PoolManager.Pools["POOL_WILL_DESTROY"].Spawn(this._obstaclePrefab, point.position, Quaternion.LookRotation(point.forward));
     }
     void DeleteObstacle()

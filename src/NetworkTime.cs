@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Globalization;
 using UnityEngine;
 
 public delegate void NetworkTimeAction(DateTime? datetime);
@@ -175,7 +176,7 @@ public class NetworkTime : MonoBehaviour
 				time = time.Replace("UTC", string.Empty);
 			}
 
-			// Here CST is read as UTC+8.
+			// Here CST is read as UTC+8, and the parse turns it into UTC.
 			if (time.Contains("CST"))
 			{
 				// China Standard Time Zone
@@ -183,7 +184,7 @@ public class NetworkTime : MonoBehaviour
 			}
 
 			DateTime val;
-			if (DateTime.TryParse(time, out val))
+			if (DateTime.TryParse(time, null, DateTimeStyles.AdjustToUniversal, out val))
 			{
 				internetTime = val;
 				localTime = DateTime.UtcNow;

@@ -235,6 +235,8 @@ namespace Tests
             var gun = (WeaponFirearm)PlayerController.WeaponsCtrl.ActiveWeapon.Weapon;
             var head = enemy.transform.Find("Head").GetComponent<HitZone>();
             int headshots = DataCollector.Query(DataType.HeadshotEnemy).Value;
+            // A critical first shot may already kill.
+            int kills = DataCollector.Query(DataType.KillEnemy).Value, headKills = DataCollector.Query(DataType.HeadshotKillEnemy).Value;
             float hp = enemy.CurrentHP, armor = enemy.CurrentArmor;
             // Level with the top of the head, above the body zone.
             var to = head.Center + Vector3.up * 0.15f;
@@ -252,7 +254,6 @@ namespace Tests
             Assert.Equal(System.Math.Max(0f, armor - lost), enemy.CurrentArmor);
             Assert.Equal(headshots + 1, DataCollector.Query(DataType.HeadshotEnemy).Value);
 
-            int kills = DataCollector.Query(DataType.KillEnemy).Value, headKills = DataCollector.Query(DataType.HeadshotKillEnemy).Value;
             for (int i = 0; i < 50 && enemy.IsAlive; i++) { shot = fire(); Engine.Until(() => shot.IsFinished(), 60); }
             Assert.False(enemy.IsAlive);
             Engine.Frames(5);
